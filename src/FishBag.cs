@@ -1,0 +1,11 @@
+/// <summary>
+/// Holds no data.
+/// </summary>
+public class FishBag
+{
+    
+    
+    public FishBag()
+    {
+    }
+}

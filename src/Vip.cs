@@ -1,0 +1,10 @@
+using UnityEngine;
+
+/// <summary>
+/// VIP module with no behaviour yet.
+/// </summary>
+public class Vip : ModuleBase
+{
+
+   
+}
