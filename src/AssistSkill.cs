@@ -71,7 +71,7 @@ public class AssistSkill : MonoBehaviour
     {
         if (!self)
         {
-            self = Singleton<Self>.Instance;
+            self = FKBY_Singleton<Self>.Instance;
         }
         Player _p = self.player;
         _p.SetSkillEffect(false);
@@ -93,6 +93,6 @@ public class AssistSkill : MonoBehaviour
                 _p.kCannon.trackFishKing(false);
                 break;
         }
-        Singleton<UI_Match>.Instance.ShowAssistPanel(false);
+        FKBY_Singleton<UI_Match>.Instance.ShowAssistPanel(false);
     }
 }

@@ -1,5 +1,5 @@
 using DG.Tweening;
-using Junfine.Debuger;
+using Altelix.Debuger;
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -3383,7 +3383,7 @@ public class BYMaster : Game
     {
         // The pile is added after 2.5 seconds, roughly when the coins reach the cannon.
         yield return new WaitForSeconds(2.5f);
-        Game_Piles piles = Singleton<Game_Piles>.Instance;
+        Game_Piles piles = FKBY_Singleton<Game_Piles>.Instance;
         piles.AddPile(fishMoney, overlay);
     }
 

@@ -3,7 +3,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.IO;
-using Junfine.Debuger;
+using Altelix.Debuger;
 using System.Linq;
 using System.Text.RegularExpressions;
 

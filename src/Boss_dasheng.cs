@@ -96,7 +96,7 @@ public class Boss_dasheng : Game_Fish
         // sent, so only the following trigger starts a skill again.
         master.SendSkill("skill_start", skillID);
         
-        Singleton<UI_Match>.Instance.ShowRedTip(1.5f);
+        FKBY_Singleton<UI_Match>.Instance.ShowRedTip(1.5f);
     }
 
 
@@ -130,7 +130,7 @@ public class Boss_dasheng : Game_Fish
         }
         // Falls back to the boss's own transform when no BreakPoint is assigned.
         Transform breakTipTransform = (BreakPoint == null) ? transform : BreakPoint;
-        Singleton<UI_Match>.Instance.ShowBreakTip(isOpen,breakTipTransform,time);
+        FKBY_Singleton<UI_Match>.Instance.ShowBreakTip(isOpen,breakTipTransform,time);
     }
 
     /// <summary>

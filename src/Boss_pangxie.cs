@@ -141,7 +141,7 @@ public class HandselRank
         // Fields are read by position: nickname, money, uid, then avatar number. Regex.Unescape
         // turns escape sequences in the name back into characters.
         nickName = System.Text.RegularExpressions.Regex.Unescape(json[0].str);
-        Junfine.Debuger.Debuger.Log(nickName);
+        Altelix.Debuger.Debuger.Log(nickName);
         money = json[1].n;
         uid = json[2].n;
         avatar_no = json[3].n;

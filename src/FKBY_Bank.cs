@@ -2,7 +2,7 @@ using UnityEngine;
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using Debuger = ZentezaDebuger;
+using Debuger = Altelix.Debuger.Debuger;
 
 /// <summary>
 /// Bank screen: moves coins between the wallet (bag) and the bank, with the base class's password

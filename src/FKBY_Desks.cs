@@ -260,7 +260,7 @@ public class FKBY_Desks : MonoBehaviour, SocketListener
 		string typeVal = messageObj ["type"].str;
 		string tagVal = messageObj ["tag"].str;
 
-		EginTools.Log (typeVal + "====" + tagVal);
+		ZentezaTools.Log (typeVal + "====" + tagVal);
 		
 		if ("account".Equals (typeVal)) {
 			if ("login_success".Equals (tagVal)) {
@@ -399,7 +399,7 @@ public class FKBY_Desks : MonoBehaviour, SocketListener
 		});
 
 		UIGrid mGrid = (UIGrid)vDesks.GetComponent (typeof(UIGrid));
-		EginTools.ClearChildren (vDesks);
+		ZentezaTools.ClearChildren (vDesks);
 		Fake.SetActive (false);
 
 		// Each hall holds 12 desks, and one extra hall is always built. Example: 30 desks gives
@@ -816,7 +816,7 @@ public class FKBY_Desks : MonoBehaviour, SocketListener
 			// every field after it. Index 0 is the program path.
 			string[] str = commandLineString.Split (' ');
 
-			EginUser userInfo = EginUser.Instance;
+			ZentezaUser userInfo = ZentezaUser.Instance;
 			userInfo.uid = str [1];//PlayerID
 			userInfo.password = str [2];//GSPassWord
 			userInfo.nickname = str [3].Replace ("\"", string.Empty);//PNickName
@@ -844,7 +844,7 @@ public class FKBY_Desks : MonoBehaviour, SocketListener
 			GameRoom selectedRoom = new GameRoom (dict);
 			selectedRoom.fixseat = false;
 			
-			connectInfo.Init (EginUser.Instance, selectedRoom);
+			connectInfo.Init (ZentezaUser.Instance, selectedRoom);
 
 			kRoomTitle.text = "[b]" + title;
 		}

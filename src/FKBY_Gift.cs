@@ -2,7 +2,7 @@ using UnityEngine;
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using Debuger = ZentezaDebuger;
+using Debuger = Altelix.Debuger.Debuger;
 
 /// <summary>
 /// Gift screen: checks the password or phone code, shows the recipient's nickname for confirmation,

@@ -2,7 +2,7 @@ using UnityEngine;
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using Debuger = ZentezaDebuger; 
+using Debuger = Altelix.Debuger.Debuger; 
 
 /// <summary>
 /// Mail screen: lists the inbox, opens a mail (marking it read), deletes a mail and sends new ones.
@@ -183,7 +183,7 @@ public class FKBY_Mail : ModuleBase {
 				
 				// The unread indicator is hidden first, and UpdateNewMailState shows it again if
 				// any listed cell is still unread.
-				Singleton<Select>.Instance.mailState.SetActive(false);
+				FKBY_Singleton<Select>.Instance.mailState.SetActive(false);
 				UpdateNewMailState();
 			}
 			
@@ -268,7 +268,7 @@ public class FKBY_Mail : ModuleBase {
 		foreach (Transform mailCell in vInbox) {
 			MailInfo mailInfo = mailCell.GetComponent<MailInfo>();
 			if (!mailInfo.isRead) {
-				Singleton<Select>.Instance.mailState.SetActive(true);
+				FKBY_Singleton<Select>.Instance.mailState.SetActive(true);
 				break;
 			}
 		}

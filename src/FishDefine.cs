@@ -1,5 +1,5 @@
 using System.Collections.Generic;
-using Junfine.Debuger;
+using Altelix.Debuger;
 using DG.Tweening;
 using System;
 

@@ -8,7 +8,7 @@
 using UnityEngine;
 using System.Collections.Generic;
 using DG.Tweening;
-using Junfine.Debuger;
+using Altelix.Debuger;
 
 public class Fish_Special : MonoBehaviour
 {

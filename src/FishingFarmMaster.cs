@@ -824,7 +824,7 @@ public class FishingFarmMaster : FishFarm_Socket {
             Msg.ShopItem shopItem = new Msg.ShopItem(item, true);
             shopItems.Add(shopItem);
         }
-        Singleton<UI_Farm>.Instance.panelSales.GetComponent<UI_Shop>().Init(shopItems);
+        FKBY_Singleton<UI_Farm>.Instance.panelSales.GetComponent<UI_Shop>().Init(shopItems);
         return shopItems;
     }
 
@@ -963,7 +963,7 @@ public class FishingFarmMaster : FishFarm_Socket {
             int num = (int)item[1].f;
             BagData.SetItemNum(id, num);
         }
-        if(Singleton<UI_Farm>.Instance.panel_Compound.activeSelf) {
+        if(FKBY_Singleton<UI_Farm>.Instance.panel_Compound.activeSelf) {
 
         }
     }

@@ -30,7 +30,7 @@ public class GameRecord : ModuleBase
 		if (page <= 0 || page > maxRecordPage)
 			yield break;
 		
-		EginProgressHUD.Instance.ShowWaitHUD(ZPLocalization.Instance.Get("HttpConnectWait"), false);
+		ZentezaProgressHUD.Instance.ShowWaitHUD(ZPLocalization.Instance.Get("HttpConnectWait"), false);
 		WWWForm form = new WWWForm();
 		form.AddField("pageindex", page);
 		form.AddField("pagesize", recordPageSize);
@@ -41,7 +41,7 @@ public class GameRecord : ModuleBase
 		
 		// The wait HUD is hidden before the result is checked, so it closes on both success and
 		// failure.
-		EginProgressHUD.Instance.HideHUD();
+		ZentezaProgressHUD.Instance.HideHUD();
 		
 		if (result.resultType == HttpResult.ResultType.Sucess)
 		{
@@ -49,7 +49,7 @@ public class GameRecord : ModuleBase
 		}
 		else
 		{
-			EginProgressHUD.Instance.ShowPromptHUD(result.resultObject as string);
+			ZentezaProgressHUD.Instance.ShowPromptHUD(result.resultObject as string);
 		}
 	}
 	
@@ -77,7 +77,7 @@ public class GameRecord : ModuleBase
 		
 		// Old rows are removed first so that a shorter last page does not leave rows from the
 		// previous page.
-		EginTools.ClearChildren(vRecords);
+		ZentezaTools.ClearChildren(vRecords);
 		
 		List<JSONObject> _list = obj["data"].list;
 		int j = 0;

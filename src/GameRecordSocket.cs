@@ -40,7 +40,7 @@ public class GameRecordSocket : ModuleBase
 		if (page <= 0 || page > maxRecordPage)
 			yield break;
 		
-		EginProgressHUD.Instance.ShowWaitHUD(ZPLocalization.Instance.Get("HttpConnectWait"), false);
+		ZentezaProgressHUD.Instance.ShowWaitHUD(ZPLocalization.Instance.Get("HttpConnectWait"), false);
 		WWWForm form = new WWWForm();
 		form.AddField("pageindex", page);
 		form.AddField("pagesize", recordPageSize);
@@ -49,7 +49,7 @@ public class GameRecordSocket : ModuleBase
 		yield return www;
 		HttpResult result = HttpConnect.Instance.BaseResult(www);
 		
-		EginProgressHUD.Instance.HideHUD();
+		ZentezaProgressHUD.Instance.HideHUD();
 		
 		if (result.resultType == HttpResult.ResultType.Sucess)
 		{
@@ -57,7 +57,7 @@ public class GameRecordSocket : ModuleBase
 		}
 		else
 		{
-			EginProgressHUD.Instance.ShowPromptHUD(result.resultObject as string);
+			ZentezaProgressHUD.Instance.ShowPromptHUD(result.resultObject as string);
 		}
 	}
 	
@@ -101,7 +101,7 @@ public class GameRecordSocket : ModuleBase
 		{
 			// The HUD is hidden for any AccountService reply, including ones with tags other than
 			// game_record.
-			EginProgressHUD.Instance.HideHUD();
+			ZentezaProgressHUD.Instance.HideHUD();
 			if (tag == "game_record")
 			{
 				if (obj["result"].str == "ok")
@@ -111,7 +111,7 @@ public class GameRecordSocket : ModuleBase
 				else
 				{
 					// On failure, the result string itself is shown to the player as the prompt.
-					EginProgressHUD.Instance.ShowPromptHUD(obj["result"].str);
+					ZentezaProgressHUD.Instance.ShowPromptHUD(obj["result"].str);
 				}
 			}
 		}
@@ -149,7 +149,7 @@ public class GameRecordSocket : ModuleBase
 		maxRecordPage = (int)obj["page"]["pagecount"].n;
 		kRecordPage.text = recordPage + "/" + maxRecordPage;
 		
-		EginTools.ClearChildren(vRecords);
+		ZentezaTools.ClearChildren(vRecords);
 		
 		List<JSONObject> _list = obj["data"].list;
 		int j = 0;

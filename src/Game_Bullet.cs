@@ -1,6 +1,6 @@
 using System;
 using System.Collections;
-using Junfine.Debuger;
+using Altelix.Debuger;
 using UnityEngine;
 
 public class Game_Bullet : MonoBehaviour

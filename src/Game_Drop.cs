@@ -81,9 +81,9 @@ public class Game_Drop : MonoBehaviour
 
     void onComplete()
     {
-        Vector3 v = Singleton<UI_Match>.Instance.function.button_bag.transform.position;
+        Vector3 v = FKBY_Singleton<UI_Match>.Instance.function.button_bag.transform.position;
 
-        transform.DOMove(Singleton<UI_Match>.Instance.function.button_bag.transform.position, 1.0f)
+        transform.DOMove(FKBY_Singleton<UI_Match>.Instance.function.button_bag.transform.position, 1.0f)
             .OnComplete(onFinished);
 
         transform.DOScale(Vector3.one * 0.2f, 1.0f);

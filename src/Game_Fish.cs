@@ -1,7 +1,7 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using Junfine.Debuger;
+using Altelix.Debuger;
 using System;
 using DG.Tweening;
 
@@ -620,18 +620,18 @@ public class Game_Fish : MonoBehaviour
         {
             if (fishId == 17)
             {
-                Singleton<Self>.Instance.SetSkillAnger(1f, -1, -1, -1);
+                FKBY_Singleton<Self>.Instance.SetSkillAnger(1f, -1, -1, -1);
             }
         }
         else
         {
             if (fishId >= 14 && fishId <= 17)
             {
-                Singleton<Self>.Instance.SetSkillAnger(0.1f, 0.05f, 0.1f, 0.05f);
+                FKBY_Singleton<Self>.Instance.SetSkillAnger(0.1f, 0.05f, 0.1f, 0.05f);
             }
             else if (fishId == 9 || fishId == 13 || fishId == 8)
             {
-                Singleton<Self>.Instance.SetSkillAnger(0.05f, 0.05f, 0.05f, 0.05f);
+                FKBY_Singleton<Self>.Instance.SetSkillAnger(0.05f, 0.05f, 0.05f, 0.05f);
             }
         }
     }

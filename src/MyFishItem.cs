@@ -1,6 +1,6 @@
 using System;
 using UnityEngine;
-using Junfine.Debuger;
+using Altelix.Debuger;
 using Msg;
 
 /// <summary>

@@ -77,7 +77,7 @@ public class Packet : MonoBehaviour {
 		// A count of 2 is taken to mean this is the last packet left under the parent, which
 		// triggers the fade-out and destruction of the round.
 		if(transform.parent.childCount == 2){
-			Singleton<Game_Packets>.Instance.SetFinished ();
+			FKBY_Singleton<Game_Packets>.Instance.SetFinished ();
 		}
 		gameObject.Recycle ();
 	}

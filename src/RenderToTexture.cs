@@ -1,5 +1,5 @@
 using UnityEngine;
-using Junfine.Debuger;
+using Altelix.Debuger;
 
 /// <summary>
 /// Scratch-off mask. Presses on the UITexture paint into a 128x128 render texture, which the mask

@@ -33,7 +33,7 @@ public class RoomsList : MonoBehaviour
         
         // Old entries are cleared right after the coroutine starts. The coroutine adds new ones
         // only after a yield, so the clear always happens first.
-        EginTools.ClearChildren(vRoom);
+        ZentezaTools.ClearChildren(vRoom);
     }
 
     private void init()
@@ -168,7 +168,7 @@ public class RoomsList : MonoBehaviour
         if (int.TryParse(roomEntry.name, out index) && index >= 0 && index < mRooms.Count)
         {
             
-            SocketConnectInfo.Instance.Init(EginUser.Instance, mRooms[index]);
+            SocketConnectInfo.Instance.Init(ZentezaUser.Instance, mRooms[index]);
 
             gameObject.SetActive(false);
 
@@ -234,7 +234,7 @@ public class RoomsList : MonoBehaviour
 
             // Picks the first room, in server order, whose minimum the player can afford. Both
             // values must parse as long.
-            long userMoney = long.Parse(EginUser.Instance.bagMoney);
+            long userMoney = long.Parse(ZentezaUser.Instance.bagMoney);
 
             foreach (GameRoom room in roomlist)
             {
@@ -251,7 +251,7 @@ public class RoomsList : MonoBehaviour
             // Quick-join takes any free seat rather than a fixed one.
             selectedRoom.fixseat = false;
 
-            SocketConnectInfo.Instance.Init(EginUser.Instance, selectedRoom);
+            SocketConnectInfo.Instance.Init(ZentezaUser.Instance, selectedRoom);
 
             if (!Global.IsClient)
             {

@@ -12,7 +12,7 @@ using System.Collections;
 using System.IO;
 using SimpleFramework;
 using SimpleFramework.Manager;
-using Junfine.Debuger;
+using Altelix.Debuger;
 
 //资源管理器
 public class SCMJResourceManager : MonoBehaviour

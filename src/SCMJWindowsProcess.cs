@@ -14,7 +14,7 @@ using System.Security.Cryptography;
 using System.Security.Principal;
 using System.Security;
 using System.Text;
-using Junfine.Debuger;
+using Altelix.Debuger;
 
 public partial class SCMJWindowsProcess : MonoBehaviour
 {

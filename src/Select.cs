@@ -25,9 +25,9 @@ public class Select : MonoBehaviour
 
 	public void initStart()
 	{
-        EginUserUpdate.Instance.UpdateInfoNow();
-        EginUser mMe = EginUser.Instance;
-        EginUserUpdate.Instance.UpdateInfoStart();
+        ZentezaUserUpdate.Instance.UpdateInfoNow();
+        ZentezaUser mMe = ZentezaUser.Instance;
+        ZentezaUserUpdate.Instance.UpdateInfoStart();
 		nickName.text = mMe.nickname;
 		// Avatar numbers below 1 fall back to avatar_1.
 		avatar.spriteName = "avatar_" + (mMe.avatarNo < 1 ? 1 : mMe.avatarNo);
@@ -38,10 +38,10 @@ public class Select : MonoBehaviour
 
         // A non-empty stored value triggers one reload of host lists and is then cleared, so it
         // runs only once.
-        if (PlayerPrefs.GetString(EginUser._GFname, string.Empty) != string.Empty)
+        if (PlayerPrefs.GetString(ZentezaUser._GFname, string.Empty) != string.Empty)
         {
             StartCoroutine(StartLoading());
-            PlayerPrefs.SetString(EginUser._GFname, string.Empty);
+            PlayerPrefs.SetString(ZentezaUser._GFname, string.Empty);
         }
         StartCoroutine(OnLoadRecord(1));
     }
@@ -53,7 +53,7 @@ public class Select : MonoBehaviour
 
     void OnClickLogout()
 	{
-        EginUser.Instance.Logout();
+        ZentezaUser.Instance.Logout();
         BYResourceManager.LoadLevel("FKBY_Login");
     }
 
@@ -124,7 +124,7 @@ public class Select : MonoBehaviour
 
             // First affordable room in list order; an empty list or none affordable leads to the
             // error message.
-            long userMoney = long.Parse(EginUser.Instance.bagMoney);
+            long userMoney = long.Parse(ZentezaUser.Instance.bagMoney);
 
             foreach (GameRoom room in roomlist)
             {
@@ -140,7 +140,7 @@ public class Select : MonoBehaviour
         {
             selectedRoom.fixseat = false;
 
-            SocketConnectInfo.Instance.Init(EginUser.Instance, selectedRoom);
+            SocketConnectInfo.Instance.Init(ZentezaUser.Instance, selectedRoom);
 
             if (!Global.IsClient)
             {

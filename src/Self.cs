@@ -151,7 +151,7 @@ public class Self : MonoBehaviour
         }
         widget.SetAnchor(player.gameObject, 0, 0, 0, 0);
 
-        coin_count = Singleton<UI_Match>.Instance.label_holdCoin;
+        coin_count = FKBY_Singleton<UI_Match>.Instance.label_holdCoin;
 
         // The holding coin is read from the "score" field and truncated to a whole number.
         mCoin = (long)info["score"].n;

@@ -1,5 +1,5 @@
 using UnityEngine;
-using Junfine.Debuger;
+using Altelix.Debuger;
 
 /// <summary>
 /// Shop fish entry. Activate does not set fishData.

@@ -1,6 +1,6 @@
 using UnityEngine;
 using System;
-using Junfine.Debuger;
+using Altelix.Debuger;
 using Msg;
 
 /// <summary>

@@ -143,13 +143,13 @@ public class UIConfirmFrame : MonoBehaviour {
 		{
 			Msg.Item fish = (Msg.Item)mParameter;
 			GameEngine.Instance.farmMaster.SendSaleFishMessage(fish.Id, num);
-			Singleton<UI_Farm>.Instance.panelMoreInfoClose.SendMessage("OnClick");
+			FKBY_Singleton<UI_Farm>.Instance.panelMoreInfoClose.SendMessage("OnClick");
 		}
 		else if(cfType == ConfirmFrameType.BuyItem)
 		{
 			Msg.ShopItem sit = (Msg.ShopItem)mParameter;
 
-			Junfine.Debuger.Debuger.Log("buy");
+			Altelix.Debuger.Debuger.Log("buy");
 			// Hide runs only when the callback fires, so the dialog stays open until the purchase
 			// coroutine calls it.
 			StartCoroutine( BagData.BuyItem(sit.Id, num, sit.Price, () => 

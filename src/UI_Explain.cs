@@ -1,7 +1,7 @@
 using UnityEngine;
 using System.Collections.Generic;
 using System;
-using Junfine.Debuger;
+using Altelix.Debuger;
 
 /// <summary>
 /// Guide panel listing every fish grouped by kind, plus the weapon list, which is built only on

@@ -2,7 +2,7 @@ using UnityEngine;
 using System.Collections.Generic;
 using DG.Tweening;
 using Msg;
-using Junfine.Debuger;
+using Altelix.Debuger;
 
 /// <summary>
 /// Main farm screen: currency and level labels, feed cursor, and the single active popup panel.
@@ -454,7 +454,7 @@ public class UI_Farm : MonoBehaviour
 
                 StartCoroutine(BagData.LoadItemData(Msg.ItemType.Fish, delegate()
                                {
-                    Singleton<UI_MyFish>.Instance.Init();
+                    FKBY_Singleton<UI_MyFish>.Instance.Init();
                 }));
                 Debuger.Log("fish");
             }

@@ -35,7 +35,7 @@ public class UI_FishDorp : MonoBehaviour {
 
     public void Init(bool mDiamind, bool mExp, bool mFood, bool mStone)
     {
-        Junfine.Debuger.Debuger.Log(mDiamind + ":" + mExp + "" + mFood + ":" + mStone);
+        Altelix.Debuger.Debuger.Log(mDiamind + ":" + mExp + "" + mFood + ":" + mStone);
         CancelInvoke();
      
         diamind.transform.localPosition = Vector3.zero;
@@ -129,13 +129,13 @@ public class UI_FishDorp : MonoBehaviour {
     //开始动画
     void PlayAnimation()
     {
-        UI_Farm uifarm = Singleton<UI_Farm>.Instance;
+        UI_Farm uifarm = FKBY_Singleton<UI_Farm>.Instance;
 
         if (exp.activeSelf)
         {
             exp.transform.DOMove(uifarm.LabelExp.transform.parent.position, 1f);
             exp.transform.DOScale(Vector3.one * 0.8f, 1f);
-            Singleton<UI_Farm>.Instance.PlayExpEffect();
+            FKBY_Singleton<UI_Farm>.Instance.PlayExpEffect();
         }
         if (diamind.activeSelf)
         {

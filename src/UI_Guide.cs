@@ -41,7 +41,7 @@ public class UI_Guide : MonoBehaviour
 		if (touchtype == UI_Guide.TouchType.TouchAdd)
 		{
 			this.touchtype = UI_Guide.TouchType.Normal;
-			Singleton<Self>.Instance.ButtonOnPressHandle(Singleton<Self>.Instance.button_add, true);
+			FKBY_Singleton<Self>.Instance.ButtonOnPressHandle(FKBY_Singleton<Self>.Instance.button_add, true);
 			NGUITools.SetActive(base.gameObject, false);
 			NGUITools.SetActive(this.sprite_finger, false);
 			this.SpawnFish(0x16);
@@ -77,14 +77,14 @@ public class UI_Guide : MonoBehaviour
 			// The speed step fires the skill, then shows the gun step 5 seconds later.
 			case UI_Guide.TouchType.TouchJiaSu:
 				NGUITools.SetActive(base.gameObject, false);
-				Singleton<Self>.Instance.ReleaseSpeedSkill();
+				FKBY_Singleton<Self>.Instance.ReleaseSpeedSkill();
 				base.Invoke("Guide_Gun", 5f);
 				break;
 			// Moves from showing the gun base to showing the cannon, and moves the finger onto the
 			// cannon.
 			case UI_Guide.TouchType.TouchGun:
 				this.touchtype = UI_Guide.TouchType.TouchFireGun;
-				Singleton<Self>.Instance.panel_weapon.SetActive(true);
+				FKBY_Singleton<Self>.Instance.panel_weapon.SetActive(true);
 				NGUITools.SetActive(this.guide_battery, false);
 				NGUITools.SetActive(this.guide_gun, true);
 				NGUITools.SetActive(this.panel_yuan, false);
@@ -103,7 +103,7 @@ public class UI_Guide : MonoBehaviour
 				break;
 			case UI_Guide.TouchType.TouchAdd:
 				this.touchtype = UI_Guide.TouchType.Normal;
-				Singleton<UI_Match>.Instance.addCoinOnce();
+				FKBY_Singleton<UI_Match>.Instance.addCoinOnce();
 				NGUITools.SetActive(base.gameObject, false);
 				NGUITools.SetActive(this.sprite_finger, false);
 				break;
@@ -163,7 +163,7 @@ public class UI_Guide : MonoBehaviour
 		NGUITools.SetActive(this.arrow, true);
 		NGUITools.SetActive(this.panel_yuan, true);
 		NGUITools.SetActive(this.guide_coin, false);
-		Singleton<UI_Match>.Instance.ShowAssistPanel(true);
+		FKBY_Singleton<UI_Match>.Instance.ShowAssistPanel(true);
 		this.panel_yuan.transform.localPosition = new Vector3(450f, 135f, -5f);
 		this.currentDialog = "huangjinyu";
 		this.ShowDialog(this.currentDialog);
@@ -179,7 +179,7 @@ public class UI_Guide : MonoBehaviour
 		NGUITools.SetActive(this.guide_coin, false);
 		NGUITools.SetActive(this.sight, false);
 		NGUITools.SetActive(this.sprite_finger, false);
-		Singleton<UI_Match>.Instance.ShowAssistPanel(true);
+		FKBY_Singleton<UI_Match>.Instance.ShowAssistPanel(true);
 		this.panel_yuan.transform.localPosition = new Vector3(450f, 135f, -5f);
 		this.currentDialog = "jiasu";
 		this.ShowDialog(this.currentDialog);
@@ -268,7 +268,7 @@ public class UI_Guide : MonoBehaviour
 				NGUITools.SetActive(base.gameObject, false);
 				// Fires one bullet for the fire-gun demonstration, then opens the add step 5
 				// seconds later.
-				Singleton<Game_Gun>.Instance.FiredBullets("-1");
+				FKBY_Singleton<Game_Gun>.Instance.FiredBullets("-1");
 				base.Invoke("Start_TouchAdd", 5f);
 			}
 		}
@@ -290,21 +290,21 @@ public class UI_Guide : MonoBehaviour
 	{
 		if (this.touchtype == UI_Guide.TouchType.TouchShoot)
 		{
-			Singleton<Game_Gun>.Instance.FiredBullets("-999", this.TargetFish);
+			FKBY_Singleton<Game_Gun>.Instance.FiredBullets("-999", this.TargetFish);
 			NGUITools.SetActive(base.gameObject, false);
 			Time.timeScale = 1f;
 			base.Invoke("Guide_GetCoin", 3f);
 		}
 		else if (this.touchtype == UI_Guide.TouchType.TouchHuangJinYu)
 		{
-			Singleton<Game_Gun>.Instance.FiredBullets("-999", this.TargetFish);
+			FKBY_Singleton<Game_Gun>.Instance.FiredBullets("-999", this.TargetFish);
 			NGUITools.SetActive(base.gameObject, false);
 			Time.timeScale = 1f;
 			base.Invoke("Guide_TouchJiaSu", 3f);
 		}
 		else if (this.touchtype == UI_Guide.TouchType.TouchYuWang)
 		{
-			Singleton<Game_Gun>.Instance.FiredBullets("-999", this.TargetFish);
+			FKBY_Singleton<Game_Gun>.Instance.FiredBullets("-999", this.TargetFish);
 			NGUITools.SetActive(base.gameObject, false);
 			Time.timeScale = 1f;
 			base.Invoke("TargetShooted", 0.6f);

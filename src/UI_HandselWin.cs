@@ -82,7 +82,7 @@ public class UI_HandselWin : MonoBehaviour
 
 	private void setResult()
 	{
-		Singleton<UI_Match>.Instance.resetLineCoinOnce(this.rotes[this.result]);
+		FKBY_Singleton<UI_Match>.Instance.resetLineCoinOnce(this.rotes[this.result]);
 		this.Hiden();
 	}
 
@@ -91,8 +91,8 @@ public class UI_HandselWin : MonoBehaviour
 		// The roll is compared against thresholds, and the thresholds depend on the ratio of the
 		// current stake to the initial stake.
 		int num = UnityEngine.Random.Range(1, 100);
-		float num2 = Singleton<UI_Match>.Instance.getLineCoinOnce();
-		float num3 = Singleton<UI_Match>.Instance.getInitLineCoinOnce();
+		float num2 = FKBY_Singleton<UI_Match>.Instance.getLineCoinOnce();
+		float num3 = FKBY_Singleton<UI_Match>.Instance.getInitLineCoinOnce();
 		float num4 = num2 / num3;
 		if (num4 >= 9f)
 		{

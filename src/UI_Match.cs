@@ -1,6 +1,6 @@
 using UnityEngine;
 using System.Collections;
-using Junfine.Debuger;
+using Altelix.Debuger;
 using DG.Tweening;
 using System.Collections.Generic;
 using SimpleFramework;
@@ -163,7 +163,7 @@ public class UI_Match : MonoBehaviour
     /// </summary>
     public void UpdateInfo()
     {
-        EginUser eu = EginUser.Instance;
+        ZentezaUser eu = ZentezaUser.Instance;
         nickName.text = eu.nickname;
 
         avatar.spriteName = "avatar_" + (eu.avatarNo < 1 ? 1 : eu.avatarNo);

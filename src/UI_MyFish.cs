@@ -34,7 +34,7 @@ public class UI_MyFish : MonoBehaviour {
 				mfi.Activate (kvp.Value);
 				// Handlers are attached only when a row is created, so reused rows keep exactly
 				// one subscription.
-				mfi.fishItemHandler += Singleton<UI_Farm>.Instance.EnterMoreInfo;
+				mfi.fishItemHandler += FKBY_Singleton<UI_Farm>.Instance.EnterMoreInfo;
 				myFishMsg.Add (mfi);
 
 				go.SetActive (true);
@@ -64,7 +64,7 @@ public class UI_MyFish : MonoBehaviour {
 				FishMakeItem fmi = go.GetComponent<FishMakeItem>();
 				
 				fmi.Activate (FishDefine.FishMakeDatas[i]);
-				fmi.ClickHandler += Singleton<UI_Farm>.Instance.EnterCompound;
+				fmi.ClickHandler += FKBY_Singleton<UI_Farm>.Instance.EnterCompound;
 				makeFishMsg.Add (fmi);
 				
 				go.SetActive (true);
