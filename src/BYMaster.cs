@@ -401,7 +401,7 @@ public class BYMaster : Game
         {
             return _state;
         }
-        // Setting Stop starts a background countdown of LeaveTimeOut seconds. Setting Play aborts
+        // Setting Stop starts a background countdown of LeaveTimeOut seconds. Setting Play stops
         // it. Any other value leaves a running countdown untouched.
         set
         {
@@ -409,8 +409,8 @@ public class BYMaster : Game
             {
                 //开始监控
                 countDown = LeaveTimeOut;
-                // Each Stop starts a new thread and overwrites the field. If Stop is set twice
-                // before Play, only the latest thread can be aborted.
+                // Each Stop starts a new thread and overwrites the field; a thread that is no
+                // longer the field's ends without timing out.
                 monitorThread = new Thread(MonitorState);
                 monitorThread.IsBackground = true;
                 monitorThread.Start();
@@ -422,7 +422,6 @@ public class BYMaster : Game
                 //停止监控
                 if (monitorThread != null && monitorThread.IsAlive)
                 {
-                    monitorThread.Abort();
                     monitorThread = null;
                 }
 
@@ -442,6 +441,8 @@ public class BYMaster : Game
         while (countDown > 0)
         {
             Thread.Sleep(1000);
+            if (monitorThread != Thread.CurrentThread)
+                return;
             countDown--;
         }
 

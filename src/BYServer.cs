@@ -16,6 +16,10 @@ public class BYServer :MonoBehaviour
         public string szFishId;
     }
 
+    // The design screen size the server's positions are given in.
+    public const int _VERSION_WIDTH = 1280;
+    public const int _VERSION_HEIGTH = 738;
+
     public int [] _fish_king_rate;
     public int _fish_total_rate;
     //

@@ -679,7 +679,7 @@ public class BoardControl : Game
         callbacks[chair] = callback;
     }
         
-    public void GangDo(ScoreResult gangResult, System.Action callback)
+    public void GangDo(ScoreResult gangResult, System.Action callback = null)
     {     
         // A null callback leaves any callback still pending for that chair in place.
         if (callback != null) {

@@ -92,7 +92,7 @@ public class CSVReaderSCMJ
     {
         // If the asset can't be loaded, Array stays null, getRowCount then reports 0, and the
         // callers' row loops run zero times.
-        TextAsset data = SCMJResourceManager.LoadAsset("Csv", _csvName) as TextAsset;
+        TextAsset data = BYResourceManager.LoadAsset("Csv", _csvName) as TextAsset;
         if (data == null)
         {
             return;

@@ -48,7 +48,7 @@ public class EnterGameSCMJ : MonoBehaviour
 		if(GameObject.Find("OutLog") == null)
 		{
 			GameObject go = new GameObject("OutLog");
-			go.AddComponent<OutLogSCMJ>();
+			go.AddComponent<OutLog>();
 		}
 
 		StartCoroutine (ProgressLoad());
@@ -64,12 +64,12 @@ public class EnterGameSCMJ : MonoBehaviour
 		if (PlatformGameDefine.game.GameID == "1081" ||
 			PlatformGameDefine.game.GameID == "1026") {
 			if(loading1081 == null){
-				loading1081 = SCMJResourceManager.LoadAsset("Prefab","Game_loading.prefab") as GameObject;
+				loading1081 = BYResourceManager.LoadAsset("Prefab","Game_loading.prefab") as GameObject;
 			}
 			uiLoading = (GameObject)Instantiate (loading1081);
 		} else if (PlatformGameDefine.game.GameID == "1082") {
 			if(loading1082 == null){
-				loading1082 = SCMJResourceManager.LoadAsset("Prefab","Game_loading2.prefab") as GameObject;
+				loading1082 = BYResourceManager.LoadAsset("Prefab","Game_loading2.prefab") as GameObject;
 			}
 			uiLoading = (GameObject)Instantiate (loading1082);
 		}
@@ -119,9 +119,9 @@ public class EnterGameSCMJ : MonoBehaviour
 	IEnumerator LoadGameScene(){
 		if(PlatformGameDefine.game.GameID == "1081" ||
 			PlatformGameDefine.game.GameID == "1026"){
-			SCMJResourceManager.LoadLevel ("Game_xlch");
+			BYResourceManager.LoadLevel ("Game_xlch");
 		}else {
-			SCMJResourceManager.LoadLevel ("Game_xzdd");
+			BYResourceManager.LoadLevel ("Game_xzdd");
 		}
 
 		yield return new WaitForSeconds (0.2f);

@@ -8,7 +8,7 @@ using Debuger = Altelix.Debuger.Debuger;
 /// Bank screen: moves coins between the wallet (bag) and the bank, with the base class's password
 /// or phone-code check on withdrawal, and pages through the bank history.
 /// </summary>
-public class FKBY_Bank : FKBY_SafeValidate {
+public class FKBY_Bank : SafeValidate {
     // bank
     public UIInput kDealMoney;
 	/// <summary>

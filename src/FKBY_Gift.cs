@@ -8,7 +8,7 @@ using Debuger = Altelix.Debuger.Debuger;
 /// Gift screen: checks the password or phone code, shows the recipient's nickname for confirmation,
 /// sends coins and pages through gift history.
 /// </summary>
-public class FKBY_Gift : FKBY_SafeValidate {
+public class FKBY_Gift : SafeValidate {
     // safe validate
     public GameObject vBankPassword;
     public UIInput kBankPassword;

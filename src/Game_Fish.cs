@@ -527,7 +527,7 @@ public class Game_Fish : MonoBehaviour
 	/// True only when the viewport position is strictly inside the band (1-x, x) on both axes; for
 	/// example x = 0.9 keeps the outer 10% on each side out.
 	/// </summary>
-	public bool isViewInCam(float _x, float _y)
+	public bool isViewInCam(float _x = 1, float _y = 1)
 	{
 		Vector3 vpPos = MainCamera.WorldToViewportPoint(transform.position);
 		if (vpPos.x < _x && vpPos.x > (1-_x) && vpPos.y < _y && vpPos.y > (1-_y))

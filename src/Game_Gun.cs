@@ -1593,7 +1593,7 @@ public class Game_Gun : MonoBehaviour
             return;
         }
         Guns.Add(id, gun);
-        uiMatch = UI_Match.Instance;
+        uiMatch = FKBY_Singleton<UI_Match>.Instance;
         uiCamera = UICamera.mainCamera;
         worldCamera = Camera.main;
         ScreenPos = uiCamera.WorldToScreenPoint(this.transform.position);

@@ -17,7 +17,8 @@ using System;
 /// </summary>
 public class Global : MonoBehaviour {
     public enum PlatformType { PlatformPC = 1, PlatformMoble, PlatformOffline, PlatformIndependent }
-    public enum GameMode { NORMAL, MATCH }
+    public enum GameMode { NORMAL, MATCH, SINGLE = NORMAL, RICH_MODE = NORMAL }
+    public enum SkillType { STOP_FISH, THUNDER, FORBID_FIRE, FREE_SPEED, EXCEED_50_SPEED }
     public static Global instance;
     public static GameObject go;
 

@@ -121,7 +121,7 @@ public class MatchsInfo : Match_socket
     private void LoadGame()
     {
         gameObject.SetActive(false);
-        Select.Instance.OnClickButtonQuick();
+        FKBY_Singleton<Select>.Instance.OnClickButtonQuick();
         Global.gameMode = Global.GameMode.MATCH;
     }
 

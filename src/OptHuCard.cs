@@ -71,7 +71,7 @@ public class OptHuCard
     /// Returns new arrays built from indices 1–3 of each matching entry. If nothing matches, the
     /// list is empty, and entries shorter than four ints throw.
     /// </summary>
-    public List<int[]> GetList(int nCard)
+    public List<int[]> GetList(int nCard = -1)
     {
 
         List<int[]> ls = new List<int[]>();

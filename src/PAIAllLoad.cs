@@ -27,7 +27,7 @@ public class PAIAllLoad : MonoBehaviour {
 	static bool onlyOne;
 	[HideInInspector] public float loadPercent;
 	#region 所有prefab路径与变 量
-	[System.NonSerialized] public Object player0_PAI;
+	[System.NonSerialized] public GameObject player0_PAI;
 	/// <summary>
 	/// Indexed by card code, not by position: 11-19, 21-29 and 31-39 are filled, so 48 slots cover
 	/// the highest code 39 with room to spare, and all other slots stay null.
@@ -171,7 +171,7 @@ public class PAIAllLoad : MonoBehaviour {
 		int paiNumber = 21;
 		while(pai<=19) {
 			folderPAIname = paiNumber + ".prefab";
-			PAIALLList[pai] = SCMJResourceManager.LoadAsset("Cards",folderPAIname);
+			PAIALLList[pai] = BYResourceManager.LoadAsset("Cards",folderPAIname);
 			pai++;
 			paiNumber++;
 		}
@@ -181,7 +181,7 @@ public class PAIAllLoad : MonoBehaviour {
 		paiNumber = 11;
 		while(pai<=29) {
 			folderPAIname = paiNumber + ".prefab";
-			PAIALLList[pai] = SCMJResourceManager.LoadAsset("Cards",folderPAIname);
+			PAIALLList[pai] = BYResourceManager.LoadAsset("Cards",folderPAIname);
 			pai++;
 			paiNumber++;
 		}
@@ -193,92 +193,92 @@ public class PAIAllLoad : MonoBehaviour {
 		paiNumber = 01;
 		while(pai<=39) {
 			folderPAIname = paiNumber + ".prefab";
-			PAIALLList[pai] = SCMJResourceManager.LoadAsset("Cards",folderPAIname);
+			PAIALLList[pai] = BYResourceManager.LoadAsset("Cards",folderPAIname);
 			pai++;
 			paiNumber++;
 		}
 		loadPercent += 0.1f;
 		
 
-        zhuizi = SCMJResourceManager.LoadAsset("Prefab","zhuizi.prefab");
-		player0_PAI = SCMJResourceManager.LoadAsset("Prefab","PAI.prefab");
-		PAI_bp = SCMJResourceManager.LoadAsset("Prefab","bp.prefab");
-		PAI_bp_black = SCMJResourceManager.LoadAsset("Prefab","bp1.prefab");
-		PAI_bp_light = SCMJResourceManager.LoadAsset("Prefab","bpLight.prefab");
-		tishi_QUE = SCMJResourceManager.LoadAsset("Prefab","tishi_QUE.prefab");
-		Gang = SCMJResourceManager.LoadAsset("Prefab","pos_g.prefab");
-		AGang = SCMJResourceManager.LoadAsset("Prefab","pos_ag.prefab");
-		paodan = SCMJResourceManager.LoadAsset("Prefab","paodan.prefab");
-		paodan2 = SCMJResourceManager.LoadAsset("Prefab","paodan2.prefab");
-		leidian = SCMJResourceManager.LoadAsset("Prefab","leidian.prefab");
-		gang_child = SCMJResourceManager.LoadAsset("Prefab","gang_child.prefab");
-        ZIMO = SCMJResourceManager.LoadAsset("Prefab","zimo.prefab");
-        BigHu = SCMJResourceManager.LoadAsset("Prefab", "BigHu.prefab");
+        zhuizi = BYResourceManager.LoadAsset("Prefab","zhuizi.prefab");
+		player0_PAI = BYResourceManager.LoadAsset("Prefab","PAI.prefab") as GameObject;
+		PAI_bp = BYResourceManager.LoadAsset("Prefab","bp.prefab");
+		PAI_bp_black = BYResourceManager.LoadAsset("Prefab","bp1.prefab");
+		PAI_bp_light = BYResourceManager.LoadAsset("Prefab","bpLight.prefab");
+		tishi_QUE = BYResourceManager.LoadAsset("Prefab","tishi_QUE.prefab");
+		Gang = BYResourceManager.LoadAsset("Prefab","pos_g.prefab");
+		AGang = BYResourceManager.LoadAsset("Prefab","pos_ag.prefab");
+		paodan = BYResourceManager.LoadAsset("Prefab","paodan.prefab");
+		paodan2 = BYResourceManager.LoadAsset("Prefab","paodan2.prefab");
+		leidian = BYResourceManager.LoadAsset("Prefab","leidian.prefab");
+		gang_child = BYResourceManager.LoadAsset("Prefab","gang_child.prefab");
+        ZIMO = BYResourceManager.LoadAsset("Prefab","zimo.prefab");
+        BigHu = BYResourceManager.LoadAsset("Prefab", "BigHu.prefab");
         loadPercent += 0.1f;
 		
-		wind = SCMJResourceManager.LoadAsset("Prefab","wind.prefab");
-		rain = SCMJResourceManager.LoadAsset("Prefab","rain.prefab");
-		GameOverData_item = SCMJResourceManager.LoadAsset("Prefab","GameOverDate_child.prefab");
-		GameOverData_item2 = SCMJResourceManager.LoadAsset("Prefab","GameOverDate_child2.prefab");
-		tishi = SCMJResourceManager.LoadAsset("Prefab","tishi.prefab");
-		texiaoHu = SCMJResourceManager.LoadAsset("Prefab","texiaoHu.prefab");
-		texiaoGang = SCMJResourceManager.LoadAsset("Prefab","texiaoGang.prefab");
-		texiaoPeng = SCMJResourceManager.LoadAsset("Prefab","texiaoPeng.prefab");
-		huichen = SCMJResourceManager.LoadAsset("Prefab","huichen.prefab");
-		huichenlooping = SCMJResourceManager.LoadAsset("Prefab","huichenlooping.prefab");
-		fenText = SCMJResourceManager.LoadAsset("Prefab","fenText.prefab");
-        jiantou = SCMJResourceManager.LoadAsset("Prefab", "jiantou.prefab");
+		wind = BYResourceManager.LoadAsset("Prefab","wind.prefab");
+		rain = BYResourceManager.LoadAsset("Prefab","rain.prefab");
+		GameOverData_item = BYResourceManager.LoadAsset("Prefab","GameOverDate_child.prefab");
+		GameOverData_item2 = BYResourceManager.LoadAsset("Prefab","GameOverDate_child2.prefab");
+		tishi = BYResourceManager.LoadAsset("Prefab","tishi.prefab");
+		texiaoHu = BYResourceManager.LoadAsset("Prefab","texiaoHu.prefab");
+		texiaoGang = BYResourceManager.LoadAsset("Prefab","texiaoGang.prefab");
+		texiaoPeng = BYResourceManager.LoadAsset("Prefab","texiaoPeng.prefab");
+		huichen = BYResourceManager.LoadAsset("Prefab","huichen.prefab");
+		huichenlooping = BYResourceManager.LoadAsset("Prefab","huichenlooping.prefab");
+		fenText = BYResourceManager.LoadAsset("Prefab","fenText.prefab");
+        jiantou = BYResourceManager.LoadAsset("Prefab", "jiantou.prefab");
 		loadPercent += 0.1f;
 		
 
-        dingQueWan = (GameObject)SCMJResourceManager.LoadAsset("Prefab", "wan.prefab");
-		dingQueTiao = (GameObject)SCMJResourceManager.LoadAsset("Prefab","tiao.prefab");
-		dingQueTong = (GameObject)SCMJResourceManager.LoadAsset("Prefab","tong.prefab");
+        dingQueWan = (GameObject)BYResourceManager.LoadAsset("Prefab", "wan.prefab");
+		dingQueTiao = (GameObject)BYResourceManager.LoadAsset("Prefab","tiao.prefab");
+		dingQueTong = (GameObject)BYResourceManager.LoadAsset("Prefab","tong.prefab");
 		// This one comes from the "Prefabs" folder, not "Prefab"; the explicit cast throws if the
 		// asset is not a GameObject, while the "as" casts below just give null.
-		cartItem = (GameObject)SCMJResourceManager.LoadAsset("Prefabs","Cart Item.prefab");
+		cartItem = (GameObject)BYResourceManager.LoadAsset("Prefabs","Cart Item.prefab");
 		loadPercent += 0.1f;
-        shan = SCMJResourceManager.LoadAsset("Prefab","shan.prefab") as GameObject;
-		uiTip = SCMJResourceManager.LoadAsset("Prefab","UITip.prefab") as GameObject;
+        shan = BYResourceManager.LoadAsset("Prefab","shan.prefab") as GameObject;
+		uiTip = BYResourceManager.LoadAsset("Prefab","UITip.prefab") as GameObject;
 
-        hendPAIadd = SCMJResourceManager.LoadAsset("Materials","hendPAI-add.mat") as Material;
-		hendPAIlan = SCMJResourceManager.LoadAsset("Materials","hendPAI.mat") as Material;
-		hendPAIlv = SCMJResourceManager.LoadAsset("Materials",   "hendPAIlv.mat") as Material;
+        hendPAIadd = BYResourceManager.LoadAsset("Materials","hendPAI-add.mat") as Material;
+		hendPAIlan = BYResourceManager.LoadAsset("Materials","hendPAI.mat") as Material;
+		hendPAIlv = BYResourceManager.LoadAsset("Materials",   "hendPAIlv.mat") as Material;
 		
-		black = SCMJResourceManager.LoadAsset("Materials",    "black_mjall.mat") as Material;
-		blacklv = SCMJResourceManager.LoadAsset("Materials",    "black_mjalllv.mat") as Material;
-		alpha = SCMJResourceManager.LoadAsset("Materials",    "alpha_mjall.mat") as Material;
-		alphalv = SCMJResourceManager.LoadAsset("Materials",    "alpha_mjalllv.mat") as Material;
-		alphaTOnull = SCMJResourceManager.LoadAsset("Materials",    "alphaTOnull.mat") as Material;
-		alphaToNulllv = SCMJResourceManager.LoadAsset("Materials",    "alphaToNulllv.mat") as Material;
-		lan = SCMJResourceManager.LoadAsset("Materials",    "mjalllan.mat") as Material;
-		lv = SCMJResourceManager.LoadAsset("Materials",    "mjalllv.mat") as Material;
+		black = BYResourceManager.LoadAsset("Materials",    "black_mjall.mat") as Material;
+		blacklv = BYResourceManager.LoadAsset("Materials",    "black_mjalllv.mat") as Material;
+		alpha = BYResourceManager.LoadAsset("Materials",    "alpha_mjall.mat") as Material;
+		alphalv = BYResourceManager.LoadAsset("Materials",    "alpha_mjalllv.mat") as Material;
+		alphaTOnull = BYResourceManager.LoadAsset("Materials",    "alphaTOnull.mat") as Material;
+		alphaToNulllv = BYResourceManager.LoadAsset("Materials",    "alphaToNulllv.mat") as Material;
+		lan = BYResourceManager.LoadAsset("Materials",    "mjalllan.mat") as Material;
+		lv = BYResourceManager.LoadAsset("Materials",    "mjalllv.mat") as Material;
 		loadPercent += 0.1f;
 		
 		//   手牌界面  
-		handlv = (GameObject)SCMJResourceManager.LoadAsset("Prefab","player_0_hand.prefab");
-		handnan = (GameObject)SCMJResourceManager.LoadAsset("Prefab","player_0_nanhand.prefab");
-		aixin = (GameObject)SCMJResourceManager.LoadAsset("Prefab","xingxing.prefab");
+		handlv = (GameObject)BYResourceManager.LoadAsset("Prefab","player_0_hand.prefab");
+		handnan = (GameObject)BYResourceManager.LoadAsset("Prefab","player_0_nanhand.prefab");
+		aixin = (GameObject)BYResourceManager.LoadAsset("Prefab","xingxing.prefab");
 
         // man6, woman5, woman6, hman, hwoman, hman2, hwoman2, the ring fields and huangzhuangTX
         // are never assigned here and stay null.
-        man = (GameObject)SCMJResourceManager.LoadAsset("Prefabs","play-nan-1.prefab");
-		man2 = (GameObject)SCMJResourceManager.LoadAsset("Prefabs","play-nan-2.prefab");
-		man3 = (GameObject)SCMJResourceManager.LoadAsset("Prefabs","play-nan-3.prefab");
-		man4 = (GameObject)SCMJResourceManager.LoadAsset("Prefabs","play-nan-4.prefab");
-		man5 = (GameObject)SCMJResourceManager.LoadAsset("Prefabs","play-nan-5.prefab");
+        man = (GameObject)BYResourceManager.LoadAsset("Prefabs","play-nan-1.prefab");
+		man2 = (GameObject)BYResourceManager.LoadAsset("Prefabs","play-nan-2.prefab");
+		man3 = (GameObject)BYResourceManager.LoadAsset("Prefabs","play-nan-3.prefab");
+		man4 = (GameObject)BYResourceManager.LoadAsset("Prefabs","play-nan-4.prefab");
+		man5 = (GameObject)BYResourceManager.LoadAsset("Prefabs","play-nan-5.prefab");
 
-		woman = (GameObject)SCMJResourceManager.LoadAsset("Prefabs","play-nu-1.prefab");
-		woman2 = (GameObject)SCMJResourceManager.LoadAsset("Prefabs","play-nu-2.prefab");
-		woman3 = (GameObject)SCMJResourceManager.LoadAsset("Prefabs","play-nu-3.prefab");
-		woman4 = (GameObject)SCMJResourceManager.LoadAsset("Prefabs","play-nu-4.prefab");
-        tingHu = (GameObject)SCMJResourceManager.LoadAsset("Prefab","PaiTing.prefab");
-        jinbi2 = (GameObject)SCMJResourceManager.LoadAsset("Prefab","jinbi2.prefab");
-        xingxing2 = (GameObject)SCMJResourceManager.LoadAsset("Prefab","xingxing2.prefab");
+		woman = (GameObject)BYResourceManager.LoadAsset("Prefabs","play-nu-1.prefab");
+		woman2 = (GameObject)BYResourceManager.LoadAsset("Prefabs","play-nu-2.prefab");
+		woman3 = (GameObject)BYResourceManager.LoadAsset("Prefabs","play-nu-3.prefab");
+		woman4 = (GameObject)BYResourceManager.LoadAsset("Prefabs","play-nu-4.prefab");
+        tingHu = (GameObject)BYResourceManager.LoadAsset("Prefab","PaiTing.prefab");
+        jinbi2 = (GameObject)BYResourceManager.LoadAsset("Prefab","jinbi2.prefab");
+        xingxing2 = (GameObject)BYResourceManager.LoadAsset("Prefab","xingxing2.prefab");
         loadPercent += 0.1f;
 		
-		gameSCMJ = (GameObject)SCMJResourceManager.LoadAsset("Prefab","GameSCMJ2.prefab");
-		gameSCMJDD = (GameObject)SCMJResourceManager.LoadAsset("Prefab","GameSCMJDD.prefab");
+		gameSCMJ = (GameObject)BYResourceManager.LoadAsset("Prefab","GameSCMJ2.prefab");
+		gameSCMJDD = (GameObject)BYResourceManager.LoadAsset("Prefab","GameSCMJDD.prefab");
 		loadPercent = 1f;
 		// Keeps the loaded references alive across scene changes; it must happen before isLoaded
 		// is set so readers never see a flag for an object that is about to be destroyed.

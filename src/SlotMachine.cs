@@ -421,8 +421,8 @@ public class SlotMachine : MonoBehaviour
                 {
                     lineList2[i].UpdateMove();
                     // A reel gets LastRoll with its Result only once its countdown has run out and
-                    // it is still in the New state, so this happens once per reel per round.
-                    if (lineTimes[i] < 0 && lineList2[i].lineState == LineState.New)
+                    // it is still in the Start state, so this happens once per reel per round.
+                    if (lineTimes[i] < 0 && lineList2[i].lineState == LineState.Start)
                         lineList2[i].LastRoll(lineList2[i].Result);
                     // Stopped reels leave the active list; when it is empty the round is over.
                     if (lineList2[i].lineState == LineState.Stoped)

@@ -28,6 +28,7 @@ public class Startup : MonoBehaviour
 	public bool isLua;
 	public bool isTest;
 	public bool isGameTest;
+	public Global.PlatformType platform = Global.PlatformType.PlatformOffline;
 
 	private bool isLoadConfig = false;
 
@@ -43,6 +44,7 @@ public class Startup : MonoBehaviour
 		Global.useLua = isLua;
 		Global.Test = isTest;
 		Global.gameTest = isGameTest;
+		Global.platform = platform;
 		
 		CreatGlobalGenerator();
 	}

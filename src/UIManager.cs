@@ -556,7 +556,7 @@ public class UIManager : MonoBehaviour
                 mainViewControl.Instance.HUAnim(chair,mainViewControl.Instance.LookAt[paoChair],k);
                 //出雷电
                 GameObject temp = mainViewControl.Instance.LookAt[paoChair];
-                GameObject leidian = Instantiate(PAIAllLoad.Instance.leidian, temp.GetComponent<changeM>().bpPoint.transform.position, Quaternion.Euler(new Vector3(0f, 0f, 0f)));
+                GameObject leidian = (GameObject)Instantiate(PAIAllLoad.Instance.leidian, temp.GetComponent<changeM>().bpPoint.transform.position, Quaternion.Euler(new Vector3(0f, 0f, 0f)));
             } else {
                 mainViewControl.Instance.HU(chair, card, k);
             }

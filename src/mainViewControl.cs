@@ -349,7 +349,7 @@ public class mainViewControl : MonoBehaviour {
         }
     }
 
-    public void MakeCards(int chair,bool isNow)
+    public void MakeCards(int chair,bool isNow = false)
     {
         ////当前这段时间无法洗牌
         if (BoardControl.Instance.gameStart == false)

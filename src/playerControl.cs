@@ -691,7 +691,7 @@ public class playerControl : MonoBehaviour
     /// Returns true when the card is in the suit the chair declared missing. Suits are tens digits:
     /// 1x = type 1, 2x = type 2, 3x = type 3. Any other type returns false.
     /// </summary>
-    public bool IfQue(int card, int chair)
+    public bool IfQue(int card, int chair = 0)
     {
         var que = BoardControl.players[chair].sDingQue.nCardType;
         switch (que)

@@ -1,0 +1,261 @@
+// Stand-in for UnityEngine animation: Animator (records parameters, triggers and the state that
+// Play named), AnimatorStateInfo, AnimatorClipInfo, RuntimeAnimatorController, AnimationClip,
+// AnimatorControllerParameter, legacy Animation and AnimationState, WrapMode. Nothing is posed;
+// playing time runs on game time. A clip the art would have held is a blank clip of 1 s.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    public enum WrapMode
+    {
+        Once = 1,
+        Loop = 2,
+        PingPong = 4,
+        Default = 0,
+        ClampForever = 8,
+        Clamp = 1
+    }
+
+    public class AnimationClip : Object
+    {
+        public float length = 1f;
+        public WrapMode wrapMode;
+
+        internal static AnimationClip Blank(string name)
+        {
+            AnimationClip clip = new AnimationClip();
+            clip.name = name;
+            return clip;
+        }
+    }
+
+    public enum AnimatorControllerParameterType
+    {
+        Float = 1,
+        Int = 3,
+        Bool = 4,
+        Trigger = 9
+    }
+
+    public class AnimatorControllerParameter
+    {
+        public string name = "";
+        public AnimatorControllerParameterType type;
+    }
+
+    // The controller asset. Its parameters (in Unity kept inside the controller) are listed here.
+    public class RuntimeAnimatorController : Object
+    {
+        public AnimationClip[] animationClips = new AnimationClip[0];
+        public AnimatorControllerParameter[] parameters = new AnimatorControllerParameter[0];
+
+        internal AnimationClip FindClip(string name)
+        {
+            foreach (AnimationClip clip in animationClips)
+                if ((object)clip != null && clip.name == name) return clip;
+            return null;
+        }
+    }
+
+    public struct AnimatorStateInfo
+    {
+        internal string m_Name;
+        public float normalizedTime { get; internal set; }
+        public float length { get; internal set; }
+        public float speed { get; internal set; }
+        public int shortNameHash { get { return m_Name != null ? Animator.StringToHash(m_Name) : 0; } }
+        public bool IsName(string name) { return m_Name != null && m_Name == name; }
+    }
+
+    public struct AnimatorClipInfo
+    {
+        public AnimationClip clip { get; internal set; }
+        public float weight { get; internal set; }
+    }
+
+    public class Animator : Behaviour
+    {
+        // A blank controller stands for the missing art one.
+        public RuntimeAnimatorController runtimeAnimatorController = new RuntimeAnimatorController();
+        public float speed = 1f;
+        public bool applyRootMotion;
+
+        readonly Dictionary<string, object> m_Values = new Dictionary<string, object>();
+        string m_State;
+        float m_StateStart;
+
+        public AnimatorControllerParameter[] parameters
+        {
+            get { return runtimeAnimatorController != null ? runtimeAnimatorController.parameters : new AnimatorControllerParameter[0]; }
+        }
+
+        public static int StringToHash(string name) { return name.GetHashCode(); }
+
+        public void SetTrigger(string name) { m_Values[name] = true; }
+        public void ResetTrigger(string name) { m_Values[name] = false; }
+        public void SetBool(string name, bool value) { m_Values[name] = value; }
+        public bool GetBool(string name) { object v; return m_Values.TryGetValue(name, out v) && v is bool && (bool)v; }
+        public void SetInteger(string name, int value) { m_Values[name] = value; }
+        public int GetInteger(string name) { object v; return m_Values.TryGetValue(name, out v) && v is int ? (int)v : 0; }
+        public void SetFloat(string name, float value) { m_Values[name] = value; }
+        public float GetFloat(string name) { object v; return m_Values.TryGetValue(name, out v) && v is float ? (float)v : 0f; }
+
+        public void Play(string stateName) { Play(stateName, -1, 0f); }
+        public void Play(string stateName, int layer) { Play(stateName, layer, 0f); }
+        public void Play(string stateName, int layer, float normalizedTime)
+        {
+            m_State = stateName;
+            float t = float.IsNegativeInfinity(normalizedTime) ? 0f : normalizedTime;
+            m_StateStart = Time.time - t * StateLength(stateName) / (speed != 0f ? speed : 1f);
+        }
+
+        float StateLength(string state)
+        {
+            AnimationClip clip = runtimeAnimatorController != null && state != null ? runtimeAnimatorController.FindClip(state) : null;
+            return (object)clip != null ? clip.length : 1f;
+        }
+
+        public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
+        {
+            float length = StateLength(m_State);
+            return new AnimatorStateInfo
+            {
+                m_Name = m_State,
+                length = length,
+                speed = speed,
+                normalizedTime = m_State == null ? 0f : (Time.time - m_StateStart) * speed / length
+            };
+        }
+
+        // No transitions run here: the next state is always none.
+        public AnimatorStateInfo GetNextAnimatorStateInfo(int layerIndex) { return new AnimatorStateInfo(); }
+
+        public AnimatorClipInfo[] GetCurrentAnimatorClipInfo(int layerIndex)
+        {
+            string state = m_State ?? "";
+            AnimationClip clip = runtimeAnimatorController != null ? runtimeAnimatorController.FindClip(state) : null;
+            return new AnimatorClipInfo[] { new AnimatorClipInfo { clip = clip ?? AnimationClip.Blank(state), weight = 1f } };
+        }
+    }
+
+    public class AnimationState
+    {
+        internal float m_Time;
+        internal float m_RefTime;
+        internal bool m_Playing;
+        float m_Speed = 1f;
+
+        public string name { get; internal set; }
+        public AnimationClip clip { get; internal set; }
+        public WrapMode wrapMode = WrapMode.Default;
+        public bool enabled { get { return m_Playing; } set { if (value != m_Playing) { m_Time = time; m_RefTime = Time.time; m_Playing = value; } } }
+        public float weight = 1f;
+        public float length { get { return clip.length; } }
+
+        public float speed
+        {
+            get { return m_Speed; }
+            set { m_Time = time; m_RefTime = Time.time; m_Speed = value; }
+        }
+
+        public float time
+        {
+            get { return m_Playing ? m_Time + (Time.time - m_RefTime) * m_Speed : m_Time; }
+            set { m_Time = value; m_RefTime = Time.time; }
+        }
+
+        public float normalizedTime
+        {
+            get { return length > 0f ? time / length : 0f; }
+            set { time = value * length; }
+        }
+
+        // Playing until a Once/Clamp clip passes its end (or, backwards, its start).
+        internal bool Running(WrapMode ownerMode)
+        {
+            if (!m_Playing) return false;
+            WrapMode mode = wrapMode != WrapMode.Default ? wrapMode : ownerMode;
+            if (mode == WrapMode.Loop || mode == WrapMode.PingPong || mode == WrapMode.ClampForever) return true;
+            float t = time;
+            return m_Speed >= 0f ? t < length : t > 0f;
+        }
+    }
+
+    // Legacy animation: a state per clip; a name the art would have held gets a blank clip.
+    public class Animation : Behaviour, IEnumerable
+    {
+        public AnimationClip clip;
+        public WrapMode wrapMode = WrapMode.Default;
+        public bool playAutomatically = true;
+        readonly List<AnimationState> m_States = new List<AnimationState>();
+
+        public AnimationState this[string name] { get { return State(name); } }
+
+        AnimationState State(string name)
+        {
+            foreach (AnimationState s in m_States)
+                if (s.name == name) return s;
+            AnimationClip c = (object)clip != null && clip.name == name ? clip : AnimationClip.Blank(name);
+            AnimationState state = new AnimationState { name = name, clip = c };
+            m_States.Add(state);
+            return state;
+        }
+
+        public AnimationClip GetClip(string name) { return State(name).clip; }
+        public int GetClipCount() { return m_States.Count; }
+
+        public bool isPlaying
+        {
+            get
+            {
+                foreach (AnimationState s in m_States)
+                    if (s.Running(wrapMode)) return true;
+                return false;
+            }
+        }
+
+        public bool IsPlaying(string name)
+        {
+            foreach (AnimationState s in m_States)
+                if (s.name == name) return s.Running(wrapMode);
+            return false;
+        }
+
+        public bool Play()
+        {
+            if ((object)clip == null) return false;
+            return Play(clip.name);
+        }
+
+        // Stops the other states and plays this one from its start (or its end when running backwards).
+        public bool Play(string animation)
+        {
+            AnimationState state = State(animation);
+            foreach (AnimationState s in m_States)
+                if (s != state) s.enabled = false;
+            state.enabled = false;
+            state.time = state.speed >= 0f ? 0f : state.length;
+            state.enabled = true;
+            return true;
+        }
+
+        public void CrossFade(string animation) { Play(animation); }
+        public void CrossFade(string animation, float fadeLength) { Play(animation); }
+
+        public void Stop()
+        {
+            foreach (AnimationState s in m_States) { s.enabled = false; s.time = 0f; }
+        }
+
+        public void Stop(string name)
+        {
+            AnimationState s = State(name);
+            s.enabled = false;
+            s.time = 0f;
+        }
+
+        public IEnumerator GetEnumerator() { return m_States.GetEnumerator(); }
+    }
+}

@@ -1,0 +1,151 @@
+// Stand-in for UnityEngine.ParticleSystem: no particles are made; the system records its settings
+// and, on game time, when it plays, when it stops emitting (after startDelay + duration unless it
+// loops) and when its last particles would have died (startLifetime later). Play, Stop, Pause and
+// Clear act on the child systems too unless withChildren is false.
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    public class ParticleSystem : Component
+    {
+        public bool loop = true;
+        public float duration = 5f;
+        public float startLifetime = 5f;
+        public float startDelay;
+        public float startSpeed = 5f;
+        public float startSize = 1f;
+        public Color startColor = Color.white;
+        public bool playOnAwake = true;
+        public float simulationSpeed = 1f;
+        internal bool m_EmissionEnabled = true;
+        internal MinMaxCurve m_Rate = new MinMaxCurve(10f);
+
+        bool m_Playing;
+        bool m_Paused;
+        float m_PlayStart;          // game time Play began
+        float m_PausedElapsed;
+        float m_ParticlesEnd;       // game time the last emitted particle dies
+
+        public struct MinMaxCurve
+        {
+            public float constantMin;
+            public float constantMax;
+
+            public MinMaxCurve(float constant) { constantMin = constant; constantMax = constant; }
+            public MinMaxCurve(float min, float max) { constantMin = min; constantMax = max; }
+
+            public float constant { get { return constantMax; } set { constantMin = value; constantMax = value; } }
+
+            public static implicit operator MinMaxCurve(float constant) { return new MinMaxCurve(constant); }
+        }
+
+        public struct EmissionModule
+        {
+            internal ParticleSystem m_System;
+
+            public bool enabled
+            {
+                get { return m_System.m_EmissionEnabled; }
+                set { m_System.m_EmissionEnabled = value; }
+            }
+
+            public MinMaxCurve rate
+            {
+                get { return m_System.m_Rate; }
+                set { m_System.m_Rate = value; }
+            }
+
+            public MinMaxCurve rateOverTime
+            {
+                get { return m_System.m_Rate; }
+                set { m_System.m_Rate = value; }
+            }
+        }
+
+        public EmissionModule emission { get { return new EmissionModule { m_System = this }; } }
+
+        float Elapsed { get { return m_Paused ? m_PausedElapsed : (Time.time - m_PlayStart) * simulationSpeed; } }
+
+        // Emitting, or (not looping) still within its run plus the life of its last particles.
+        public bool isPlaying
+        {
+            get
+            {
+                if (!m_Playing || m_Paused) return false;
+                return loop || Elapsed < startDelay + duration + startLifetime;
+            }
+        }
+
+        public bool isPaused { get { return m_Playing && m_Paused; } }
+        public bool isStopped { get { return !isPlaying && !isPaused; } }
+
+        List<ParticleSystem> Systems(bool withChildren)
+        {
+            List<ParticleSystem> list = new List<ParticleSystem>();
+            if (withChildren) list.AddRange(GetComponentsInChildren<ParticleSystem>(true));
+            if (!list.Contains(this)) list.Insert(0, this);
+            return list;
+        }
+
+        public void Play() { Play(true); }
+        public void Play(bool withChildren)
+        {
+            foreach (ParticleSystem ps in Systems(withChildren)) ps.PlaySelf();
+        }
+
+        void PlaySelf()
+        {
+            if (m_Playing && m_Paused)
+            {
+                m_PlayStart = Time.time - m_PausedElapsed / simulationSpeed;
+                m_Paused = false;
+                return;
+            }
+            if (isPlaying) return;
+            m_Playing = true;
+            m_Paused = false;
+            m_PlayStart = Time.time;
+        }
+
+        public void Stop() { Stop(true); }
+        public void Stop(bool withChildren)
+        {
+            foreach (ParticleSystem ps in Systems(withChildren)) ps.StopSelf();
+        }
+
+        void StopSelf()
+        {
+            if (!m_Playing) return;
+            float lastEmission = m_PlayStart + (loop ? Elapsed : System.Math.Min(Elapsed, startDelay + duration)) / simulationSpeed;
+            if (m_EmissionEnabled && lastEmission > m_PlayStart + startDelay / simulationSpeed)
+                m_ParticlesEnd = System.Math.Max(m_ParticlesEnd, lastEmission + startLifetime / simulationSpeed);
+            m_Playing = false;
+            m_Paused = false;
+        }
+
+        public void Pause() { Pause(true); }
+        public void Pause(bool withChildren)
+        {
+            foreach (ParticleSystem ps in Systems(withChildren))
+            {
+                if (!ps.m_Playing || ps.m_Paused) continue;
+                ps.m_PausedElapsed = ps.Elapsed;
+                ps.m_Paused = true;
+            }
+        }
+
+        public void Clear() { Clear(true); }
+        public void Clear(bool withChildren)
+        {
+            foreach (ParticleSystem ps in Systems(withChildren)) ps.m_ParticlesEnd = 0f;
+        }
+
+        public bool IsAlive() { return IsAlive(true); }
+        public bool IsAlive(bool withChildren)
+        {
+            foreach (ParticleSystem ps in Systems(withChildren))
+                if (ps.isPlaying || ps.isPaused || Time.time < ps.m_ParticlesEnd) return true;
+            return false;
+        }
+    }
+}

@@ -1,0 +1,150 @@
+// Part of the engine stand-in (no Unity type): placeholders stand where the scene or the art would
+// have held an object. A scene root is a placeholder object; a script added to a placeholder gets
+// blank objects in its empty serialized fields of engine and library types (the types of this
+// Engine assembly; arrays and lists of them get empty ones); on a placeholder, Transform.Find
+// yields a blank child and GetComponent of an engine or library type a blank component. The
+// game's own scripts never appear here: only its code or a prefab view file puts them on objects.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Reflection;
+
+namespace UnityEngine
+{
+    public static class Placeholders
+    {
+        static readonly Dictionary<string, Type> s_EngineTypes = new Dictionary<string, Type>();
+        static int s_Depth;
+
+        // A new active placeholder root object in the scene (the host puts a scene's scripts on these).
+        public static GameObject NewObject(string name)
+        {
+            GameObject go = new GameObject(name);
+            go.m_Placeholder = true;
+            return go;
+        }
+
+        public static bool IsPlaceholder(GameObject go)
+        {
+            return (object)go != null && go.m_Placeholder;
+        }
+
+        internal static bool IsEngineType(Type type)
+        {
+            return type.Assembly == typeof(Object).Assembly;
+        }
+
+        // An engine or library type by simple name, or null.
+        internal static Type FindEngineType(string name)
+        {
+            Type type;
+            if (s_EngineTypes.TryGetValue(name, out type)) return type;
+            foreach (Type t in typeof(Object).Assembly.GetTypes())
+            {
+                if (t.Name == name && typeof(Object).IsAssignableFrom(t)) { type = t; break; }
+            }
+            s_EngineTypes[name] = type;
+            return type;
+        }
+
+        // A blank component of an engine or library type added to a placeholder object; null for the
+        // game's own types and for types that can not be added.
+        internal static Component BlankComponent(GameObject go, Type type)
+        {
+            if (!IsEngineType(type) || !typeof(Component).IsAssignableFrom(type) || type.IsAbstract) return null;
+            if (type == typeof(Component) || type == typeof(Behaviour) || type == typeof(MonoBehaviour) || type == typeof(Transform)) return null;
+            if (s_Depth > 8) return null;
+            s_Depth++;
+            try
+            {
+                return go.AddComponent(type);
+            }
+            finally
+            {
+                s_Depth--;
+            }
+        }
+
+        // Blank children along a path below a placeholder; the last one is returned.
+        internal static Transform BlankChild(Transform parent, string path)
+        {
+            Transform current = parent;
+            foreach (string part in path.Split('/'))
+            {
+                if (part.Length == 0) continue;
+                Transform next = current.FindRaw(part);
+                if ((object)next == null)
+                {
+                    GameObject child = new GameObject(part, false);
+                    child.m_Placeholder = true;
+                    child.layer = current.m_GameObject.layer;
+                    child.m_Transform.m_Parent = current;
+                    current.m_Children.Add(child.m_Transform);
+                    next = child.m_Transform;
+                }
+                current = next;
+            }
+            return current;
+        }
+
+        // A blank asset object (GameObject, component on a blank GameObject, material, texture,
+        // clip...) named after what was asked for; null when the type can not be made.
+        internal static Object BlankAsset(Type type, string name)
+        {
+            if (type == typeof(GameObject) || type == typeof(Object) || typeof(Component).IsAssignableFrom(type))
+            {
+                GameObject go = new GameObject(name, false);
+                go.m_IsAsset = true;
+                go.m_Placeholder = true;
+                if (type == typeof(GameObject) || type == typeof(Object)) return go;
+                if (type == typeof(Transform)) return go.m_Transform;
+                return BlankComponent(go, type);
+            }
+            if (type.IsAbstract || !typeof(Object).IsAssignableFrom(type)) return null;
+            Object obj = (Object)Object.CreateInstance(type);
+            obj.m_Name = name;
+            return obj;
+        }
+
+        // Fills a game script's empty serialized fields of engine types (see the top of this file).
+        internal static void FillFields(Component script)
+        {
+            if (IsEngineType(script.GetType())) return;
+            for (Type t = script.GetType(); t != null && !IsEngineType(t); t = t.BaseType)
+            {
+                foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                {
+                    if (!Object.IsSerializedField(f) || f.IsDefined(typeof(HideInInspector), true)) continue;
+                    object current = f.GetValue(script);
+                    if (current != null) continue;
+                    object blank = BlankFieldValue(script.m_GameObject, f.FieldType, f.Name);
+                    if (blank != null) f.SetValue(script, blank);
+                }
+            }
+        }
+
+        static object BlankFieldValue(GameObject owner, Type type, string fieldName)
+        {
+            if (type.IsArray)
+            {
+                Type element = type.GetElementType();
+                return typeof(Object).IsAssignableFrom(element) && IsEngineType(element) ? Array.CreateInstance(element, 0) : null;
+            }
+            if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>))
+            {
+                Type element = type.GetGenericArguments()[0];
+                return typeof(Object).IsAssignableFrom(element) && IsEngineType(element) ? Activator.CreateInstance(type) : null;
+            }
+            if (!typeof(Object).IsAssignableFrom(type) || !IsEngineType(type) || type == typeof(Object)) return null;
+            if (type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type))
+            {
+                Transform child = BlankChild(owner.m_Transform, fieldName);
+                SceneObjects.SyncActivation(child.m_GameObject);
+                if (type == typeof(GameObject)) return child.m_GameObject;
+                if (type == typeof(Transform)) return child;
+                return child.m_GameObject.GetComponent(type);
+            }
+            return BlankAsset(type, fieldName);
+        }
+    }
+}

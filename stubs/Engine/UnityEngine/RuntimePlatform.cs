@@ -1,0 +1,17 @@
+// Stand-in for UnityEngine.RuntimePlatform (the value Application.platform reports; written by eng2,
+// used by the core's Application).
+namespace UnityEngine
+{
+    public enum RuntimePlatform
+    {
+        OSXEditor = 0,
+        OSXPlayer = 1,
+        WindowsPlayer = 2,
+        WindowsEditor = 7,
+        IPhonePlayer = 8,
+        Android = 11,
+        LinuxPlayer = 13,
+        LinuxEditor = 16,
+        WebGLPlayer = 17
+    }
+}
