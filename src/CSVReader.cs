@@ -29,7 +29,7 @@ public class CSVReader
         TextAsset data = BYResourceManager.loadAsset(_csvName, isCommon) as TextAsset;
         if (data == null)
         {
-            Debug.LogError(string.Format("CSVReader: can't load file={0}", _csvName));
+            Debug.LogWarning(string.Format("CSVReader: no file={0}", _csvName));
             return;
         }
         StringReader reader = new StringReader(data.text);

@@ -10,7 +10,8 @@ public enum FarmMouseState {
     FeedCommon,
     FeedValuable, //珍贵
     FeedRarely, //稀有
-    FeedHighest //顶级
+    FeedHighest, //顶级
+    Normal = None
 }
 
 public class FishingFarmMaster : FishFarm_Socket {

@@ -37,7 +37,7 @@ public class HttpConnect
     }
 
     /// <summary>As HttpRequest, sending the kept session cookie.</summary>
-    public WWW HttpRequestWithSession(string url, WWWForm form)
+    public WWW HttpRequestWithSession(string url, WWWForm form = null)
     {
         Dictionary<string, string> headers = new Dictionary<string, string>();
         byte[] data = null;

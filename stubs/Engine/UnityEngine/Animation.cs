@@ -65,7 +65,6 @@ namespace UnityEngine
         public float normalizedTime { get; internal set; }
         public float length { get; internal set; }
         public float speed { get; internal set; }
-        public int shortNameHash { get { return m_Name != null ? Animator.StringToHash(m_Name) : 0; } }
         public bool IsName(string name) { return m_Name != null && m_Name == name; }
     }
 
@@ -80,7 +79,6 @@ namespace UnityEngine
         // A blank controller stands for the missing art one.
         public RuntimeAnimatorController runtimeAnimatorController = new RuntimeAnimatorController();
         public float speed = 1f;
-        public bool applyRootMotion;
 
         readonly Dictionary<string, object> m_Values = new Dictionary<string, object>();
         string m_State;
@@ -91,10 +89,7 @@ namespace UnityEngine
             get { return runtimeAnimatorController != null ? runtimeAnimatorController.parameters : new AnimatorControllerParameter[0]; }
         }
 
-        public static int StringToHash(string name) { return name.GetHashCode(); }
-
         public void SetTrigger(string name) { m_Values[name] = true; }
-        public void ResetTrigger(string name) { m_Values[name] = false; }
         public void SetBool(string name, bool value) { m_Values[name] = value; }
         public bool GetBool(string name) { object v; return m_Values.TryGetValue(name, out v) && v is bool && (bool)v; }
         public void SetInteger(string name, int value) { m_Values[name] = value; }
@@ -188,7 +183,6 @@ namespace UnityEngine
     {
         public AnimationClip clip;
         public WrapMode wrapMode = WrapMode.Default;
-        public bool playAutomatically = true;
         readonly List<AnimationState> m_States = new List<AnimationState>();
 
         public AnimationState this[string name] { get { return State(name); } }

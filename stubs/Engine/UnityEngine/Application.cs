@@ -14,7 +14,7 @@ namespace UnityEngine
 
         public static event LogCallback logMessageReceived;
 
-        static bool s_InLogCallback;
+        [ThreadStatic] static bool s_InLogCallback;
 
         public static string dataPath
         {

@@ -17,7 +17,6 @@ namespace UnityEngine
         public float volume = 1f;
         public float pitch = 1f;
         public bool loop;
-        public bool mute;
         public bool playOnAwake = true;
 
         bool m_Playing;
@@ -66,13 +65,6 @@ namespace UnityEngine
             if (!m_Playing || m_Paused) return;
             m_PausedAt = Time.time - m_Start;
             m_Paused = true;
-        }
-
-        public void UnPause()
-        {
-            if (!m_Paused) return;
-            m_Start = Time.time - m_PausedAt;
-            m_Paused = false;
         }
 
         public void PlayOneShot(AudioClip clip) { PlayOneShot(clip, 1f); }

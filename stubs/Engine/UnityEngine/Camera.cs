@@ -27,9 +27,7 @@ namespace UnityEngine
         public float depth;
         public int cullingMask = -1;
         public CameraClearFlags clearFlags = CameraClearFlags.Skybox;
-        public Color backgroundColor = new Color(0.19f, 0.3f, 0.47f, 0f);
         public bool useOcclusionCulling = true;
-        public RenderTexture targetTexture;
         public Rect rect = new Rect(0f, 0f, 1f, 1f);
         float m_Aspect = -1f;
 
@@ -73,7 +71,6 @@ namespace UnityEngine
             set { rect = new Rect(value.x / Screen.width, value.y / Screen.height, value.width / Screen.width, value.height / Screen.height); }
         }
         public int pixelWidth { get { return (int)Math.Round(pixelRect.width); } }
-        public int pixelHeight { get { return (int)Math.Round(pixelRect.height); } }
 
         public float aspect
         {

@@ -83,8 +83,6 @@ namespace UnityEngine
         public static bool operator !=(Object x, Object y) { return !CompareBaseObjects(x, y); }
         public static implicit operator bool(Object exists) { return !CompareBaseObjects(exists, null); }
 
-        internal bool IsAlive { get { return !m_Destroyed; } }
-
         // ---- Destroy ----
 
         public static void Destroy(Object obj) { Destroy(obj, 0f); }

@@ -12,11 +12,8 @@ namespace UnityEngine
         public float duration = 5f;
         public float startLifetime = 5f;
         public float startDelay;
-        public float startSpeed = 5f;
-        public float startSize = 1f;
         public Color startColor = Color.white;
         public bool playOnAwake = true;
-        public float simulationSpeed = 1f;
         internal bool m_EmissionEnabled = true;
         internal MinMaxCurve m_Rate = new MinMaxCurve(10f);
 
@@ -28,13 +25,9 @@ namespace UnityEngine
 
         public struct MinMaxCurve
         {
-            public float constantMin;
             public float constantMax;
 
-            public MinMaxCurve(float constant) { constantMin = constant; constantMax = constant; }
-            public MinMaxCurve(float min, float max) { constantMin = min; constantMax = max; }
-
-            public float constant { get { return constantMax; } set { constantMin = value; constantMax = value; } }
+            public MinMaxCurve(float constant) { constantMax = constant; }
 
             public static implicit operator MinMaxCurve(float constant) { return new MinMaxCurve(constant); }
         }
@@ -54,17 +47,11 @@ namespace UnityEngine
                 get { return m_System.m_Rate; }
                 set { m_System.m_Rate = value; }
             }
-
-            public MinMaxCurve rateOverTime
-            {
-                get { return m_System.m_Rate; }
-                set { m_System.m_Rate = value; }
-            }
         }
 
         public EmissionModule emission { get { return new EmissionModule { m_System = this }; } }
 
-        float Elapsed { get { return m_Paused ? m_PausedElapsed : (Time.time - m_PlayStart) * simulationSpeed; } }
+        float Elapsed { get { return m_Paused ? m_PausedElapsed : Time.time - m_PlayStart; } }
 
         // Emitting, or (not looping) still within its run plus the life of its last particles.
         public bool isPlaying
@@ -75,9 +62,6 @@ namespace UnityEngine
                 return loop || Elapsed < startDelay + duration + startLifetime;
             }
         }
-
-        public bool isPaused { get { return m_Playing && m_Paused; } }
-        public bool isStopped { get { return !isPlaying && !isPaused; } }
 
         List<ParticleSystem> Systems(bool withChildren)
         {
@@ -97,7 +81,7 @@ namespace UnityEngine
         {
             if (m_Playing && m_Paused)
             {
-                m_PlayStart = Time.time - m_PausedElapsed / simulationSpeed;
+                m_PlayStart = Time.time - m_PausedElapsed;
                 m_Paused = false;
                 return;
             }
@@ -116,9 +100,9 @@ namespace UnityEngine
         void StopSelf()
         {
             if (!m_Playing) return;
-            float lastEmission = m_PlayStart + (loop ? Elapsed : System.Math.Min(Elapsed, startDelay + duration)) / simulationSpeed;
-            if (m_EmissionEnabled && lastEmission > m_PlayStart + startDelay / simulationSpeed)
-                m_ParticlesEnd = System.Math.Max(m_ParticlesEnd, lastEmission + startLifetime / simulationSpeed);
+            float lastEmission = m_PlayStart + (loop ? Elapsed : System.Math.Min(Elapsed, startDelay + duration));
+            if (m_EmissionEnabled && lastEmission > m_PlayStart + startDelay)
+                m_ParticlesEnd = System.Math.Max(m_ParticlesEnd, lastEmission + startLifetime);
             m_Playing = false;
             m_Paused = false;
         }
@@ -144,7 +128,7 @@ namespace UnityEngine
         public bool IsAlive(bool withChildren)
         {
             foreach (ParticleSystem ps in Systems(withChildren))
-                if (ps.isPlaying || ps.isPaused || Time.time < ps.m_ParticlesEnd) return true;
+                if (ps.isPlaying || (ps.m_Playing && ps.m_Paused) || Time.time < ps.m_ParticlesEnd) return true;
             return false;
         }
     }

@@ -144,41 +144,24 @@ namespace UnityEngine
     public struct ContactPoint
     {
         public Vector3 point { get; set; }
-        public Vector3 normal { get; set; }
-        public Collider thisCollider { get; set; }
-        public Collider otherCollider { get; set; }
     }
 
+    // What OnCollisionEnter receives; no collisions are simulated here.
     public class Collision
     {
         public ContactPoint[] contacts { get; set; } = new ContactPoint[0];
-        public Collider collider { get; set; }
-        public Vector3 relativeVelocity { get; set; }
-        public GameObject gameObject { get { return (object)collider != null ? collider.gameObject : null; } }
-        public Transform transform { get { return (object)collider != null ? collider.transform : null; } }
     }
 
     public static class Physics
     {
         public const int IgnoreRaycastLayer = 4;
         public const int DefaultRaycastLayers = ~IgnoreRaycastLayer;
-        public const int AllLayers = -1;
 
         public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance, int layerMask)
         {
             RaycastHit[] hits = RaycastAll(ray, maxDistance, layerMask);
             hitInfo = hits.Length > 0 ? hits[0] : new RaycastHit();
             return hits.Length > 0;
-        }
-
-        public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance)
-        {
-            return Raycast(ray, out hitInfo, maxDistance, DefaultRaycastLayers);
-        }
-
-        public static bool Raycast(Ray ray, out RaycastHit hitInfo)
-        {
-            return Raycast(ray, out hitInfo, float.PositiveInfinity, DefaultRaycastLayers);
         }
 
         public static RaycastHit[] RaycastAll(Ray ray, float maxDistance)
@@ -212,33 +195,10 @@ namespace UnityEngine
             "Fish", "Island", "Seat", "RenWu", "Packet", "UI2"
         };
 
-        int m_Mask;
-
-        public int value { get { return m_Mask; } set { m_Mask = value; } }
-
-        public static implicit operator int(LayerMask mask) { return mask.m_Mask; }
-        public static implicit operator LayerMask(int intVal) { LayerMask m; m.m_Mask = intVal; return m; }
-
         public static int NameToLayer(string layerName)
         {
             if (string.IsNullOrEmpty(layerName)) return -1;
             return Array.IndexOf(s_Names, layerName);
-        }
-
-        public static string LayerToName(int layer)
-        {
-            return layer >= 0 && layer < s_Names.Length ? s_Names[layer] : "";
-        }
-
-        public static int GetMask(params string[] layerNames)
-        {
-            int mask = 0;
-            foreach (string name in layerNames)
-            {
-                int layer = NameToLayer(name);
-                if (layer >= 0) mask |= 1 << layer;
-            }
-            return mask;
         }
     }
 }

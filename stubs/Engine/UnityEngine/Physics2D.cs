@@ -53,27 +53,9 @@ namespace UnityEngine
     {
         List<Vector2[]> m_Paths = new List<Vector2[]>();
 
-        public int pathCount
-        {
-            get { return m_Paths.Count; }
-            set
-            {
-                while (m_Paths.Count < value) m_Paths.Add(new Vector2[0]);
-                if (m_Paths.Count > value) m_Paths.RemoveRange(value, m_Paths.Count - value);
-            }
-        }
-
-        public Vector2[] points
-        {
-            get { return m_Paths.Count > 0 ? (Vector2[])m_Paths[0].Clone() : new Vector2[0]; }
-            set { m_Paths.Clear(); m_Paths.Add((Vector2[])value.Clone()); }
-        }
-
-        public Vector2[] GetPath(int index) { return (Vector2[])m_Paths[index].Clone(); }
-
         public void SetPath(int index, Vector2[] points)
         {
-            if (index >= m_Paths.Count) pathCount = index + 1;
+            while (m_Paths.Count <= index) m_Paths.Add(new Vector2[0]);
             m_Paths[index] = (Vector2[])points.Clone();
         }
 

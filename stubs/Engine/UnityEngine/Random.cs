@@ -42,26 +42,5 @@ namespace UnityEngine
                 return new Vector2((float)(Math.Cos(angle) * radius), (float)(Math.Sin(angle) * radius));
             }
         }
-
-        public static Vector3 onUnitSphere
-        {
-            get
-            {
-                double z = rng.NextDouble() * 2.0 - 1.0;
-                double angle = rng.NextDouble() * Math.PI * 2.0;
-                double r = Math.Sqrt(1.0 - z * z);
-                return new Vector3((float)(r * Math.Cos(angle)), (float)(r * Math.Sin(angle)), (float)z);
-            }
-        }
-
-        public static Vector3 insideUnitSphere
-        {
-            get { return onUnitSphere * (float)Math.Pow(rng.NextDouble(), 1.0 / 3.0); }
-        }
-
-        public static Quaternion rotation
-        {
-            get { return Quaternion.Euler(Range(0f, 360f), Range(0f, 360f), Range(0f, 360f)); }
-        }
     }
 }

@@ -66,8 +66,6 @@ namespace UnityEngine
 
         public Color color { get { return GetColor("_Color"); } set { SetColor("_Color", value); } }
         public Texture mainTexture { get { return GetTexture("_MainTex"); } set { SetTexture("_MainTex", value); } }
-        public Vector2 mainTextureOffset { get { return GetTextureOffset("_MainTex"); } set { SetTextureOffset("_MainTex", value); } }
-        public Vector2 mainTextureScale { get { return GetTextureScale("_MainTex"); } set { SetTextureScale("_MainTex", value); } }
 
         public bool HasProperty(string name) { return m_Properties.ContainsKey(name); }
         public bool HasProperty(int nameID) { return HasProperty(Shader.IdToName(nameID) ?? ""); }
@@ -89,15 +87,10 @@ namespace UnityEngine
         public int GetInt(string name) { return (int)GetFloat(name); }
         public void SetVector(string name, Vector4 value) { m_Properties[name] = value; }
         public void SetVector(int nameID, Vector4 value) { SetVector(Shader.IdToName(nameID), value); }
-        public Vector4 GetVector(string name) { return Get(name, new Vector4()); }
         public void SetTexture(string name, Texture value) { m_Properties[name] = value; }
         public Texture GetTexture(string name) { return Get<Texture>(name, null); }
         public void SetTextureOffset(string name, Vector2 value) { m_Properties[name + "_ST.offset"] = value; m_Properties[name] = GetTexture(name); }
         public Vector2 GetTextureOffset(string name) { return Get(name + "_ST.offset", Vector2.zero); }
-        public void SetTextureScale(string name, Vector2 value) { m_Properties[name + "_ST.scale"] = value; m_Properties[name] = GetTexture(name); }
-        public Vector2 GetTextureScale(string name) { return Get(name + "_ST.scale", Vector2.one); }
-
-        public void CopyPropertiesFromMaterial(Material mat) { m_Properties = new Dictionary<string, object>(mat.m_Properties); }
     }
 
     public enum TextureWrapMode
@@ -153,8 +146,6 @@ namespace UnityEngine
 
     public class Mesh : Object
     {
-        public Vector3[] vertices = new Vector3[0];
-        public int[] triangles = new int[0];
         public Bounds bounds;
     }
 
@@ -183,8 +174,6 @@ namespace UnityEngine
     public class Renderer : Component
     {
         public bool enabled = true;
-        public int sortingOrder;
-        public string sortingLayerName = "Default";
         public int lightmapIndex = -1;
         public Vector4 lightmapScaleOffset = new Vector4(1f, 1f, 0f, 0f);
         Material[] m_Materials = new Material[0];
@@ -281,23 +270,9 @@ namespace UnityEngine
     public class LineRenderer : Renderer
     {
         Vector3[] m_Positions = new Vector3[2];
-        public bool useWorldSpace = true;
-        public float startWidth = 1f;
-        public float endWidth = 1f;
-        public Color startColor = Color.white;
-        public Color endColor = Color.white;
 
-        public int positionCount
-        {
-            get { return m_Positions.Length; }
-            set { Array.Resize(ref m_Positions, Math.Max(0, value)); }
-        }
-
-        public void SetVertexCount(int count) { positionCount = count; }
         public void SetPosition(int index, Vector3 position) { m_Positions[index] = position; }
         public Vector3 GetPosition(int index) { return m_Positions[index]; }
-        public void SetWidth(float start, float end) { startWidth = start; endWidth = end; }
-        public void SetColors(Color start, Color end) { startColor = start; endColor = end; }
     }
 
     public class TextMesh : Component

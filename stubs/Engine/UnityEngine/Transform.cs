@@ -1,6 +1,6 @@
-// Stand-in for UnityEngine.Transform: the object tree (parent, children, sibling order, Find by
-// name or path) and local/world position, rotation and scale with real math. On a placeholder
-// object, Find/FindChild hand out a blank child where the scene would have had one.
+// Stand-in for UnityEngine.Transform: the object tree (parent, children, Find by name or path)
+// and local/world position, rotation and scale with real math. On a placeholder object,
+// Find/FindChild hand out a blank child where the scene would have had one.
 using System;
 using System.Collections;
 using System.Collections.Generic;

@@ -57,15 +57,6 @@ namespace UnityEngine
             float dot = Mathf.Clamp(Dot(from, to) / denom, -1f, 1f);
             return (float)Math.Acos(dot) * Mathf.Rad2Deg;
         }
-        public static float SignedAngle(Vector2 from, Vector2 to)
-        {
-            float sign = Math.Sign(from.x * to.y - from.y * to.x);
-            return Angle(from, to) * (sign == 0f ? 1f : sign);
-        }
-        public static Vector2 ClampMagnitude(Vector2 vector, float maxLength)
-        {
-            return vector.sqrMagnitude > maxLength * maxLength ? vector.normalized * maxLength : vector;
-        }
 
         public static Vector2 operator +(Vector2 a, Vector2 b) { return new Vector2(a.x + b.x, a.y + b.y); }
         public static Vector2 operator -(Vector2 a, Vector2 b) { return new Vector2(a.x - b.x, a.y - b.y); }

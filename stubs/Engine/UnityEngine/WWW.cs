@@ -1,12 +1,14 @@
 // Stand-in for UnityEngine.WWW and WWWForm: real HTTP through System.Net.Http.HttpClient. WWW(url)
-// GETs, WWW(url, form) POSTs the form, WWW(url, data, headers) POSTs data (GETs when data is null).
-// isDone turns true when the whole response arrived (a coroutine that yields a WWW waits for it);
+// GETs, WWW(url, form) POSTs the form (form-urlencoded), WWW(url, data, headers) POSTs data
+// (GETs when data is null).
+// isDone turns true when the whole response arrived (a coroutine that yields a WWW waits for it).
+// Asking isDone waits for the response (at most 30 s, then the request fails with a timeout), so
+// a request ends on the same frame in every run however fast the server answers.
 // text, bytes, error, responseHeaders (names upper-cased, as Unity gives them; repeated
 // Set-Cookie lines joined by '\n') are read after that. texture is a blank Texture2D: images are
 // not decoded here.
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Net;
 using System.Net.Http;
 using System.Text;
@@ -15,44 +17,21 @@ using System.Threading.Tasks;
 
 namespace UnityEngine
 {
+    // Fields sent form-urlencoded, UTF-8, in the order they were added.
     public class WWWForm
     {
-        readonly List<string> m_Names = new List<string>();
-        readonly List<byte[]> m_Values = new List<byte[]>();
-        readonly List<string> m_FileNames = new List<string>();
-        readonly List<string> m_Types = new List<string>();
-        bool m_Multipart;
-        readonly string m_Boundary = "----UnityBoundary" + Guid.NewGuid().ToString("N").Substring(0, 16);
+        readonly List<KeyValuePair<string, string>> m_Fields = new List<KeyValuePair<string, string>>();
 
-        public void AddField(string fieldName, string value) { AddField(fieldName, value, Encoding.UTF8); }
-
-        public void AddField(string fieldName, string value, Encoding e)
-        {
-            m_Names.Add(fieldName);
-            m_Values.Add(e.GetBytes(value ?? ""));
-            m_FileNames.Add(null);
-            m_Types.Add("text/plain; charset=\"utf-8\"");
-        }
+        public void AddField(string fieldName, string value) { m_Fields.Add(new KeyValuePair<string, string>(fieldName, value ?? "")); }
 
         public void AddField(string fieldName, int i) { AddField(fieldName, i.ToString()); }
-
-        public void AddBinaryData(string fieldName, byte[] contents) { AddBinaryData(fieldName, contents, "file.dat", "application/octet-stream"); }
-
-        public void AddBinaryData(string fieldName, byte[] contents, string fileName, string mimeType)
-        {
-            m_Multipart = true;
-            m_Names.Add(fieldName);
-            m_Values.Add(contents);
-            m_FileNames.Add(fileName ?? "file.dat");
-            m_Types.Add(mimeType ?? "application/octet-stream");
-        }
 
         public Dictionary<string, string> headers
         {
             get
             {
                 Dictionary<string, string> h = new Dictionary<string, string>();
-                h["Content-Type"] = m_Multipart ? "multipart/form-data; boundary=\"" + m_Boundary + "\"" : "application/x-www-form-urlencoded";
+                h["Content-Type"] = "application/x-www-form-urlencoded";
                 return h;
             }
         }
@@ -61,35 +40,15 @@ namespace UnityEngine
         {
             get
             {
-                MemoryStream stream = new MemoryStream();
-                if (m_Multipart)
+                StringBuilder body = new StringBuilder();
+                foreach (KeyValuePair<string, string> pair in m_Fields)
                 {
-                    for (int i = 0; i < m_Names.Count; i++)
-                    {
-                        StringBuilder part = new StringBuilder();
-                        part.Append("--").Append(m_Boundary).Append("\r\n");
-                        part.Append("Content-Disposition: form-data; name=\"").Append(m_Names[i]).Append('"');
-                        if (m_FileNames[i] != null) part.Append("; filename=\"").Append(m_FileNames[i]).Append('"');
-                        part.Append("\r\nContent-Type: ").Append(m_Types[i]).Append("\r\n\r\n");
-                        Write(stream, Encoding.UTF8.GetBytes(part.ToString()));
-                        Write(stream, m_Values[i]);
-                        Write(stream, Encoding.UTF8.GetBytes("\r\n"));
-                    }
-                    Write(stream, Encoding.UTF8.GetBytes("--" + m_Boundary + "--\r\n"));
+                    if (body.Length > 0) body.Append('&');
+                    body.Append(WebUtility.UrlEncode(pair.Key)).Append('=').Append(WebUtility.UrlEncode(pair.Value));
                 }
-                else
-                {
-                    for (int i = 0; i < m_Names.Count; i++)
-                    {
-                        if (i > 0) stream.WriteByte((byte)'&');
-                        Write(stream, Encoding.UTF8.GetBytes(WebUtility.UrlEncode(m_Names[i]) + "=" + WebUtility.UrlEncode(Encoding.UTF8.GetString(m_Values[i]))));
-                    }
-                }
-                return stream.ToArray();
+                return Encoding.UTF8.GetBytes(body.ToString());
             }
         }
-
-        static void Write(MemoryStream stream, byte[] bytes) { stream.Write(bytes, 0, bytes.Length); }
     }
 
     public class WWW : IDisposable
@@ -97,6 +56,7 @@ namespace UnityEngine
         static readonly HttpClient s_Client = new HttpClient(new HttpClientHandler { UseCookies = false, UseProxy = false });
 
         readonly CancellationTokenSource m_Cancel = new CancellationTokenSource();
+        readonly ManualResetEventSlim m_Finished = new ManualResetEventSlim(false);
         volatile bool m_Done;
         byte[] m_Bytes = new byte[0];
         string m_Error;
@@ -108,8 +68,6 @@ namespace UnityEngine
         public WWW(string url) : this(url, (byte[])null, null) { }
 
         public WWW(string url, WWWForm form) : this(url, form.data, form.headers) { }
-
-        public WWW(string url, byte[] postData) : this(url, postData, null) { }
 
         public WWW(string url, byte[] postData, Dictionary<string, string> headers)
         {
@@ -183,10 +141,22 @@ namespace UnityEngine
             if (headers != null) m_ResponseHeaders = headers;
             m_Error = error;
             m_Done = true;
+            m_Finished.Set();
         }
 
-        public bool isDone { get { return m_Done; } }
-        public float progress { get { return m_Done ? 1f : 0f; } }
+        public bool isDone
+        {
+            get
+            {
+                if (!m_Done && !m_Finished.Wait(TimeSpan.FromSeconds(30)))
+                {
+                    m_Cancel.Cancel();
+                    m_Finished.Wait();
+                    if (m_Error == "Aborted") m_Error = "Request timeout";
+                }
+                return m_Done;
+            }
+        }
         public string error { get { return m_Done ? m_Error : null; } }
         public byte[] bytes { get { return m_Done ? m_Bytes : new byte[0]; } }
         public string text { get { return m_Done ? Encoding.UTF8.GetString(m_Bytes) : ""; } }
