@@ -20,12 +20,8 @@ public class BootTests
         Application.logMessageReceived += onLog;
         try
         {
-            // The host's Player class shares its name with the game's Player, so it is reached
-            // through the host's assembly.
-            Type host = typeof(Program).Assembly.GetType("Player");
-            host.GetMethod("Start").Invoke(null, new object[] { "Startup", new[] { "platform=PlatformOffline" } });
-            Func<bool> atLogin = () => SceneManager.GetActiveScene().name == "FKBY_Login";
-            bool reached = (bool)host.GetMethod("RunUntil").Invoke(null, new object[] { atLogin, 1000 });
+            UnityPlayer.Start("Startup", new[] { "platform=PlatformOffline" });
+            bool reached = UnityPlayer.RunUntil(() => SceneManager.GetActiveScene().name == "FKBY_Login", 1000);
 
             Assert.True(reached, "Startup did not reach FKBY_Login: " + string.Join("; ", errors));
             Assert.Equal("FKBY_Login", SceneManager.GetActiveScene().name);

@@ -130,8 +130,12 @@ namespace UnityEngine
             GameObject go = target as GameObject;
             if ((object)go == null && target is Component) go = ((Component)target).m_GameObject;
             if ((object)go == null) return;
-            // Kept with its root: the whole root object survives scene loads.
-            go.transform.root.m_GameObject.m_KeepOnLoad = true;
+            if ((object)go.transform.parent != null)
+            {
+                Debug.LogWarning("DontDestroyOnLoad only works for root GameObjects or components on root GameObjects.");
+                return;
+            }
+            go.m_KeepOnLoad = true;
         }
 
         // ---- Instantiate ----

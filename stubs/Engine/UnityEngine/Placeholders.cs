@@ -136,11 +136,13 @@ namespace UnityEngine
                 return typeof(Object).IsAssignableFrom(element) && IsEngineType(element) ? Activator.CreateInstance(type) : null;
             }
             if (!typeof(Object).IsAssignableFrom(type) || !IsEngineType(type) || type == typeof(Object)) return null;
-            if (type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type))
+            // A GameObject the scene would have held is a root object of its own; a component is a
+            // blank child of the script's object.
+            if (type == typeof(GameObject)) return NewObject(fieldName);
+            if (typeof(Component).IsAssignableFrom(type))
             {
                 Transform child = BlankChild(owner.m_Transform, fieldName);
                 SceneObjects.SyncActivation(child.m_GameObject);
-                if (type == typeof(GameObject)) return child.m_GameObject;
                 if (type == typeof(Transform)) return child;
                 return child.m_GameObject.GetComponent(type);
             }
