@@ -74,7 +74,7 @@ public class Personal : ModuleBase
             UIHelper.HideProgressHUD();
             if (result.resultType == HttpResult.ResultType.Sucess)
             {
-                // Only the nickname is sent; the labels are then refreshed from the cached user.
+                // The cached user takes the new nickname and the rename's cost; the labels are then refreshed from it.
                 UpdateNickNameSucess(_nickname, 10000);
                 ZentezaUser euser = ZentezaUser.Instance;
                 nickName.text = euser.nickname;
@@ -157,6 +157,8 @@ public class Personal : ModuleBase
     //修改昵称成功结果
     private void UpdateNickNameSucess(string nickname,int expense)
     {
+        ZentezaUser.Instance.nickname = nickname;
+        ZentezaUser.Instance.bagMoney = (long.Parse(ZentezaUser.Instance.bagMoney) - expense).ToString();
     }
 
     public void ButtonPersonalHandle(GameObject go)

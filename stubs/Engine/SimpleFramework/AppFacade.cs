@@ -1,6 +1,7 @@
 // Stand-in for SimpleFramework's AppFacade (global namespace, as in the framework): the registry of
 // the framework's managers by name. StartUp makes them on the framework's GameManager object: the
-// Lua script manager (LuaScriptMgr), the ResourceManager and the GameManager.
+// Lua script manager (LuaScriptMgr), the ResourceManager and the GameManager. A PlayerLoop.Reset
+// forgets them (closing the Lua state) and clears GameManager's flags, so the next run starts clean.
 using System.Collections.Generic;
 using UnityEngine;
 using SimpleFramework.Manager;
@@ -18,9 +19,22 @@ public class AppFacade
 			if (instance == null)
 			{
 				instance = new AppFacade();
+				PlayerLoop.Resetting += Reset;
 			}
 			return instance;
 		}
+	}
+
+	static void Reset()
+	{
+		LuaScriptMgr luaManager = instance.GetManager<LuaScriptMgr>("LuaScriptMgr");
+		if (luaManager != null)
+		{
+			luaManager.Destroy();
+		}
+		instance.managers.Clear();
+		GameManager._IsExtractCompleted = false;
+		GameManager._IsUpdateCompleted = false;
 	}
 
 	/// <summary>Makes the managers on gameManager (the framework's start-up command).</summary>

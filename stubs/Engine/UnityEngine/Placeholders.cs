@@ -1,7 +1,8 @@
 // Part of the engine stand-in (no Unity type): placeholders stand where the scene or the art would
 // have held an object. A scene root is a placeholder object; a script added to a placeholder gets
 // blank objects in its empty serialized fields of engine and library types (the types of this
-// Engine assembly; arrays and lists of them get empty ones); on a placeholder, Transform.Find
+// Engine assembly; arrays and lists of them get empty ones; [Serializable] classes of the game are
+// made and filled the same way, as Unity's serializer makes them); on a placeholder, Transform.Find
 // yields a blank child and GetComponent of an engine or library type a blank component. The
 // game's own scripts never appear here: only its code or a prefab view file puts them on objects.
 using System;
@@ -22,6 +23,26 @@ namespace UnityEngine
             GameObject go = new GameObject(name);
             go.m_Placeholder = true;
             return go;
+        }
+
+        // The objects a scene held, from a view file (see PrefabViews): a root in the scene, left
+        // inactive for the host to activate, whose objects are all placeholders, so the view names
+        // only the game's scripts, their wiring and what the code counts on.
+        public static GameObject NewObjects(string file)
+        {
+            GameObject root = PrefabViews.Load(file);
+            root.m_IsAsset = false;
+            root.m_ActiveSelf = false;
+            MarkPlaceholders(root);
+            SceneObjects.AddRoot(root);
+            return root;
+        }
+
+        static void MarkPlaceholders(GameObject go)
+        {
+            go.m_Placeholder = true;
+            foreach (Component c in go.m_Components.ToArray()) FillFields(c);
+            foreach (Transform child in go.m_Transform.m_Children) MarkPlaceholders(child.m_GameObject);
         }
 
         public static bool IsPlaceholder(GameObject go)
@@ -110,15 +131,21 @@ namespace UnityEngine
         internal static void FillFields(Component script)
         {
             if (IsEngineType(script.GetType())) return;
-            for (Type t = script.GetType(); t != null && !IsEngineType(t); t = t.BaseType)
+            FillFields(script.m_GameObject, script);
+        }
+
+        // The fields of a script or of a [Serializable] class held by one, on the owner object.
+        static void FillFields(GameObject owner, object target)
+        {
+            for (Type t = target.GetType(); t != null && !IsEngineType(t) && t != typeof(object); t = t.BaseType)
             {
                 foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
                     if (!Object.IsSerializedField(f) || f.IsDefined(typeof(HideInInspector), true)) continue;
-                    object current = f.GetValue(script);
+                    object current = f.GetValue(target);
                     if (current != null) continue;
-                    object blank = BlankFieldValue(script.m_GameObject, f.FieldType, f.Name);
-                    if (blank != null) f.SetValue(script, blank);
+                    object blank = BlankFieldValue(owner, f.FieldType, f.Name);
+                    if (blank != null) f.SetValue(target, blank);
                 }
             }
         }
@@ -134,6 +161,16 @@ namespace UnityEngine
             {
                 Type element = type.GetGenericArguments()[0];
                 return typeof(Object).IsAssignableFrom(element) && IsEngineType(element) ? Activator.CreateInstance(type) : null;
+            }
+            // A [Serializable] class of the game is made and filled as Unity's serializer makes it.
+            if (!typeof(Object).IsAssignableFrom(type) && type.IsClass && type.IsSerializable && !type.IsAbstract
+                && !IsEngineType(type) && type.Assembly != typeof(string).Assembly && !typeof(Delegate).IsAssignableFrom(type) && s_Depth <= 8)
+            {
+                object instance = Object.CreateInstance(type);
+                s_Depth++;
+                try { FillFields(owner, instance); }
+                finally { s_Depth--; }
+                return instance;
             }
             if (!typeof(Object).IsAssignableFrom(type) || !IsEngineType(type) || type == typeof(Object)) return null;
             // A GameObject the scene would have held is a root object of its own; a component is a
