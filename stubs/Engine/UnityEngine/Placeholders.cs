@@ -26,23 +26,24 @@ namespace UnityEngine
         }
 
         // The objects a scene held, from a view file (see PrefabViews): a root in the scene, left
-        // inactive for the host to activate, whose objects are all placeholders, so the view names
-        // only the game's scripts, their wiring and what the code counts on.
+        // inactive for the host to activate, whose objects are placeholders unless the view says
+        // placeholder=false, so the view names only the game's scripts, their wiring and what the
+        // code counts on.
         public static GameObject NewObjects(string file)
         {
-            GameObject root = PrefabViews.Load(file);
+            GameObject root = PrefabViews.Load(file, true);
             root.m_IsAsset = false;
             root.m_ActiveSelf = false;
-            MarkPlaceholders(root);
+            FillFieldsBelow(root);
             SceneObjects.AddRoot(root);
             return root;
         }
 
-        static void MarkPlaceholders(GameObject go)
+        static void FillFieldsBelow(GameObject go)
         {
-            go.m_Placeholder = true;
-            foreach (Component c in go.m_Components.ToArray()) FillFields(c);
-            foreach (Transform child in go.m_Transform.m_Children) MarkPlaceholders(child.m_GameObject);
+            if (go.m_Placeholder)
+                foreach (Component c in go.m_Components.ToArray()) FillFields(c);
+            foreach (Transform child in go.m_Transform.m_Children) FillFieldsBelow(child.m_GameObject);
         }
 
         public static bool IsPlaceholder(GameObject go)
