@@ -437,7 +437,7 @@ public class BoardControl : Game
         if (GlobalSCMJ.IsPcPlatform) {
             Application.Quit();
         } else {
-            UIHelperSCMJ.ShowMessage(errorInfo, 1f);
+            UIHelper.ShowMessage(errorInfo, 1f);
             // The short delay lets the message show before leaving the table.
             Invoke("BackHall", 0.2f);
         }

@@ -905,7 +905,7 @@ public class MessageProcessor : MonoBehaviour {
 	}
 
 	private void ProcessRollNomoney(JSONObject messageObj) {
-		UIHelperSCMJ.ShowMessage("欢豆乐大于房间限制，才可进行小游戏", 3);
+		UIHelper.ShowMessage("欢豆乐大于房间限制，才可进行小游戏", 3);
 		SlotMachine.Instance.Reset();
 	}
 

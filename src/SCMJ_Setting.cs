@@ -204,7 +204,7 @@ public class SCMJ_Setting : MonoBehaviour
     /// </summary>
     IEnumerator DoClickTui()
     {
-        UIHelperSCMJ.ShowProgressHUD();
+        UIHelper.ShowProgressHUD();
         WWWForm form = new WWWForm();
         WWW wwwWithSession = HttpConnect.Instance.HttpRequestWithSession(ConnectDefine.CHANGE_AGENT_URL, form);
         yield return wwwWithSession;

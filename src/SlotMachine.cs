@@ -737,7 +737,7 @@ public class SlotMachine : MonoBehaviour
         }
         else
         {
-            UIHelperSCMJ.ShowMessage("滚动过程中不能改变押分", 1f);
+            UIHelper.ShowMessage("滚动过程中不能改变押分", 1f);
         }
     }
     /// <summary>

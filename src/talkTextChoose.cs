@@ -40,7 +40,7 @@ public class talkTextChoose : MonoBehaviour
         }
         else
         {
-            UIHelperSCMJ.ShowMessage("休息一下再发吧", 1);
+            UIHelper.ShowMessage("休息一下再发吧", 1);
         }
     }
 

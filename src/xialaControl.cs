@@ -98,7 +98,7 @@ public class xialaControl : MonoBehaviour
         // skipped.
         if (BoardControl.Instance.Players[0].HuEd)
         {
-            UIHelperSCMJ.ShowMessage("胡牌后自动进入托管", 1f);
+            UIHelper.ShowMessage("胡牌后自动进入托管", 1f);
             Up();
         }
         else
