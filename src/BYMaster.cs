@@ -1921,6 +1921,7 @@ public class BYMaster : Game
             if (Global.Test)
                 pathId = "1";
 
+            FishPathManager.loadScenePath("Solo" + pathId);
             FishPathManager.getPathWithID("Solo" + pathId, pathType, soles, (GameObject go) =>
             {
                 AddPathToList(go);

@@ -458,7 +458,7 @@ public class BYRoomServer : MonoBehaviour
 
     /// <summary>
     /// Each desk entry is [id, true, four seats, false]; an occupied seat is [0, random 1 to 17]
-    /// and an empty one is [].
+    /// and an empty one is null (the desk hall takes any array for a taken seat).
     /// </summary>
     public JSONObject getRoomData()
     {
@@ -481,7 +481,7 @@ public class BYRoomServer : MonoBehaviour
             JSONObject jsdeskpower = new JSONObject(JSONObject.Type.ARRAY);//座位信息，数组长度为4
             for (int i = 0; i < 4; i++)
             {
-                JSONObject jsPosition = new JSONObject(JSONObject.Type.ARRAY);
+                JSONObject jsPosition = (desVal.position & (1 << i)) != 0 ? new JSONObject(JSONObject.Type.ARRAY) : new JSONObject();
                 if ((desVal.position & (1 << i)) != 0)
                 {
                     jsPosition.Add(0);

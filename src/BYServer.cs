@@ -1835,7 +1835,7 @@ public class BYServer :MonoBehaviour
         playersInfo.Remove(uid);
         JSONObject come = new JSONObject();
         come.AddField("type", "game");
-        come.AddField("tag", "come");
+        come.AddField("tag", "leave");
         come.AddField("body", uid);
         PushMessage(come.ToString());
     }
@@ -1897,7 +1897,8 @@ public class BYServer :MonoBehaviour
         }
 
         //
-        string fishData = "{ \"type\":\"fish\", \"tag\":\"newfish\", \"body\":[[" + arrayFishID + "], " + pathtype + "," + pathid + "] }";
+        // The client reads [ids, path id, theme] for a solo path and [ids, -1, array id] for an array.
+        string fishData = "{ \"type\":\"fish\", \"tag\":\"newfish\", \"body\":[[" + arrayFishID + "], " + (pathtype == -1 ? pathtype + "," + pathid : pathid + "," + pathtype) + "] }";
         PushMessage(fishData);
         return pathMap;
     }

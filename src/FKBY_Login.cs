@@ -370,7 +370,7 @@ public class FKBY_Login:MonoBehaviour {
         yield return www;
 
         // 请求登录，并得到登录结果
-        HttpResult result = HttpConnect.Instance.BaseResult(www);
+        HttpResult result = HttpConnect.Instance.UserLoginResult(www);
         // 隐藏等待提示
         UIHelper.HideProgressHUD();
         // 判断登录结果成功或失败

@@ -15,6 +15,8 @@ namespace Servers
         public string Phone = "";
         public long BagMoney;
         public long BankMoney;
+        /// <summary>Gold coins (bought, not won).</summary>
+        public long GoldMoney;
         /// <summary>The bank password (asked before a withdrawal); empty: the login password.</summary>
         public string BankPassword = "";
         public int AvatarNo = 1;
@@ -27,6 +29,47 @@ namespace Servers
         public HashSet<string> Devices = new HashSet<string>();
         /// <summary>The code sent to verify a new device (empty: none pending).</summary>
         public string VerifyCode = "";
+        /// <summary>The safe's check: 1 the bank password, 2 a code sent to the phone.</summary>
+        public int SafeType = 1;
+        /// <summary>The code last sent for the safe's phone check (empty: none pending).</summary>
+        public string SafeCode = "";
+        /// <summary>
+        /// The key the client logs in to the game's socket servers with (the login reply's
+        /// "password"); a new one at each login.
+        /// </summary>
+        public string Token = "";
+    }
+
+    /// <summary>A room of a game: the room list's entry, and the socket server that runs it.</summary>
+    public class Room
+    {
+        public int RoomId;
+        public string GameId = "";
+        public int RoomType;
+        public string Title = "";
+        public string RoomName = "";
+        public long MinMoney;
+        public long MaxMoney;
+        public long UnitMoney;
+        public int OnlineNum;
+        public int MaxOnline = 200;
+        /// <summary>True: players pick their desk and seat (the desk hall).</summary>
+        public bool Fixseat = true;
+    }
+
+    /// <summary>A text message sent to a phone (device and safe codes, a phone account's password).</summary>
+    public class Sms
+    {
+        public string Phone = "";
+        public string Text = "";
+        public string Code = "";
+    }
+
+    public class Notice
+    {
+        public string Title = "";
+        public DateTime Time;
+        public string Url = "";
     }
 
     public class Mail
@@ -67,6 +110,19 @@ namespace Servers
         public static List<Record> Records = new List<Record>();
         /// <summary>Devices that have taken the install award.</summary>
         public static HashSet<string> AwardedDevices = new HashSet<string>();
+        /// <summary>Money the install award gives.</summary>
+        public static long InstallAward = 2000;
+        public static List<Room> Rooms = new List<Room>();
+        /// <summary>Captcha key (the hidden text the client sends back) -> the text in its image.</summary>
+        public static Dictionary<string, string> Captchas = new Dictionary<string, string>();
+        /// <summary>Sessions whose safe check passed (bank password or phone code).</summary>
+        public static HashSet<string> SafeSessions = new HashSet<string>();
+        /// <summary>Texts sent to phones, oldest first.</summary>
+        public static List<Sms> SentSms = new List<Sms>();
+        public static List<Notice> Notices = new List<Notice>();
+        /// <summary>The portal's settings the configuration file gives ("yan": login asks a captcha...).</summary>
+        public static Dictionary<string, string> Settings = new Dictionary<string, string>();
+        static readonly Random s_Random = new Random();
         public static int NextUid;
         public static int NextMailId;
 
@@ -85,10 +141,65 @@ namespace Servers
                 Mails = new List<Mail>();
                 Records = new List<Record>();
                 AwardedDevices = new HashSet<string>();
+                Captchas = new Dictionary<string, string>();
+                SafeSessions = new HashSet<string>();
+                SentSms = new List<Sms>();
+                Settings = new Dictionary<string, string> { { "yan", "0" }, { "socket_lobby", "0" } };
                 NextUid = 10001;
                 NextMailId = 1;
                 Add(new User { Username = "player1", Password = "123456", Nickname = "Player One", Phone = "13800000001", BagMoney = 50000, BankMoney = 100000, BankPassword = "888888", AvatarNo = 2, Level = 3, Exp = 120 });
-                Add(new User { Username = "player2", Password = "123456", Nickname = "Player Two", Phone = "13800000002", BagMoney = 30000, BankMoney = 20000, BankPassword = "888888", AvatarNo = 1, Level = 1 });
+                // player2 has played on another phone: a login from a new device asks for a code.
+                User two = Add(new User { Username = "player2", Password = "123456", Nickname = "Player Two", Phone = "13800000002", BagMoney = 30000, BankMoney = 20000, BankPassword = "888888", AvatarNo = 1, Level = 1 });
+                two.Devices.Add("unity_player2-old-phone");
+                SeedRooms();
+                Notices = new List<Notice>
+                {
+                    new Notice { Title = "新版本上线", Time = new DateTime(2026, 1, 2, 10, 0, 0), Url = "/unity/news/1/" },
+                    new Notice { Title = "周末双倍金币", Time = new DateTime(2026, 1, 9, 18, 30, 0), Url = "/unity/news/2/" },
+                };
+            }
+        }
+
+        /// <summary>The fishing game (1067): the practice room (type 13), match rooms (6, 7, 14) and the
+        /// island rooms (15 to 19) at six stakes each; its fish farm (1068): the pond (type 1).</summary>
+        static void SeedRooms()
+        {
+            Rooms = new List<Room>();
+            string[] islands = { "火焰风暴", "幻象法球", "幽冥剧毒", "苍穹轰击", "闪电之链" };
+            long[] units = { 100000, 10000, 1000, 100, 10, 1 };
+            AddRoom("1067", 13, "练习场", "练习场", 0, 0, 10000000, 12, true);
+            for (int i = 0; i < islands.Length; i++)
+            {
+                for (int level = 0; level < units.Length; level++)
+                {
+                    AddRoom("1067", 15 + i, "1:" + units[level], islands[i], units[level], units[level] * 10, units[level] * 10000, 5 + level * 17, true);
+                }
+            }
+            AddRoom("1067", 6, "每日赛", "比赛场", 10, 1000, 100000000, 8, false);
+            AddRoom("1067", 7, "周赛", "比赛场", 100, 10000, 100000000, 3, false);
+            AddRoom("1067", 14, "冠军赛", "比赛场", 1000, 20000, 100000000, 0, false);
+            AddRoom("1068", 1, "养鱼池", "养鱼池", 0, 0, 100000000, 20, false);
+        }
+
+        static void AddRoom(string gameId, int type, string title, string name, long unit, long min, long max, int online, bool fixseat)
+        {
+            Rooms.Add(new Room { RoomId = type * 1000 + Rooms.Count + 1, GameId = gameId, RoomType = type, Title = title, RoomName = name, UnitMoney = unit, MinMoney = min, MaxMoney = max, OnlineNum = online, Fixseat = fixseat });
+        }
+
+        /// <summary>A text sent to a phone; code is what it carries.</summary>
+        public static void SendSms(string phone, string text, string code)
+        {
+            lock (Lock) SentSms.Add(new Sms { Phone = phone, Text = text, Code = code });
+        }
+
+        /// <summary>Digits to type back (captchas, phone codes).</summary>
+        public static string NewCode(int digits)
+        {
+            lock (Lock)
+            {
+                string code = "";
+                for (int i = 0; i < digits; i++) code += s_Random.Next(10);
+                return code;
             }
         }
 

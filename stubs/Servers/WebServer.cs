@@ -40,6 +40,8 @@ namespace Servers
         public Dictionary<string, string> Fields = new Dictionary<string, string>();
         public Dictionary<string, string> Cookies = new Dictionary<string, string>();
         public User User;
+        /// <summary>The session's id (the cookie's value) when User is set.</summary>
+        public string SessionId;
         internal string SetCookie;
         internal string ContentType;
         internal int Status = 200;
@@ -74,6 +76,7 @@ namespace Servers
             string id = Store.NewSession(user);
             SetCookie = "sessionid=" + id + "; Path=/";
             User = user;
+            SessionId = id;
         }
 
         public void Reply(string contentType, int status = 200)
@@ -123,6 +126,7 @@ namespace Servers
                 {
                     foreach (WebRouteAttribute route in method.GetCustomAttributes<WebRouteAttribute>())
                     {
+                        if (s_Routes.ContainsKey(route.Path)) throw new InvalidOperationException("two handlers for " + route.Path);
                         Route(route.Path, (WebHandler)Delegate.CreateDelegate(typeof(WebHandler), method));
                     }
                 }
@@ -164,7 +168,10 @@ namespace Servers
                 {
                     lock (Store.Lock)
                     {
-                        request.User = Store.BySession(request.Cookies.ContainsKey("sessionid") ? request.Cookies["sessionid"] : null);
+                        string session;
+                        request.Cookies.TryGetValue("sessionid", out session);
+                        request.User = Store.BySession(session);
+                        if (request.User != null) request.SessionId = session;
                         result = handler(request);
                     }
                 }
@@ -246,10 +253,21 @@ namespace Servers
             }
         }
 
-        /// <summary>Any value (dictionaries, lists, anonymous objects, numbers, texts) as JSON text.</summary>
+        /// <summary>
+        /// Any value (dictionaries, lists, anonymous objects, numbers, texts) as JSON text, ASCII only:
+        /// other characters are written \uxxxx (the client undoes the escapes; the hall's install
+        /// award check looks for an escaped text in the raw reply).
+        /// </summary>
         public static string Json(object value)
         {
-            return JsonSerializer.Serialize(value, s_Json);
+            string json = JsonSerializer.Serialize(value, s_Json);
+            StringBuilder ascii = new StringBuilder(json.Length);
+            foreach (char c in json)
+            {
+                if (c < 0x80) ascii.Append(c);
+                else ascii.Append("\\u").Append(((int)c).ToString("x4"));
+            }
+            return ascii.ToString();
         }
 
         /// <summary>{"result": "ok", "body": body}</summary>

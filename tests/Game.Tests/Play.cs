@@ -27,6 +27,15 @@ static class Play
     {
         Errors.Clear();
         UnityPlayer.Start("Startup", fields);
+        // Global's object, made once by its static constructor, lives as long as the app: the last
+        // test's went with its run, so this start makes it again as the constructor does.
+        System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(typeof(Global).TypeHandle);
+        if (Global.instance == null)
+        {
+            Global.go = new GameObject("global");
+            UnityEngine.Object.DontDestroyOnLoad(Global.go);
+            Global.instance = Global.go.AddComponent<Global>();
+        }
         if (!Scene("FKBY_Login")) throw new Exception("Startup did not reach FKBY_Login: " + string.Join("; ", Errors));
     }
 
@@ -38,6 +47,23 @@ static class Play
     public static bool Scene(string name, int maxFrames = 3000)
     {
         return Until(() => SceneManager.GetActiveScene().name == name, maxFrames);
+    }
+
+    // Offline from the start to the fishing table: login, the lobby's quick join, and the in-client
+    // server's enter seating the local player. Returns the table.
+    public static BYMaster ToTableOffline()
+    {
+        Boot("platform=PlatformOffline");
+        Until(() => false, 2);
+        Click(UnityEngine.Object.FindObjectOfType<UI_Login>().button_login);
+        if (!Scene("FKBY_Select")) throw new Exception("login did not open the lobby: " + string.Join("; ", Errors));
+        Until(() => false, 2);
+        Click(UnityEngine.Object.FindObjectOfType<UI_Select>().button[6]);
+        if (!Scene("Game")) throw new Exception("quick join did not open the table: " + string.Join("; ", Errors));
+        BYMaster master = UnityEngine.Object.FindObjectOfType<BYMaster>();
+        if (!Until(() => master.playerSeatIndex != null && master.playerSeatIndex.ContainsKey(ZentezaUser.Instance.uid), 600))
+            throw new Exception("the table did not seat the player: " + string.Join("; ", Errors));
+        return master;
     }
 
     // A click as NGUI delivers it.

@@ -184,6 +184,8 @@ namespace UnityEngine
 
         public T[] GetComponentsInChildren<T>() { return GetComponentsInChildren<T>(false); }
 
+        // As in Unity, the object asked is searched even when it is inactive; below it, objects
+        // switched off themselves are left out unless includeInactive.
         public T[] GetComponentsInChildren<T>(bool includeInactive)
         {
             var list = new List<Component>();
@@ -195,11 +197,10 @@ namespace UnityEngine
 
         static void CollectInChildren(GameObject go, Type type, bool includeInactive, List<Component> list)
         {
-            if (!includeInactive && !go.activeInHierarchy) return;
             foreach (Component c in go.m_Components)
                 if (!c.m_Destroyed && type.IsInstanceOfType(c)) list.Add(c);
             foreach (Transform child in go.m_Transform.m_Children)
-                CollectInChildren(child.m_GameObject, type, includeInactive, list);
+                if (includeInactive || child.m_GameObject.m_ActiveSelf) CollectInChildren(child.m_GameObject, type, includeInactive, list);
         }
 
         public T GetComponentInParent<T>()

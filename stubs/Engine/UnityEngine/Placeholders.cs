@@ -1,7 +1,7 @@
 // Part of the engine stand-in (no Unity type): placeholders stand where the scene or the art would
 // have held an object. A scene root is a placeholder object; a script added to a placeholder gets
 // blank objects in its empty serialized fields of engine and library types (the types of this
-// Engine assembly; arrays and lists of them get empty ones; [Serializable] classes of the game are
+// Engine assembly; arrays and lists of objects get empty ones; [Serializable] classes of the game are
 // made and filled the same way, as Unity's serializer makes them); on a placeholder, Transform.Find
 // yields a blank child and GetComponent of an engine or library type a blank component. The
 // game's own scripts never appear here: only its code or a prefab view file puts them on objects.
@@ -34,12 +34,11 @@ namespace UnityEngine
             GameObject root = PrefabViews.Load(file, true);
             root.m_IsAsset = false;
             root.m_ActiveSelf = false;
-            FillFieldsBelow(root);
             SceneObjects.AddRoot(root);
             return root;
         }
 
-        static void FillFieldsBelow(GameObject go)
+        internal static void FillFieldsBelow(GameObject go)
         {
             if (go.m_Placeholder)
                 foreach (Component c in go.m_Components.ToArray()) FillFields(c);
@@ -153,15 +152,17 @@ namespace UnityEngine
 
         static object BlankFieldValue(GameObject owner, Type type, string fieldName)
         {
+            // Arrays and lists of objects (the game's scripts too) are empty ones, as Unity's
+            // serializer leaves them.
             if (type.IsArray)
             {
                 Type element = type.GetElementType();
-                return typeof(Object).IsAssignableFrom(element) && IsEngineType(element) ? Array.CreateInstance(element, 0) : null;
+                return typeof(Object).IsAssignableFrom(element) ? Array.CreateInstance(element, 0) : null;
             }
             if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>))
             {
                 Type element = type.GetGenericArguments()[0];
-                return typeof(Object).IsAssignableFrom(element) && IsEngineType(element) ? Activator.CreateInstance(type) : null;
+                return typeof(Object).IsAssignableFrom(element) ? Activator.CreateInstance(type) : null;
             }
             // A [Serializable] class of the game is made and filled as Unity's serializer makes it.
             if (!typeof(Object).IsAssignableFrom(type) && type.IsClass && type.IsSerializable && !type.IsAbstract

@@ -1,0 +1,260 @@
+// Socket server stand-in: the fishing table of a desk room (type "fish"; the match rooms' tables too).
+// Entering gives game/enter (the desk and its players) and game/come to the others; the table sends
+// fish along paths (fish/newfish [[ids], pathId, theme]) and keeps about six alive; a shot
+// (fish/shoot) costs its multiple from the bag and is echoed to the table with the bullet's id; a hit
+// (fish/hit [bulletId, [fishIds]]) kills each fish with the chance 1 / its odds and pays odds x
+// multiple (fish/explode {uid, score, fish: [[id, pay]] or [null]}); switch_cannon, effects and
+// lockon go to the others at the table.
+using System;
+using System.Collections.Generic;
+using System.Text.Json.Nodes;
+
+namespace Servers
+{
+    public class FishOnTable
+    {
+        public int Id;
+        public int Type;
+        /// <summary>Odds: a kill pays odds x the bullet's multiple, and happens once in odds hits.</summary>
+        public int Odds;
+        public int PathId;
+        public DateTime Born;
+    }
+
+    public class BulletOnTable
+    {
+        public int Id;
+        public int Uid;
+        public int Multiple;
+    }
+
+    /// <summary>What a fishing desk holds while a game runs at it.</summary>
+    public class FishTable
+    {
+        public Random Random;
+        public int NextFishId;
+        public int NextBulletId;
+        public Dictionary<int, FishOnTable> Fish = new Dictionary<int, FishOnTable>();
+        public Dictionary<int, BulletOnTable> Bullets = new Dictionary<int, BulletOnTable>();
+    }
+
+    public static class SocketFish
+    {
+        public const int MinMultiple = 10;
+        public const int MaxMultiple = 100;
+        /// <summary>Shots that fill the cannon's energy.</summary>
+        public const int EnergyNeed = 100;
+        const int FishKept = 6;
+        const double FishLife = 20;
+
+        /// <summary>
+        /// The paths the table sends fish on (they are the client's FishPathSolo tables' paths):
+        /// path id, fish type, fish on it, the fish's odds.
+        /// </summary>
+        static readonly int[][] s_Paths =
+        {
+            new[] { 1, 1, 3, 3 }, new[] { 2, 1, 3, 3 }, new[] { 3, 1, 3, 3 }, new[] { 4, 1, 3, 3 },
+        };
+
+        static bool s_Ticking;
+
+        static FishTable TableOf(SocketDesk desk)
+        {
+            if (desk.Table == null) desk.Table = new FishTable { Random = new Random(desk.Id) };
+            return (FishTable)desk.Table;
+        }
+
+        /// <summary>A player as the table's members are shown (memberinfos, come).</summary>
+        static Dictionary<string, object> MemberInfo(SocketSession session)
+        {
+            User user = session.User;
+            return new Dictionary<string, object>
+            {
+                { "uid", user.Uid }, { "position", session.Seat }, { "score", user.BagMoney }, { "money", user.BankMoney },
+                { "cannon_level", Get(session, "cannonLevel", MinMultiple) }, { "cannon_type", Get(session, "cannonType", 0) },
+                { "is_dummy", false }, { "nickname", user.Nickname }, { "avatar_no", user.AvatarNo }, { "level", user.Level },
+                { "exp", user.Exp }, { "vip_level", user.VipLevel },
+            };
+        }
+
+        static int Get(SocketSession session, string name, int otherwise)
+        {
+            object value;
+            return session.Data.TryGetValue(name, out value) ? (int)value : otherwise;
+        }
+
+        /// <summary>The seated player enters: game/enter to it, game/come to the others at the desk.</summary>
+        public static void Enter(SocketSession session)
+        {
+            SocketDesk desk = session.Desk;
+            TableOf(desk);
+            session.Data["cannonLevel"] = MinMultiple;
+            session.Data["cannonType"] = 0;
+            session.Data["energy"] = 0;
+            List<object> members = new List<object>();
+            foreach (SocketSession member in desk.InGame) members.Add(MemberInfo(member));
+            Dictionary<string, object> deskInfo = new Dictionary<string, object>
+            {
+                { "exchange_count", 1 }, { "unit_money", Math.Max(1, desk.Room.Info.UnitMoney) },
+                { "max_bullet_multiple", MaxMultiple }, { "min_bullet_multiple", MinMultiple }, { "level_type", 0 },
+            };
+            session.Send("game", "enter", new Dictionary<string, object> { { "deskinfo", deskInfo }, { "memberinfos", members }, { "myprops", new object[0] } });
+            desk.SendAll("game", "come", new Dictionary<string, object> { { "memberinfo", MemberInfo(session) } }, session);
+        }
+
+        /// <summary>The player's scene is in: the fish swimming now, and new ones if there are few.</summary>
+        public static void Ready(SocketSession session)
+        {
+            FishTable table = TableOf(session.Desk);
+            Dictionary<int, List<int>> paths = new Dictionary<int, List<int>>();
+            foreach (FishOnTable fish in table.Fish.Values)
+            {
+                if (!paths.ContainsKey(fish.PathId)) paths[fish.PathId] = new List<int>();
+                paths[fish.PathId].Add(fish.Id);
+            }
+            foreach (KeyValuePair<int, List<int>> path in paths)
+            {
+                session.Send("fish", "newfish", NewFish(session.Desk, path.Value, path.Key));
+            }
+            TopUp(session.Desk);
+            if (!s_Ticking)
+            {
+                s_Ticking = true;
+                SocketServer.After(1, Tick);
+            }
+        }
+
+        static JsonArray NewFish(SocketDesk desk, List<int> ids, int pathId)
+        {
+            return SocketServer.Array(SocketServer.ToNode(ids), pathId, desk.Room.Info.RoomType);
+        }
+
+        /// <summary>Forgets the fish that have swum away and sends new paths while fewer than six live.</summary>
+        static void TopUp(SocketDesk desk)
+        {
+            FishTable table = TableOf(desk);
+            foreach (FishOnTable fish in new List<FishOnTable>(table.Fish.Values))
+            {
+                if ((DateTime.UtcNow - fish.Born).TotalSeconds > FishLife) table.Fish.Remove(fish.Id);
+            }
+            while (table.Fish.Count < FishKept)
+            {
+                int[] path = s_Paths[table.Random.Next(s_Paths.Length)];
+                List<int> ids = new List<int>();
+                for (int i = 0; i < path[2]; i++)
+                {
+                    FishOnTable fish = new FishOnTable { Id = ++table.NextFishId, Type = path[1], Odds = path[3], PathId = path[0], Born = DateTime.UtcNow };
+                    table.Fish[fish.Id] = fish;
+                    ids.Add(fish.Id);
+                }
+                desk.SendAll("fish", "newfish", NewFish(desk, ids, path[0]));
+            }
+        }
+
+        /// <summary>Once a second: the tables where games run get their fish.</summary>
+        static void Tick()
+        {
+            foreach (SocketRoom room in SocketRooms.All)
+            {
+                foreach (SocketDesk desk in room.Desks)
+                {
+                    if (desk.Table is FishTable && desk.InGame.Count > 0) TopUp(desk);
+                }
+            }
+            SocketServer.After(1, Tick);
+        }
+
+        /// <summary>
+        /// fish/shoot [uid, clientId, type, x, y, multiple, lockFishId, 0]: the multiple leaves the bag;
+        /// the table hears [bulletId, ...the shot..., energy, energy needed, -1, 0]. A shot the bag
+        /// cannot pay is not made.
+        /// </summary>
+        [SocketRoute("fish", "shoot")]
+        static void Shoot(SocketMessage m)
+        {
+            SocketSession session = m.Session;
+            if (!session.InGame || !(m.Body is JsonArray shot)) return;
+            int multiple = Math.Min(Math.Max((int)m.Number(5), MinMultiple), MaxMultiple);
+            if (session.User.BagMoney < multiple) return;
+            session.User.BagMoney -= multiple;
+            FishTable table = TableOf(session.Desk);
+            BulletOnTable bullet = new BulletOnTable { Id = ++table.NextBulletId, Uid = session.User.Uid, Multiple = multiple };
+            table.Bullets[bullet.Id] = bullet;
+            int energy = Math.Min(Get(session, "energy", 0) + 1, EnergyNeed);
+            session.Data["energy"] = energy;
+            JsonArray echo = SocketServer.Array(bullet.Id);
+            foreach (JsonNode item in shot) echo.Add(item == null ? null : item.DeepClone());
+            while (echo.Count < 9) echo.Add(0);
+            echo.Add(energy);
+            echo.Add(EnergyNeed);
+            echo.Add(-1);
+            echo.Add(0);
+            session.Desk.SendAll("fish", "shoot", echo);
+        }
+
+        /// <summary>fish/hit [bulletId, [fishIds]]: each fish dies once in its odds; all at the table hear explode.</summary>
+        [SocketRoute("fish", "hit")]
+        static void Hit(SocketMessage m)
+        {
+            SocketSession session = m.Session;
+            if (!session.InGame) return;
+            FishTable table = TableOf(session.Desk);
+            BulletOnTable bullet;
+            if (!table.Bullets.TryGetValue((int)m.Number(0), out bullet) || bullet.Uid != session.User.Uid) return;
+            table.Bullets.Remove(bullet.Id);
+            JsonArray dead = new JsonArray();
+            if (m.Body is JsonArray body && body.Count > 1 && body[1] is JsonArray ids)
+            {
+                foreach (JsonNode id in ids)
+                {
+                    FishOnTable fish;
+                    if (!table.Fish.TryGetValue((int)SocketServer.Number(id), out fish)) continue;
+                    if (table.Random.Next(fish.Odds) != 0) continue;
+                    table.Fish.Remove(fish.Id);
+                    long pay = (long)fish.Odds * bullet.Multiple;
+                    session.User.BagMoney += pay;
+                    dead.Add(SocketServer.Array(fish.Id, pay));
+                }
+            }
+            if (dead.Count == 0) dead.Add(null);
+            JsonObject explode = new JsonObject();
+            explode["uid"] = session.User.Uid;
+            explode["score"] = session.User.BagMoney;
+            explode["fish"] = dead;
+            session.Desk.SendAll("fish", "explode", explode);
+            if (dead[0] != null) TopUp(session.Desk);
+        }
+
+        /// <summary>fish/switch_cannon [type, level]: the table hears [uid, level, type]; the player its energy.</summary>
+        [SocketRoute("fish", "switch_cannon")]
+        static void SwitchCannon(SocketMessage m)
+        {
+            SocketSession session = m.Session;
+            if (!session.InGame) return;
+            int type = (int)m.Number(0);
+            int level = Math.Min(Math.Max((int)m.Number(1), MinMultiple), MaxMultiple);
+            session.Data["cannonType"] = type;
+            session.Data["cannonLevel"] = level;
+            session.Desk.SendAll("fish", "switch_cannon", SocketServer.Array(session.User.Uid, level, type));
+            session.Send("fish", "energy", SocketServer.Array(session.User.Uid, type, Get(session, "energy", 0), EnergyNeed));
+        }
+
+        /// <summary>fish/effects [speed, autofire, lockKing, lockBig]: the others see [uid, ...].</summary>
+        [SocketRoute("fish", "effects")]
+        static void Effects(SocketMessage m)
+        {
+            if (!m.Session.InGame || !(m.Body is JsonArray effects)) return;
+            JsonArray body = SocketServer.Array(m.Session.User.Uid);
+            foreach (JsonNode item in effects) body.Add(item == null ? null : item.DeepClone());
+            m.Session.Desk.SendAll("fish", "effects", body, m.Session);
+        }
+
+        /// <summary>fish/lockon [uid, fishId, isLock]: the others see the lock.</summary>
+        [SocketRoute("fish", "lockon")]
+        static void Lockon(SocketMessage m)
+        {
+            if (!m.Session.InGame || m.Body == null) return;
+            m.Session.Desk.SendAll("fish", "lockon", m.Body.DeepClone(), m.Session);
+        }
+    }
+}
