@@ -40,8 +40,8 @@ namespace Servers
 
     public static class SocketFish
     {
+        /// <summary>The least shot of a desk room's table (the most is ten times it).</summary>
         public const int MinMultiple = 10;
-        public const int MaxMultiple = 100;
         /// <summary>Shots that fill the cannon's energy.</summary>
         public const int EnergyNeed = 100;
         const int FishKept = 6;
@@ -64,14 +64,27 @@ namespace Servers
             return (FishTable)desk.Table;
         }
 
+        /// <summary>The player's points at the table: the bag, or the match points in a match.</summary>
+        public static long Score(SocketSession session)
+        {
+            object score;
+            return session.Data.TryGetValue("matchScore", out score) ? (long)score : session.User.BagMoney;
+        }
+
+        static void AddScore(SocketSession session, long amount)
+        {
+            if (session.Data.ContainsKey("matchScore")) session.Data["matchScore"] = (long)session.Data["matchScore"] + amount;
+            else session.User.BagMoney += amount;
+        }
+
         /// <summary>A player as the table's members are shown (memberinfos, come).</summary>
         static Dictionary<string, object> MemberInfo(SocketSession session)
         {
             User user = session.User;
             return new Dictionary<string, object>
             {
-                { "uid", user.Uid }, { "position", session.Seat }, { "score", user.BagMoney }, { "money", user.BankMoney },
-                { "cannon_level", Get(session, "cannonLevel", MinMultiple) }, { "cannon_type", Get(session, "cannonType", 0) },
+                { "uid", user.Uid }, { "position", session.Seat }, { "score", Score(session) }, { "money", user.BankMoney },
+                { "cannon_level", Get(session, "cannonLevel", Get(session, "minMultiple", MinMultiple)) }, { "cannon_type", Get(session, "cannonType", 0) },
                 { "is_dummy", false }, { "nickname", user.Nickname }, { "avatar_no", user.AvatarNo }, { "level", user.Level },
                 { "exp", user.Exp }, { "vip_level", user.VipLevel },
             };
@@ -83,12 +96,16 @@ namespace Servers
             return session.Data.TryGetValue(name, out value) ? (int)value : otherwise;
         }
 
-        /// <summary>The seated player enters: game/enter to it, game/come to the others at the desk.</summary>
-        public static void Enter(SocketSession session)
+        /// <summary>
+        /// The seated player enters: game/enter to it (with the extra fields given), game/come to the
+        /// others at the desk. minMultiple is the table's least shot (a match's unit).
+        /// </summary>
+        public static void Enter(SocketSession session, Dictionary<string, object> extra = null, int minMultiple = MinMultiple)
         {
             SocketDesk desk = session.Desk;
             TableOf(desk);
-            session.Data["cannonLevel"] = MinMultiple;
+            session.Data["minMultiple"] = minMultiple;
+            session.Data["cannonLevel"] = minMultiple;
             session.Data["cannonType"] = 0;
             session.Data["energy"] = 0;
             List<object> members = new List<object>();
@@ -96,9 +113,11 @@ namespace Servers
             Dictionary<string, object> deskInfo = new Dictionary<string, object>
             {
                 { "exchange_count", 1 }, { "unit_money", Math.Max(1, desk.Room.Info.UnitMoney) },
-                { "max_bullet_multiple", MaxMultiple }, { "min_bullet_multiple", MinMultiple }, { "level_type", 0 },
+                { "max_bullet_multiple", minMultiple * 10 }, { "min_bullet_multiple", minMultiple }, { "level_type", 0 },
             };
-            session.Send("game", "enter", new Dictionary<string, object> { { "deskinfo", deskInfo }, { "memberinfos", members }, { "myprops", new object[0] } });
+            Dictionary<string, object> body = new Dictionary<string, object> { { "deskinfo", deskInfo }, { "memberinfos", members }, { "myprops", new object[0] } };
+            if (extra != null) foreach (KeyValuePair<string, object> field in extra) body[field.Key] = field.Value;
+            session.Send("game", "enter", body);
             desk.SendAll("game", "come", new Dictionary<string, object> { { "memberinfo", MemberInfo(session) } }, session);
         }
 
@@ -174,9 +193,11 @@ namespace Servers
         {
             SocketSession session = m.Session;
             if (!session.InGame || !(m.Body is JsonArray shot)) return;
-            int multiple = Math.Min(Math.Max((int)m.Number(5), MinMultiple), MaxMultiple);
-            if (session.User.BagMoney < multiple) return;
-            session.User.BagMoney -= multiple;
+            int least = Get(session, "minMultiple", MinMultiple);
+            int multiple = Math.Min(Math.Max((int)m.Number(5), least), least * 10);
+            if (Score(session) < multiple) return;
+            AddScore(session, -multiple);
+            if (session.Data.ContainsKey("matchShots")) session.Data["matchShots"] = (int)session.Data["matchShots"] + 1;
             FishTable table = TableOf(session.Desk);
             BulletOnTable bullet = new BulletOnTable { Id = ++table.NextBulletId, Uid = session.User.Uid, Multiple = multiple };
             table.Bullets[bullet.Id] = bullet;
@@ -212,17 +233,21 @@ namespace Servers
                     if (table.Random.Next(fish.Odds) != 0) continue;
                     table.Fish.Remove(fish.Id);
                     long pay = (long)fish.Odds * bullet.Multiple;
-                    session.User.BagMoney += pay;
+                    AddScore(session, pay);
                     dead.Add(SocketServer.Array(fish.Id, pay));
                 }
             }
             if (dead.Count == 0) dead.Add(null);
             JsonObject explode = new JsonObject();
             explode["uid"] = session.User.Uid;
-            explode["score"] = session.User.BagMoney;
+            explode["score"] = Score(session);
             explode["fish"] = dead;
             session.Desk.SendAll("fish", "explode", explode);
-            if (dead[0] != null) TopUp(session.Desk);
+            if (dead[0] != null)
+            {
+                TopUp(session.Desk);
+                if (session.Game == "match") SocketMatch.SendRanks(session.Room);
+            }
         }
 
         /// <summary>fish/switch_cannon [type, level]: the table hears [uid, level, type]; the player its energy.</summary>
@@ -232,7 +257,8 @@ namespace Servers
             SocketSession session = m.Session;
             if (!session.InGame) return;
             int type = (int)m.Number(0);
-            int level = Math.Min(Math.Max((int)m.Number(1), MinMultiple), MaxMultiple);
+            int least = Get(session, "minMultiple", MinMultiple);
+            int level = Math.Min(Math.Max((int)m.Number(1), least), least * 10);
             session.Data["cannonType"] = type;
             session.Data["cannonLevel"] = level;
             session.Desk.SendAll("fish", "switch_cannon", SocketServer.Array(session.User.Uid, level, type));

@@ -38,6 +38,9 @@ namespace Servers
         /// "password"); a new one at each login.
         /// </summary>
         public string Token = "";
+        /// <summary>The bag: item id -> count (fish, stones, fish food, guns, diamonds...; what an id is,
+        /// the farm's tables say: SocketFarm.Tables).</summary>
+        public Dictionary<int, int> Items = new Dictionary<int, int>();
     }
 
     /// <summary>A room of a game: the room list's entry, and the socket server that runs it.</summary>
@@ -147,11 +150,12 @@ namespace Servers
                 Settings = new Dictionary<string, string> { { "yan", "0" }, { "socket_lobby", "0" } };
                 NextUid = 10001;
                 NextMailId = 1;
-                Add(new User { Username = "player1", Password = "123456", Nickname = "Player One", Phone = "13800000001", BagMoney = 50000, BankMoney = 100000, BankPassword = "888888", AvatarNo = 2, Level = 3, Exp = 120 });
+                User one = Add(new User { Username = "player1", Password = "123456", Nickname = "Player One", Phone = "13800000001", BagMoney = 50000, BankMoney = 100000, BankPassword = "888888", AvatarNo = 2, Level = 3, Exp = 120 });
                 // player2 has played on another phone: a login from a new device asks for a code.
                 User two = Add(new User { Username = "player2", Password = "123456", Nickname = "Player Two", Phone = "13800000002", BagMoney = 30000, BankMoney = 20000, BankPassword = "888888", AvatarNo = 1, Level = 1 });
                 two.Devices.Add("unity_player2-old-phone");
                 SeedRooms();
+                SeedRecords(one);
                 Notices = new List<Notice>
                 {
                     new Notice { Title = "新版本上线", Time = new DateTime(2026, 1, 2, 10, 0, 0), Url = "/unity/news/1/" },
@@ -179,6 +183,20 @@ namespace Servers
             AddRoom("1067", 7, "周赛", "比赛场", 100, 10000, 100000000, 3, false);
             AddRoom("1067", 14, "冠军赛", "比赛场", 1000, 20000, 100000000, 0, false);
             AddRoom("1068", 1, "养鱼池", "养鱼池", 0, 0, 100000000, 20, false);
+        }
+
+        /// <summary>player1's past safe movements and gifts (to player2), oldest first.</summary>
+        static void SeedRecords(User one)
+        {
+            DateTime time = new DateTime(2026, 1, 3, 12, 0, 0);
+            long bank = one.BankMoney - 6 * 900;
+            for (int i = 0; i < 6; i++)
+            {
+                Records.Add(new Record { Kind = "bank", Uid = one.Uid, Time = time.AddDays(i), ActionType = 1, Money = 1000, StartMoney = bank, EndMoney = bank + 1000 });
+                bank += 1000;
+                Records.Add(new Record { Kind = "gift", Uid = one.Uid, Time = time.AddDays(i).AddHours(1), Money = 100, StartMoney = bank, EndMoney = bank - 100, OtherUid = one.Uid + 1 });
+                bank -= 100;
+            }
         }
 
         static void AddRoom(string gameId, int type, string title, string name, long unit, long min, long max, int online, bool fixseat)

@@ -3,6 +3,7 @@
 using System.Linq;
 using Servers;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using Xunit;
 
 public class HallHttpTests
@@ -30,6 +31,17 @@ public class HallHttpTests
     static bool Shows(string text, int maxFrames = 300)
     {
         return Play.Until(() => Object.FindObjectsOfType<UILabel>().Any(l => l.gameObject.activeInHierarchy && l.text == text), maxFrames);
+    }
+
+    // Logs player1 in and opens the portal's hall, as the portal's own login screen (not in this
+    // code) would.
+    static Hall ToHall()
+    {
+        LogIn(Start(), "player1", "123456");
+        Assert.True(Scene("FKBY_Select"));
+        SceneManager.LoadScene("Hall");
+        Assert.True(Scene("Hall"));
+        return Object.FindObjectOfType<Hall>();
     }
 
     static void LogIn(UI_Login login, string username, string password)
@@ -110,6 +122,151 @@ public class HallHttpTests
         Assert.Equal("123456", login.kPassword.value);
         Play.Click(login.button_forget);
         Assert.Equal("http://127.0.0.1:8765/forget_password/", Application.LastOpenedURL);
+        Assert.Empty(Play.Errors);
+    }
+
+    [Fact]
+    public void RegisterByUsernameLogsInAndByPhoneTextsThePassword()
+    {
+        UI_Login login = Start();
+        Play.Click(login.button_register);
+        FKBY_Register register = login.panel_register.GetComponent<FKBY_Register>();
+        Play.Until(() => false, 2);
+        register.kUsername.value = "newbie";
+        register.kNickname.value = "Player One";
+        register.kPassword.value = "abcdef";
+        register.kPasswordVerify.value = "abcdeg";
+        Play.Click(register.button_register);
+        Assert.True(Shows("两次输入的密码不一致"));
+        register.kPasswordVerify.value = "abcdef";
+        Play.Click(register.button_register);
+        Assert.True(Shows("昵称已存在"));
+        register.kNickname.value = "Newbie";
+        Play.Click(register.button_register);
+        Assert.True(Scene("FKBY_Select"));
+        Assert.Equal("Newbie", ZentezaUser.Instance.nickname);
+
+        Play.Click(Object.FindObjectOfType<UI_Select>().button[7]);
+        Assert.True(Scene("FKBY_Login"));
+        login = Object.FindObjectOfType<UI_Login>();
+        Play.Click(login.button_register);
+        register = login.panel_register.GetComponent<FKBY_Register>();
+        Play.Until(() => false, 2);
+        register.kPhoneNumber.value = "1390000";
+        register.kPhoneNickname.value = "Phoner";
+        Play.Click(register.button_phoneRegister);
+        Assert.True(Shows("手机号码格式错误"));
+        register.kPhoneNumber.value = "13900000009";
+        Play.Click(register.button_phoneRegister);
+        Assert.True(Shows(ZPLocalization.Instance.Get("RegisterPhoneSucess")));
+        LogIn(login, "13900000009", Store.SentSms.Single().Code);
+        Assert.True(Scene("FKBY_Select"));
+        Assert.Equal("Phoner", ZentezaUser.Instance.nickname);
+        Assert.Empty(Play.Errors);
+    }
+
+    [Fact]
+    public void LobbyShowsTheUserAndUnreadMailAndQuickPlayJoinsTheFirstRoomItAffords()
+    {
+        LogIn(Start(), "player1", "123456");
+        Assert.True(Scene("FKBY_Select"));
+        UI_Select select = Object.FindObjectOfType<UI_Select>();
+        Assert.Equal("Player One", select.nickName.text);
+        Assert.Equal("ID:10001", select.label_id.text);
+        Assert.True(Play.Until(() => select.mailState.activeSelf, 60));
+        Assert.Empty(Play.Errors);
+        Play.Click(select.button[6]);
+        Assert.True(Play.Scene("Game"));
+        Assert.Equal("13001", SocketConnectInfo.Instance.roomId);
+    }
+
+    [Fact]
+    public void PortalHallShowsNoticesAndGivesTheInstallAwardOnce()
+    {
+        Hall hall = ToHall();
+        Assert.Equal("Player One", hall.nickname.text);
+        Assert.True(Play.Until(() => hall.vAward.activeSelf, 60));
+        Assert.Equal("2000欢乐豆", hall.kAwardInfo.text);
+        Assert.Equal(2, hall.vNotices.childCount);
+        Play.Click(hall.vNotices.GetChild(1).gameObject);
+        Assert.Equal("http://127.0.0.1:8765/unity/news/1/", Application.LastOpenedURL);
+
+        Play.Click(GameObject.Find("Hall/Button_GetAward"));
+        Assert.True(Shows("操作成功"));
+        Assert.Equal("52000", ZentezaUser.Instance.bagMoney);
+        Assert.False(hall.vAward.activeSelf);
+        Assert.Equal(1, PlayerPrefs.GetInt("DeviceInstallAward"));
+        Assert.Empty(Play.Errors);
+        Play.Click(GameObject.Find("Hall/Button_Quick"));
+        Assert.True(Play.Scene("Game"));
+        Assert.Equal("13001", SocketConnectInfo.Instance.roomId);
+    }
+
+    [Fact]
+    public void LobbyBankDepositsAndWithdrawsOnceTheBankPasswordIsRight()
+    {
+        LogIn(Start(), "player1", "123456");
+        Assert.True(Scene("FKBY_Select"));
+        // The lobby's menu opens the bank panel.
+        FKBY_Bank bank = GameObject.Find("Bank").transform.Find("Panel_Bank").GetComponent<FKBY_Bank>();
+        bank.gameObject.SetActive(true);
+        Play.Until(() => false, 2);
+        bank.kDealMoney.value = "60000";
+        Play.Click(bank.button_save);
+        Assert.True(Shows(GameConfig.get("BankErrorAmount")));
+        bank.kDealMoney.value = "20000";
+        Play.Click(bank.button_save);
+        Assert.True(Play.Until(() => bank.kSaveBankMoney.text == "120,000", 60));
+        Assert.Equal("30000", ZentezaUser.Instance.bagMoney);
+
+        bank.kDealMoney.value = "5000";
+        Play.Click(bank.button_take);
+        Assert.True(Shows(GameConfig.get("BankPassword")));
+        bank.kDealMoney.value = "5000";
+        bank.kBankPassword.value = "111111";
+        Play.Click(bank.button_take);
+        Assert.True(Shows("保险箱密码错误"));
+        bank.kBankPassword.value = "888888";
+        Play.Click(bank.button_take);
+        Assert.True(Play.Until(() => bank.kSaveBankMoney.text == "115,000", 60));
+        Assert.Equal("35000", ZentezaUser.Instance.bagMoney);
+
+        Play.Click(bank.kRecordToggle.gameObject);
+        bank.OnShowRecordView();
+        Assert.True(Play.Until(() => bank.vRecords.childCount == 8, 60));
+        Assert.Equal("取出", bank.vRecords.GetChild(0).Find("Label_Type").GetComponent<UILabel>().text);
+        Assert.Empty(Play.Errors);
+    }
+
+    [Fact]
+    public void PortalBankPagesItsRecords()
+    {
+        ToHall();
+        Play.Click(GameObject.Find("Hall/Button_Bank"));
+        Assert.True(Scene("Module_Bank"));
+        Bank bank = Object.FindObjectOfType<Bank>();
+        Assert.Equal("100000", bank.kBankMoney.text);
+        bank.kSaveMoney.value = "1000";
+        Play.Click(GameObject.Find("Bank/Button_Save"));
+        Assert.True(Play.Until(() => bank.kBankMoney.text == "101000", 60));
+
+        Play.Click(bank.kGetToggle.gameObject);
+        bank.OnShowGetView();
+        Assert.True(Play.Until(() => bank.vBankPassword.activeSelf, 60));
+        bank.kGetMoney.value = "500";
+        bank.kBankPassword.value = "888888";
+        Play.Click(GameObject.Find("Bank/Button_Get"));
+        Assert.True(Play.Until(() => bank.kBankMoney.text == "100500", 60));
+        Assert.Equal("49500", bank.kBagMoney.text);
+
+        Play.Click(bank.kRecordToggle.gameObject);
+        bank.OnShowRecordView();
+        Assert.True(Play.Until(() => bank.kRecordPage.text == "1/2", 60));
+        Assert.Equal(5, bank.vRecords.childCount);
+        Play.Click(GameObject.Find("Bank/Button_NextRecord"));
+        Assert.True(Play.Until(() => bank.kRecordPage.text == "2/2", 60));
+        Play.Until(() => false, 2);
+        Assert.Equal(3, bank.vRecords.childCount);
         Assert.Empty(Play.Errors);
     }
 }
