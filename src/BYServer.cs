@@ -1931,6 +1931,7 @@ public class BYServer :MonoBehaviour
         body.Add(val1);
         body.Add(val2);
         body.Add(val3);
+        PushMessage(effects.ToString());
     }
 
     /// <summary>
@@ -2010,6 +2011,9 @@ public class BYServer :MonoBehaviour
             // The shot reply carries the current energy so the client can show the frenzy gauge.
             body.Add(cannonCrazy.nowEnergy);
             body.Add(cannonCrazy.needEnergy);
+            // No crystals here: crystal type -1 and count 0 (the client reads items 11 and 12).
+            body.Add(-1);
+            body.Add(0);
             PushMessage(shoot.ToString());
 
         }

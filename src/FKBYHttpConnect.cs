@@ -1,6 +1,7 @@
 /*
  * The fishing game's own reply parsers. BagDataResult reads a bag reply (body: an array of items
- * {id, name, amount, type, kind, desc}) and puts each item into BagData.
+ * {id, name, amount, type, kind, desc, price (what one sells back for), comb_id and comb_need (what
+ * it combines into and how many that takes)}) and puts each item into BagData.
  */
 using System.Collections.Generic;
 using UnityEngine;
@@ -24,6 +25,9 @@ public class FKBYHttpConnect : HttpConnect
                         continue;
                     }
                     Msg.Item item = new Msg.Item(itemObj.ToDictionary());
+                    item.Price = Number(itemObj["price"]);
+                    item.CombId = Number(itemObj["comb_id"]);
+                    item.CombNeedStone = Number(itemObj["comb_need"]);
                     BagData.InitItem(item);
                     items.Add(item);
                 }
@@ -31,5 +35,11 @@ public class FKBYHttpConnect : HttpConnect
             result.resultObject = items;
         }
         return result;
+    }
+
+    /// <summary>A whole number of the reply (0 when absent).</summary>
+    private static int Number(JSONObject value)
+    {
+        return value != null && value.type == JSONObject.Type.NUMBER ? (int)value.n : 0;
     }
 }

@@ -335,7 +335,7 @@ public class FKBY_Desks : MonoBehaviour, SocketListener
 
 	public void SocketDisconnect (string disconnectInfo)
 	{
-		
+		UIHelper.ShowMessage (disconnectInfo, 2.0f);
 	}
 	
 	public void OnSocketDisconnect(string disconnectInfo)
@@ -611,14 +611,16 @@ public class FKBY_Desks : MonoBehaviour, SocketListener
 	private void ProcessGameBegin (JSONObject messageObj)
 	{
 		string deskId = messageObj ["body"].ToString ();
-		Transform desk = vDesks.Find ("Desk_" + deskId);
+		Transform desk;
+		mapDesk.TryGetValue (deskId, out desk);
 		UpdateDeskState (desk, true);
 	}
 
 	private void ProcessGameEnd (JSONObject messageObj)
 	{
 		string deskId = messageObj ["body"].ToString ();
-		Transform desk = vDesks.Find ("Desk_" + deskId);
+		Transform desk;
+		mapDesk.TryGetValue (deskId, out desk);
 		UpdateDeskState (desk, false);
 	}
 

@@ -2,8 +2,7 @@
  * A farm fish's state bar, a copy of the farm's bar template made for each fish (Game_Fish.BarItem).
  * It follows its fish on the screen, at the height the fish's farm row gives (IconHeigh) and
  * scaled by IconScale (SetIconScal), shows the fish's power on powerBar, and shows the mark of the
- * fish's condition: ChangeState records the condition on the fish (Game_Fish.State, which the
- * farm reads when the fish is tapped) and shows hungry, mature or coin to match.
+ * fish's condition (ChangeState: hungry, mature or coin; the fish keeps its State itself).
  */
 using UnityEngine;
 
@@ -25,10 +24,6 @@ public class FishCondition : MonoBehaviour
 
     public void ChangeState(EnumFishState state)
     {
-        if (gameFish != null)
-        {
-            gameFish.State = state;
-        }
         if (hungry != null)
         {
             hungry.SetActive(state == EnumFishState.Hungry);

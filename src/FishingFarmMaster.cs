@@ -36,6 +36,7 @@ public class FishingFarmMaster : FishFarm_Socket {
     public Transform FishBarItem;
     private FarmMouseState mouseIcon;
     private LuaFunction luaFunc;
+    private Dictionary<string, Action<JSONObject>> ProcesserMap;
     public static event Action<int> OnFarmFishChanged;
     public static event Action<int> OnFarmLevelChanged;
     public static event Action<int> OnFarmSizeLevelChanged;
@@ -98,6 +99,7 @@ public class FishingFarmMaster : FishFarm_Socket {
             luaMgr.DoFile("GameFKBY/SocketMessage");
             luaFunc = luaMgr.GetLuaFunction("SocketReceiveMessage");
         }
+        ProcesserRegister();
          // Connect last, so the Lua handler is ready before any message can arrive.
          SocketConnect();
     }
@@ -814,6 +816,32 @@ public class FishingFarmMaster : FishFarm_Socket {
     #region Receive Message
 
     /// <summary>
+    /// The reply handlers by the tag of the request they answer; fish_mature, fish_dead and lv_up
+    /// come from the server unasked.
+    /// </summary>
+    public void ProcesserRegister()
+    {
+        ProcesserMap = new Dictionary<string, Action<JSONObject>>();
+        ProcesserMap.Add("get_fish", RecInitFish);
+        ProcesserMap.Add("get_fish_pool", RecFishFarmPool);
+        ProcesserMap.Add("feed_fish", RecFeedOneFishSucceed);
+        ProcesserMap.Add("feed_all_fish", RecFeedAllFishSucceed);
+        ProcesserMap.Add("catch_fish", RecCatchFishSucceed);
+        ProcesserMap.Add("sell_fish", RecSaleFish);
+        ProcesserMap.Add("shop_buy", RecShopBuy);
+        ProcesserMap.Add("cannon_exchange", RecShopBuy);
+        ProcesserMap.Add("get_shop_lst", msg => ShopData(msg));
+        ProcesserMap.Add("fish_exchange", RecExchangeSucceed);
+        ProcesserMap.Add("expand_fish_pool", RecExpand_fish_pool);
+        ProcesserMap.Add("out_put_state", RecFishState);
+        ProcesserMap.Add("fish_output", RecOutPut);
+        ProcesserMap.Add("get_fish_output", RecGetOneFishPutOut);
+        ProcesserMap.Add("fish_mature", RecFishMature);
+        ProcesserMap.Add("fish_dead", RecFishDeadNotice);
+        ProcesserMap.Add("lv_up", RecFarmLvUp);
+    }
+
+    /// <summary>
     /// 商店商品列表
     /// </summary>
     /// <param name="messageObj"></param>
@@ -851,11 +879,14 @@ public class FishingFarmMaster : FishFarm_Socket {
                     return;
                 }
                 initFarm = false;
+                InitClient();
                 string s = "{\"type\":\"yyc\", \"tag\":\"get_fish\"}";
                 SendPackage(s);
                
                 s = "{\"type\":\"yyc\", \"tag\":\"get_fish_pool\"}";
                 SendPackage(s);
+            }else if(ProcesserMap.ContainsKey(tag)) {
+                ProcesserMap[tag](messageObj);
             }
         }
     }
@@ -1023,6 +1054,7 @@ public class FishingFarmMaster : FishFarm_Socket {
         tempItem.Num = (int)msg["body"]["target_item"][1].f;
         BagData.SetItemNum(tempItem.Id, tempItem.Num);
         int money = (int)msg["body"]["money"].f;
+        BagData.SetGoldNum(money.ToString());
     }
 
     private void RecSaleFish(JSONObject msg) {
@@ -1124,6 +1156,7 @@ public class FishingFarmMaster : FishFarm_Socket {
         currentFarmSizeData = GetFarmSizeDataBySizeLevel(currentFarmSizeLevel);
         TriggerFarmSizeLevelChanged(currentFarmSizeLevel);
         int money = (int)msg["body"]["money"].f; //剩余金币
+        BagData.SetGoldNum(money.ToString());
     }
 
     private void RecFishState(JSONObject msg) {

@@ -1161,6 +1161,7 @@ public class Game_Fish : MonoBehaviour
 
     public void UpdateCondition(EnumFishState state)
     {
+        this.state = state;
         if (fishCondition != null)
         { fishCondition.ChangeState(state); }
 

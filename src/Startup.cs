@@ -169,6 +169,9 @@ public class Startup : MonoBehaviour
 		FishDefine.loadCoin ();
 		FishDefine.LoadNpcInfo ();
 		
+		FishDefine.LoadFishFarmData ();
+		FishDefine.LoadItemDatas ();
+		FishPathManager.loadScenePath ("FarmSolo");
 		FishPathManager.loadScenePath ("Solo0");
 		FishPathManager.loadScenePath ("Array");
 		GameConfig.load ();

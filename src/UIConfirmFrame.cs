@@ -124,9 +124,9 @@ public class UIConfirmFrame : MonoBehaviour {
 		else
 		{
 			OnOk();
-			// In GameFarm the dialog closes at once except for SaleFishStone and BuyItem, which
+			// In the farm the dialog closes at once except for SaleFishStone and BuyItem, which
 			// close from their coroutine callbacks.
-			if(Application.loadedLevelName.Equals("GameFarm") && cfType != ConfirmFrameType.SaleFishStone && cfType != ConfirmFrameType.BuyItem)
+			if(Application.loadedLevelName.Equals("FKBY_GameFarm") && cfType != ConfirmFrameType.SaleFishStone && cfType != ConfirmFrameType.BuyItem)
 				Hide();
 
 
@@ -150,6 +150,13 @@ public class UIConfirmFrame : MonoBehaviour {
 			Msg.ShopItem sit = (Msg.ShopItem)mParameter;
 
 			Altelix.Debuger.Debuger.Log("buy");
+			// The farm's shop sells through the farm's server.
+			if(Application.loadedLevelName.Equals("FKBY_GameFarm"))
+			{
+				GameEngine.Instance.farmMaster.SendBuyItemMessage(sit.Id);
+				Hide();
+				return;
+			}
 			// Hide runs only when the callback fires, so the dialog stays open until the purchase
 			// coroutine calls it.
 			StartCoroutine( BagData.BuyItem(sit.Id, num, sit.Price, () => 
@@ -169,9 +176,9 @@ public class UIConfirmFrame : MonoBehaviour {
 		{
 			Msg.Item stone = (Msg.Item)mParameter;
 			
-			// In GameFarm exchange goes through farmMaster and nothing here hides the dialog;
+			// In the farm exchange goes through farmMaster and nothing here hides the dialog;
 			// OnButtonEvent does.
-			if(Application.loadedLevelName.Equals("GameFarm"))
+			if(Application.loadedLevelName.Equals("FKBY_GameFarm"))
 			{
 				if(stone.Kind == Msg.KindType.FishStone)
 				{

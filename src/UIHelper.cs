@@ -106,8 +106,12 @@ public class UIHelper
 		confirmFrame.Init (message, type, parameter);
 	}
 
+	/// <summary>
+	/// Activates the panel and grows it into place (On_UI_Hiden shrinks it away and deactivates it).
+	/// </summary>
 	public static void On_UI_Show (GameObject obj)
 	{
+		obj.SetActive (true);
 		obj.transform.localScale = new Vector3 (0.8f, 0.8f, 0.8f);
 		obj.transform.DOScale (new Vector3 (1f, 1f, 1f), 0.4f).SetEase (Ease.OutElastic);
 	}

@@ -402,11 +402,22 @@ public class UI_Farm : MonoBehaviour
         if (button.name.Equals(buttonSales.name) || button.name.Equals(buttonPlusDiamond.name)||button.name.Equals(buttonMyFishPlusDiamond.name))
         {
             showBlack = false;
+            activePanel = panelSales;
+            activePanel.SetActive(true);
+            UIHelper.On_UI_Show(activePanel);
+            farmMaster.SendShopMessage();
         }
         else if (button.name.Equals(buttonBag.name))
         {
             showBlack = false;
             Debuger.Log("bag");
+            activePanel = panelBag;
+            activePanel.SetActive(true);
+            UIHelper.On_UI_Show(activePanel);
+            StartCoroutine(BagData.LoadItemData(Msg.ItemType.Stone, delegate()
+            {
+                BindStones();
+            }));
         }
         else if (button.name.Equals(buttonFeed.name))
         {
@@ -514,6 +525,29 @@ public class UI_Farm : MonoBehaviour
         farmMaster.CurrentSaleFish = fd;
         panelMoreInfo.GetComponent<UI_MoreFishInfo>().Init(fd);
         EnterOtherButton(panelMoreInfo, true);
+    }
+
+    /// <summary>
+    /// The bag's fish and gun stones in gridStone, one copy of stoneItem each; a click shows its
+    /// details.
+    /// </summary>
+    void BindStones()
+    {
+        for (int i = gridStone.transform.childCount - 1; i >= 0; i--)
+        {
+            Destroy(gridStone.transform.GetChild(i).gameObject);
+        }
+        List<Msg.Item> stones = new List<Msg.Item>(BagData.FishStone.Values);
+        stones.AddRange(BagData.GunStone.Values);
+        foreach (Msg.Item stone in stones)
+        {
+            GameObject go = NGUITools.AddChild(gridStone.gameObject, stoneItem);
+            ShopStoneItem item = go.GetComponent<ShopStoneItem>();
+            item.StoneHandler = EnterMoreFishStoneInfo;
+            item.Activate(stone);
+            go.SetActive(true);
+        }
+        gridStone.repositionNow = true;
     }
 
     void EnterMoreFishStoneInfo(Msg.Item fsd)

@@ -67,7 +67,7 @@ public class UI_MoreFishStoneInfo : MonoBehaviour {
 		AudioHelper.getInstance().PlayOnClickAudio ("onClick");
 
 		//Farm特殊处理
-		if (Application.loadedLevelName.Equals ("GameFarm")) {
+		if (Application.loadedLevelName.Equals ("FKBY_GameFarm")) {
 			if(stoneItem.Kind == Msg.KindType.GunStone)
 			{
 			}

@@ -29,6 +29,7 @@ namespace Servers
         public static void StartAll(int http = HttpPort, int socket = SocketPort)
         {
             WebServer.Start(http);
+            WebServer.ListenAlso(WebServer.GameServicePort);
             SocketServer.Start(socket);
         }
     }

@@ -230,8 +230,15 @@ namespace Servers
                     if (line.Trim().Length > 0) Receive(session, line);
                 }
             }
-            catch (Exception)
+            catch (IOException)
             {
+            }
+            catch (ObjectDisposedException)
+            {
+            }
+            catch (Exception e)
+            {
+                Console.Error.WriteLine("SocketServer: connection " + session.Id + " failed: " + e);
             }
             session.Close();
             lock (s_Sessions) s_Sessions.Remove(session);

@@ -38,9 +38,6 @@ namespace Servers
         /// "password"); a new one at each login.
         /// </summary>
         public string Token = "";
-        /// <summary>The bag: item id -> count (fish, stones, fish food, guns, diamonds...; what an id is,
-        /// the farm's tables say: SocketFarm.Tables).</summary>
-        public Dictionary<int, int> Items = new Dictionary<int, int>();
     }
 
     /// <summary>A room of a game: the room list's entry, and the socket server that runs it.</summary>
@@ -156,6 +153,9 @@ namespace Servers
                 two.Devices.Add("unity_player2-old-phone");
                 SeedRooms();
                 SeedRecords(one);
+                WebMail.Seed();
+                WebShop.Seed();
+                WebRecharge.Seed();
                 Notices = new List<Notice>
                 {
                     new Notice { Title = "新版本上线", Time = new DateTime(2026, 1, 2, 10, 0, 0), Url = "/unity/news/1/" },
@@ -164,13 +164,15 @@ namespace Servers
             }
         }
 
-        /// <summary>The fishing game (1067): the practice room (type 13), match rooms (6, 7, 14) and the
-        /// island rooms (15 to 19) at six stakes each; its fish farm (1068): the pond (type 1).</summary>
+        /// <summary>The fishing game (1067): the practice rooms (type 13), match rooms (6, 7, 14) and the
+        /// island rooms (15 to 19) at six stakes each; its fish farm (1068): the pond (type 1); the
+        /// mahjong games.</summary>
         static void SeedRooms()
         {
             Rooms = new List<Room>();
             string[] islands = { "火焰风暴", "幻象法球", "幽冥剧毒", "苍穹轰击", "闪电之链" };
             long[] units = { 100000, 10000, 1000, 100, 10, 1 };
+            AddRoom("1067", 13, "高手练习场", "练习场", 0, 100000, 10000000, 31, true);
             AddRoom("1067", 13, "练习场", "练习场", 0, 0, 10000000, 12, true);
             for (int i = 0; i < islands.Length; i++)
             {
@@ -183,6 +185,9 @@ namespace Servers
             AddRoom("1067", 7, "周赛", "比赛场", 100, 10000, 100000000, 3, false);
             AddRoom("1067", 14, "冠军赛", "比赛场", 1000, 20000, 100000000, 0, false);
             AddRoom("1068", 1, "养鱼池", "养鱼池", 0, 0, 100000000, 20, false);
+            // The four-seat mahjong games (1081, 1082): a desk room each, of the lobby's practice type.
+            AddRoom("1081", 13, "血流成河", "麻将", 100, 1000, 1000000, 9, true);
+            AddRoom("1082", 13, "血战到底", "麻将", 100, 1000, 1000000, 9, true);
         }
 
         /// <summary>player1's past safe movements and gifts (to player2), oldest first.</summary>

@@ -6,6 +6,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.IO.Compression;
+using System.Linq;
 using System.Text;
 
 namespace Servers
@@ -134,7 +135,7 @@ namespace Servers
         {
             Dictionary<string, List<string>> errors = new Dictionary<string, List<string>>();
             string phone = request["phone"];
-            if (phone.Length != 11 || phone[0] != '1' || !IsLettersOrDigits(phone) || !long.TryParse(phone, out _)) Error(errors, "phone", "手机号码格式错误");
+            if (phone.Length != 11 || phone[0] != '1' || phone.Any(c => c < '0' || c > '9')) Error(errors, "phone", "手机号码格式错误");
             else if (Store.ByUsername(phone) != null || FindPhone(phone) != null) Error(errors, "phone", "手机号码已注册");
             CheckNickname(errors, request["nickname"]);
             if (errors.Count > 0) return WebServer.Fail("注册失败", errors);

@@ -33,12 +33,36 @@ public class HallHttpTests
         return Play.Until(() => Object.FindObjectsOfType<UILabel>().Any(l => l.gameObject.activeInHierarchy && l.text == text), maxFrames);
     }
 
-    // Logs player1 in and opens the portal's hall, as the portal's own login screen (not in this
-    // code) would.
-    static Hall ToHall()
+    // player1 in the fishing lobby.
+    static void ToLobby()
     {
         LogIn(Start(), "player1", "123456");
         Assert.True(Scene("FKBY_Select"));
+    }
+
+    // The lobby's log out, back to the login screen.
+    static UI_Login LogOut()
+    {
+        Play.Click(Object.FindObjectOfType<UI_Select>().button[7]);
+        Assert.True(Scene("FKBY_Login"));
+        return Object.FindObjectOfType<UI_Login>();
+    }
+
+    // The lobby's bank panel, as its menu opens it.
+    static FKBY_Bank OpenLobbyBank()
+    {
+        ToLobby();
+        FKBY_Bank bank = GameObject.Find("Bank").transform.Find("Panel_Bank").GetComponent<FKBY_Bank>();
+        bank.gameObject.SetActive(true);
+        Play.Until(() => false, 2);
+        return bank;
+    }
+
+    // player1 in the portal's hall, opened as the portal's own login screen (not in this code)
+    // would open it.
+    static Hall ToHall()
+    {
+        ToLobby();
         SceneManager.LoadScene("Hall");
         Assert.True(Scene("Hall"));
         return Object.FindObjectOfType<Hall>();
@@ -52,7 +76,7 @@ public class HallHttpTests
     }
 
     [Fact]
-    public void AccountLoginOpensTheLobbyAndIsRemembered()
+    public void AccountLoginRefusesAWrongPasswordAndOpensTheLobby()
     {
         UI_Login login = Start();
         LogIn(login, "player1", "");
@@ -64,8 +88,6 @@ public class HallHttpTests
         Assert.True(Scene("FKBY_Select"));
         Assert.Equal("Player One", ZentezaUser.Instance.nickname);
         Assert.Equal("50000", ZentezaUser.Instance.bagMoney);
-        Assert.Equal("player1", PlayerPrefs.GetString("AllUser"));
-        Assert.Equal("123456", PlayerPrefs.GetString("player1"));
         Assert.Empty(Play.Errors);
     }
 
@@ -77,16 +99,12 @@ public class HallHttpTests
         Assert.True(Scene("FKBY_Select"));
         string guest = ZentezaUser.Instance.uid;
         Assert.True(ZentezaUser.Instance.isGuest);
-        Play.Click(Object.FindObjectOfType<UI_Select>().button[7]);
-        Assert.True(Scene("FKBY_Login"));
-        Play.Click(Object.FindObjectOfType<UI_Login>().button_visitor);
+        Play.Click(LogOut().button_visitor);
         Assert.True(Scene("FKBY_Select"));
         Assert.Equal(guest, ZentezaUser.Instance.uid);
 
         // player2 has played on another phone only: the code sent to the phone lets this one in.
-        Play.Click(Object.FindObjectOfType<UI_Select>().button[7]);
-        Assert.True(Scene("FKBY_Login"));
-        login = Object.FindObjectOfType<UI_Login>();
+        login = LogOut();
         LogIn(login, "player2", "123456");
         Assert.True(Play.Until(() => Store.SentSms.Count == 1, 60));
         Assert.True(login.verifyView.activeSelf);
@@ -114,9 +132,7 @@ public class HallHttpTests
         LogIn(login, "player1", "123456");
         Assert.True(Scene("FKBY_Select"));
 
-        Play.Click(Object.FindObjectOfType<UI_Select>().button[7]);
-        Assert.True(Scene("FKBY_Login"));
-        login = Object.FindObjectOfType<UI_Login>();
+        login = LogOut();
         // The login just made is remembered.
         Assert.Equal("player1", login.kUsername.value);
         Assert.Equal("123456", login.kPassword.value);
@@ -146,9 +162,7 @@ public class HallHttpTests
         Assert.True(Scene("FKBY_Select"));
         Assert.Equal("Newbie", ZentezaUser.Instance.nickname);
 
-        Play.Click(Object.FindObjectOfType<UI_Select>().button[7]);
-        Assert.True(Scene("FKBY_Login"));
-        login = Object.FindObjectOfType<UI_Login>();
+        login = LogOut();
         Play.Click(login.button_register);
         register = login.panel_register.GetComponent<FKBY_Register>();
         Play.Until(() => false, 2);
@@ -168,16 +182,16 @@ public class HallHttpTests
     [Fact]
     public void LobbyShowsTheUserAndUnreadMailAndQuickPlayJoinsTheFirstRoomItAffords()
     {
-        LogIn(Start(), "player1", "123456");
-        Assert.True(Scene("FKBY_Select"));
+        ToLobby();
         UI_Select select = Object.FindObjectOfType<UI_Select>();
         Assert.Equal("Player One", select.nickName.text);
         Assert.Equal("ID:10001", select.label_id.text);
         Assert.True(Play.Until(() => select.mailState.activeSelf, 60));
         Assert.Empty(Play.Errors);
+        // The first practice room asks more than player1 has.
         Play.Click(select.button[6]);
         Assert.True(Play.Scene("Game"));
-        Assert.Equal("13001", SocketConnectInfo.Instance.roomId);
+        Assert.Equal("13002", SocketConnectInfo.Instance.roomId);
     }
 
     [Fact]
@@ -196,21 +210,22 @@ public class HallHttpTests
         Assert.Equal("52000", ZentezaUser.Instance.bagMoney);
         Assert.False(hall.vAward.activeSelf);
         Assert.Equal(1, PlayerPrefs.GetInt("DeviceInstallAward"));
+        // Installed again on this device: the server says the device has had its award.
+        PlayerPrefs.DeleteKey("DeviceInstallAward");
+        SceneManager.LoadScene("Hall");
+        Assert.True(Scene("Hall"));
+        Assert.True(Play.Until(() => PlayerPrefs.GetInt("DeviceInstallAward") == 1, 60));
+        Assert.False(Object.FindObjectOfType<Hall>().vAward.activeSelf);
         Assert.Empty(Play.Errors);
         Play.Click(GameObject.Find("Hall/Button_Quick"));
         Assert.True(Play.Scene("Game"));
-        Assert.Equal("13001", SocketConnectInfo.Instance.roomId);
+        Assert.Equal("13002", SocketConnectInfo.Instance.roomId);
     }
 
     [Fact]
     public void LobbyBankDepositsAndWithdrawsOnceTheBankPasswordIsRight()
     {
-        LogIn(Start(), "player1", "123456");
-        Assert.True(Scene("FKBY_Select"));
-        // The lobby's menu opens the bank panel.
-        FKBY_Bank bank = GameObject.Find("Bank").transform.Find("Panel_Bank").GetComponent<FKBY_Bank>();
-        bank.gameObject.SetActive(true);
-        Play.Until(() => false, 2);
+        FKBY_Bank bank = OpenLobbyBank();
         bank.kDealMoney.value = "60000";
         Play.Click(bank.button_save);
         Assert.True(Shows(GameConfig.get("BankErrorAmount")));
@@ -267,6 +282,135 @@ public class HallHttpTests
         Assert.True(Play.Until(() => bank.kRecordPage.text == "2/2", 60));
         Play.Until(() => false, 2);
         Assert.Equal(3, bank.vRecords.childCount);
+        Assert.Empty(Play.Errors);
+    }
+
+    [Fact]
+    public void LobbyGiftShowsTheReceiverAndDeliversFromTheSafe()
+    {
+        FKBY_Bank bank = OpenLobbyBank();
+        Play.Click(bank.kGiftToggle.gameObject);
+        bank.OnShowGiftView();
+        FKBY_Gift gift = bank.Gift.GetComponent<FKBY_Gift>();
+        Assert.True(Play.Until(() => gift.vBankPassword.activeSelf, 60));
+        gift.kGiftID.value = "10002";
+        Play.Click(gift.button_gift);
+        Assert.True(Shows(GameConfig.get("GiftMoney")));
+        gift.kGiftMoney.value = "12345";
+        gift.kBankPassword.value = "888888";
+        Play.Click(gift.button_gift);
+        Assert.True(Play.Until(() => gift.vConfirm.activeSelf, 60));
+        Assert.Equal("Player Two", gift.kConfirmNickname.text);
+        Assert.Equal("1万2345", gift.kConfirmMoneyZh.text);
+        Play.Click(gift.button_confirm);
+        Assert.True(Play.Until(() => gift.vSucess.activeSelf, 60));
+        Assert.Equal("1,2345", gift.kSucessMoney.text);
+        Assert.Equal(32345, Store.ByUid(10002).BankMoney);
+
+        Play.Click(gift.kRecordToggle.gameObject);
+        gift.OnShowRecordView();
+        Assert.True(Play.Until(() => gift.vRecords.childCount == 6, 60));
+        Assert.Equal("12345", gift.vRecords.GetChild(0).Find("Label_1").GetComponent<UILabel>().text);
+        Assert.Empty(Play.Errors);
+    }
+
+    [Fact]
+    public void PortalGiftRefusesAnUnknownReceiverAndPagesItsRecords()
+    {
+        ToHall();
+        Play.Click(GameObject.Find("Hall/Button_Gift"));
+        Assert.True(Scene("Module_Gift"));
+        Gift gift = Object.FindObjectOfType<Gift>();
+        Assert.True(Play.Until(() => gift.vBankPassword.activeSelf, 60));
+        gift.kGiftID.value = "99999";
+        gift.kGiftMoney.value = "300";
+        gift.kBankPassword.value = "888888";
+        Play.Click(GameObject.Find("Gift/Button_Gift"));
+        Assert.True(Play.Until(() => gift.vConfirm.activeSelf, 60));
+        Play.Click(GameObject.Find("Gift/Button_Confirm"));
+        Assert.True(Shows("用户不存在"));
+        Play.Click(GameObject.Find("Gift/Button_Cancel"));
+        gift.kGiftID.value = "10002";
+        Play.Click(GameObject.Find("Gift/Button_Gift"));
+        Assert.True(Play.Until(() => gift.vConfirm.activeSelf, 60));
+        Assert.Equal("Player Two", gift.kConfirmNickname.text);
+        Play.Click(GameObject.Find("Gift/Button_Confirm"));
+        Assert.True(Play.Until(() => gift.vSucess.activeSelf, 60));
+        Assert.Equal(99700, Store.ByUid(10001).BankMoney);
+
+        Play.Click(gift.kRecordToggle.gameObject);
+        gift.OnShowRecordView();
+        Assert.True(Play.Until(() => gift.kRecordPage.text == "1/2", 60));
+        Play.Click(GameObject.Find("Gift/Button_NextRecord"));
+        Assert.True(Play.Until(() => gift.kRecordPage.text == "2/2", 60));
+        Assert.Empty(Play.Errors);
+    }
+
+    [Fact]
+    public void PortalRoomListOpensTheChosenRoomsDesks()
+    {
+        ToHall();
+        Play.Click(GameObject.Find("Hall/Button_Rooms"));
+        Assert.True(Scene("Module_Rooms"));
+        Rooms rooms = Object.FindObjectOfType<Rooms>();
+        Assert.True(Play.Until(() => rooms.vRooms.childCount == 2, 60));
+        Assert.Equal("高手练习场", rooms.vRooms.GetChild(0).Find("Label_Title").GetComponent<UILabel>().text);
+        Assert.Equal("(流畅)", rooms.vRooms.GetChild(0).Find("Label_Count").GetComponent<UILabel>().text);
+        Assert.Equal("(正常)", rooms.vRooms.GetChild(1).Find("Label_Count").GetComponent<UILabel>().text);
+        Play.Click(rooms.vRooms.GetChild(0).Find("0").gameObject);
+        Assert.True(Scene("Module_Desks"));
+        Assert.Equal("13001", SocketConnectInfo.Instance.roomId);
+        Assert.Equal(Servers.Program.SocketPort, SocketConnectInfo.Instance.roomPort);
+        Assert.Empty(Play.Errors);
+    }
+
+    [Fact]
+    public void PortalRegisterSendsAGuestToRegisterAndLogsTheNewAccountIn()
+    {
+        Play.Click(Start().button_visitor);
+        Assert.True(Scene("FKBY_Select"));
+        SceneManager.LoadScene("Hall");
+        Assert.True(Scene("Hall"));
+        // A guest has no bank: the menu sends it to register.
+        Play.Click(GameObject.Find("Hall/Button_Bank"));
+        Assert.True(Scene("Register"));
+        Register register = Object.FindObjectOfType<Register>();
+        register.kUsername.value = "portal1";
+        register.kNickname.value = "Portal";
+        register.kPassword.value = register.kPasswordVerify.value = "123";
+        Play.Click(GameObject.Find("Register/Button_Register"));
+        Assert.True(Shows("密码至少6位"));
+        register.kPassword.value = register.kPasswordVerify.value = "123456";
+        Play.Click(GameObject.Find("Register/Button_Register"));
+        Assert.True(Scene("Hall"));
+        Assert.Equal("Portal", Object.FindObjectOfType<Hall>().nickname.text);
+        Assert.False(ZentezaUser.Instance.isGuest);
+        Assert.Empty(Play.Errors);
+    }
+
+    [Fact]
+    public void IslandRoomListAndMatchListComeFromTheServer()
+    {
+        ToLobby();
+        FKBY_Rooms islands = Object.FindObjectOfType<FKBY_Rooms>();
+        // A tap on the match island opens the match list.
+        Input.SetMousePosition(Camera.main.WorldToScreenPoint(new Vector3(9, 0, 10)));
+        Play.Click(islands.dragCamCollider);
+        Assert.True(Play.Until(() => GameObject.Find("GUI/Panel_Match/matchs/Grid") != null, 300));
+        Transform matches = GameObject.Find("GUI/Panel_Match/matchs/Grid").transform;
+        Assert.True(Play.Until(() => matches.childCount == 3, 60));
+        Play.Click(matches.GetChild(2).Find("2").gameObject);
+        Assert.Equal("冠军赛", Match_Global.roomTitle);
+        Play.Click(GameObject.Find("GUI/Panel_Match/Button_close"));
+
+        // The practice island: its rooms, the second of which opens the desk hall.
+        Input.SetMousePosition(Camera.main.WorldToScreenPoint(new Vector3(0, 0, 10)));
+        Play.Click(islands.dragCamCollider);
+        Assert.True(Play.Until(() => GameObject.Find("GUI/Panel_RoomList/Scroll View/vRoom/1") != null, 300));
+        Assert.Equal("练习场", GameObject.Find("GUI/Panel_RoomList/Scroll View/vRoom/1/title").GetComponent<UILabel>().text);
+        Play.Click(GameObject.Find("GUI/Panel_RoomList/Scroll View/vRoom/1"));
+        Assert.True(Scene("FKBY_Desks"));
+        Assert.Equal("13002", SocketConnectInfo.Instance.roomId);
         Assert.Empty(Play.Errors);
     }
 }

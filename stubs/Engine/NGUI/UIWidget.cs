@@ -151,7 +151,8 @@ public class UISprite : UIBasicSprite
 {
     public UIAtlas atlas;
 
-    string mSpriteName;
+    // A serialized string: Unity gives "" where nothing was set.
+    string mSpriteName = "";
 
     public string spriteName
     {

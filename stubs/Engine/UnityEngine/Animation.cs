@@ -1,5 +1,6 @@
 // Stand-in for UnityEngine animation: Animator (records parameters, triggers and the state that
-// Play named), AnimatorStateInfo, AnimatorClipInfo, RuntimeAnimatorController, AnimationClip,
+// Play named; a view may give it states whose clips' events it runs, see Animator.states),
+// AnimatorStateInfo, AnimatorClipInfo, RuntimeAnimatorController, AnimationClip, AnimationEvent,
 // AnimatorControllerParameter, legacy Animation and AnimationState, WrapMode. Nothing is posed;
 // playing time runs on game time. A clip the art would have held is a blank clip of 1 s.
 using System;
@@ -18,10 +19,18 @@ namespace UnityEngine
         Clamp = 1
     }
 
+    // A call the clip makes at a time of its playing (SendMessage to the animator's object).
+    public class AnimationEvent
+    {
+        public string functionName = "";
+        public float time;
+    }
+
     public class AnimationClip : Object
     {
         public float length = 1f;
         public WrapMode wrapMode;
+        public AnimationEvent[] events = new AnimationEvent[0];
 
         internal static AnimationClip Blank(string name)
         {
@@ -83,6 +92,79 @@ namespace UnityEngine
         readonly Dictionary<string, object> m_Values = new Dictionary<string, object>();
         string m_State;
         float m_StateStart;
+        string m_EntryState;
+        int m_EventsFired;
+
+        // Animators whose state has a clip with events or an end to wait for.
+        static readonly List<Animator> s_Playing = new List<Animator>();
+
+        static Animator()
+        {
+            PlayerLoop.BeforeUpdate += Tick;
+            PlayerLoop.Resetting += () => s_Playing.Clear();
+        }
+
+        // Stand-in only (set by a view, for what the art's controller holds): the states, the first
+        // being the one the animator starts in, each with its clip's events, e.g.
+        // "idle; out: release 0.1, back 0.3; get: grab 0.1". A bool parameter set true enters the state
+        // of its name (its events then run on game time); once the clip is over and the parameter is
+        // false again, the animator goes back to the first state.
+        public string states
+        {
+            set
+            {
+                var clips = new List<AnimationClip>();
+                foreach (string part in value.Split(';'))
+                {
+                    string[] nameEvents = part.Split(':');
+                    AnimationClip clip = AnimationClip.Blank(nameEvents[0].Trim());
+                    var events = new List<AnimationEvent>();
+                    if (nameEvents.Length > 1)
+                    {
+                        foreach (string e in nameEvents[1].Split(','))
+                        {
+                            string[] fnTime = e.Trim().Split(' ');
+                            events.Add(new AnimationEvent { functionName = fnTime[0], time = float.Parse(fnTime[1], System.Globalization.CultureInfo.InvariantCulture) });
+                        }
+                    }
+                    clip.events = events.ToArray();
+                    clip.length = events.Count > 0 ? events[events.Count - 1].time : 0f;
+                    clips.Add(clip);
+                }
+                runtimeAnimatorController = new RuntimeAnimatorController { animationClips = clips.ToArray() };
+                m_EntryState = clips[0].name;
+                m_State = m_EntryState;
+            }
+        }
+
+        void Enter(string state)
+        {
+            m_State = state;
+            m_StateStart = Time.time;
+            m_EventsFired = 0;
+            if (!s_Playing.Contains(this)) s_Playing.Add(this);
+        }
+
+        // Runs the events that are due and ends the states that are over (before each Update).
+        static void Tick()
+        {
+            foreach (Animator a in s_Playing.ToArray())
+            {
+                if (a.m_Destroyed) { s_Playing.Remove(a); continue; }
+                if (!a.m_Enabled || !a.gameObject.activeInHierarchy) continue;
+                AnimationClip clip = a.runtimeAnimatorController.FindClip(a.m_State ?? "");
+                if ((object)clip == null || a.m_State == a.m_EntryState) { s_Playing.Remove(a); continue; }
+                float t = (Time.time - a.m_StateStart) * a.speed;
+                string state = a.m_State;
+                while (a.m_State == state && a.m_EventsFired < clip.events.Length && clip.events[a.m_EventsFired].time <= t)
+                    a.gameObject.SendMessage(clip.events[a.m_EventsFired++].functionName, SendMessageOptions.DontRequireReceiver);
+                if (a.m_State == state && a.m_EventsFired >= clip.events.Length && t >= clip.length && !a.GetBool(state))
+                {
+                    a.m_State = a.m_EntryState;
+                    s_Playing.Remove(a);
+                }
+            }
+        }
 
         public AnimatorControllerParameter[] parameters
         {
@@ -90,7 +172,11 @@ namespace UnityEngine
         }
 
         public void SetTrigger(string name) { m_Values[name] = true; }
-        public void SetBool(string name, bool value) { m_Values[name] = value; }
+        public void SetBool(string name, bool value)
+        {
+            m_Values[name] = value;
+            if (value && m_EntryState != null && m_State != name && (object)runtimeAnimatorController.FindClip(name) != null) Enter(name);
+        }
         public bool GetBool(string name) { object v; return m_Values.TryGetValue(name, out v) && v is bool && (bool)v; }
         public void SetInteger(string name, int value) { m_Values[name] = value; }
         public int GetInteger(string name) { object v; return m_Values.TryGetValue(name, out v) && v is int ? (int)v : 0; }
@@ -102,6 +188,7 @@ namespace UnityEngine
         public void Play(string stateName, int layer, float normalizedTime)
         {
             m_State = stateName;
+            m_EventsFired = 0;
             float t = float.IsNegativeInfinity(normalizedTime) ? 0f : normalizedTime;
             m_StateStart = Time.time - t * StateLength(stateName) / (speed != 0f ? speed : 1f);
         }

@@ -1,0 +1,270 @@
+// The fish farm (issue 6): from the start, online, the lobby's farm button to the pond, against the
+// farm of the socket server stand-in (the player's pond seeded by each test).
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using System.Threading;
+using Servers;
+using UnityEngine;
+using Xunit;
+
+public class FarmTests
+{
+    // Runs frames until the condition holds, giving the servers' replies time to come (a reply
+    // comes back in a few frames, not in a few hundred of game seconds).
+    static bool Wait(Func<bool> condition, int maxFrames = 600)
+    {
+        for (int i = 0; i < maxFrames; i++)
+        {
+            if (condition()) return true;
+            Play.Until(() => false, 1);
+            Thread.Sleep(5);
+        }
+        return condition();
+    }
+
+    // Logs player1 in, sets the pond up as the test wants and goes from the lobby to the farm; returns
+    // once its fish swim.
+    static FishingFarmMaster Enter(Action<User, Farm> seed = null)
+    {
+        Fresh(typeof(BagData));
+        Fresh(typeof(FishingFarmMaster));
+        Servers.Program.StartAll();
+        Store.Reset();
+        Play.Boot("platform=PlatformIndependent");
+        Play.Until(() => false, 2);
+        UI_Login login = UnityEngine.Object.FindObjectOfType<UI_Login>();
+        login.kUsername.value = "player1";
+        login.kPassword.value = "123456";
+        Play.Click(login.button_login);
+        if (!Play.Scene("FKBY_Select")) throw new Exception("no lobby: " + string.Join("; ", Play.Errors));
+        Play.Until(() => false, 2);
+        User user = Store.ByUsername("player1");
+        lock (Store.Lock)
+        {
+            Farm farm = SocketFarm.FarmOf(user);
+            if (seed != null) seed(user, farm);
+        }
+        int count = SocketFarm.FarmOf(user).Fish.Count;
+        Play.Click(UnityEngine.Object.FindObjectOfType<UI_Select>().button[12]);
+        if (!Play.Scene("FKBY_GameFarm")) throw new Exception("no farm: " + string.Join("; ", Play.Errors));
+        FishingFarmMaster master = UnityEngine.Object.FindObjectOfType<FishingFarmMaster>();
+        if (!Wait(() => master.AllFishList.Count == count && master.CurrentFarmData.FarmLevel > 0))
+            throw new Exception("the pond did not fill: " + string.Join("; ", Play.Errors));
+        return master;
+    }
+
+    // The bag and the farm's events as a new start of the app has them (the last test's farm went
+    // with its run, without OnDestroy): handlers none, items none, each kind of item still to load.
+    static void Fresh(Type type)
+    {
+        foreach (FieldInfo field in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
+        {
+            if (field.IsLiteral || field.IsInitOnly) continue;
+            if (typeof(Delegate).IsAssignableFrom(field.FieldType)) field.SetValue(null, null);
+            else if (field.FieldType == typeof(bool)) field.SetValue(null, true);
+            else if (field.FieldType.IsValueType) field.SetValue(null, Activator.CreateInstance(field.FieldType));
+            else if (field.FieldType.IsGenericType) field.SetValue(null, Activator.CreateInstance(field.FieldType));
+        }
+    }
+
+    // A fish of the pond's kind (0..2 in the table) with this power, age and time since its produce.
+    static FarmFish Put(Farm farm, int kind, double power, double age = 0, double sinceOutput = 0)
+    {
+        DateTime now = DateTime.UtcNow;
+        FarmFish fish = farm.Add(FarmTables.Fish[kind], now.AddSeconds(-age));
+        fish.SetPower(power, now);
+        fish.LastOutput = now.AddSeconds(-sinceOutput);
+        return fish;
+    }
+
+    // A click, and a frame for what it opens to start.
+    static void Click(GameObject button)
+    {
+        Play.Click(button);
+        Play.Until(() => false, 1);
+    }
+
+    // A tap on the fish (the pond's fish of a kind swim on their own paths, apart from the others).
+    static void Tap(Game_Fish fish)
+    {
+        Input.SetMousePosition(Camera.main.WorldToScreenPoint(fish.GetFishPos()));
+        Input.SetMouseButton(0, true);
+        Play.Until(() => false, 1);
+        Input.SetMouseButton(0, false);
+    }
+
+    static bool Shows(string text)
+    {
+        return Wait(() => UnityEngine.Object.FindObjectsOfType<UILabel>().Any(l => l.gameObject.activeInHierarchy && l.text == text));
+    }
+
+    static bool Marked(Game_Fish fish, EnumFishState state)
+    {
+        FishCondition bar = fish.BarItem.GetComponent<FishCondition>();
+        return fish.State == state && bar.hungry.activeSelf == (state == EnumFishState.Hungry)
+            && bar.mature.activeSelf == (state == EnumFishState.Mature) && bar.coin.activeSelf == (state == EnumFishState.Coin);
+    }
+
+    [Fact]
+    public void EnteringTheFarmFillsThePond()
+    {
+        FishingFarmMaster master = Enter((user, farm) =>
+        {
+            farm.Add(FarmTables.Fish[1], DateTime.UtcNow);
+            farm.Lv = 2;
+        });
+        Assert.Equal(new[] { 1, 1, 2 }, master.AllFishList.Select(f => f.fishId).ToArray());
+        Assert.Equal(2, master.CommonList.Count);
+        Assert.Single(master.ValuableList);
+        foreach (Game_Fish fish in master.AllFishList)
+        {
+            Assert.NotNull(fish.BarItem.GetComponent<FishCondition>());
+            Assert.True(fish.BarItem.activeSelf);
+        }
+        UI_Farm ui = UnityEngine.Object.FindObjectOfType<UI_Farm>();
+        Assert.Equal("[b]2", ui.LabelLevel.text);
+        Assert.Equal("4/10", ui.labelFarmSize.text);
+        Assert.Empty(Play.Errors);
+    }
+
+    [Fact]
+    public void FishGetHungryGrowUpAndHaveProduce()
+    {
+        FishingFarmMaster master = Enter((user, farm) =>
+        {
+            farm.Fish.Clear();
+            farm.Lv = 3;
+            Put(farm, 0, 64);
+            Put(farm, 1, 21);
+            Put(farm, 2, 100, age: 1800);
+            Put(farm, 0, 100, sinceOutput: 3600);
+            Put(farm, 1, 100, age: 1197);
+        });
+        Game_Fish[] fish = master.AllFishList.ToArray();
+        // A fish uses its power up at its row's GrowPowerTotal / GrowCycle, one a second here.
+        float power = fish[0].CurrentPower;
+        Play.Until(() => false, 60);
+        Assert.InRange(fish[0].CurrentPower, power - 1.01f, power - 0.99f);
+        Assert.True(Play.Until(() => Marked(fish[0], EnumFishState.Hungry), 600));
+        // Deeply hungry (below 20), it shows hungry and stops using power.
+        Assert.True(Play.Until(() => fish[1].DeepHungry(), 300));
+        power = fish[1].CurrentPower;
+        Play.Until(() => false, 60);
+        Assert.Equal(power, fish[1].CurrentPower);
+        Assert.True(Marked(fish[1], EnumFishState.Hungry));
+        // Grown when the pond was entered, or while the player is there.
+        Assert.True(Marked(fish[2], EnumFishState.Mature));
+        Assert.True(Wait(() => Marked(fish[4], EnumFishState.Mature), 1500));
+        Assert.True(Marked(fish[3], EnumFishState.Coin));
+        Assert.Empty(Play.Errors);
+    }
+
+    [Fact]
+    public void FeedingCollectingAndCatching()
+    {
+        FishingFarmMaster master = Enter((user, farm) =>
+        {
+            farm.Fish.Clear();
+            farm.Lv = 3;
+            Put(farm, 0, 40);
+            Put(farm, 0, 50);
+            Put(farm, 1, 100, sinceOutput: 7200);
+            Put(farm, 2, 100, age: 1800);
+        });
+        Game_Fish[] fish = master.AllFishList.ToArray();
+        UI_Farm ui = UnityEngine.Object.FindObjectOfType<UI_Farm>();
+        int uid = Store.ByUsername("player1").Uid;
+        Assert.True(Wait(() => Marked(fish[2], EnumFishState.Coin) && Marked(fish[3], EnumFishState.Mature) && fish[1].State == EnumFishState.Hungry));
+
+        // A grown fish is caught into the bag; its experience goes to the pond.
+        Tap(fish[3]);
+        Assert.True(Wait(() => !master.AllFishList.Contains(fish[3]) && ui.LabelExp.text == "30/600"));
+        Assert.Equal(1, WebShop.Bags[uid][3003]);
+
+        // A fish's produce falls from it; then there is none left to collect.
+        Tap(fish[2]);
+        Assert.True(Wait(() => fish[2].State == EnumFishState.Normal));
+        Assert.Contains(UnityEngine.Object.FindObjectsOfType<UI_FishDorp>(), d => d.gameObject.activeInHierarchy);
+        Click(ui.buttonCollect);
+        Assert.True(Shows("没有宝物产出"));
+
+        // The food tool: the common food's cursor feeds the tapped fish, the feed button all hungry ones.
+        Func<string> food = () => WebShop.Bags[uid][2077].ToString();
+        string held = food();
+        Click(ui.buttonTool);
+        Assert.True(Wait(() => ui.labelsSiliao[0].text == held));
+        Click(ui.buttonsSiliao[0]);
+        Tap(fish[1]);
+        Assert.True(Wait(() => fish[1].CurrentPower > 99f && fish[1].State == EnumFishState.Normal));
+        // Ten power an item: half a fish's power takes five or six.
+        Assert.InRange(int.Parse(held) - int.Parse(food()), 5, 6);
+        Assert.Equal(food(), ui.labelsSiliao[0].text);
+        held = food();
+        Click(ui.buttonFeed);
+        Assert.True(Wait(() => fish[0].CurrentPower > 99f));
+        Assert.InRange(int.Parse(held) - int.Parse(food()), 6, 7);
+        Assert.Equal(food(), ui.labelsSiliao[0].text);
+        Assert.Empty(Play.Errors);
+    }
+
+    [Fact]
+    public void SellingExchangingBuyingAndAGrowingPond()
+    {
+        FishingFarmMaster master = Enter((user, farm) =>
+        {
+            farm.Fish.Clear();
+            farm.Lv = 2;
+            farm.Exp = 290;
+            Put(farm, 0, 100);
+            WebShop.Bags[user.Uid][3001] = 2;
+        });
+        UI_Farm ui = UnityEngine.Object.FindObjectOfType<UI_Farm>();
+        Dictionary<int, int> bag = WebShop.Bags[Store.ByUsername("player1").Uid];
+        Func<UIConfirmFrame> confirm = () => UnityEngine.Object.FindObjectOfType<UIConfirmFrame>();
+
+        // My fish, a fish's details, sold: its experience takes the pond to the next level.
+        Click(ui.buttonMyFish);
+        Assert.True(Wait(() => ui.panelMyFish.GetComponentsInChildren<MyFishItem>().Length == 1));
+        Click(ui.panelMyFish.GetComponentInChildren<MyFishItem>().gameObject);
+        UI_MoreFishInfo info = ui.panelMoreInfo.GetComponent<UI_MoreFishInfo>();
+        Assert.True(ui.panelMoreInfo.activeSelf);
+        Assert.Equal("2", info.lb_num.text);
+        Click(info.bt_sale.gameObject);
+        Click(confirm().buttonConfirm);
+        Assert.True(Wait(() => bag[3001] == 1 && ui.LabelLevel.text == "[b]3" && ui.LabelExp.text == "0/600"));
+        Assert.Equal("1条", ui.panelMyFish.GetComponentInChildren<MyFishItem>().LabelText.text);
+
+        // The bag's stones: ten fish stones make a fish in the pond, ten crystals a cannon.
+        UI_MoreFishStoneInfo stone = ui.panelMoreStoneInfo.GetComponent<UI_MoreFishStoneInfo>();
+        foreach (int id in new[] { 2060, 2083 })
+        {
+            Click(ui.buttonBag);
+            Assert.True(Wait(() => ui.gridStone.GetComponentsInChildren<ShopStoneItem>().Length == 4));
+            ShopStoneItem item = ui.gridStone.GetComponentsInChildren<ShopStoneItem>().First(i => i.LabelName.text == FarmTables.Name(id));
+            Click(item.ButtonEnter.gameObject);
+            Click(stone.bt_make.gameObject);
+            Click(confirm().buttonConfirm);
+        }
+        Assert.True(Wait(() => master.AllFishList.Count == 2 && bag[2083] == 13 && bag[2100] == 2));
+        Assert.Equal(15, bag[2060]);
+
+        // The shop's list; a bag of food bought with the bag's gold.
+        Click(ui.buttonSales);
+        Assert.True(Wait(() => ui.panelSales.GetComponentsInChildren<UI_ShopItem>().Length == 4));
+        int food = bag[2077];
+        Click(ui.panelSales.GetComponentsInChildren<UI_ShopItem>()[0].ButtonEnter.gameObject);
+        Click(confirm().buttonConfirm);
+        Assert.True(Wait(() => bag[2077] == food + 10 && ui.LabelGold[0].text == "49,900"));
+
+        // The pond's extension to the next size, for its gold.
+        Click(ui.buttonUpgradeFarmSize);
+        UI_ExtendFarm extend = ui.panelUpgradeFarmSize.GetComponent<UI_ExtendFarm>();
+        Assert.Equal("10000", extend.lb_needGold.text);
+        Click(extend.bt_extend.gameObject);
+        Assert.True(Wait(() => ui.labelFarmSize.text == "2/20" && ui.LabelGold[0].text == "39,900"));
+        Assert.Equal("20000", extend.lb_needGold.text);
+        Assert.Empty(Play.Errors);
+    }
+}

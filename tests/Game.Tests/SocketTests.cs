@@ -1,0 +1,142 @@
+// The socket jobs (issue 5): the desk hall, the online table, the matches, the socket lobby and the
+// message server, from the start on the independent platform against the socket server stand-in.
+// Another player is a plain client of the socket server (Other) that the test drives.
+using System;
+using System.IO;
+using System.Linq;
+using System.Net.Sockets;
+using System.Text;
+using System.Threading;
+using Servers;
+using UnityEngine;
+using Xunit;
+
+public class SocketTests
+{
+    // Another player's connection: one JSON text per line each way.
+    sealed class Other : IDisposable
+    {
+        readonly TcpClient client = new TcpClient("127.0.0.1", Servers.Program.SocketPort);
+        readonly StreamReader reader;
+
+        public Other()
+        {
+            reader = new StreamReader(client.GetStream(), Encoding.UTF8);
+            client.ReceiveTimeout = 5000;
+        }
+
+        public void Send(string type, string tag, string body)
+        {
+            byte[] line = Encoding.UTF8.GetBytes("{\"type\":\"" + type + "\",\"tag\":\"" + tag + "\",\"body\":" + body + "}\n");
+            client.GetStream().Write(line, 0, line.Length);
+        }
+
+        // Reads until a message of that tag comes; returns it.
+        public JSONObject Read(string tag)
+        {
+            while (true)
+            {
+                JSONObject message = new JSONObject(reader.ReadLine());
+                if (message["tag"].str == tag) return message;
+            }
+        }
+
+        // player2 logged into the room (its key from the web login is its password here).
+        public static Other InRoom(string roomId)
+        {
+            Other other = new Other();
+            other.Send("account", "login", "{\"uid\":\"10002\",\"password\":\"123456\",\"room_id\":\"" + roomId + "\",\"fixseat\":true}");
+            other.Read("login_success");
+            return other;
+        }
+
+        public void Dispose() { client.Close(); }
+    }
+
+    // Runs frames until the condition holds, giving the network a moment each frame.
+    static bool Net(Func<bool> condition, int maxFrames = 3000)
+    {
+        return Play.Until(() =>
+        {
+            if (condition()) return true;
+            Thread.Sleep(1);
+            return false;
+        }, maxFrames);
+    }
+
+    static bool Shows(string text)
+    {
+        return Net(() => UnityEngine.Object.FindObjectsOfType<UILabel>().Any(l => l.gameObject.activeInHierarchy && l.text == text), 600);
+    }
+
+    // player1 logged in, in the fishing lobby.
+    static void ToLobby()
+    {
+        Servers.Program.StartAll();
+        Store.Reset();
+        Play.Boot("platform=PlatformIndependent");
+        Play.Until(() => false, 2);
+        UI_Login login = UnityEngine.Object.FindObjectOfType<UI_Login>();
+        login.kUsername.value = "player1";
+        login.kPassword.value = "123456";
+        Play.Click(login.button_login);
+        Assert.True(Play.Scene("FKBY_Select"));
+        Play.Until(() => false, 2);
+    }
+
+    // From the lobby, the island at x (its rooms' type) and its room number index: the desk hall,
+    // once the room has answered the login.
+    static FKBY_Desks ToDesks(float island, int index)
+    {
+        FKBY_Rooms islands = UnityEngine.Object.FindObjectOfType<FKBY_Rooms>();
+        Input.SetMousePosition(Camera.main.WorldToScreenPoint(new Vector3(island, 0, 10)));
+        Play.Click(islands.dragCamCollider);
+        string entry = "GUI/Panel_RoomList/Scroll View/vRoom/" + index;
+        Assert.True(Play.Until(() => GameObject.Find(entry) != null, 300));
+        Play.Click(GameObject.Find(entry));
+        Assert.True(Play.Scene("FKBY_Desks"));
+        Play.Until(() => false, 2);
+        return UnityEngine.Object.FindObjectOfType<FKBY_Desks>();
+    }
+
+    static User Me { get { return Store.ByUid(10001); } }
+
+    [Fact]
+    public void DeskHallShowsSeatsOthersAndTablesAndSitsThePlayerAtATable()
+    {
+        ToLobby();
+        // Fire storm island, room 1:1000 (at least 10000 in the bag).
+        FKBY_Desks desks = ToDesks(3, 2);
+        Assert.True(Net(() => desks.mapDesk != null));
+        Assert.Equal(12, desks.mapDesk.Count);
+        Transform desk2 = desks.mapDesk["2"];
+
+        Transform seat = desk2.GetComponentsInChildren<DeskSeatInfo>(true).First(s => s.seatId == 1).transform;
+        using (Other other = Other.InRoom(SocketConnectInfo.Instance.roomId))
+        {
+            other.Send("seatmatch", "sit", "[2,1]");
+            other.Read("enter");
+            Assert.True(Net(() => seat.name == "Seat_10002"));
+            Assert.True(seat.Find("ipad").gameObject.activeSelf);
+            Assert.True(Net(() => desk2.Find("Game").GetComponent<UISprite>().spriteName == "game_poker_p"));
+        }
+        Assert.True(Net(() => seat.name == "Seat_1"));
+        Assert.False(seat.Find("ipad").gameObject.activeSelf);
+        Assert.True(Net(() => desk2.Find("Game").GetComponent<UISprite>().spriteName == "game_poker"));
+
+        // The bag was spent elsewhere: the seat is refused.
+        long bag = Me.BagMoney;
+        lock (Store.Lock) Me.BagMoney = 5000;
+        Play.Click(desks.kQuickPlayButton);
+        Assert.True(Shows("您的金币不足"));
+        lock (Store.Lock) Me.BagMoney = bag;
+
+        Play.Click(desks.kQuickPlayButton);
+        Assert.True(Play.Scene("Game"));
+        BYMaster master = UnityEngine.Object.FindObjectOfType<BYMaster>();
+        Assert.True(Net(() => master.playerSeatIndex != null && master.playerSeatIndex.ContainsKey("10001")));
+        Assert.Equal(0, master.playerSeatIndex["10001"]);
+        Assert.Equal(50000, master.PlayerWithId("10001").Score);
+        Assert.Empty(Play.Errors);
+    }
+}
