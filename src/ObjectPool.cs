@@ -87,7 +87,10 @@ public class ObjectPool : MonoBehaviour
         }
         if (obj == null)
         {
-            obj = (GameObject)Object.Instantiate(prefab);
+            // Made in its place, so its Awake and OnEnable already see where it is.
+            obj = parent != null
+                ? (GameObject)Object.Instantiate(prefab, parent.TransformPoint(position), parent.rotation * rotation, parent)
+                : (GameObject)Object.Instantiate(prefab, position, rotation);
             obj.name = prefab.name;
         }
         Transform trans = obj.transform;

@@ -77,6 +77,7 @@ public class UI_Match : MonoBehaviour
     //红包池动态数字
     public UILabel[] label_num;
     //红包
+    [SerializeField]
     private GameObject panel_packets;
 
     public GameObject frontSight;
@@ -572,8 +573,7 @@ public class UI_Match : MonoBehaviour
     /// </summary>
     public void ShowPanelPackets()
     {
-        // Only one packets panel exists at a time. panel_packets is private and never assigned
-        // here, so instantiating needs it set first.
+        // Only one packets panel exists at a time.
         Game_Packets game_Packets = FindObjectOfType(typeof(Game_Packets)) as Game_Packets;
         if (game_Packets != null)
             return;

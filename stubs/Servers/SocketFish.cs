@@ -1,6 +1,7 @@
 // Socket server stand-in: the fishing table of a desk room (type "fish"; the match rooms' tables too).
 // Entering gives game/enter (the desk and its players) and game/come to the others; the table sends
-// fish along paths (fish/newfish [[ids], pathId, theme]) and keeps about six alive; a shot
+// fish along paths (fish/newfish [[ids], pathId, theme]): six at once, then a path every two seconds
+// while fewer than thirty swim (a fish is gone when its path's twenty seconds are over); a shot
 // (fish/shoot) costs its multiple from the bag and is echoed to the table with the bullet's id; a hit
 // (fish/hit [bulletId, [fishIds]]) kills each fish with the chance 1 / its odds and pays odds x
 // multiple (fish/explode {uid, score, fish: [[id, pay]] or [null]}); switch_cannon, effects and
@@ -44,8 +45,10 @@ namespace Servers
         public const int MinMultiple = 10;
         /// <summary>Shots that fill the cannon's energy.</summary>
         public const int EnergyNeed = 100;
-        const int FishKept = 6;
+        const int FishAtStart = 6;
+        const int FishMost = 30;
         const double FishLife = 20;
+        const double PathEvery = 2;
 
         /// <summary>
         /// The paths the table sends fish on (they are the client's FishPathSolo tables' paths):
@@ -135,11 +138,11 @@ namespace Servers
             {
                 session.Send("fish", "newfish", NewFish(session.Desk, path.Value, path.Key));
             }
-            TopUp(session.Desk);
+            while (table.Fish.Count < FishAtStart) NewPath(session.Desk);
             if (!s_Ticking)
             {
                 s_Ticking = true;
-                SocketServer.After(1, Tick);
+                SocketServer.After(PathEvery, Tick);
             }
         }
 
@@ -148,39 +151,38 @@ namespace Servers
             return SocketServer.Array(SocketServer.ToNode(ids), pathId, desk.Room.Info.RoomType);
         }
 
-        /// <summary>Forgets the fish that have swum away and sends new paths while fewer than six live.</summary>
-        static void TopUp(SocketDesk desk)
+        /// <summary>Sends fish along a path the table picks.</summary>
+        static void NewPath(SocketDesk desk)
         {
             FishTable table = TableOf(desk);
-            foreach (FishOnTable fish in new List<FishOnTable>(table.Fish.Values))
+            int[] path = s_Paths[table.Random.Next(s_Paths.Length)];
+            List<int> ids = new List<int>();
+            for (int i = 0; i < path[2]; i++)
             {
-                if ((DateTime.UtcNow - fish.Born).TotalSeconds > FishLife) table.Fish.Remove(fish.Id);
+                FishOnTable fish = new FishOnTable { Id = ++table.NextFishId, Type = path[1], Odds = path[3], PathId = path[0], Born = DateTime.UtcNow };
+                table.Fish[fish.Id] = fish;
+                ids.Add(fish.Id);
             }
-            while (table.Fish.Count < FishKept)
-            {
-                int[] path = s_Paths[table.Random.Next(s_Paths.Length)];
-                List<int> ids = new List<int>();
-                for (int i = 0; i < path[2]; i++)
-                {
-                    FishOnTable fish = new FishOnTable { Id = ++table.NextFishId, Type = path[1], Odds = path[3], PathId = path[0], Born = DateTime.UtcNow };
-                    table.Fish[fish.Id] = fish;
-                    ids.Add(fish.Id);
-                }
-                desk.SendAll("fish", "newfish", NewFish(desk, ids, path[0]));
-            }
+            desk.SendAll("fish", "newfish", NewFish(desk, ids, path[0]));
         }
 
-        /// <summary>Once a second: the tables where games run get their fish.</summary>
+        /// <summary>Every two seconds, at each table where a game runs: the fish that swam away are forgotten, a new path comes.</summary>
         static void Tick()
         {
             foreach (SocketRoom room in SocketRooms.All)
             {
                 foreach (SocketDesk desk in room.Desks)
                 {
-                    if (desk.Table is FishTable && desk.InGame.Count > 0) TopUp(desk);
+                    FishTable table = desk.Table as FishTable;
+                    if (table == null || desk.InGame.Count == 0) continue;
+                    foreach (FishOnTable fish in new List<FishOnTable>(table.Fish.Values))
+                    {
+                        if ((DateTime.UtcNow - fish.Born).TotalSeconds > FishLife) table.Fish.Remove(fish.Id);
+                    }
+                    if (table.Fish.Count < FishMost) NewPath(desk);
                 }
             }
-            SocketServer.After(1, Tick);
+            SocketServer.After(PathEvery, Tick);
         }
 
         /// <summary>
@@ -243,11 +245,7 @@ namespace Servers
             explode["score"] = Score(session);
             explode["fish"] = dead;
             session.Desk.SendAll("fish", "explode", explode);
-            if (dead[0] != null)
-            {
-                TopUp(session.Desk);
-                if (session.Game == "match") SocketMatch.SendRanks(session.Room);
-            }
+            if (dead[0] != null && session.Game == "match") SocketMatch.SendRanks(session.Room);
         }
 
         /// <summary>fish/switch_cannon [type, level]: the table hears [uid, level, type]; the player its energy.</summary>

@@ -3,7 +3,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 using System.Threading;
 using Servers;
 using UnityEngine;
@@ -28,8 +27,9 @@ public class FarmTests
     // once its fish swim.
     static FishingFarmMaster Enter(Action<User, Farm> seed = null)
     {
-        Fresh(typeof(BagData));
-        Fresh(typeof(FishingFarmMaster));
+        // The last test's bag and farm screens went with its run (without OnDestroy).
+        Play.Fresh(typeof(BagData));
+        Play.Fresh(typeof(FishingFarmMaster));
         Servers.Program.StartAll();
         Store.Reset();
         Play.Boot("platform=PlatformIndependent");
@@ -53,20 +53,6 @@ public class FarmTests
         if (!Wait(() => master.AllFishList.Count == count && master.CurrentFarmData.FarmLevel > 0))
             throw new Exception("the pond did not fill: " + string.Join("; ", Play.Errors));
         return master;
-    }
-
-    // The bag and the farm's events as a new start of the app has them (the last test's farm went
-    // with its run, without OnDestroy): handlers none, items none, each kind of item still to load.
-    static void Fresh(Type type)
-    {
-        foreach (FieldInfo field in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
-        {
-            if (field.IsLiteral || field.IsInitOnly) continue;
-            if (typeof(Delegate).IsAssignableFrom(field.FieldType)) field.SetValue(null, null);
-            else if (field.FieldType == typeof(bool)) field.SetValue(null, true);
-            else if (field.FieldType.IsValueType) field.SetValue(null, Activator.CreateInstance(field.FieldType));
-            else if (field.FieldType.IsGenericType) field.SetValue(null, Activator.CreateInstance(field.FieldType));
-        }
     }
 
     // A fish of the pond's kind (0..2 in the table) with this power, age and time since its produce.
@@ -234,7 +220,7 @@ public class FarmTests
         Click(info.bt_sale.gameObject);
         Click(confirm().buttonConfirm);
         Assert.True(Wait(() => bag[3001] == 1 && ui.LabelLevel.text == "[b]3" && ui.LabelExp.text == "0/600"));
-        Assert.Equal("1条", ui.panelMyFish.GetComponentInChildren<MyFishItem>().LabelText.text);
+        Assert.Equal("1条", ui.panelMyFish.GetComponent<UI_MyFish>().grid_myFish.GetComponentInChildren<MyFishItem>(true).LabelText.text);
 
         // The bag's stones: ten fish stones make a fish in the pond, ten crystals a cannon.
         UI_MoreFishStoneInfo stone = ui.panelMoreStoneInfo.GetComponent<UI_MoreFishStoneInfo>();
@@ -250,21 +236,115 @@ public class FarmTests
         Assert.True(Wait(() => master.AllFishList.Count == 2 && bag[2083] == 13 && bag[2100] == 2));
         Assert.Equal(15, bag[2060]);
 
-        // The shop's list; a bag of food bought with the bag's gold.
+        // The shop's list; a bag of food bought with the bag's gold (50000, 500 of them the fish's).
         Click(ui.buttonSales);
         Assert.True(Wait(() => ui.panelSales.GetComponentsInChildren<UI_ShopItem>().Length == 4));
         int food = bag[2077];
         Click(ui.panelSales.GetComponentsInChildren<UI_ShopItem>()[0].ButtonEnter.gameObject);
         Click(confirm().buttonConfirm);
-        Assert.True(Wait(() => bag[2077] == food + 10 && ui.LabelGold[0].text == "49,900"));
+        Assert.True(Wait(() => bag[2077] == food + 10 && ui.LabelGold[0].text == "50,400"));
 
         // The pond's extension to the next size, for its gold.
         Click(ui.buttonUpgradeFarmSize);
         UI_ExtendFarm extend = ui.panelUpgradeFarmSize.GetComponent<UI_ExtendFarm>();
         Assert.Equal("10000", extend.lb_needGold.text);
         Click(extend.bt_extend.gameObject);
-        Assert.True(Wait(() => ui.labelFarmSize.text == "2/20" && ui.LabelGold[0].text == "39,900"));
+        Assert.True(Wait(() => ui.labelFarmSize.text == "2/20" && ui.LabelGold[0].text == "40,400"));
         Assert.Equal("20000", extend.lb_needGold.text);
+        Assert.Empty(Play.Errors);
+    }
+
+    [Fact]
+    public void TheFarmScreensAndBackToTheLobby()
+    {
+        FishingFarmMaster master = Enter((user, farm) =>
+        {
+            farm.Fish.Clear();
+            farm.Lv = 3;
+            Put(farm, 0, 100);
+            Put(farm, 0, 100);
+            Put(farm, 1, 100, sinceOutput: 7200);
+            Put(farm, 2, 100, age: 1800);
+        });
+        UI_Farm ui = UnityEngine.Object.FindObjectOfType<UI_Farm>();
+        Game_Fish[] fish = master.AllFishList.ToArray();
+
+        // The fish by class, each with the time its power lasts before it is hungry (at most 40 power at one a second).
+        UI_FishState state = UnityEngine.Object.FindObjectOfType<UI_FishState>();
+        Play.Until(() => false, 1);
+        Assert.Equal("可养各种类：3种", state.lb_kind.text);
+        Assert.Equal(new[] { 2, 1, 1 }, new[] { state.grid_common, state.grid_valuble, state.grid_rarity }.Select(g => g.GetComponentsInChildren<UI_FishStateInfo>().Length));
+        UI_FishStateInfo rare = state.grid_rarity.GetComponentInChildren<UI_FishStateInfo>();
+        Assert.Equal("热带黄鱼", rare.lb_fishName.text);
+        Assert.Matches("^00:(3[0-9]|40)$", rare.lb_time.text);
+        Click(state.GetComponent<UI_Farm_FishStateAnim>().bt_button.gameObject);
+        Play.Until(() => false, 60);
+        Assert.Equal(-240f, state.transform.localPosition.x);
+
+        // A caught fish leaves the list; a fish's produce falls, flies to the labels and goes.
+        Assert.True(Wait(() => fish[3].State == EnumFishState.Mature && fish[2].State == EnumFishState.Coin));
+        Tap(fish[3]);
+        Assert.True(Wait(() => state.grid_rarity.GetComponentsInChildren<UI_FishStateInfo>().Length == 0));
+        Tap(fish[2]);
+        UI_FishDorp drop = null;
+        Assert.True(Wait(() => (drop = UnityEngine.Object.FindObjectOfType<UI_FishDorp>()) != null));
+        Assert.True(drop.exp.activeSelf || drop.food.activeSelf || drop.stone.activeSelf || drop.diamind.activeSelf);
+        Assert.True(Play.Until(() => !drop.gameObject.activeInHierarchy, 600));
+
+        // My fish: the recipes (five 小黄鱼 make a 小草鱼); the close button hides the panel.
+        Click(ui.buttonMyFish);
+        UI_MyFish myFish = ui.panelMyFish.GetComponent<UI_MyFish>();
+        Assert.True(Wait(() => myFish.grid_compFish.GetComponentsInChildren<FishMakeItem>().Length == 1));
+        FishMakeItem recipe = myFish.grid_compFish.GetComponentInChildren<FishMakeItem>();
+        Assert.Equal("小草鱼", recipe.LabelName.text);
+        Assert.Equal("小黄鱼×5", recipe.lb_needItem.text);
+        Click(ui.panelMyFishClose);
+        Assert.True(Play.Until(() => !ui.panelMyFish.activeSelf, 120));
+
+        // Back to the lobby: the farm's connection ends.
+        Click(ui.buttonBack);
+        Assert.True(Play.Scene("FKBY_Select"));
+        Assert.True(Wait(() => !SocketServer.Sessions.Any(s => s.Room != null && s.Room.Game == "farm")));
+        Assert.Empty(Play.Errors);
+    }
+
+    [Fact]
+    public void RefusalsSayWhy()
+    {
+        FishingFarmMaster master = Enter((user, farm) =>
+        {
+            farm.Fish.Clear();
+            for (int i = 0; i < 8; i++) Put(farm, 0, 100);
+            Put(farm, 1, 40);
+        });
+        UI_Farm ui = UnityEngine.Object.FindObjectOfType<UI_Farm>();
+        Game_Fish[] fish = master.AllFishList.ToArray();
+        Assert.Equal("10/10", ui.labelFarmSize.text);
+
+        // A fish that is not hungry is not fed; the valuable food is not in the bag.
+        Click(ui.buttonsSiliao[0]);
+        Tap(fish[7]);
+        Assert.True(Shows("此鱼不需要喂食"));
+        Click(ui.buttonsSiliao[1]);
+        Assert.True(Wait(() => fish[8].State == EnumFishState.Hungry));
+        Tap(fish[8]);
+        Assert.True(Shows("您的饲料不够，请去商城购买"));
+
+        // Stones make no fish in a full pond.
+        Click(ui.buttonBag);
+        Assert.True(Wait(() => ui.gridStone.GetComponentsInChildren<ShopStoneItem>().Length == 4));
+        Click(ui.gridStone.GetComponentsInChildren<ShopStoneItem>().First(i => i.LabelName.text == FarmTables.Name(2060)).ButtonEnter.gameObject);
+        Click(ui.panelMoreStoneInfo.GetComponent<UI_MoreFishStoneInfo>().bt_make.gameObject);
+        Click(UnityEngine.Object.FindObjectOfType<UIConfirmFrame>().buttonConfirm);
+        Assert.True(Shows("容量已满"));
+        Assert.Equal(9, master.AllFishList.Count);
+
+        // The pond grows no bigger than the farm's level: the screen says so, and so does the server.
+        Click(ui.buttonUpgradeFarmSize);
+        Click(ui.panelUpgradeFarmSize.GetComponent<UI_ExtendFarm>().bt_extend.gameObject);
+        Assert.True(Shows("鱼场等级不足,请先升级鱼场"));
+        Assert.True(Shows("等级限制错误"));
+        Assert.Equal("10/10", ui.labelFarmSize.text);
         Assert.Empty(Play.Errors);
     }
 }

@@ -50,6 +50,221 @@ public class FishingEventsTests
         NoErrors();
     }
 
+    [Fact]
+    public void HousePanelShowsTheRoomsTakingsAndKeepsThemAcrossTables()
+    {
+        BYMaster master = ToTable(15, 2);
+        BYGameRecord record = Object.FindObjectOfType<BYGameRecord>();
+        PlayerBreakeven breakeven = record.playerBreakeven;
+
+        // The player fires a while (the mouse held over the sea); the seats' lines follow the bets.
+        Input.SetMousePosition(new Vector3(640, 500, 0));
+        Input.SetMouseButton(0, true);
+        Play.Until(() => false, 5 * 60);
+        Input.SetMouseButton(0, false);
+        Play.Until(() => false, 60);
+        int seat = master.playerSeatIndex[ZentezaUser.Instance.uid];
+        Assert.StartsWith("总得:", breakeven.itemParent.transform.Find(seat.ToString()).GetComponent<UILabel>().text);
+        Assert.Contains("（桌子" + BYRoomServer.getDeskID() + "）", breakeven.deskMessage.text);
+
+        // The record button shows the records of this room (1000) in place of the seats' lines.
+        Play.Click(record.btnShowRecord.gameObject);
+        Play.Until(() => false, 2);
+        Assert.True(record.content.activeSelf);
+        Assert.False(breakeven.gameObject.activeSelf);
+        Assert.Equal(1000, record.currentRoomId);
+        int betOut = int.Parse(record.revenueRecord.BetOut.text);
+        Assert.True(betOut > 0);
+        Transform desk = record.deskRecord.itemParent.transform.Find(BYRoomServer.getDeskID().ToString());
+        Assert.True(int.Parse(desk.GetComponent<DeskRecordItem>().BetOutScore.text) > 0);
+
+        // Leaving writes record.txt; at the next table the panel shows what was kept.
+        UI_Match match = Object.FindObjectOfType<UI_Match>();
+        Play.Click(match.button_back);
+        Play.Click(match.back.button_OK);
+        Assert.True(Play.Scene("FKBY_Select"));
+        Play.Until(() => false, 2);
+        Play.Click(Object.FindObjectOfType<UI_Select>().button[6]);
+        Assert.True(Play.Scene("Game"));
+        record = null;
+        Assert.True(Play.Until(() => (record = Object.FindObjectOfType<BYGameRecord>()) != null, 60));
+        Play.Until(() => false, 2);
+        Play.Click(record.btnShowRecord.gameObject);
+        Play.Click(record.content.transform.Find("rooms/1000").gameObject);
+        Play.Until(() => false, 2);
+        Assert.Equal(1000, record.currentRoomId);
+        Assert.True(int.Parse(record.revenueRecord.BetOut.text) >= betOut);
+        NoErrors();
+    }
+
+    [Fact]
+    public void TaskIsShownCountedAndItsAwardClaimedAndJackpotPoolsRoll()
+    {
+        BYMaster master = Play.ToTableOffline();
+        UI_Match match = Object.FindObjectOfType<UI_Match>();
+        Player me = master.self.player;
+
+        // The in-client server has no tasks or pools: these are the messages a server sends.
+        master.SocketReceiveMessage("{\"type\":\"fish\",\"tag\":\"newtask\",\"body\":{\"fishes\":[[1,10,0],[5,5,0]],\"finishtime\":120}}");
+        Assert.True(match.panel_task.activeSelf);
+        Assert.Equal("小黄鱼", match.gameTask.iconFish1.spriteName);
+        Assert.Equal("/10", match.gameTask.labelTotal1.text);
+        Assert.False(match.gameTask.buttonAward.activeSelf);
+        master.SocketReceiveMessage("{\"type\":\"fish\",\"tag\":\"taskupdate\",\"body\":[[5,5],[1,4]]}");
+        Assert.Equal("4", match.gameTask.labelKilled1.text);
+        Assert.Equal("5", match.gameTask.labelKilled2.text);
+        master.SocketReceiveMessage("{\"type\":\"fish\",\"tag\":\"taskfinish\",\"body\":[500]}");
+        Assert.True(match.gameTask.buttonAward.activeSelf);
+        long score = me.Score;
+        Play.Click(match.gameTask.buttonAward);
+        Assert.Equal(score + 500, me.Score);
+        Assert.False(match.gameTask.buttonAward.activeSelf);
+
+        master.SocketReceiveMessage("{\"type\":\"fish\",\"tag\":\"mypool\",\"body\":1234}");
+        Assert.Equal("1234", match.handsel.lb_myHandsel.text);
+        // The first total shows at once, the next one rolls there in 30 s.
+        master.SocketReceiveMessage("{\"type\":\"fish\",\"tag\":\"pool\",\"body\":{\"money\":56789,\"msg\":\"\"}}");
+        Assert.Equal(56789, Shown(match.handsel.rollNumber));
+        master.SocketReceiveMessage("{\"type\":\"fish\",\"tag\":\"pool\",\"body\":{\"money\":60123,\"msg\":\"\"}}");
+        Play.Until(() => false, 60);
+        Assert.NotEqual(60123, Shown(match.handsel.rollNumber));
+        Assert.True(Play.Until(() => Shown(match.handsel.rollNumber) == 60123, 30 * 60));
+        NoErrors();
+    }
+
+    // The number the jackpot's digit strips show (a digit d sits at y = -150 + 30 d).
+    static int Shown(UI_RollNumber roll)
+    {
+        int number = 0;
+        for (int i = roll.go_digits.Length - 1; i >= 0; i--)
+            number = number * 10 + Mathf.RoundToInt((roll.go_digits[i].transform.localPosition.y + 150) / 30) % 10;
+        return number;
+    }
+
+    [Fact]
+    public void RedPacketsRainAndOpenOnATapAndThePrizeWheelSpinsToASector()
+    {
+        BYMaster master = Play.ToTableOffline();
+        UI_Match match = Object.FindObjectOfType<UI_Match>();
+
+        Play.Click(match.transform.Find("button_packets").gameObject);
+        Game_Packets rain = Object.FindObjectOfType<Game_Packets>();
+        Assert.NotNull(rain);
+        Assert.True(Play.Until(() => rain.GetComponentsInChildren<Packet>().Length > 3, 2 * 60));
+        // A tap on a packet (the packets are read at the pointer on the editor and iPhone).
+        RuntimePlatform platform = Application.platform;
+        Application.platform = RuntimePlatform.WindowsEditor;
+        try
+        {
+            Packet packet = rain.GetComponentsInChildren<Packet>()[0];
+            Input.SetMousePosition(UICamera.mainCamera.WorldToScreenPoint(packet.GetComponentInChildren<BoxCollider>().transform.position));
+            Input.SetMouseButton(0, true);
+            Play.Until(() => false, 1);
+            Input.SetMouseButton(0, false);
+            Assert.True(Play.Until(() => packet.addCoin.gameObject.activeSelf, 2 * 60));
+            Assert.Contains(packet.addCoin.text, new[] { "+0", "+20", "+100" });
+        }
+        finally
+        {
+            Application.platform = platform;
+        }
+
+        Play.Click(match.transform.Find("button_handselWin").gameObject);
+        UI_HandselWin wheel = match.panel_HandselWinning.GetComponent<UI_HandselWin>();
+        Assert.True(wheel.gameObject.activeSelf);
+        Play.Click(wheel.startButton);
+        Assert.False(wheel.getTurntableStatus());
+        // Five turns up, the draw, four more down to the middle of the sector drawn, then it closes.
+        Assert.True(Play.Until(() => wheel.getTurntableStatus(), 8 * 60));
+        float angle = wheel.Turntable.transform.eulerAngles.z;
+        Assert.Equal(22.5f, angle % 45f, 3);
+        Assert.InRange((int)(angle / 45f), 1, 7);
+        Assert.True(Play.Until(() => !wheel.gameObject.activeSelf, 2 * 60));
+        NoErrors();
+    }
+
+    [Fact]
+    public void NpcCannonsLockFishFireAndPayAndTheServersLockonSteersThemOnlyWhenItRunsThem()
+    {
+        BYMaster master = Play.ToTableOffline();
+        BYServer server = master.GetComponent<BYServer>();
+        if (master.playerSeatIndex.Count == 1)
+        {
+            Call(server, "comePlayer");
+            Play.Until(() => master.playerSeatIndex.Count == 2, 10);
+        }
+        Player npc = master.PlayerWithId(master.playerSeatIndex.Keys.First(uid => uid != ZentezaUser.Instance.uid));
+        Game_Gun gun = npc.kCannon;
+
+        // The in-client server gives the client the NPC seats (npc_control 1): each locks a fish on
+        // the screen, fires at it, and its hits are paid for at the server as its shots.
+        Assert.True(master.NpcControl);
+        Assert.True(Play.Until(() => Shots(master, gun).Any(b => b.Target != null), 10 * 60));
+        Assert.True(Play.Until(() => server.playersInfo[int.Parse(npc.uid)].nBetout > 0, 120 * 60));
+
+        // A server that runs the NPCs itself (npc_control 0) steers them by lockon: the seat fires
+        // only at the fish it is given, and not at all once the lock is off.
+        master.SocketReceiveMessage("{\"type\":\"fish\",\"tag\":\"npc_control\",\"body\":0}");
+        Game_Fish fish = null;
+        Assert.True(Play.Until(() => (fish = master.FishList.FirstOrDefault(f => f != null && f.isViewInCam(0.8f, 0.8f))) != null, 10 * 60));
+        master.SocketReceiveMessage("{\"type\":\"fish\",\"tag\":\"lockon\",\"body\":[" + npc.uid + "," + fish.name + ",1]}");
+        Assert.True(Play.Until(() => Shots(master, gun).Length > 0 && Shots(master, gun).All(b => b.Target == fish), 3 * 60));
+        master.SocketReceiveMessage("{\"type\":\"fish\",\"tag\":\"lockon\",\"body\":[" + npc.uid + ",0,0]}");
+        Assert.True(Play.Until(() => Shots(master, gun).Length == 0, 3 * 60));
+        Play.Until(() => false, 60);
+        Assert.Empty(Shots(master, gun));
+        NoErrors();
+    }
+
+    [Fact]
+    public void NewPlayersGuideGreetsInTheLobbyAndAtTheTableWhereItHoldsTheButtons()
+    {
+        Play.Boot("platform=PlatformOffline");
+        // A new player: the guide is pending and not complete (the game's own saved settings).
+        Global.NewGuide = true;
+        Global.CompleteGuide = false;
+        try
+        {
+            Play.Until(() => false, 2);
+            Play.Click(Object.FindObjectOfType<UI_Login>().button_login);
+            Assert.True(Play.Scene("FKBY_Select"));
+            Play.Until(() => false, 2);
+
+            UI_Select lobby = Object.FindObjectOfType<UI_Select>();
+            UI_Guide guide = lobby.panel_guide.GetComponent<UI_Guide>();
+            Assert.True(lobby.panel_guide.activeSelf);
+            Assert.Equal(UI_Guide.DialogList["welcome"], guide.dialog.GetComponent<UILabel>().text);
+            Play.Click(guide.rawRecruitsButton);
+            Assert.Equal(UI_Guide.DialogList["begin"], guide.dialog.GetComponent<UILabel>().text);
+            Assert.False(guide.aceButton.activeSelf);
+
+            // At the table the guide comes back 3 s after the start, and until it is complete the
+            // table's buttons do nothing.
+            Play.Click(lobby.button[6]);
+            Assert.True(Play.Scene("Game"));
+            UI_Match match = Object.FindObjectOfType<UI_Match>();
+            Play.Until(() => false, 2 * 60);
+            Assert.False(match.panel_guide.activeSelf);
+            Assert.True(Play.Until(() => match.panel_guide.activeSelf, 2 * 60));
+            Play.Click(match.button_back);
+            Play.Click(match.back.button_OK);
+            Assert.False(Play.Scene("FKBY_Select", 60));
+            NoErrors();
+        }
+        finally
+        {
+            // The settings are saved: the next runs are no new players.
+            Global.NewGuide = false;
+            Global.CompleteGuide = true;
+        }
+    }
+
+    // The bullets of a cannon in flight.
+    static Game_Bullet[] Shots(BYMaster master, Game_Gun gun)
+    {
+        return master.BulletList.Where(b => b != null && b.Gun == gun && b.gameObject.activeInHierarchy).ToArray();
+    }
+
     static Game_Fish[] ArrayFish(BYMaster master)
     {
         return master.FishList.Where(fish => fish != null && fish.transform.root.name.StartsWith("array")).ToArray();
@@ -83,6 +298,11 @@ public class FishingEventsTests
         Assert.True(Play.Until(() => master.playerSeatIndex != null && master.playerSeatIndex.ContainsKey(ZentezaUser.Instance.uid), 600));
         Play.Errors.Clear();
         return master;
+    }
+
+    static void Call(object target, string method, params object[] args)
+    {
+        target.GetType().GetMethod(method, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(target, args);
     }
 
     // The table logs some of the server's messages as errors (enter, switch_cannon): those are

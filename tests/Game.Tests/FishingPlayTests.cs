@@ -96,7 +96,7 @@ public class FishingPlayTests
 
         // A click on a fish locks it: the sight shows and the bullet homes on it.
         Game_Fish fish = null;
-        Assert.True(Play.Until(() => (fish = master.FishList.OrderBy(f => f.fishId).FirstOrDefault(f => f.isViewInCam(0.8f, 0.8f))) != null, 900));
+        Assert.True(Play.Until(() => (fish = master.FishList.OrderBy(f => f.fishId).FirstOrDefault(f => InSight(f))) != null, 900));
         Input.SetMousePosition(Camera.main.WorldToScreenPoint(fish.GetFishPos()));
         Input.SetMouseButton(0, true);
         Play.Until(() => false, 1);
@@ -192,6 +192,7 @@ public class FishingPlayTests
         // The trident (fish 43, path 33) stops every fish and shows the ice panel; ten seconds on,
         // the server's locktimeout sets them going again.
         Catch(master, 33, 43);
+        int timeouts = server.Tagged("locktimeout").Count();
         Game_Fish other = master.FishList.First(f => !f.IsKilled);
         Play.Until(() => false, 5);
         Vector3 stopped = other.transform.position;
@@ -200,7 +201,7 @@ public class FishingPlayTests
         GameObject ice = GameObject.Find("panel_Ice(Clone)");
         Assert.True(ice.activeSelf);
 
-        Assert.True(Play.Until(() => server.Tagged("locktimeout").Any(), 620));
+        Assert.True(Play.Until(() => server.Tagged("locktimeout").Count() > timeouts, 620));
         Assert.False(ice.activeSelf);
         Play.Until(() => false, 5);
         Assert.NotEqual(stopped, other.transform.position);
@@ -229,6 +230,13 @@ public class FishingPlayTests
         Play.Until(() => false, 5);
     }
 
+    // Well inside the screen (a fish just made sits at the camera for a frame, before its path
+    // places it).
+    static bool InSight(Game_Fish fish)
+    {
+        return fish.transform.position.z > 1 && fish.isViewInCam(0.85f, 0.85f);
+    }
+
     // The in-client server sends a fish along one of its solo paths, as its spawners do.
     static void NewFish(BYMaster master, int path)
     {
@@ -243,7 +251,7 @@ public class FishingPlayTests
         {
             NewFish(master, path);
             Game_Fish fish = null;
-            Assert.True(Play.Until(() => (fish = master.FishList.LastOrDefault(f => f.fishId == fishId && f.isViewInCam(0.9f, 0.9f))) != null, 600));
+            Assert.True(Play.Until(() => (fish = master.FishList.LastOrDefault(f => f.fishId == fishId && InSight(f))) != null, 600));
             Input.SetMousePosition(Camera.main.WorldToScreenPoint(fish.GetFishPos()));
             Input.SetMouseButton(0, true);
             Play.Until(() => fish.IsKilled || !fish.isViewInCam(), 1200);

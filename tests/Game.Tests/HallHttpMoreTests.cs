@@ -101,4 +101,252 @@ public class HallHttpMoreTests
         Assert.True(Store.Mails.Single(m => m.Id == 9).Read);
         Assert.Empty(Play.Errors);
     }
+
+    [Fact]
+    public void GameRecordsComeByPages()
+    {
+        GameRecordSocket records = OpenModule<GameRecordSocket>("Button_GameRecord", "Module_GameRecord");
+        Assert.True(Play.Until(() => records.kRecordPage.text == "1/2" && records.vRecords.childCount == 5, 60));
+        Transform newest = records.vRecords.GetChild(0);
+        Assert.Equal("捕鱼火焰风暴", Label(newest, "Label_0"));
+        Assert.Equal("10500", Label(newest, "Label_1"));
+        Assert.Equal("2026-01-07", Label(newest, "Label_4"));
+        // Before the first page and past the last one nothing is asked.
+        Play.Click(GameObject.Find("GameRecord/Button_LastRecord"));
+        Play.Click(GameObject.Find("GameRecord/Button_NextRecord"));
+        Assert.True(Play.Until(() => records.kRecordPage.text == "2/2" && records.vRecords.childCount == 2, 60));
+        Play.Click(GameObject.Find("GameRecord/Button_NextRecord"));
+        Play.Until(() => false, 30);
+        Assert.Equal("2/2", records.kRecordPage.text);
+        Assert.Equal("-800", Label(records.vRecords.GetChild(0), "Label_1"));
+
+        // The lobby's records panel, with every other row's band hidden.
+        ToLobby();
+        Record record = OpenPanel<Record>("Panel_Record");
+        Assert.True(Play.Until(() => record.vRecords.childCount == 5, 60));
+        Assert.False(record.vRecords.GetChild(1).Find("translucence").gameObject.activeSelf);
+        Play.Click(GameObject.Find("Menu/Panel_Record/Button_NextRecord"));
+        Assert.True(Play.Until(() => record.vRecords.childCount == 2, 60));
+        Assert.Equal("40000", Label(record.vRecords.GetChild(1), "Label_2"));
+        Assert.Empty(Play.Errors);
+    }
+
+    [Fact]
+    public void SettingsAreKeptAndTheReferrerNicknameAndAvatarChange()
+    {
+        ToLobby();
+        FKBY_Setting setting = OpenPanel<FKBY_Setting>("Panel_Setting");
+        Play.Click(setting.button_Music_on_off);
+        Play.Click(setting.button_Vibration_on_off);
+        Assert.False(AudioHelper.getInstance().getMusicState());
+        Assert.False(Global.Vibrate);
+        Assert.True(Global.Effect);
+        setting.kTuiID.value = "10001";
+        Play.Click(setting.button_tuiSend);
+        Assert.True(Shows("不能推荐自己"));
+        setting.kTuiID.value = "10002";
+        Play.Click(setting.button_tuiSend);
+        Assert.True(Shows(GameConfig.get("Agent_set_success")));
+        Assert.Equal("10002", Store.ByUid(10001).AgentId);
+
+        Personal personal = OpenPanel<Personal>("Panel_Personal");
+        Assert.Equal("50,000", personal.holdCoin.text);
+        Play.Click(personal.button_nickName);
+        Play.Click(personal.button_OK);
+        Assert.True(Shows(GameConfig.get("NicknameNull")));
+        personal.inputNickName.value = "Player Two";
+        Play.Click(personal.button_OK);
+        Assert.True(Shows("昵称已存在"));
+        personal.inputNickName.value = "Captain";
+        Play.Click(personal.button_OK);
+        Assert.True(Play.Until(() => personal.nickName.text == "Captain", 60));
+        Assert.Equal("40,000", personal.holdCoin.text);
+        Assert.Equal(40000, Store.ByUid(10001).BagMoney);
+        Play.Click(personal.button_icon);
+        Assert.Equal(16, personal.vGrid.transform.childCount);
+        Play.Click(personal.vGrid.transform.GetChild(4).gameObject);
+        Assert.True(Play.Until(() => ZentezaUser.Instance.avatarNo == 5, 60));
+        Assert.Equal("avatar_5", personal.sprite_icon[0].spriteName);
+
+        // The lobby again: the toggles are as they were left; the referrer can not change now.
+        SceneManager.LoadScene("FKBY_Select");
+        Assert.True(Scene("FKBY_Select"));
+        Assert.True(Play.Until(() => ZentezaUser.Instance.agentID == "10002", 60));
+        setting = OpenPanel<FKBY_Setting>("Panel_Setting");
+        Assert.Equal("di_off", setting.button_Music_on_off.GetComponent<UIButton>().normalSprite);
+        Assert.Equal("di_on", setting.button_Effect_on_off.GetComponent<UIButton>().normalSprite);
+        Assert.False(setting.kTuiID.enabled);
+        Assert.Equal("10002", setting.kTuiID.value);
+
+        // The portal's settings and avatar screens.
+        SceneManager.LoadScene("Hall");
+        Assert.True(Scene("Hall"));
+        Play.Click(GameObject.Find("Hall/Button_Setting"));
+        Assert.True(Scene("Module_Setting"));
+        Play.Click(GameObject.Find("Setting/Button_Tui"));
+        Assert.True(Shows("不允许改变推荐人"));
+        Play.Click(GameObject.Find("Setting/Button_Back"));
+        Assert.True(Scene("Hall"));
+        Play.Click(GameObject.Find("Hall/Button_UpdateAvatar"));
+        Assert.True(Scene("Module_UpdateAvatar"));
+        UpdateAvatar avatars = Object.FindObjectOfType<UpdateAvatar>();
+        Assert.Equal(10, avatars.vBoy.transform.childCount);
+        Assert.True(avatars.vGirl.transform.Find("5").GetComponent<UIToggle>().value);
+        avatars.vGirl.transform.Find("7").GetComponent<UIToggle>().value = true;
+        Play.Click(GameObject.Find("UpdateAvatar/Button_Update"));
+        Assert.True(Shows("操作成功"));
+        Assert.Equal(7, Store.ByUid(10001).AvatarNo);
+        Assert.Empty(Play.Errors);
+    }
+
+    [Fact]
+    public void RechargeShowsRatesAndCardsAndEveryPayStaysUnpaid()
+    {
+        Recharge recharge = OpenModule<Recharge>("Button_Recharge", "Module_Recharge");
+        string money = PlatformGameDefine.playform.UnityMoney;
+        Transform yh = recharge.YH_cells.transform;
+        Assert.True(Play.Until(() => yh.Find("cell1/money").GetComponentInChildren<UILabel>().text == "200000" + money, 60));
+        Assert.Equal("120000" + money, recharge.ZFB_cells.transform.Find("cellz0/money").GetComponent<UILabel>().text);
+        UIPopupList cards = recharge.kalei.transform.Find("first_list").GetComponent<UIPopupList>();
+        UIPopupList amounts = recharge.kalei.transform.Find("second_list").GetComponent<UIPopupList>();
+        Assert.Equal(new[] { "移动充值卡", "联通充值卡" }, cards.items);
+        cards.value = "联通充值卡";
+        Assert.Equal(new[] { "20元=170000" + money, "50元=425000" + money }, amounts.items);
+        Play.Click(GameObject.Find("Recharge/kalei/Button_Buy"));
+        string pay = "http://127.0.0.1:8765/recharge/?username=player1&money_amount=";
+        Assert.Equal(pay + "20&bank_type_code=UNICOM", Application.LastOpenedURL);
+        Play.Click(GameObject.Find("Recharge/YH/YH_cells/cell1/Button_Buy"));
+        Assert.Equal(pay + "20&bank_type_code=YEEPAY1KEY", Application.LastOpenedURL);
+
+        // Another amount: a leading zero is refused and the panel stays open.
+        Play.Click(GameObject.Find("Recharge/ZFB/Button_Other"));
+        Transform other = recharge.panel_ZFB_other.transform;
+        other.Find("Input_money/Label").GetComponent<UILabel>().text = "05";
+        Play.Click(other.Find("Button_Buy").gameObject);
+        Assert.True(recharge.panel_ZFB_other.activeSelf);
+        other.Find("Input_money/Label").GetComponent<UILabel>().text = "25";
+        Play.Click(other.Find("Button_Buy").gameObject);
+        Assert.Equal(pay + "25&bank_type_code=ALIPAY", Application.LastOpenedURL);
+        Assert.False(recharge.panel_ZFB_other.activeSelf);
+
+        // WeChat: the server makes an order, the pay bridge answers that nothing was paid, so no
+        // confirmation is asked and no money comes.
+        Play.Click(GameObject.Find("Recharge/WX/WXPay_cells/cellz3/Button_Buy"));
+        Assert.True(Play.Until(() => WXPayUtil.out_trade_no.Length > 0, 60));
+        Assert.True(WebRecharge.WeChatOrders.ContainsKey(WXPayUtil.out_trade_no));
+        Play.Until(() => false, 30);
+        Assert.Equal(50000, Store.ByUid(10001).BagMoney);
+        Assert.Equal("50000", ZentezaUser.Instance.bagMoney);
+        Assert.Empty(Play.Errors);
+    }
+
+    // What the lobby menu's script (not in this code) does before it shows a list: asks the web
+    // server and waits for the reply's body.
+    static JSONObject Ask(string url)
+    {
+        WWW www = HttpConnect.Instance.HttpRequestWithSession(url);
+        Assert.True(Play.Until(() => www.isDone, 60));
+        return (JSONObject)HttpConnect.Instance.BaseResult(www).resultObject;
+    }
+
+    static void Confirm()
+    {
+        UIConfirmFrame frame = Object.FindObjectOfType<UIConfirmFrame>();
+        Play.Click(frame.buttonConfirm);
+        Assert.True(Play.Until(() => !frame.gameObject.activeSelf, 60));
+    }
+
+    [Fact]
+    public void BagCombinesAndSellsStonesAndTheShopSellsForGameMoney()
+    {
+        Play.Fresh(typeof(BagData));
+        ToLobby();
+        Bag bag = OpenPanel<Bag>("Panel_Bag");
+        int loaded = 0;
+        foreach (Msg.ItemType type in new[] { Msg.ItemType.Stone, Msg.ItemType.ExchangeCard, Msg.ItemType.Other, Msg.ItemType.Gun })
+            bag.StartCoroutine(BagData.LoadItemData(type, () => loaded++));
+        Assert.True(Play.Until(() => loaded == 4, 60));
+        bag.Init();
+        Assert.Equal(2, bag.grid_fishStone.transform.childCount);
+        Assert.Equal(1, bag.grid_gun.transform.childCount);
+        ShopStoneItem crystal = bag.grid_gunStone.transform.GetChild(0).GetComponent<ShopStoneItem>();
+        Assert.Equal("23/10", crystal.LabelText.text);
+
+        // A stone opens its info (the menu shows the info panel in the bag's place).
+        UI_MoreFishStoneInfo info = GameObject.Find("Menu").transform.Find("Panel_MoreStoneInfo").GetComponent<UI_MoreFishStoneInfo>();
+        info.gameObject.SetActive(true);
+        Play.Until(() => false, 2);
+        info.Init(BagData.FishStone[2060]);
+        Play.Click(info.bt_make.gameObject);
+        Assert.True(Shows("请到养鱼池里面直接合成"));
+        Play.Click(crystal.ButtonEnter.gameObject);
+        Assert.False(bag.gameObject.activeSelf);
+        info.Init(BagData.GunStone[2083]);
+        Play.Click(info.bt_make.gameObject);
+        Assert.True(Shows("当前兑换需要1×10碎片，是否兑换？"));
+        Play.Until(() => false, 2);
+        UIConfirmFrame frame = Object.FindObjectOfType<UIConfirmFrame>();
+        Play.Click(frame.buttonPuls);
+        Play.Click(frame.buttonPuls);
+        Assert.Equal("2", frame.lbbel_num.text);
+        Confirm();
+        Assert.Equal("3", info.lb_num.text);
+        Assert.Equal(3, WebShop.Bags[10001][2083]);
+        Assert.Equal(3, WebShop.Bags[10001][2100]);
+        Play.Click(info.bt_sale.gameObject);
+        Confirm();
+        Assert.Equal("2", info.lb_num.text);
+        Assert.Equal(50200, BagData.Gold);
+        Assert.Equal(50200, Store.ByUid(10001).BagMoney);
+
+        // The shop's items and the gun tab (Sales), as the menu fills them from the shop's list.
+        UI_Shop shop = OpenPanel<UI_Shop>("Panel_Shop");
+        var goods = Ask(FKBYConnectDefine.SHOP_LIST_URL).list.Select(item => new Msg.ShopItem(item)).ToList();
+        var guns = goods.Where(item => FishDefine.GetItemTypeById(item.Id) == Msg.ItemType.Gun).ToList();
+        shop.Init(goods.Except(guns).ToList(), guns, new System.Collections.Generic.List<Msg.ShopItem>(), true);
+        Assert.Equal(3, shop.grid.transform.childCount);
+        UI_ShopItem food = shop.grid.transform.GetChild(0).GetComponent<UI_ShopItem>();
+        Assert.Equal("普通饲料", food.LabelName.text);
+        Play.Click(food.ButtonEnter.gameObject);
+        Assert.True(Shows("是否花费100金币购买普通饲料"));
+        Confirm();
+        Assert.Equal(50100, BagData.Gold);
+        Assert.Equal(6, WebShop.Bags[10001][2077]);
+        Sales sales = OpenPanel<Sales>("Panel_Sales");
+        sales.Init(guns);
+        Store.ByUid(10001).BagMoney = 3000;
+        Play.Click(sales.grid_gun.transform.GetChild(0).GetComponent<UI_ShopItem>().ButtonEnter.gameObject);
+        Confirm();
+        Assert.True(Shows("金币不足"));
+        Assert.Equal(50100, BagData.Gold);
+        Assert.Empty(Play.Errors);
+    }
+
+    [Fact]
+    public void HandselRankingListsTheWinnersAndTheCaptchaGatesTheDesks()
+    {
+        ToLobby();
+        HandselRanking ranking = OpenPanel<HandselRanking>("Panel_HandselRank");
+        ranking.Init(Ask(FKBYConnectDefine.HANDSEL_RANK_URL).list.Select(row => new HandselRank(row)).ToList());
+        UI_HandselRankMsg first = ranking.grid.transform.GetChild(0).GetComponent<UI_HandselRankMsg>();
+        Assert.Equal(2, ranking.grid.transform.childCount);
+        Assert.Equal("Player One", first.lb_name.text);
+        Assert.Equal("120000", first.lb_score.text);
+        Assert.Equal("pai_m_01", first.sp_no.spriteName);
+        Assert.Equal("avatar_1", ranking.grid.transform.GetChild(1).GetComponent<UI_HandselRankMsg>().sp_icon.spriteName);
+
+        // The captcha before the desks (the portal opens it): a wrong answer brings a new image.
+        SceneManager.LoadScene("SCaptcha");
+        Assert.True(Scene("SCaptcha"));
+        SCaptcha captcha = Object.FindObjectOfType<SCaptcha>();
+        Assert.True(Play.Until(() => Store.Captchas.Count == 1 && captcha.kYanImg.GetComponent<UITexture>().mainTexture != null, 60));
+        string shown = Store.Captchas.Keys.Single();
+        captcha.kYanZheng.value = "0000x";
+        Play.Click(GameObject.Find("SCaptcha/Button_Check"));
+        Assert.True(Play.Until(() => Store.Captchas.Count == 1 && Store.Captchas.Keys.Single() != shown, 60));
+        captcha.kYanZheng.value = Store.Captchas.Values.Single();
+        Play.Click(GameObject.Find("SCaptcha/Button_Check"));
+        Assert.True(Scene("Module_Desks"));
+        Assert.Empty(Play.Errors);
+    }
 }

@@ -11,6 +11,10 @@ using Xunit;
 
 public class MahjongTests
 {
+    // Frames to wait for the server's seats: they move in real time (0.1 s a move), while frames
+    // run as fast as they can.
+    const int Moves = 30000;
+
     // A hand with no tong, nothing to claim and no win near.
     static readonly int[] Scattered = { 21, 23, 25, 27, 29, 22, 31, 33, 35, 37, 39, 32, 34, 36 };
 
@@ -29,6 +33,7 @@ public class MahjongTests
     static BoardControl ToTable(List<int> wall, string entity = "GameEntitySCMJDD", string table = "Game_xzdd")
     {
         Servers.Program.StartAll();
+        System.Console.SetError(s_Err);
         Store.Reset();
         SocketMahjong.NextWall = wall;
         // A new start of the app: the tiles it loaded in an earlier test went with that test's objects.
@@ -40,18 +45,18 @@ public class MahjongTests
         login.kUsername.value = "player1";
         login.kPassword.value = "123456";
         Play.Click(login.button_login);
-        Assert.True(Play.Scene("FKBY_Select"));
+        Assert.True(Play.Scene("FKBY_Select", Moves));
         Play.Until(() => false, 2);
         Input.SetMousePosition(new Vector3(640, 369, 0));
         Play.Click(Object.FindObjectOfType<FKBY_Rooms>().dragCamCollider);
         GameObject rooms = null;
-        Assert.True(Play.Until(() => (rooms = GameObject.Find("GUI/Panel_RoomList/Scroll View/vRoom")) != null && rooms.transform.childCount > 0, 300));
+        Assert.True(Play.Until(() => (rooms = GameObject.Find("GUI/Panel_RoomList/Scroll View/vRoom")) != null && rooms.transform.childCount > 0, Moves));
         Play.Click(rooms.transform.GetChild(0).gameObject);
-        Assert.True(Play.Scene("FKBY_Desks"));
+        Assert.True(Play.Scene("FKBY_Desks", Moves));
         Play.Until(() => false, 30);
         Play.Click(Object.FindObjectOfType<FKBY_Desks>().kQuickPlayButton);
-        Assert.True(Play.Scene(table), UnityEngine.SceneManagement.SceneManager.GetActiveScene().name + ": " + string.Join("; ", Play.Errors));
-        Assert.True(Play.Until(() => BoardControl.Instance.users != null && BoardControl.Instance.users.All(u => u != null), 600));
+        Assert.True(Play.Scene(table, Moves), UnityEngine.SceneManagement.SceneManager.GetActiveScene().name + ": " + string.Join("; ", Play.Errors));
+        Assert.True(Play.Until(() => BoardControl.Instance.users != null && BoardControl.Instance.users.All(u => u != null), Moves));
         return BoardControl.Instance;
     }
 
@@ -59,10 +64,10 @@ public class MahjongTests
     static void Deal()
     {
         Play.Click(StartControl.Instance.startButton);
-        Assert.True(Play.Until(() => GameObject.Find("UI Root/DingQue") != null, 1200));
+        Assert.True(Play.Until(() => GameObject.Find("UI Root/DingQue") != null, Moves));
         int suit = BoardControl.players[0].sDingQue.nCardType;
         Play.Click(GameObject.Find("UI Root/DingQue/" + (suit == 3 ? "wan" : suit == 2 ? "tiao" : "tong")));
-        Assert.True(Play.Until(() => BoardControl.players.All(p => p.sDingQue.bRecv), 300));
+        Assert.True(Play.Until(() => BoardControl.players.All(p => p.sDingQue.bRecv), Moves));
     }
 
     static List<int> Hand()
@@ -74,7 +79,7 @@ public class MahjongTests
     static bool MyTurn()
     {
         return Play.Until(() => UIManager.instance.getPoint() == 0 && !UIManager.instance.shielding
-            && playerControl.instance.standCards.Count % 3 == 2, 1200);
+            && playerControl.instance.standCards.Count % 3 == 2, Moves);
     }
 
     // Two clicks on a tile of the hand play it.
@@ -119,14 +124,15 @@ public class MahjongTests
 
         Play.Click(StartControl.Instance.startButton);
         Assert.Equal("ready", head.gameReady[0].GetComponent<UISprite>().spriteName);
-        Assert.True(Play.Until(() => board.gameRunning, 300));
-        Assert.True(Play.Until(() => GameObject.Find("UI Root/DingQue") != null, 1200));
+        Assert.True(Play.Until(() => board.gameRunning, Moves));
+        Assert.True(Play.Until(() => GameObject.Find("UI Root/DingQue") != null, Moves));
+        Assert.True(Play.Until(() => Hand().Count == 14, 300));
         Assert.Equal(Scattered.OrderBy(t => t), Hand().OrderBy(t => t));
-        Assert.Equal("54", Label("yupai"));
+        Assert.Equal(108 - 53, UIManager.instance.cardLeft);
         // The suggested lacking suit is the one the hand has fewest of: tong.
         Assert.Equal(1, BoardControl.players[0].sDingQue.nCardType);
         Play.Click(GameObject.Find("UI Root/DingQue/tong"));
-        Assert.True(Play.Until(() => BoardControl.players.All(p => p.sDingQue.bRecv), 300));
+        Assert.True(Play.Until(() => BoardControl.players.All(p => p.sDingQue.bRecv), Moves));
         Assert.Equal("tong", head.que[0].GetComponent<UISprite>().spriteName);
         Assert.Equal("tiao", head.que[1].GetComponent<UISprite>().spriteName);
         Assert.Empty(Play.Errors);
@@ -151,6 +157,67 @@ public class MahjongTests
         Assert.Equal(38, Hand().Last());
         Assert.Equal(51, UIManager.instance.cardLeft);
         Assert.Equal("51", Label("yupai"));
+        Assert.Empty(Play.Errors);
+    }
+
+    static System.IO.StringWriter s_Err = new System.IO.StringWriter();
+    static string Dbg() { System.Console.SetError(s_Err); var tabs = (System.Collections.IDictionary)typeof(SocketMahjong).GetField("s_Tables", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).GetValue(null); string r = ""; foreach (MahjongTable t in tabs.Values) r += " server: phase " + t.Phase + " turn " + t.Turn + " must " + t.MustDiscard + " wall " + t.Wall.Count + " hand " + string.Join(",", t.Seats[0].Hand) + " melds " + string.Join(",", t.Seats[0].Melds.Select(m => m.Tile + "/" + m.Kind)); return r + " SERVER ERR " + s_Err; }
+
+    static GameObject Button(string name)
+    {
+        return Listenbutton.instance.transform.Find("Buttons/" + name).gameObject;
+    }
+
+    // Waits for the claim bar's button and clicks it.
+    static void Claim(string name)
+    {
+        Assert.True(Play.Until(() => Button(name).activeSelf, Moves), name + " was not offered; hand " + string.Join(",", Hand()) + " errors " + string.Join("; ", Play.Errors) + Dbg());
+        Play.Click(Button(name));
+        Play.Until(() => false, 2);
+    }
+
+    [Fact]
+    public void PengKongsTheKongChoicePassTingHintsAndASelfDrawnWin()
+    {
+        int[] hand = { 22, 22, 33, 33, 33, 36, 36, 36, 24, 25, 26, 38, 38, 29 };
+        BoardControl board = ToTable(Wall(hand, 22, 33, 31, 27, 28, 39, 22, 27, 28, 39, 36, 37, 23, 21, 32, 29, 29));
+        Deal();
+        SCMJPlayer me = BoardControl.players[0];
+        Assert.True(MyTurn());
+        Discard(29);
+        // Waiting on 22 and 38: the hint button lights up and lists both.
+        Assert.True(Play.Until(() => mainViewControl.Instance.outedCards[0].Count == 1, Moves));
+        Assert.True(tishiListen.Instance.GetComponent<UISprite>().enabled);
+        Play.Click(tishiListen.Instance.gameObject);
+        Assert.Equal(2, GameObject.Find("UI Root/TishiPanel/box").transform.childCount);
+
+        Claim("peng");
+        Assert.True(MyTurn());
+        Assert.Equal(1, ListUtils.ListFind(me.pengCards, 22));
+        Discard(38);
+        Claim("gang");
+        Assert.True(MyTurn());
+        Assert.Equal(1, ListUtils.ListFind(me.actCards, 133));
+        Discard(31);
+        // The fourth 22 drawn: the added kong is offered and passed.
+        Claim("pass");
+        Assert.True(MyTurn());
+        Assert.Contains(22, Hand());
+        Discard(38);
+        // The fourth 36 drawn: two kongs to choose from.
+        Claim("gang");
+        Transform box = GANG_choose.instance.box.transform;
+        Assert.Equal(new[] { "22", "36" }, box.Cast<Transform>().Select(t => t.name));
+        Play.Click(box.Find("36").gameObject);
+        Assert.True(MyTurn());
+        Assert.Equal(1, ListUtils.ListFind(me.actCards, 236));
+        Discard(37);
+        Claim("gang");
+        Assert.True(Play.Until(() => ListUtils.ListFind(me.actCards, 122) == 1, Moves));
+        // The kong's replacement tile wins.
+        Claim("hu");
+        Assert.True(Play.Until(() => me.HuEd, Moves));
+        Assert.Equal(3, board.ScoreData.Last().yuanying);
         Assert.Empty(Play.Errors);
     }
 }

@@ -71,4 +71,18 @@ static class Play
     {
         UICamera.Notify(button, "OnClick", null);
     }
+
+    // A game class's static state as a new start of the app has it (an earlier test's run left
+    // its own): handlers none, collections empty, flags true (as BagData's "still to load").
+    public static void Fresh(Type type)
+    {
+        foreach (System.Reflection.FieldInfo field in type.GetFields(System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic))
+        {
+            if (field.IsLiteral || field.IsInitOnly) continue;
+            if (typeof(Delegate).IsAssignableFrom(field.FieldType)) field.SetValue(null, null);
+            else if (field.FieldType == typeof(bool)) field.SetValue(null, true);
+            else if (field.FieldType.IsValueType) field.SetValue(null, Activator.CreateInstance(field.FieldType));
+            else if (field.FieldType.IsGenericType) field.SetValue(null, Activator.CreateInstance(field.FieldType));
+        }
+    }
 }

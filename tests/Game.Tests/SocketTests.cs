@@ -92,7 +92,7 @@ public class SocketTests
         Input.SetMousePosition(Camera.main.WorldToScreenPoint(new Vector3(island, 0, 10)));
         Play.Click(islands.dragCamCollider);
         string entry = "GUI/Panel_RoomList/Scroll View/vRoom/" + index;
-        Assert.True(Play.Until(() => GameObject.Find(entry) != null, 300));
+        Assert.True(Net(() => GameObject.Find(entry) != null, 600));
         Play.Click(GameObject.Find(entry));
         Assert.True(Play.Scene("FKBY_Desks"));
         Play.Until(() => false, 2);
@@ -100,6 +100,14 @@ public class SocketTests
     }
 
     static User Me { get { return Store.ByUid(10001); } }
+
+    // No error was logged, but the messages the table logs with Debug.LogError as it takes them
+    // (enter, switch_cannon: the code's own).
+    static void NoErrors()
+    {
+        string[] errors = Play.Errors.Where(e => !e.StartsWith("{\"type\"")).ToArray();
+        Assert.True(errors.Length == 0, string.Join("\n", errors));
+    }
 
     [Fact]
     public void DeskHallShowsSeatsOthersAndTablesAndSitsThePlayerAtATable()
@@ -137,6 +145,113 @@ public class SocketTests
         Assert.True(Net(() => master.playerSeatIndex != null && master.playerSeatIndex.ContainsKey("10001")));
         Assert.Equal(0, master.playerSeatIndex["10001"]);
         Assert.Equal(50000, master.PlayerWithId("10001").Score);
-        Assert.Empty(Play.Errors);
+        NoErrors();
+    }
+
+    [Fact]
+    public void RoomLoginRefusalsAreShownAndALoginElsewhereEndsTheHall()
+    {
+        ToLobby();
+        // Fire storm island: 1:100000 asks 1000000 coins in all, 1:10000 100000 in the bag.
+        ToDesks(3, 0);
+        Assert.True(Shows("您的金币不足\n本房间最低需要金币：1000000"));
+        Assert.True(Play.Scene("FKBY_Select", 900));
+        ToDesks(3, 1);
+        Assert.True(Shows("您的可用金币不足\n本房间最低需要金币：100000"));
+        Assert.True(Play.Scene("FKBY_Select", 900));
+
+        // A login elsewhere gave the account a new key: the app's is refused.
+        string key = Me.Token;
+        lock (Store.Lock) Me.Token = "another";
+        ToDesks(3, 2);
+        Assert.True(Shows("验证失败，请重新登录"));
+        Assert.True(Play.Scene("FKBY_Select", 900));
+        lock (Store.Lock) Me.Token = key;
+
+        // The same account comes to the room from elsewhere: the hall is told and closed.
+        FKBY_Desks desks = ToDesks(3, 2);
+        Assert.True(Net(() => desks.mapDesk != null));
+        using (Other elsewhere = new Other())
+        {
+            elsewhere.Send("account", "login", "{\"uid\":\"10001\",\"password\":\"123456\",\"room_id\":\"" + SocketConnectInfo.Instance.roomId + "\"}");
+            elsewhere.Read("login_success");
+            Assert.True(Shows("您的账号在别处登录"));
+        }
+        Assert.Null(SocketManager.Instance.socketListener);
+        NoErrors();
+    }
+
+    // From the desk hall, quick play to the table; returns it once the player is seated.
+    static BYMaster ToTable(FKBY_Desks desks)
+    {
+        Assert.True(Net(() => desks.mapDesk != null));
+        Play.Click(desks.kQuickPlayButton);
+        Assert.True(Play.Scene("Game"));
+        BYMaster master = UnityEngine.Object.FindObjectOfType<BYMaster>();
+        Assert.True(Net(() => master.playerSeatIndex != null && master.playerSeatIndex.ContainsKey("10001")));
+        return master;
+    }
+
+    // A fish in view is aimed at with the mouse held down until it is caught (if it swims away, the
+    // next one). Returns the caught fish, mouse up.
+    static Game_Fish Catch(BYMaster master)
+    {
+        for (int tries = 0; tries < 10; tries++)
+        {
+            Game_Fish fish = null;
+            Assert.True(Net(() => (fish = master.FishList.LastOrDefault(f => f != null && !f.IsKilled && f.isViewInCam(0.9f, 0.9f))) != null));
+            Input.SetMousePosition(Camera.main.WorldToScreenPoint(fish.GetFishPos()));
+            Input.SetMouseButton(0, true);
+            Play.Until(() => fish.IsKilled || !fish.isViewInCam(), 1200);
+            Input.SetMouseButton(0, false);
+            if (fish.IsKilled) return fish;
+        }
+        throw new Exception("no fish was caught");
+    }
+
+    [Fact]
+    public void TableOnlineFiresHitsAndPaysSeesOthersAndLeavingEndsTheConnection()
+    {
+        ToLobby();
+        // The practice island's second room (no minimum).
+        BYMaster master = ToTable(ToDesks(0, 1));
+        Player me = master.PlayerWithId("10001");
+        Assert.Equal(10, master.self.current_bullet_mulriple_);
+        Assert.True(Net(() => master.FishList.Count > 0));
+
+        // Another player comes to the table and leaves it.
+        using (Other other = Other.InRoom(SocketConnectInfo.Instance.roomId))
+        {
+            other.Send("seatmatch", "sit", "[1,2]");
+            other.Read("enter");
+            Assert.True(Net(() => master.playerSeatIndex.ContainsKey("10002")));
+            Assert.True(master.PlayerWithId("10002").gameObject.activeSelf);
+        }
+        Assert.True(Net(() => !master.playerSeatIndex.ContainsKey("10002")));
+
+        // The bet up: the server switches the cannon.
+        Play.Click(master.self.button_add);
+        Assert.True(Net(() => me.CannonLevel == 20));
+
+        // A fish in view, aimed at with the mouse held down until it is caught: the catch pays.
+        Catch(master);
+        Assert.NotEmpty(UnityEngine.Object.FindObjectsOfType<Game_Coin>());
+        Assert.True(Net(() => me.Score == Me.BagMoney));
+        NoErrors();
+
+        // Back to the desk hall: the table's connection ends and the game is in the records.
+        UI_Match match = UnityEngine.Object.FindObjectOfType<UI_Match>();
+        Play.Click(match.button_back);
+        Play.Click(match.back.button_OK);
+        Assert.True(Play.Scene("FKBY_Desks"));
+        Assert.True(Net(() => Store.Records.Any(r => r.Kind == "game" && r.Uid == 10001 && r.EndMoney == Me.BagMoney)));
+
+        // With the bag spent elsewhere, the table refuses to fire.
+        lock (Store.Lock) Me.BagMoney = 5;
+        master = ToTable(UnityEngine.Object.FindObjectOfType<FKBY_Desks>());
+        Input.SetMouseButton(0, true);
+        Assert.True(Shows("余额不足"));
+        Input.SetMouseButton(0, false);
+        NoErrors();
     }
 }
