@@ -146,8 +146,8 @@ public class Line : MonoBehaviour
 
     public int GetResult()
     {
-        // Reads items[1] by array position, not through indexArray.
-        return items[1].GetTileType();
+        // The tile a stopped reel shows is the one in slot 4, where LastRoll's tile ends up.
+        return items[indexArray[4]].GetTileType();
     }
 
     /// <summary>

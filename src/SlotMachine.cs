@@ -116,8 +116,8 @@ public class SlotMachine : MonoBehaviour
     public static SlotMachine Instance = null;
 
     /// <summary>
-    /// Outcome index from the last UpdateResult; ShowAward uses it to look up both the rate and the
-    /// pattern name.
+    /// Outcome index from the last UpdateResult; ShowAward turns it into the pattern whose rate and
+    /// name it shows.
     /// </summary>
     private int result = 0;
     private float mouseDragY = 0;
@@ -536,8 +536,10 @@ public class SlotMachine : MonoBehaviour
     float ShowAward()
     {
         // The paid score is the rate times unitMoney times the bet multiplier; rate 2, unitMoney
-        // 100 and multiplier 0.5 give 100.
-        float num = GetAward(result);
+        // 100 and multiplier 0.5 give 100. The tables hold patterns: outcomes 8 to 10 (the three
+        // dragons' threes) are pattern 8, outcome 11 (all jokers) pattern 9.
+        int kind = result == 11 ? 9 : Mathf.Min(result, 8);
+        float num = GetAward(kind);
         float score = num * BoardControl.Instance.unitMoney * nBeilu;
 
         // Cleared first, so a losing round shows no pattern name.
@@ -546,7 +548,7 @@ public class SlotMachine : MonoBehaviour
         if (score > 0)
         {
             awardPanel.SetActive(true);
-            labelPaiXing.GetComponent<UILabel>().text = GetPaiXing(result);
+            labelPaiXing.GetComponent<UILabel>().text = GetPaiXing(kind);
 
             // Sound tiers use the rate with cut-offs at 5 and 30, the same as Update's display
             // timing.
@@ -643,8 +645,8 @@ public class SlotMachine : MonoBehaviour
 
     public static float GetScore(int num)
     {
-        // Static form of the ShowAward score for any outcome index; the current multiplier comes
-        // through Instance.
+        // Static form of the ShowAward score for a pattern; the current multiplier comes through
+        // Instance.
         float score = GetAward(num) * Instance.nBeilu * BoardControl.Instance.unitMoney;
         return score;
     }
@@ -656,8 +658,7 @@ public class SlotMachine : MonoBehaviour
 
         if (rates == null)
         {
-            // Indexed by outcome number with entry 0 for no win; the table is built once, on first
-            // use.
+            // Indexed by pattern with entry 0 for no win; the table is built once, on first use.
             rates = new float[] { 0, 0.5f, 1, 2, 5, 10, 30, 60, 100, 500 };
         }
 
@@ -669,7 +670,7 @@ public class SlotMachine : MonoBehaviour
     {
         if (pxs == null)
         {
-            // Uses the same indexing as rates; entry 0 is empty, so a losing outcome shows no
+            // Uses the same indexing as rates; entry 0 is empty, so a losing pattern shows no
             // name.
             pxs = new string[] { "", "同花", "一对", "风对", "箭对", "同花顺", "三条", "风三条", "箭三条", "满福" };
         }

@@ -1,7 +1,8 @@
 // Socket server stand-in: the farm's tables, the same files the client reads
 // (src/StreamingAssets/gamefkby/Configer/Fish*Data.csv, copied to Configer/ beside this program):
 // the farm fish, the pond's levels and sizes, the shop (fish food, diamonds), the stones, and the
-// cannon, prop and ticket items; and what kind of bag item an id is (the client's Msg.ItemType).
+// cannon, prop and ticket items; and what kind of bag item an id is (the client's Msg.ItemType) and
+// its name.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -37,8 +38,7 @@ namespace Servers
 
         public class StoneRow
         {
-            public int Id, FishId, StoneType, NeedNumber, Price;
-            public string Name;
+            public int Id, FishId, StoneType, NeedNumber;
         }
 
         // The client's Msg.ItemType values.
@@ -78,7 +78,7 @@ namespace Servers
             foreach (string[] r in Rows("FishFarmSizeData.csv")) Sizes[Int(r[0])] = new SizeRow { Capacity = Int(r[1]), Gold = Int(r[2]) };
             foreach (string[] r in Rows("FishStoneData.csv"))
             {
-                Stones.Add(new StoneRow { Id = Int(r[0]), FishId = Int(r[1]), Name = r[2], StoneType = Int(r[4]), NeedNumber = Int(r[7]), Price = Int(r[8]) });
+                Stones.Add(new StoneRow { Id = Int(r[0]), FishId = Int(r[1]), StoneType = Int(r[4]), NeedNumber = Int(r[7]) });
                 s_Types[Int(r[0])] = Stone;
                 s_Names[Int(r[0])] = r[2];
             }
@@ -117,13 +117,6 @@ namespace Servers
         {
             int type;
             return s_Types.TryGetValue(itemId, out type) ? type : Gold;
-        }
-
-        /// <summary>A stone's kind (its StoneType: 1 fish stone, 2 gun stone); 0 for other items.</summary>
-        public static int Kind(int itemId)
-        {
-            StoneRow stone = Stones.Find(s => s.Id == itemId);
-            return stone != null ? stone.StoneType : 0;
         }
 
         public static string Name(int itemId)

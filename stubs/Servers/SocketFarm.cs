@@ -1,13 +1,13 @@
-// Socket server stand-in: the fish farm (the room of game 1068, messages of type "yyc"). Each player has
-// a pond (Farm): its fish, the pond's experience, level and size level; the bag is the player's bag of
-// the web server (WebShop.Bags), the money the bag money. The rules read the farm's tables, the files the client reads
-// (FarmTables): a fish uses its power up at GrowPowerTotal / GrowCycle a second until it is below 20,
-// is grown (can be caught) GrowCycle seconds after it came, has produce ProduceTimesPerDay times a day
-// and starves GrowCycle * 0.8 seconds after its power fell below 20. A reply goes back under the
-// request's tag; a refusal is that tag with a code as the body: 1001 too few items (or too little
-// money), 1002 the wrong kind, 1003 no such exchange, 1004 the pond's level too low, 1005 the pond
-// full, 1007 no hungry fish, 1009 no produce. Sent unasked: come (on entering), fish_mature,
-// fish_dead, lv_up.
+// Socket server stand-in: the fish farm (the room of game 1068, messages of type "yyc"). Each
+// player has a pond (Farm): its fish, the pond's experience, level and size level; the items are
+// the player's bag of the web server (WebShop.Bags), the money the bag money. The rules read the
+// farm's tables, the files the client reads (FarmTables): a fish uses its power up at
+// GrowPowerTotal / GrowCycle a second until it is below 20, is grown (can be caught) GrowCycle
+// seconds after it came, has produce ProduceTimesPerDay times a day and starves GrowCycle * 0.8
+// seconds after its power fell below 20. A reply goes back under the request's tag; a refusal is
+// that tag with a code as the body: 1001 too few items (or too little money), 1002 the wrong kind,
+// 1003 no such exchange, 1004 the pond's level too low, 1005 the pond full, 1007 no fish to feed,
+// 1009 no produce. Sent unasked: come (on entering), fish_mature, fish_dead, lv_up.
 using System;
 using System.Collections.Generic;
 using System.Runtime.CompilerServices;

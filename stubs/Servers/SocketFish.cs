@@ -245,7 +245,7 @@ namespace Servers
             explode["score"] = Score(session);
             explode["fish"] = dead;
             session.Desk.SendAll("fish", "explode", explode);
-            if (dead[0] != null && session.Game == "match") SocketMatch.SendRanks(session.Room);
+            if (dead[0] != null && session.Game == "match") SocketMatch.SendRanks(session);
         }
 
         /// <summary>fish/switch_cannon [type, level]: the table hears [uid, level, type]; the player its energy.</summary>

@@ -76,7 +76,7 @@ namespace Servers
         public int Dealer;
         /// <summary>0 waiting for ready, 1 choosing the lacking suit, 2 playing, 3 round over.</summary>
         public int Phase;
-        /// <summary>The seat whose answer is awaited.</summary>
+        /// <summary>The seat whose answer is awaited (-1: none, a draw comes next).</summary>
         public int Turn;
         /// <summary>True: Turn must discard; false: Turn may claim the last discard.</summary>
         public bool MustDiscard;
@@ -480,6 +480,8 @@ namespace Servers
                 table.MustDiscard = false;
                 return;
             }
+            // Nobody's answer is awaited until the next draw.
+            table.Turn = -1;
             Later(table, () => Draw(table, NextSeat(table, seatNo)));
         }
 
@@ -487,6 +489,7 @@ namespace Servers
         {
             if (table.MustDiscard) return;
             table.Version++;
+            table.Turn = -1;
             Later(table, () => Draw(table, NextSeat(table, table.LastFrom)));
         }
 
@@ -634,6 +637,7 @@ namespace Servers
             seat.Hus.Add(new[] { tile, fromSeat < 0 ? 1 : 0, fromUid, fan });
             seat.Auto = seat.Auto || table.GameId != "1082";
             table.Version++;
+            table.Turn = -1;
             SendHumans(table, "scmjxh", "w", new object[] { seat.Uid, tile, 0, fromSeat >= 0 ? 2 : 1, fromUid, results });
             SendMoney(table);
             int inPlay = 0;
@@ -995,6 +999,7 @@ namespace Servers
                 int state = seat.Hus.Count > 0 ? 2 : seat == me && seat.Auto ? 1 : 0;
                 ques.Add(new object[] { seat.Uid, state, seat.Que, MoneyOf(seat) });
             }
+            int turn = table.Turn >= 0 ? table.Turn : NextSeat(table, table.LastFrom);
             bool drawn = table.Turn == seatNo && table.Phase == 2 && table.MustDiscard && me.Hand.Count % 3 == 2;
             object flags = drawn ? OwnFlags(table, me, me.Hand[me.Hand.Count - 1]) : s_None;
             object end = s_None;
@@ -1008,8 +1013,8 @@ namespace Servers
             object[] body =
             {
                 // The tiles left: the client counts one more, less one for a drawn tile it shows.
-                table.Phase == 1 ? (me.Que == 0 ? 0 : 1) : 3, 15, table.Seats[table.Turn].Uid, UnitOf(table), table.Wall.Count - (drawn ? 0 : 1),
-                melds, me.Hand, outs, hus, table.Seats[table.Dealer].Uid, table.Seats[table.Turn].Uid,
+                table.Phase == 1 ? (me.Que == 0 ? 0 : 1) : 3, 15, table.Seats[turn].Uid, UnitOf(table), table.Wall.Count - (drawn ? 0 : 1),
+                melds, me.Hand, outs, hus, table.Seats[table.Dealer].Uid, table.Seats[turn].Uid,
                 drawn ? me.Hand[me.Hand.Count - 1] : 0, flags, ques, end,
             };
             SendTo(me, "run2", body);

@@ -1,40 +1,47 @@
 // Socket server stand-in: the matches (the fishing game's match rooms, game "match"). Logging into a
-// match room signs up for its next round: fish/apply (the match's rules) to the player, fish/newcn
-// {playern} to all signed up. When the sign-up time is over, too few players get fish/matchcancel (the
-// minimum) and stay signed up for the next round; otherwise they are seated four to a table and get
-// game/enter (the table, and "lefttime"), a player left alone gets fish/waitstart and waits for the next
-// round. A match is a fishing table played with match points (initmoney): unitgrow_start [seconds,
-// new unit] and unitgrowtip [seconds] before the unit grows, newranks {ranks [[name, rank, points,
-// uid]], cn} after each catch, waitingstep2 [rank, seconds left] when the first stage ends, and
-// sendaward {rank, award...} at the end, when the winner's prize goes to the bag. Times are real
-// seconds (short: this is a stand-in).
+// match room signs up for its next round: fish/apply (the match's rules) to the player (and
+// fish/waitstart when a round is being played: the newcomer waits for the next), fish/newcn {playern}
+// to all signed up. The sign-up closes a few seconds after the first player came: too few players get
+// fish/matchcancel (the minimum) and stay signed up for the next sign-up; otherwise they play a round,
+// seated four to a table at free desks, and get game/enter (the table, and "lefttime"). A round is a
+// fishing table played with match points (initmoney): unitgrow_start [seconds, new unit] and
+// unitgrowtip [seconds] before the unit grows, newranks {ranks [[name, rank, points, uid]], cn} after
+// each catch, waitingstep2 [rank, seconds left] when its first stage ends, and sendaward {rank,
+// award...} at its end, when the prizes go to the bags. Times are real seconds, short (a stand-in).
 using System;
 using System.Collections.Generic;
+using System.Text.Json.Nodes;
 
 namespace Servers
 {
+    /// <summary>A round being played: its players (leavers taken out).</summary>
+    public class MatchRound
+    {
+        public List<SocketSession> Players = new List<SocketSession>();
+        public DateTime Ends;
+        public bool Over;
+    }
+
     public class SocketMatchState
     {
         /// <summary>Signed up for the next round, in the order they came.</summary>
         public List<SocketSession> Applicants = new List<SocketSession>();
-        /// <summary>Playing the running round (empty: none runs).</summary>
-        public List<SocketSession> Players = new List<SocketSession>();
         public DateTime SignupEnds;
-        public DateTime MatchEnds;
-        /// <summary>Counts the rounds, so the timers of a round that ended do nothing.</summary>
-        public int Round;
+        /// <summary>Counts the sign-ups, so the timer of one that closed early does nothing.</summary>
+        public int Signup;
+        public List<MatchRound> Rounds = new List<MatchRound>();
     }
 
     public static class SocketMatch
     {
         public const int MinPlayers = 2;
         public const int MaxPlayers = 8;
-        public const double SignupSeconds = 5;
-        public const double MatchSeconds = 20;
-        public const double StageSeconds = 10;
-        public const double UnitgrowSeconds = 6;
+        public const double SignupSeconds = 1.5;
+        public const double MatchSeconds = 6;
+        public const double StageSeconds = 3;
+        public const double UnitgrowSeconds = 2;
         public const int InitMoney = 10000;
-        /// <summary>The prize of each rank (1st, 2nd, 3rd), as the match's rules show it.</summary>
+        /// <summary>The prize of each rank (1st, 2nd, 3rd).</summary>
         static readonly long[] s_Prizes = { 1000, 500, 200 };
 
         static SocketMatchState StateOf(SocketRoom room)
@@ -55,15 +62,21 @@ namespace Servers
             SocketRoom room = m.Session.Room;
             SocketMatchState state = StateOf(room);
             bool full = state.Applicants.Count >= MaxPlayers;
-            if (!full) state.Applicants.Add(m.Session);
-            if (state.Applicants.Count == 1 && !full)
+            if (!full)
             {
-                state.SignupEnds = DateTime.UtcNow.AddSeconds(SignupSeconds);
-                int round = state.Round;
-                SocketServer.After(SignupSeconds, () => SignupOver(room, round));
+                state.Applicants.Add(m.Session);
+                if (state.Applicants.Count == 1) OpenSignup(room, state);
             }
             m.Session.Send("fish", "apply", ApplyInfo(room, state, full));
+            if (state.Rounds.Exists(r => !r.Over)) m.Session.Send("fish", "waitstart", 0);
             SendCount(state);
+        }
+
+        static void OpenSignup(SocketRoom room, SocketMatchState state)
+        {
+            int signup = ++state.Signup;
+            state.SignupEnds = DateTime.UtcNow.AddSeconds(SignupSeconds);
+            SocketServer.After(SignupSeconds, () => SignupOver(room, signup));
         }
 
         static Dictionary<string, object> ApplyInfo(SocketRoom room, SocketMatchState state, bool full)
@@ -76,7 +89,7 @@ namespace Servers
                 { "matchtime", (int)MatchSeconds + "秒" }, { "requirements", "金币不少于" + room.Info.MinMoney },
                 { "champion_award", s_Prizes[0] + "金币" }, { "restseconds", rest }, { "mincn", MinPlayers }, { "maxcn", MaxPlayers },
                 { "initmoney", InitMoney }, { "unit_money", Unit(room) }, { "join_rank", s_Prizes.Length }, { "awards", awards },
-                { "strange", false }, { "late", false }, { "full", full }, { "cantrebuy", false }, { "delay", false }, { "close", false },
+                { "strange", false }, { "late", false }, { "full", full }, { "cantrebuy", true }, { "delay", false }, { "close", false },
             };
         }
 
@@ -85,63 +98,51 @@ namespace Servers
             foreach (SocketSession session in state.Applicants) session.Send("fish", "newcn", new Dictionary<string, object> { { "playern", state.Applicants.Count } });
         }
 
-        /// <summary>A player leaving the room leaves the sign-up (and the match: its table goes on without it).</summary>
+        /// <summary>A player leaving the room leaves the sign-up, or its round (its table goes on without it).</summary>
         [SocketRoute("connection", "leaving", Game = "match")]
         static void Leaving(SocketMessage m)
         {
             SocketMatchState state = StateOf(m.Session.Room);
             if (state.Applicants.Remove(m.Session)) SendCount(state);
-            state.Players.Remove(m.Session);
+            foreach (MatchRound round in state.Rounds) round.Players.Remove(m.Session);
             m.Session.Data.Remove("matchScore");
         }
 
-        static void SignupOver(SocketRoom room, int round)
+        static void SignupOver(SocketRoom room, int signup)
         {
             SocketMatchState state = StateOf(room);
-            if (round != state.Round || state.Applicants.Count == 0) return;
+            if (signup != state.Signup || state.Applicants.Count == 0) return;
             if (state.Applicants.Count < MinPlayers)
             {
                 foreach (SocketSession session in state.Applicants) session.Send("fish", "matchcancel", MinPlayers);
-                NextSignup(room, state);
+                OpenSignup(room, state);
                 return;
             }
-            // Four to a table; one left alone waits for the next round.
-            List<SocketSession> playing = new List<SocketSession>(state.Applicants);
-            SocketSession alone = playing.Count % SocketRooms.SeatCount == 1 ? playing[playing.Count - 1] : null;
-            if (alone != null) playing.Remove(alone);
+            MatchRound round = new MatchRound { Players = new List<SocketSession>(state.Applicants), Ends = DateTime.UtcNow.AddSeconds(MatchSeconds) };
             state.Applicants.Clear();
-            if (alone != null)
+            state.Rounds.Add(round);
+            // Four to a table, at the desks nobody sits at.
+            List<SocketDesk> free = room.Desks.FindAll(d => Array.TrueForAll(d.Seats, s => s == null));
+            for (int i = 0; i < round.Players.Count; i++)
             {
-                state.Applicants.Add(alone);
-                alone.Send("fish", "waitstart", 0);
-            }
-            state.Round++;
-            state.Players = playing;
-            state.MatchEnds = DateTime.UtcNow.AddSeconds(MatchSeconds);
-            for (int i = 0; i < playing.Count; i++)
-            {
-                SocketSession session = playing[i];
-                SocketDesk desk = room.Desks[i / SocketRooms.SeatCount];
-                SocketRooms.StandUp(session);
+                SocketSession session = round.Players[i];
+                SocketDesk desk = free[i / SocketRooms.SeatCount];
                 desk.Seats[i % SocketRooms.SeatCount] = session;
                 session.Desk = desk;
                 session.Seat = i % SocketRooms.SeatCount;
                 session.Data["matchScore"] = (long)InitMoney;
-                session.Data["matchShots"] = 0;
             }
-            foreach (SocketSession session in playing)
+            foreach (SocketSession session in round.Players)
             {
                 session.InGame = true;
                 session.Data["startMoney"] = session.User.BagMoney;
                 SocketFish.Enter(session, new Dictionary<string, object> { { "lefttime", (int)MatchSeconds } }, Unit(room));
                 session.Desk.Playing = true;
             }
-            int current = state.Round;
-            SocketServer.After(0.5, () => Send(state, current, "unitgrow_start", SocketServer.Array((int)UnitgrowSeconds, Unit(room) * 2)));
-            SocketServer.After(UnitgrowSeconds - 2, () => Send(state, current, "unitgrowtip", 2));
-            SocketServer.After(StageSeconds, () => StageOver(state, current));
-            SocketServer.After(MatchSeconds, () => MatchOver(room, state, current));
-            if (alone != null) NextSignup(room, state);
+            SocketServer.After(0.5, () => Send(round, "unitgrow_start", SocketServer.Array((int)UnitgrowSeconds, Unit(room) * 2)));
+            SocketServer.After(UnitgrowSeconds - 1, () => Send(round, "unitgrowtip", 1));
+            SocketServer.After(StageSeconds, () => StageOver(round));
+            SocketServer.After(MatchSeconds, () => MatchOver(state, round));
         }
 
         /// <summary>game/ready: the match table's scene is in; the fish come.</summary>
@@ -151,24 +152,16 @@ namespace Servers
             if (m.Session.InGame) SocketFish.Ready(m.Session);
         }
 
-        static void NextSignup(SocketRoom room, SocketMatchState state)
+        static void Send(MatchRound round, string tag, object body)
         {
-            if (state.Applicants.Count == 0) return;
-            state.SignupEnds = DateTime.UtcNow.AddSeconds(SignupSeconds);
-            int round = state.Round;
-            SocketServer.After(SignupSeconds, () => SignupOver(room, round));
+            if (round.Over) return;
+            foreach (SocketSession session in round.Players) session.Send("fish", tag, body is JsonNode node ? node.DeepClone() : body);
         }
 
-        static void Send(SocketMatchState state, int round, string tag, object body)
+        /// <summary>The round's players by match points, best first.</summary>
+        static List<SocketSession> Ranked(MatchRound round)
         {
-            if (round != state.Round) return;
-            foreach (SocketSession session in state.Players) session.Send("fish", tag, body is System.Text.Json.Nodes.JsonNode node ? node.DeepClone() : body);
-        }
-
-        /// <summary>The players by match points, best first.</summary>
-        static List<SocketSession> Ranked(SocketMatchState state)
-        {
-            List<SocketSession> ranked = new List<SocketSession>(state.Players);
+            List<SocketSession> ranked = new List<SocketSession>(round.Players);
             ranked.Sort((a, b) => Score(b).CompareTo(Score(a)));
             return ranked;
         }
@@ -179,29 +172,29 @@ namespace Servers
             return session.Data.TryGetValue("matchScore", out score) ? (long)score : 0;
         }
 
-        /// <summary>After a catch at a match table: the ranks to every player of the match.</summary>
-        public static void SendRanks(SocketRoom room)
+        /// <summary>After a catch at a match table: the ranks to every player of its round.</summary>
+        public static void SendRanks(SocketSession catcher)
         {
-            SocketMatchState state = StateOf(room);
+            MatchRound round = StateOf(catcher.Room).Rounds.Find(r => !r.Over && r.Players.Contains(catcher));
+            if (round == null) return;
             List<object> ranks = new List<object>();
-            List<SocketSession> ranked = Ranked(state);
+            List<SocketSession> ranked = Ranked(round);
             for (int i = 0; i < ranked.Count; i++) ranks.Add(new object[] { ranked[i].User.Nickname, i + 1, Score(ranked[i]), ranked[i].User.Uid });
-            Send(state, state.Round, "newranks", new Dictionary<string, object> { { "ranks", ranks }, { "cn", ranked.Count } });
+            Send(round, "newranks", new Dictionary<string, object> { { "ranks", ranks }, { "cn", ranked.Count } });
         }
 
-        static void StageOver(SocketMatchState state, int round)
+        static void StageOver(MatchRound round)
         {
-            if (round != state.Round) return;
-            List<SocketSession> ranked = Ranked(state);
-            int left = (int)Math.Ceiling((state.MatchEnds - DateTime.UtcNow).TotalSeconds);
+            if (round.Over) return;
+            List<SocketSession> ranked = Ranked(round);
+            int left = (int)Math.Ceiling((round.Ends - DateTime.UtcNow).TotalSeconds);
             for (int i = 0; i < ranked.Count; i++) ranked[i].Send("fish", "waitingstep2", SocketServer.Array(i + 1, left));
         }
 
-        /// <summary>The end: each player hears its rank; the prizes go to the bags.</summary>
-        static void MatchOver(SocketRoom room, SocketMatchState state, int round)
+        /// <summary>The end: each player hears its rank; the prizes go to the bags; the tables close.</summary>
+        static void MatchOver(SocketMatchState state, MatchRound round)
         {
-            if (round != state.Round) return;
-            List<SocketSession> ranked = Ranked(state);
+            List<SocketSession> ranked = Ranked(round);
             List<object> top10 = new List<object>();
             for (int i = 0; i < ranked.Count && i < 10; i++) top10.Add(new object[] { ranked[i].User.Nickname, Score(ranked[i]) });
             for (int i = 0; i < ranked.Count; i++)
@@ -217,8 +210,8 @@ namespace Servers
                 SocketRooms.StandUp(session);
                 session.Data.Remove("matchScore");
             }
-            state.Players = new List<SocketSession>();
-            state.Round++;
+            round.Over = true;
+            state.Rounds.Remove(round);
         }
     }
 }

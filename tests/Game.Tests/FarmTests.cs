@@ -23,8 +23,8 @@ public class FarmTests
         return condition();
     }
 
-    // Logs player1 in, sets the pond up as the test wants and goes from the lobby to the farm; returns
-    // once its fish swim.
+    // Logs player1 in, sets the pond up as the test wants and goes from the lobby to the farm;
+    // returns once its fish swim.
     static FishingFarmMaster Enter(Action<User, Farm> seed = null)
     {
         // The last test's bag and farm screens went with its run (without OnDestroy).
@@ -55,7 +55,8 @@ public class FarmTests
         return master;
     }
 
-    // A fish of the pond's kind (0..2 in the table) with this power, age and time since its produce.
+    // A fish of the pond's kind (0..2 in the table) with this power, age and time since its
+    // produce.
     static FarmFish Put(Farm farm, int kind, double power, double age = 0, double sinceOutput = 0)
     {
         DateTime now = DateTime.UtcNow;
@@ -106,6 +107,7 @@ public class FarmTests
         Assert.Single(master.ValuableList);
         foreach (Game_Fish fish in master.AllFishList)
         {
+            Assert.StartsWith("farm", fish.transform.root.name);
             Assert.NotNull(fish.BarItem.GetComponent<FishCondition>());
             Assert.True(fish.BarItem.activeSelf);
         }
@@ -176,7 +178,8 @@ public class FarmTests
         Click(ui.buttonCollect);
         Assert.True(Shows("没有宝物产出"));
 
-        // The food tool: the common food's cursor feeds the tapped fish, the feed button all hungry ones.
+        // The food tool: the common food's cursor feeds the tapped fish, the feed button all the
+        // hungry ones.
         Func<string> food = () => WebShop.Bags[uid][2077].ToString();
         string held = food();
         Click(ui.buttonTool);
@@ -236,7 +239,7 @@ public class FarmTests
         Assert.True(Wait(() => master.AllFishList.Count == 2 && bag[2083] == 13 && bag[2100] == 2));
         Assert.Equal(15, bag[2060]);
 
-        // The shop's list; a bag of food bought with the bag's gold (50000, 500 of them the fish's).
+        // The shop's list; a bag of food bought with the bag's gold (50000, and 500 for the fish).
         Click(ui.buttonSales);
         Assert.True(Wait(() => ui.panelSales.GetComponentsInChildren<UI_ShopItem>().Length == 4));
         int food = bag[2077];
@@ -269,7 +272,8 @@ public class FarmTests
         UI_Farm ui = UnityEngine.Object.FindObjectOfType<UI_Farm>();
         Game_Fish[] fish = master.AllFishList.ToArray();
 
-        // The fish by class, each with the time its power lasts before it is hungry (at most 40 power at one a second).
+        // The fish by class, each with the time its power lasts before it is hungry (at most 40
+        // power, at one a second).
         UI_FishState state = UnityEngine.Object.FindObjectOfType<UI_FishState>();
         Play.Until(() => false, 1);
         Assert.Equal("可养各种类：3种", state.lb_kind.text);
@@ -339,7 +343,7 @@ public class FarmTests
         Assert.True(Shows("容量已满"));
         Assert.Equal(9, master.AllFishList.Count);
 
-        // The pond grows no bigger than the farm's level: the screen says so, and so does the server.
+        // The pond grows no bigger than the farm's level: the screen says so, and the server.
         Click(ui.buttonUpgradeFarmSize);
         Click(ui.panelUpgradeFarmSize.GetComponent<UI_ExtendFarm>().bt_extend.gameObject);
         Assert.True(Shows("鱼场等级不足,请先升级鱼场"));

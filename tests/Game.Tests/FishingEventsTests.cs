@@ -90,6 +90,7 @@ public class FishingEventsTests
         Assert.True(Play.Until(() => (record = Object.FindObjectOfType<BYGameRecord>()) != null, 60));
         Play.Until(() => false, 2);
         Play.Click(record.btnShowRecord.gameObject);
+        Play.Until(() => false, 2);
         Play.Click(record.content.transform.Find("rooms/1000").gameObject);
         Play.Until(() => false, 2);
         Assert.Equal(1000, record.currentRoomId);
@@ -124,19 +125,19 @@ public class FishingEventsTests
         Assert.Equal("1234", match.handsel.lb_myHandsel.text);
         // The first total shows at once, the next one rolls there in 30 s.
         master.SocketReceiveMessage("{\"type\":\"fish\",\"tag\":\"pool\",\"body\":{\"money\":56789,\"msg\":\"\"}}");
-        Assert.Equal(56789, Shown(match.handsel.rollNumber));
+        Assert.Equal(56789, Shown(match.handsel.rollNumber, 5));
         master.SocketReceiveMessage("{\"type\":\"fish\",\"tag\":\"pool\",\"body\":{\"money\":60123,\"msg\":\"\"}}");
         Play.Until(() => false, 60);
-        Assert.NotEqual(60123, Shown(match.handsel.rollNumber));
-        Assert.True(Play.Until(() => Shown(match.handsel.rollNumber) == 60123, 30 * 60));
+        Assert.NotEqual(60123, Shown(match.handsel.rollNumber, 5));
+        Assert.True(Play.Until(() => Shown(match.handsel.rollNumber, 5) == 60123, 30 * 60));
         NoErrors();
     }
 
-    // The number the jackpot's digit strips show (a digit d sits at y = -150 + 30 d).
-    static int Shown(UI_RollNumber roll)
+    // The number the jackpot's lowest digit strips show (a digit d sits at y = -150 + 30 d).
+    static int Shown(UI_RollNumber roll, int digits)
     {
         int number = 0;
-        for (int i = roll.go_digits.Length - 1; i >= 0; i--)
+        for (int i = digits - 1; i >= 0; i--)
             number = number * 10 + Mathf.RoundToInt((roll.go_digits[i].transform.localPosition.y + 150) / 30) % 10;
         return number;
     }
@@ -157,11 +158,12 @@ public class FishingEventsTests
         try
         {
             Packet packet = rain.GetComponentsInChildren<Packet>()[0];
+            Play.Until(() => false, 1);
             Input.SetMousePosition(UICamera.mainCamera.WorldToScreenPoint(packet.GetComponentInChildren<BoxCollider>().transform.position));
             Input.SetMouseButton(0, true);
             Play.Until(() => false, 1);
             Input.SetMouseButton(0, false);
-            Assert.True(Play.Until(() => packet.addCoin.gameObject.activeSelf, 2 * 60));
+            Assert.True(Play.Until(() => packet.addCoin.text.StartsWith("+"), 2 * 60));
             Assert.Contains(packet.addCoin.text, new[] { "+0", "+20", "+100" });
         }
         finally

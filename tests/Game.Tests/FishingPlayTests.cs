@@ -208,9 +208,11 @@ public class FishingPlayTests
         NoErrors();
     }
 
-    // The offline table with the local player seated and fish in the sea; the log emptied.
+    // The offline table, its server started afresh (as a new start of the app has it), the local
+    // player seated and fish in the sea; the log emptied.
     static BYMaster Table()
     {
+        Play.Fresh(typeof(BYServer));
         BYMaster master = Play.ToTableOffline();
         Play.Until(() => master.FishList.Count > 0, 120);
         Play.Errors.Clear();

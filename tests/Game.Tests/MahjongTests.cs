@@ -180,7 +180,7 @@ public class MahjongTests
     public void PengKongsTheKongChoicePassTingHintsAndASelfDrawnWin()
     {
         int[] hand = { 22, 22, 33, 33, 33, 36, 36, 36, 24, 25, 26, 38, 38, 29 };
-        BoardControl board = ToTable(Wall(hand, 22, 33, 31, 27, 28, 39, 22, 27, 28, 39, 36, 37, 23, 21, 32, 29, 29));
+        BoardControl board = ToTable(Wall(hand, 22, 33, 31, 27, 28, 39, 22, 27, 28, 39, 36, 37, 37));
         Deal();
         SCMJPlayer me = BoardControl.players[0];
         Assert.True(MyTurn());
@@ -211,13 +211,61 @@ public class MahjongTests
         Play.Click(box.Find("36").gameObject);
         Assert.True(MyTurn());
         Assert.Equal(1, ListUtils.ListFind(me.actCards, 236));
-        Discard(37);
+        // The added kong is offered again with the replacement tile.
         Claim("gang");
         Assert.True(Play.Until(() => ListUtils.ListFind(me.actCards, 122) == 1, Moves));
         // The kong's replacement tile wins.
         Claim("hu");
         Assert.True(Play.Until(() => me.HuEd, Moves));
-        Assert.Equal(3, board.ScoreData.Last().yuanying);
+        // Self-drawn (3) after the kongs' rows (5 kong, 7 concealed kong).
+        Assert.True(Play.Until(() => board.ScoreData.Any(d => d.yuanying == 3), 600));
+        Assert.Equal(new[] { 5, 7, 5, 3 }, board.ScoreData.Select(d => d.yuanying));
+        Assert.Empty(Play.Errors);
+    }
+
+    static bool Toast(string text)
+    {
+        return Object.FindObjectsOfType<UItip>().Any(t => t.gameObject.activeInHierarchy && t.GetComponentInChildren<UILabel>().text == text);
+    }
+
+    // A pull of the slot game's lever (a drag of 120 pixels).
+    static void PullLever()
+    {
+        GameObject handle = SlotMachine.Instance.buttonStart.transform.GetChild(0).gameObject;
+        Input.SetMousePosition(new Vector3(1000, 500, 0));
+        UICamera.Notify(handle, "OnDragStart", null);
+        Input.SetMousePosition(new Vector3(1000, 380, 0));
+        UICamera.Notify(handle, "OnDragEnd", null);
+    }
+
+    [Fact]
+    public void SlotGameRollsTheOutcomeAndShowsItsAward()
+    {
+        ToTable(Wall(Scattered));
+        SlotMachine slot = SlotMachine.Instance;
+        Line[] reels = slot.GetComponentsInChildren<Line>();
+        Play.Click(GameObject.Find("UI Root/Slot/rate"));
+        Assert.Equal("[b]10", slot.labelCount.text);
+
+        SocketMahjong.NextRoll = 11;
+        PullLever();
+        // The rate can not change while the reels roll.
+        Play.Until(() => false, 2);
+        Play.Click(GameObject.Find("UI Root/Slot/rate"));
+        Assert.True(Toast("滚动过程中不能改变押分"));
+        Assert.True(Play.Until(() => slot.labelPaiXing.GetComponent<UILabel>().text != "", Moves));
+        Assert.Equal("满福", slot.labelPaiXing.GetComponent<UILabel>().text);
+        Assert.Equal("+5000", slot.Labelaward.text);
+        Assert.All(reels, r => Assert.Equal(0, r.GetResult()));
+        Assert.Equal(54990, Store.ByUsername("player1").BagMoney);
+
+        Assert.True(Play.Until(() => slot.labelPaiXing.GetComponent<UILabel>().text == "", 1200));
+        SocketMahjong.NextRoll = 9;
+        PullLever();
+        Assert.True(Play.Until(() => slot.labelPaiXing.GetComponent<UILabel>().text != "", Moves));
+        Assert.Equal("箭三条", slot.labelPaiXing.GetComponent<UILabel>().text);
+        Assert.Equal("+1000", slot.Labelaward.text);
+        Assert.All(reels, r => Assert.Equal(36, r.GetResult()));
         Assert.Empty(Play.Errors);
     }
 }

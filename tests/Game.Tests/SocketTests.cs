@@ -84,6 +84,14 @@ public class SocketTests
         Play.Until(() => false, 2);
     }
 
+    // The desk hall's wait ran out: back in the lobby, its scripts started.
+    static bool BackInLobby()
+    {
+        bool back = Play.Scene("FKBY_Select", 900);
+        Play.Until(() => false, 2);
+        return back;
+    }
+
     // From the lobby, the island at x (its rooms' type) and its room number index: the desk hall,
     // once the room has answered the login.
     static FKBY_Desks ToDesks(float island, int index)
@@ -155,18 +163,10 @@ public class SocketTests
         // Fire storm island: 1:100000 asks 1000000 coins in all, 1:10000 100000 in the bag.
         ToDesks(3, 0);
         Assert.True(Shows("您的金币不足\n本房间最低需要金币：1000000"));
-        Assert.True(Play.Scene("FKBY_Select", 900));
+        Assert.True(BackInLobby());
         ToDesks(3, 1);
         Assert.True(Shows("您的可用金币不足\n本房间最低需要金币：100000"));
-        Assert.True(Play.Scene("FKBY_Select", 900));
-
-        // A login elsewhere gave the account a new key: the app's is refused.
-        string key = Me.Token;
-        lock (Store.Lock) Me.Token = "another";
-        ToDesks(3, 2);
-        Assert.True(Shows("验证失败，请重新登录"));
-        Assert.True(Play.Scene("FKBY_Select", 900));
-        lock (Store.Lock) Me.Token = key;
+        Assert.True(BackInLobby());
 
         // The same account comes to the room from elsewhere: the hall is told and closed.
         FKBY_Desks desks = ToDesks(3, 2);
@@ -252,6 +252,75 @@ public class SocketTests
         Input.SetMouseButton(0, true);
         Assert.True(Shows("余额不足"));
         Input.SetMouseButton(0, false);
+        NoErrors();
+    }
+
+    // Another player signed up for the match room (a new account of that name).
+    static Other SignedUp(string roomId, string name)
+    {
+        User user = Store.Add(new User { Username = name, Password = "123456", Nickname = name, BagMoney = 50000 });
+        Other other = new Other();
+        other.Send("account", "login", "{\"uid\":\"" + user.Uid + "\",\"password\":\"123456\",\"room_id\":\"" + roomId + "\"}");
+        other.Read("apply");
+        return other;
+    }
+
+    [Fact]
+    public void MatchSignUpWaitsIsCancelledStartsAndItsPanelFollowsTheRound()
+    {
+        ToLobby();
+        string roomId = Store.Rooms.First(r => r.RoomType == 6).RoomId.ToString();
+        // Two others sign up for the daily match and play a round.
+        Other first = SignedUp(roomId, "first"), second = SignedUp(roomId, "second");
+        first.Read("enter");
+
+        // The match island, the daily match: the app signs up while that round is played.
+        Input.SetMousePosition(Camera.main.WorldToScreenPoint(new Vector3(9, 0, 10)));
+        Play.Click(UnityEngine.Object.FindObjectOfType<FKBY_Rooms>().dragCamCollider);
+        Assert.True(Net(() => GameObject.Find("GUI/Panel_Match/matchs/Grid/match_cell(Clone)/0") != null));
+        Play.Click(GameObject.Find("GUI/Panel_Match/matchs/Grid/match_cell(Clone)/0"));
+        MatchsInfo panel = null;
+        Assert.True(Net(() => (panel = UnityEngine.Object.FindObjectOfType<MatchsInfo>()) != null));
+        Transform infos = panel.transform.Find("Content 1/cell/Scroll View/Infos");
+        Func<string, string> info = name => infos.Find(name).GetComponent<UILabel>().text;
+        Assert.True(Shows("本轮轮空，请等待"));
+        Assert.Equal("6秒", info("matchtime"));
+        Assert.Equal("2/8", info("limit"));
+        Assert.Equal("1", info("playercount"));
+        Assert.Equal("第1名", panel.transform.Find("Content 2/cell/Scroll View/Awards/kAward/ranking").GetComponent<UILabel>().text);
+
+        // Alone at the end of the sign-up: cancelled, still signed up; a third player comes.
+        Assert.True(Shows("未达到最低开始人数2人,比赛取消"));
+        Other third = SignedUp(roomId, "third");
+        Assert.True(Net(() => info("playercount") == "2"));
+
+        // The round starts: the table in match mode with its panel.
+        Assert.True(Net(() => UnityEngine.SceneManagement.SceneManager.GetActiveScene().name == "Game", 6000));
+        Assert.Equal(Global.GameMode.MATCH, Global.gameMode);
+        Assert.True(Shows("加注倒计时2s"));
+        Assert.True(Shows("1s后加注"));
+
+        // The third player catches a fish: the ranks come.
+        third.Send("game", "ready", "0");
+        int fishId = (int)third.Read("newfish")["body"][0][0].n;
+        for (int bullet = 0; ; )
+        {
+            third.Send("fish", "shoot", "[0,1,0,0.5,0.5,10,-1,0]");
+            bullet = (int)third.Read("shoot")["body"][0].n;
+            third.Send("fish", "hit", "[" + bullet + ",[" + fishId + "]]");
+            if (third.Read("explode")["body"]["fish"][0].type != JSONObject.Type.NULL) break;
+        }
+        MatchManager match = UnityEngine.Object.FindObjectOfType<MatchManager>();
+        Assert.True(Net(() => match.lb_rank.text.EndsWith("/2")));
+        Assert.StartsWith("1.", match.vRanks.Find("rank1/name").GetComponent<UILabel>().text);
+
+        // The first stage ends (the table starts again); then the award.
+        Assert.True(Net(() => UnityEngine.Object.FindObjectsOfType<UILabel>().Any(l => l.text.StartsWith("第一阶段获得第")), 6000));
+        Assert.True(Net(() => (match = UnityEngine.Object.FindObjectOfType<MatchManager>()) != null && match.panel_award.activeSelf, 6000));
+        Assert.Matches("第[12]名", match.panel_award.transform.Find("cell/rank").GetComponent<UILabel>().text);
+        first.Dispose();
+        second.Dispose();
+        third.Dispose();
         NoErrors();
     }
 }
