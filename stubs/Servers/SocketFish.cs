@@ -111,6 +111,7 @@ namespace Servers
             session.Data["cannonLevel"] = minMultiple;
             session.Data["cannonType"] = 0;
             session.Data["energy"] = 0;
+            session.Data.Remove("ready");
             List<object> members = new List<object>();
             foreach (SocketSession member in desk.InGame) members.Add(MemberInfo(member));
             Dictionary<string, object> deskInfo = new Dictionary<string, object>
@@ -124,10 +125,21 @@ namespace Servers
             desk.SendAll("game", "come", new Dictionary<string, object> { { "memberinfo", MemberInfo(session) } }, session);
         }
 
-        /// <summary>The player's scene is in: the fish swimming now, and new ones if there are few.</summary>
+        /// <summary>
+        /// The player's scene is in: the fish swimming now, and new ones if there are few. A scene
+        /// loaded again (a match's second stage) hears again who else is at the table (come).
+        /// </summary>
         public static void Ready(SocketSession session)
         {
             FishTable table = TableOf(session.Desk);
+            if (session.Data.ContainsKey("ready"))
+            {
+                foreach (SocketSession other in session.Desk.InGame)
+                {
+                    if (other != session) session.Send("game", "come", new Dictionary<string, object> { { "memberinfo", MemberInfo(other) } });
+                }
+            }
+            session.Data["ready"] = true;
             Dictionary<int, List<int>> paths = new Dictionary<int, List<int>>();
             foreach (FishOnTable fish in table.Fish.Values)
             {
@@ -187,8 +199,8 @@ namespace Servers
 
         /// <summary>
         /// fish/shoot [uid, clientId, type, x, y, multiple, lockFishId, 0]: the multiple leaves the bag;
-        /// the table hears [bulletId, ...the shot..., energy, energy needed, -1, 0]. A shot the bag
-        /// cannot pay is not made.
+        /// the table hears [bulletId, ...the shot (the shooter's uid)..., energy, energy needed, -1, 0].
+        /// A shot the points cannot pay is not made.
         /// </summary>
         [SocketRoute("fish", "shoot")]
         static void Shoot(SocketMessage m)
@@ -207,6 +219,7 @@ namespace Servers
             session.Data["energy"] = energy;
             JsonArray echo = SocketServer.Array(bullet.Id);
             foreach (JsonNode item in shot) echo.Add(item == null ? null : item.DeepClone());
+            echo[1] = session.User.Uid;
             while (echo.Count < 9) echo.Add(0);
             echo.Add(energy);
             echo.Add(EnergyNeed);

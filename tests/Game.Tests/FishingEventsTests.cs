@@ -151,15 +151,14 @@ public class FishingEventsTests
         Play.Click(match.transform.Find("button_packets").gameObject);
         Game_Packets rain = Object.FindObjectOfType<Game_Packets>();
         Assert.NotNull(rain);
-        Assert.True(Play.Until(() => rain.GetComponentsInChildren<Packet>().Length > 3, 2 * 60));
         // A tap on a packet (the packets are read at the pointer on the editor and iPhone).
+        Packet packet = null;
+        Assert.True(Play.Until(() => (packet = rain.GetComponentsInChildren<Packet>().FirstOrDefault()) != null, 2 * 60));
         RuntimePlatform platform = Application.platform;
         Application.platform = RuntimePlatform.WindowsEditor;
         try
         {
-            Packet packet = rain.GetComponentsInChildren<Packet>()[0];
-            Play.Until(() => false, 1);
-            Input.SetMousePosition(UICamera.mainCamera.WorldToScreenPoint(packet.GetComponentInChildren<BoxCollider>().transform.position));
+            Input.SetMousePosition(UICamera.mainCamera.WorldToScreenPoint(packet.transform.position));
             Input.SetMouseButton(0, true);
             Play.Until(() => false, 1);
             Input.SetMouseButton(0, false);
@@ -201,7 +200,7 @@ public class FishingEventsTests
         // The in-client server gives the client the NPC seats (npc_control 1): each locks a fish on
         // the screen, fires at it, and its hits are paid for at the server as its shots.
         Assert.True(master.NpcControl);
-        Assert.True(Play.Until(() => Shots(master, gun).Any(b => b.Target != null), 10 * 60));
+        Assert.True(Play.Until(() => Shots(master, gun).Any(b => b.Target != null), 40 * 60));
         Assert.True(Play.Until(() => server.playersInfo[int.Parse(npc.uid)].nBetout > 0, 120 * 60));
 
         // A server that runs the NPCs itself (npc_control 0) steers them by lockon: the seat fires

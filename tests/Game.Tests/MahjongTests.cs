@@ -45,16 +45,29 @@ public class MahjongTests
         login.kUsername.value = "player1";
         login.kPassword.value = "123456";
         Play.Click(login.button_login);
+        ToRoom();
+        return SitDown(table);
+    }
+
+    // From the lobby to the desk hall of the game's room (on the island in the middle).
+    static void ToRoom()
+    {
         Assert.True(Play.Scene("FKBY_Select", Moves));
         Play.Until(() => false, 2);
         Input.SetMousePosition(new Vector3(640, 369, 0));
         Play.Click(Object.FindObjectOfType<FKBY_Rooms>().dragCamCollider);
         GameObject rooms = null;
-        Assert.True(Play.Until(() => (rooms = GameObject.Find("GUI/Panel_RoomList/Scroll View/vRoom")) != null && rooms.transform.childCount > 0, Moves));
+        Assert.True(Play.Until(() => (rooms = GameObject.Find("GUI/Panel_RoomList/Scroll View/vRoom")) != null && rooms.transform.childCount > 0, Moves), "GUI: " + string.Join(",", GameObject.Find("GUI").transform.Cast<Transform>().Select(t => t.name + ":" + t.gameObject.activeSelf)) + " errors " + string.Join(";", Play.Errors) + " theme " + Global.themeIndex);
         Play.Click(rooms.transform.GetChild(0).gameObject);
         Assert.True(Play.Scene("FKBY_Desks", Moves));
-        Play.Until(() => false, 30);
-        Play.Click(Object.FindObjectOfType<FKBY_Desks>().kQuickPlayButton);
+    }
+
+    // The desk hall's quick seat, once the hall has its seat list.
+    static BoardControl SitDown(string table)
+    {
+        FKBY_Desks desks = Object.FindObjectOfType<FKBY_Desks>();
+        Assert.True(Play.Until(() => desks.mapDesk != null, Moves));
+        Play.Click(desks.kQuickPlayButton);
         Assert.True(Play.Scene(table, Moves), UnityEngine.SceneManagement.SceneManager.GetActiveScene().name + ": " + string.Join("; ", Play.Errors));
         Assert.True(Play.Until(() => BoardControl.Instance.users != null && BoardControl.Instance.users.All(u => u != null), Moves));
         return BoardControl.Instance;
@@ -259,13 +272,79 @@ public class MahjongTests
         Assert.All(reels, r => Assert.Equal(0, r.GetResult()));
         Assert.Equal(54990, Store.ByUsername("player1").BagMoney);
 
-        Assert.True(Play.Until(() => slot.labelPaiXing.GetComponent<UILabel>().text == "", 1200));
+        // The award shows until the machine is idle again.
+        Assert.True(Play.Until(() => !slot.awardPanel.activeSelf, 1200));
         SocketMahjong.NextRoll = 9;
         PullLever();
-        Assert.True(Play.Until(() => slot.labelPaiXing.GetComponent<UILabel>().text != "", Moves));
+        Assert.True(Play.Until(() => slot.awardPanel.activeSelf, Moves));
         Assert.Equal("箭三条", slot.labelPaiXing.GetComponent<UILabel>().text);
         Assert.Equal("+1000", slot.Labelaward.text);
         Assert.All(reels, r => Assert.Equal(36, r.GetResult()));
+        Assert.Empty(Play.Errors);
+    }
+
+    [Fact]
+    public void AutoPlayQuickChatAndEmoji()
+    {
+        ToTable(Wall(Scattered));
+        Deal();
+        Assert.True(MyTurn());
+        // The menu's auto-play hands the player's turns to the table, which plays them.
+        Play.Click(GameObject.Find("UI Root/Menu/auto"));
+        Assert.True(Play.Until(() => UIManager.instance.isTuoGuan, Moves));
+        Assert.True(playerControl.instance.tuoguanText.activeSelf);
+        Assert.True(Play.Until(() => mainViewControl.Instance.outedCards[0].Count >= 2, Moves));
+        Play.Click(GameObject.Find("UI Root/Menu/auto"));
+        Assert.True(Play.Until(() => !UIManager.instance.isTuoGuan, Moves));
+
+        HeadControl head = HeadControl.instance;
+        Play.Click(GameObject.Find("UI Root/Talk/line1"));
+        Assert.True(Play.Until(() => head.text[0].activeSelf, Moves));
+        Assert.Equal("快点嘛，莫磨蹭了", head.text[0].GetComponentInChildren<UILabel>().text);
+        // A second line within five seconds is refused.
+        Play.Click(GameObject.Find("UI Root/Talk/line2"));
+        Assert.True(Toast("休息一下再发吧"));
+        Play.Click(GameObject.Find("UI Root/Emoji/emoji1"));
+        Assert.True(head.emoji[0].activeSelf);
+        Assert.Equal("00001", head.emoji[0].GetComponent<UISprite>().spriteName);
+        Assert.Empty(Play.Errors);
+    }
+
+    [Fact]
+    public void RoundEndScoresContinueChangeDeskAndQuit()
+    {
+        ToTable(Wall(new[] { 22, 22, 23, 24, 25, 31, 32, 33, 35, 36, 37, 38, 39, 29 }, 37));
+        // Another desk: the desk hall, which has lost the room, says so; back to the lobby for it.
+        Play.Click(GameObject.Find("UI Root/ChangeDesk"));
+        Assert.True(Play.Scene("Module_Desks", Moves));
+        Assert.True(Play.Until(() => Toast("连接信息无效，请重新登录"), 60));
+        Play.Click(Object.FindObjectOfType<FKBY_Desks>().kBackButton);
+        ToRoom();
+        BoardControl board = SitDown("Game_xzdd");
+        Deal();
+        Assert.True(MyTurn());
+        Discard(29);
+        // The first other seat gives 37: a plain win of 100 from it.
+        Claim("hu");
+        Assert.True(Play.Until(() => board.ScoreData.Count == 1, Moves));
+        Play.Click(GameObject.Find("UI Root/JiesuanButton"));
+        GameOverData_child row = JiesuanControl.Instance.jiesuan.GetComponentInChildren<GameOverData_child>();
+        Assert.Equal(new[] { "胡（平胡）", "1倍", "+100", "下家" }, row.box.Select(b => b.GetComponent<UILabel>().text));
+
+        // The others play the wall out; the settlement shows the rows and the scores.
+        Assert.True(Play.Until(() => UIManager.instance.GameOver2.activeSelf, Moves));
+        Assert.Equal(0, UIManager.instance.cardLeft);
+        Assert.Equal("+100", GameOverControl.Instance.topMoney.GetComponent<UILabel>().text);
+        row = GameOverControl.Instance.jiesuan.GetComponentInChildren<GameOverData_child>();
+        Assert.Equal(new[] { "胡（平胡）", "1倍", "+100", "下家" }, row.box.Select(b => b.GetComponent<UILabel>().text));
+        Assert.Equal("[b]-100", GameOverControl.Instance.player1.GetComponent<gameoverHEAD>().fen.text);
+
+        // Continue: the next round is dealt; leaving in it asks first.
+        Play.Click(GameObject.Find("UI Root/GameOver/again"));
+        Assert.True(Play.Until(() => board.gameRunning, Moves));
+        Play.Click(GameObject.Find("UI Root/Close"));
+        Play.Click(GameObject.Find("UI Root/CloseConfirm/ok"));
+        Assert.True(Play.Scene("Module_Desks", Moves));
         Assert.Empty(Play.Errors);
     }
 }

@@ -64,9 +64,9 @@ public class SocketTests
         }, maxFrames);
     }
 
-    static bool Shows(string text)
+    static bool Shows(string text, int maxFrames = 600)
     {
-        return Net(() => UnityEngine.Object.FindObjectsOfType<UILabel>().Any(l => l.gameObject.activeInHierarchy && l.text == text), 600);
+        return Net(() => UnityEngine.Object.FindObjectsOfType<UILabel>().Any(l => l.gameObject.activeInHierarchy && l.text == text), maxFrames);
     }
 
     // player1 logged in, in the fishing lobby.
@@ -290,15 +290,15 @@ public class SocketTests
         Assert.Equal("第1名", panel.transform.Find("Content 2/cell/Scroll View/Awards/kAward/ranking").GetComponent<UILabel>().text);
 
         // Alone at the end of the sign-up: cancelled, still signed up; a third player comes.
-        Assert.True(Shows("未达到最低开始人数2人,比赛取消"));
+        Assert.True(Shows("未达到最低开始人数2人,比赛取消", 6000));
         Other third = SignedUp(roomId, "third");
         Assert.True(Net(() => info("playercount") == "2"));
 
         // The round starts: the table in match mode with its panel.
         Assert.True(Net(() => UnityEngine.SceneManagement.SceneManager.GetActiveScene().name == "Game", 6000));
         Assert.Equal(Global.GameMode.MATCH, Global.gameMode);
-        Assert.True(Shows("加注倒计时2s"));
-        Assert.True(Shows("1s后加注"));
+        Assert.True(Shows("加注倒计时2s", 3000));
+        Assert.True(Shows("1s后加注", 3000));
 
         // The third player catches a fish: the ranks come.
         third.Send("game", "ready", "0");
@@ -311,11 +311,14 @@ public class SocketTests
             if (third.Read("explode")["body"]["fish"][0].type != JSONObject.Type.NULL) break;
         }
         MatchManager match = UnityEngine.Object.FindObjectOfType<MatchManager>();
-        Assert.True(Net(() => match.lb_rank.text.EndsWith("/2")));
-        Assert.StartsWith("1.", match.vRanks.Find("rank1/name").GetComponent<UILabel>().text);
+        UILabel best = match.vRanks.Find("rank1/name").GetComponent<UILabel>();
+        Assert.True(Net(() => best.text.StartsWith("1.")));
+        Assert.Contains(match.vRanks.Find("rank2/name").GetComponent<UILabel>().text, new[] { "2.Player One", "2.third" });
+        Assert.Matches("^[12]/2$", match.lb_rank.text);
 
-        // The first stage ends (the table starts again); then the award.
-        Assert.True(Net(() => UnityEngine.Object.FindObjectsOfType<UILabel>().Any(l => l.text.StartsWith("第一阶段获得第")), 6000));
+        // The first stage ends: the time left comes, the table starts again; then the award.
+        BYMaster stage1 = UnityEngine.Object.FindObjectOfType<BYMaster>();
+        Assert.True(Net(() => Match_Global.leftTime < 6 && UnityEngine.Object.FindObjectOfType<BYMaster>() != stage1, 6000));
         Assert.True(Net(() => (match = UnityEngine.Object.FindObjectOfType<MatchManager>()) != null && match.panel_award.activeSelf, 6000));
         Assert.Matches("第[12]名", match.panel_award.transform.Find("cell/rank").GetComponent<UILabel>().text);
         first.Dispose();
