@@ -20,7 +20,8 @@ public class FishingPlayTests
         BYRoomServer.RoomData room = BYRoomServer.getCurrentRoom();
         long stakes = room.nBetout, payouts = room.nBetin;
 
-        // The mouse held down over the sea above the cannon, one shot at a time, until a catch pays.
+        // The mouse pressed over the sea above the cannon, a shot at a time (each bullet lands before
+        // the next), until a catch pays: each shot costs the bet, the score is the server's.
         Input.SetMousePosition(new Vector3(640, 600, 0));
         for (int shot = 0; shot < 60 && info.nBetin == 0; shot++)
         {

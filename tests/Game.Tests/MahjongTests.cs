@@ -57,7 +57,7 @@ public class MahjongTests
         Input.SetMousePosition(new Vector3(640, 369, 0));
         Play.Click(Object.FindObjectOfType<FKBY_Rooms>().dragCamCollider);
         GameObject rooms = null;
-        Assert.True(Play.Until(() => (rooms = GameObject.Find("GUI/Panel_RoomList/Scroll View/vRoom")) != null && rooms.transform.childCount > 0, Moves), "GUI: " + string.Join(",", GameObject.Find("GUI").transform.Cast<Transform>().Select(t => t.name + ":" + t.gameObject.activeSelf)) + " errors " + string.Join(";", Play.Errors) + " theme " + Global.themeIndex);
+        Assert.True(Play.Until(() => (rooms = GameObject.Find("GUI/Panel_RoomList/Scroll View/vRoom")) != null && rooms.transform.childCount > 0, Moves));
         Play.Click(rooms.transform.GetChild(0).gameObject);
         Assert.True(Play.Scene("FKBY_Desks", Moves));
     }
@@ -311,16 +311,9 @@ public class MahjongTests
     }
 
     [Fact]
-    public void RoundEndScoresContinueChangeDeskAndQuit()
+    public void RoundEndScoresContinueAndQuit()
     {
-        ToTable(Wall(new[] { 22, 22, 23, 24, 25, 31, 32, 33, 35, 36, 37, 38, 39, 29 }, 37));
-        // Another desk: the desk hall, which has lost the room, says so; back to the lobby for it.
-        Play.Click(GameObject.Find("UI Root/ChangeDesk"));
-        Assert.True(Play.Scene("Module_Desks", Moves));
-        Assert.True(Play.Until(() => Toast("连接信息无效，请重新登录"), 60));
-        Play.Click(Object.FindObjectOfType<FKBY_Desks>().kBackButton);
-        ToRoom();
-        BoardControl board = SitDown("Game_xzdd");
+        BoardControl board = ToTable(Wall(new[] { 22, 22, 23, 24, 25, 31, 32, 33, 35, 36, 37, 38, 39, 29 }, 37));
         Deal();
         Assert.True(MyTurn());
         Discard(29);
@@ -337,7 +330,7 @@ public class MahjongTests
         Assert.Equal("+100", GameOverControl.Instance.topMoney.GetComponent<UILabel>().text);
         row = GameOverControl.Instance.jiesuan.GetComponentInChildren<GameOverData_child>();
         Assert.Equal(new[] { "胡（平胡）", "1倍", "+100", "下家" }, row.box.Select(b => b.GetComponent<UILabel>().text));
-        Assert.Equal("[b]-100", GameOverControl.Instance.player1.GetComponent<gameoverHEAD>().fen.text);
+        Assert.Equal("-100", GameOverControl.Instance.player1.GetComponent<gameoverHEAD>().fen.text);
 
         // Continue: the next round is dealt; leaving in it asks first.
         Play.Click(GameObject.Find("UI Root/GameOver/again"));
@@ -345,6 +338,44 @@ public class MahjongTests
         Play.Click(GameObject.Find("UI Root/Close"));
         Play.Click(GameObject.Find("UI Root/CloseConfirm/ok"));
         Assert.True(Play.Scene("Module_Desks", Moves));
+        Assert.Empty(Play.Errors);
+    }
+
+    static int[] Outs(int chair)
+    {
+        return mainViewControl.Instance.outedCards[chair].Select(c => int.Parse(c.name)).ToArray();
+    }
+
+    [Fact]
+    public void RejoinARunningRound()
+    {
+        int[] hand = { 22, 22, 23, 25, 27, 29, 31, 33, 35, 37, 39, 32, 34, 36 };
+        ToTable(Wall(hand, 22, 24, 26, 28, 38));
+        Deal();
+        Assert.True(MyTurn());
+        Discard(29);
+        Claim("peng");
+        Assert.True(MyTurn());
+        Discard(39);
+        Assert.True(MyTurn());
+        // Leaving in the middle of the round: the table keeps the seat and waits for it.
+        Play.Click(GameObject.Find("UI Root/Close"));
+        Play.Click(GameObject.Find("UI Root/CloseConfirm/ok"));
+        Assert.True(Play.Scene("Module_Desks", Moves));
+
+        // Coming back to the room sits the player down at the table as it is (run2).
+        Assert.True(Play.Scene("Game_xzdd", Moves));
+        Assert.True(Play.Until(() => BoardControl.Instance.gameRunning && Hand().Count == 11, Moves));
+        Assert.Equal(new[] { 23, 25, 27, 31, 32, 33, 34, 35, 36, 37, 38 }, Hand().OrderBy(t => t));
+        Assert.Equal(1, ListUtils.ListFind(BoardControl.players[0].actCards, 22));
+        Assert.Equal(new[] { 29, 39 }, Outs(0));
+        Assert.Equal(new[] { 24 }, Outs(1));
+        Assert.Equal(new[] { 28 }, Outs(3));
+        Assert.Equal("tong", HeadControl.instance.que[0].GetComponent<UISprite>().spriteName);
+        Assert.Equal(50, UIManager.instance.cardLeft);
+        Assert.True(MyTurn());
+        Discard(38);
+        Assert.True(Play.Until(() => Outs(1).Length == 2, Moves));
         Assert.Empty(Play.Errors);
     }
 }

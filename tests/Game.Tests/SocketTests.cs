@@ -69,11 +69,12 @@ public class SocketTests
         return Net(() => UnityEngine.Object.FindObjectsOfType<UILabel>().Any(l => l.gameObject.activeInHierarchy && l.text == text), maxFrames);
     }
 
-    // player1 logged in, in the fishing lobby.
-    static void ToLobby()
+    // player1 logged in, in the fishing lobby (the portal's lobby over the socket with socketLobby).
+    static void ToLobby(bool socketLobby = false)
     {
         Servers.Program.StartAll();
         Store.Reset();
+        if (socketLobby) Store.Settings["socket_lobby"] = "1";
         Play.Boot("platform=PlatformIndependent");
         Play.Until(() => false, 2);
         UI_Login login = UnityEngine.Object.FindObjectOfType<UI_Login>();
@@ -324,6 +325,112 @@ public class SocketTests
         first.Dispose();
         second.Dispose();
         third.Dispose();
+        NoErrors();
+    }
+
+    // The portal runs its lobby over the socket: from the start, once the app has its configuration,
+    // the portal's hall (its own login screen is not in this code) and the module of that button.
+    static T SocketLobbyModule<T>(string button, string scene) where T : Component
+    {
+        ToLobby(true);
+        Assert.True(Net(() => PlatformGameDefine.playform.IsSocketLobby));
+        UnityEngine.SceneManagement.SceneManager.LoadScene("Hall");
+        Assert.True(Play.Scene("Hall"));
+        Play.Until(() => false, 2);
+        Play.Click(GameObject.Find("Hall/" + button));
+        Assert.True(Play.Scene(scene));
+        Play.Until(() => false, 2);
+        return UnityEngine.Object.FindObjectOfType<T>();
+    }
+
+    static string Label(Transform row, string child)
+    {
+        return row.Find(child).GetComponent<UILabel>().text;
+    }
+
+    [Fact]
+    public void SocketLobbyMailIsListedReadDeletedAndWrittenAndRecordsCome()
+    {
+        MailSocket mail = SocketLobbyModule<MailSocket>("Button_Mail", "Module_Mail");
+        Assert.True(Net(() => mail.kInboxPage.text == "1/2" && mail.vInbox.childCount == 7));
+        Play.Click(GameObject.Find("Mail/Button_NextRecord"));
+        Assert.True(Net(() => mail.kInboxPage.text == "2/2" && mail.vInbox.childCount == 2));
+        Assert.Equal("你好1", Label(mail.vInbox.GetChild(0), "Label_Title"));
+        Play.Click(mail.vInbox.GetChild(0).gameObject);
+        Assert.True(Net(() => mail.vDetail.activeSelf));
+        Assert.Equal("邮件内容1", mail.kDetailContent.text);
+        Play.Click(mail.vDetail.transform.Find("Button_Delete").gameObject);
+        Assert.True(Net(() => !mail.vDetail.activeSelf && mail.vInbox.childCount == 1));
+        Assert.Equal(8, Store.Mails.Count(m => m.ToUid == 10001));
+
+        mail.kSendNickname.text = "Nobody";
+        mail.kSendTitle.text = "问候";
+        mail.kSendContent.text = "周末一起捕鱼";
+        Play.Click(GameObject.Find("Mail/Button_Send"));
+        Assert.True(Shows("收件人不存在"));
+        mail.kSendNickname.text = "Player Two";
+        Play.Click(GameObject.Find("Mail/Button_Send"));
+        Assert.True(Shows("操作成功"));
+        Assert.Equal("周末一起捕鱼", Store.Mails.Single(m => m.ToUid == 10002).Content);
+
+        // Back in the hall, the game records of the last month (yesterday's; the seeded ones are
+        // older), over the same lobby socket.
+        lock (Store.Lock) Store.Records.Add(new Servers.Record { Kind = "game", Uid = 10001, Time = DateTime.Now.AddDays(-1), ActionType = 1067, Money = 300, StartMoney = 50000, EndMoney = 50300, OtherUid = 15 });
+        Play.Click(GameObject.Find("Mail/Button_Back"));
+        Assert.True(Play.Scene("Hall"));
+        Play.Until(() => false, 2);
+        Play.Click(GameObject.Find("Hall/Button_GameRecord"));
+        Assert.True(Play.Scene("Module_GameRecord"));
+        GameRecordSocket records = UnityEngine.Object.FindObjectOfType<GameRecordSocket>();
+        Assert.True(Net(() => records.kRecordPage.text == "1/1" && records.vRecords.childCount == 1));
+        Assert.Equal("捕鱼火焰风暴", Label(records.vRecords.GetChild(0), "Label_0"));
+        Assert.Equal("300", Label(records.vRecords.GetChild(0), "Label_1"));
+        NoErrors();
+    }
+
+    [Fact]
+    public void SocketLobbyRegistersAndLogsTheNewAccountInAndChangesItsAvatar()
+    {
+        // A guest in the portal's hall is sent to register.
+        Servers.Program.StartAll();
+        Store.Reset();
+        Store.Settings["socket_lobby"] = "1";
+        Play.Boot("platform=PlatformIndependent");
+        Play.Until(() => false, 2);
+        Play.Click(UnityEngine.Object.FindObjectOfType<UI_Login>().button_visitor);
+        Assert.True(Play.Scene("FKBY_Select"));
+        Assert.True(Net(() => PlatformGameDefine.playform.IsSocketLobby));
+        UnityEngine.SceneManagement.SceneManager.LoadScene("Hall");
+        Assert.True(Play.Scene("Hall"));
+        Play.Until(() => false, 2);
+        Play.Click(GameObject.Find("Hall/Button_Bank"));
+        Assert.True(Play.Scene("Register"));
+        Play.Until(() => false, 2);
+
+        // The lobby refuses a short password; then registers, logs in and gives the account.
+        Register register = UnityEngine.Object.FindObjectOfType<Register>();
+        register.kUsername.value = "socket1";
+        register.kNickname.value = "Socket";
+        register.kPassword.value = register.kPasswordVerify.value = "123";
+        Play.Click(GameObject.Find("Register/Button_Register"));
+        Assert.True(Shows("密码至少6位"));
+        register.kPassword.value = register.kPasswordVerify.value = "123456";
+        Play.Click(GameObject.Find("Register/Button_Register"));
+        Assert.True(Net(() => UnityEngine.SceneManagement.SceneManager.GetActiveScene().name == "Hall"));
+        Play.Until(() => false, 2);
+        Assert.Equal("socket1", ZentezaUser.Instance.username);
+        Assert.Equal("Socket", UnityEngine.Object.FindObjectOfType<Hall>().nickname.text);
+
+        // The avatar, changed over the lobby socket.
+        Play.Click(GameObject.Find("Hall/Button_UpdateAvatar"));
+        Assert.True(Play.Scene("Module_UpdateAvatar"));
+        Play.Until(() => false, 2);
+        UpdateAvatar avatars = UnityEngine.Object.FindObjectOfType<UpdateAvatar>();
+        Play.Click(avatars.vGirl.transform.Find("7").gameObject);
+        Play.Click(GameObject.Find("UpdateAvatar/Button_Update"));
+        Assert.True(Shows("操作成功"));
+        Assert.Equal(7, ZentezaUser.Instance.avatarNo);
+        Assert.Equal(7, Store.ByUsername("socket1").AvatarNo);
         NoErrors();
     }
 }
