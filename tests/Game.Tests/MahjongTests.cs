@@ -378,4 +378,49 @@ public class MahjongTests
         Assert.True(Play.Until(() => Outs(1).Length == 2, Moves));
         Assert.Empty(Play.Errors);
     }
+
+    [Fact]
+    public void SettingsAvatarsAndChangingDesks()
+    {
+        BoardControl board = ToTable(Wall(Scattered));
+        // Each seat has its model (a man for an even avatar number: player1's 2; the second other
+        // seat's 3 is a woman).
+        Transform models = GameObject.Find("UI Root/RenWu2").transform;
+        for (int chair = 0; chair < 4; chair++)
+        {
+            Assert.Same(models, RenWuManager.renwus[chair].transform.parent);
+            Assert.Same(RenWuManager.renwus[chair], HeadControl.instance.renwus[chair]);
+        }
+        Assert.True(BoardControl.players[0].sex);
+        Assert.False(BoardControl.players[2].sex);
+        Assert.True(RenWuManager.renwus[2].RenwuAnim.IsPlaying("a6"));
+
+        SCMJ_Setting settings = Object.FindObjectOfType<SCMJ_Setting>();
+        AudioSource music = board.GetComponent<AudioSource>();
+        Assert.True(music.isPlaying);
+        Play.Click(settings.button_Music_on_off);
+        Assert.False(AudioHelperSCMJ.getInstance().getMusicState());
+        Assert.False(music.isPlaying);
+        Assert.Equal("xia-off", settings.button_Music_on_off.GetComponent<UIButton>().normalSprite);
+        Play.Click(settings.button_Music_on_off);
+        Assert.True(music.isPlaying);
+        Play.Click(settings.button_Effect_on_off);
+        Assert.False(GlobalSCMJ.Effect);
+        Play.Click(settings.button_Effect_on_off);
+        Assert.True(GlobalSCMJ.Effect);
+        // The other language shows the other quick-chat list.
+        Play.Click(settings.button_Language_on_off);
+        Assert.False(GlobalSCMJ.ChuanLanguage);
+        Play.Click(GameObject.Find("UI Root/Menu/talk"));
+        Assert.True(xialaControl.instance.talk2.activeSelf);
+        Assert.False(xialaControl.instance.talk1.activeSelf);
+        Play.Click(settings.button_Language_on_off);
+        Assert.True(GlobalSCMJ.ChuanLanguage);
+
+        // Changing desks goes back to the desk hall, which has lost the room and says so.
+        Play.Click(GameObject.Find("UI Root/ChangeDesk"));
+        Assert.True(Play.Scene("Module_Desks", Moves));
+        Assert.True(Play.Until(() => Toast("连接信息无效，请重新登录"), 60));
+        Assert.Empty(Play.Errors);
+    }
 }

@@ -418,8 +418,9 @@ public class SocketTests
         Play.Click(GameObject.Find("Register/Button_Register"));
         Assert.True(Net(() => UnityEngine.SceneManagement.SceneManager.GetActiveScene().name == "Hall"));
         Play.Until(() => false, 2);
-        Assert.Equal("socket1", ZentezaUser.Instance.username);
+        // The hall shows the account the lobby gave (get_account).
         Assert.Equal("Socket", UnityEngine.Object.FindObjectOfType<Hall>().nickname.text);
+        Assert.Equal("ID:" + Store.ByUsername("socket1").Uid, UnityEngine.Object.FindObjectOfType<Hall>().uid.text);
 
         // The avatar, changed over the lobby socket.
         Play.Click(GameObject.Find("Hall/Button_UpdateAvatar"));
