@@ -1,9 +1,10 @@
 /*
  * The client side of a server socket: a real TCP connection (System.Net.Sockets) carrying one JSON
  * text per line each way (UTF-8, '\n'-terminated). A reader thread queues what arrives; a hidden
- * kept object (SocketManagerPump) empties the queue on the player's frames, so the listener is
- * always called on the main thread. Instance is the table's socket (room server), LobbyInstance
- * the lobby's (the platform's game host), MsgInstance the message server's.
+ * kept object (SocketManagerPump, made again whenever a manager is asked for and it is gone) empties
+ * the queue on the player's frames, so the listener is always called on the main thread. Instance
+ * is the table's socket (room server), LobbyInstance the lobby's (the platform's game host),
+ * MsgInstance the message server's.
  */
 using System;
 using System.Collections.Generic;
@@ -30,6 +31,7 @@ public class SocketManager
             {
                 _instance = new SocketManager(false);
             }
+            EnsurePump();
             return _instance;
         }
     }
@@ -43,6 +45,7 @@ public class SocketManager
             {
                 _lobbyInstance = new SocketManager(true);
             }
+            EnsurePump();
             return _lobbyInstance;
         }
     }
@@ -56,6 +59,7 @@ public class SocketManager
             {
                 _msgInstance = new MsgSocketManager();
             }
+            EnsurePump();
             ((MsgSocketManager)_msgInstance).ConnectIfReady();
             return _msgInstance;
         }

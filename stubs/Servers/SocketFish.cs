@@ -4,8 +4,9 @@
 // while fewer than thirty swim (a fish is gone when its path's twenty seconds are over); a shot
 // (fish/shoot) costs its multiple from the bag and is echoed to the table with the bullet's id; a hit
 // (fish/hit [bulletId, [fishIds]]) kills each fish with the chance 1 / its odds and pays odds x
-// multiple (fish/explode {uid, score, fish: [[id, pay]] or [null]}); switch_cannon, effects and
-// lockon go to the others at the table.
+// multiple (fish/explode {uid, score, fish: [[id, pay]] or [null]}); a hundred shots fill the
+// cannon's energy for a frenzy (crazy, crazyhit); switch_cannon, effects and lockon go to the others
+// at the table.
 using System;
 using System.Collections.Generic;
 using System.Text.Json.Nodes;
@@ -43,8 +44,9 @@ namespace Servers
     {
         /// <summary>The least shot of a desk room's table (the most is ten times it).</summary>
         public const int MinMultiple = 10;
-        /// <summary>Shots that fill the cannon's energy.</summary>
+        /// <summary>Shots that fill the cannon's energy (then the player may ask for a frenzy).</summary>
         public const int EnergyNeed = 100;
+        public const int CrazySeconds = 10;
         const int FishAtStart = 6;
         const int FishMost = 30;
         const double FishLife = 20;
@@ -238,19 +240,26 @@ namespace Servers
             BulletOnTable bullet;
             if (!table.Bullets.TryGetValue((int)m.Number(0), out bullet) || bullet.Uid != session.User.Uid) return;
             table.Bullets.Remove(bullet.Id);
+            Kill(session, m.Body is JsonArray body && body.Count > 1 ? body[1] as JsonArray : null, bullet.Multiple);
+        }
+
+        /// <summary>
+        /// The fish hit (ids): each dies once in its odds and pays odds x multiple; the table hears
+        /// explode {uid, score, fish: [[id, pay]] or [null]}.
+        /// </summary>
+        static void Kill(SocketSession session, JsonArray ids, int multiple)
+        {
+            FishTable table = TableOf(session.Desk);
             JsonArray dead = new JsonArray();
-            if (m.Body is JsonArray body && body.Count > 1 && body[1] is JsonArray ids)
+            foreach (JsonNode id in ids ?? new JsonArray())
             {
-                foreach (JsonNode id in ids)
-                {
-                    FishOnTable fish;
-                    if (!table.Fish.TryGetValue((int)SocketServer.Number(id), out fish)) continue;
-                    if (table.Random.Next(fish.Odds) != 0) continue;
-                    table.Fish.Remove(fish.Id);
-                    long pay = (long)fish.Odds * bullet.Multiple;
-                    AddScore(session, pay);
-                    dead.Add(SocketServer.Array(fish.Id, pay));
-                }
+                FishOnTable fish;
+                if (!table.Fish.TryGetValue((int)SocketServer.Number(id), out fish)) continue;
+                if (table.Random.Next(fish.Odds) != 0) continue;
+                table.Fish.Remove(fish.Id);
+                long pay = (long)fish.Odds * multiple;
+                AddScore(session, pay);
+                dead.Add(SocketServer.Array(fish.Id, pay));
             }
             if (dead.Count == 0) dead.Add(null);
             JsonObject explode = new JsonObject();
@@ -259,6 +268,33 @@ namespace Servers
             explode["fish"] = dead;
             session.Desk.SendAll("fish", "explode", explode);
             if (dead[0] != null && session.Game == "match") SocketMatch.SendRanks(session);
+        }
+
+        /// <summary>
+        /// fish/crazy [uid, cannonType]: with the energy full, a frenzy (crazy [id, uid, type, seconds]
+        /// to the table) whose hits (fish/crazyhit [uid, id, [fishIds]]) cost nothing and pay at the
+        /// cannon's level until its seconds (and a little more) are over.
+        /// </summary>
+        [SocketRoute("fish", "crazy")]
+        static void Crazy(SocketMessage m)
+        {
+            SocketSession session = m.Session;
+            if (!session.InGame || Get(session, "energy", 0) < EnergyNeed) return;
+            int type = (int)m.Number(1);
+            int id = ++TableOf(session.Desk).NextBulletId;
+            session.Data["energy"] = 0;
+            session.Data["crazy"] = id;
+            session.Data["crazyEnds"] = DateTime.UtcNow.AddSeconds(CrazySeconds + 5);
+            session.Desk.SendAll("fish", "crazy", SocketServer.Array(id, session.User.Uid, type, CrazySeconds));
+            session.Send("fish", "energy", SocketServer.Array(session.User.Uid, type, 0, EnergyNeed));
+        }
+
+        [SocketRoute("fish", "crazyhit")]
+        static void CrazyHit(SocketMessage m)
+        {
+            SocketSession session = m.Session;
+            if (!session.InGame || Get(session, "crazy", 0) != (int)m.Number(1) || DateTime.UtcNow > (DateTime)session.Data["crazyEnds"]) return;
+            Kill(session, m.Body is JsonArray body && body.Count > 2 ? body[2] as JsonArray : null, Get(session, "cannonLevel", MinMultiple));
         }
 
         /// <summary>fish/switch_cannon [type, level]: the table hears [uid, level, type]; the player its energy.</summary>

@@ -12,10 +12,11 @@
 // 1081). When the wall is empty the round ends (end: each seat's tiles, score and score items; mg:
 // the money). scmjxh/t 1/0 hands the player's turns to the server (auto-play) and back; game/hurry
 // sends a quick-chat line to the table; scmjxh/roll plays the slot game; game/changedesk takes the
-// player back to the desk hall. A player who leaves in the middle of a round is played by the server,
-// and sits down at the same table again (game/enter, then run2 with the table as it is) when coming
-// back to the room. Tests may set the next wall's first tiles (NextWall: the dealer's 14, then 13 for
-// each following seat, then the draws) and the next slot outcome (NextRoll).
+// player back to the desk hall. A player who leaves in the middle of a round keeps the seat (the
+// table waits at its turn) and sits down at the same table again (game/enter, then run2 with the
+// table as it is) when coming back to the room. Tests may set the next wall's first tiles
+// (NextWall: the dealer's 14, then 13 for each following seat, then the draws) and the next slot
+// outcome (NextRoll).
 using System;
 using System.Collections.Generic;
 using System.Text.Json.Nodes;

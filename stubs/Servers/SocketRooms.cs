@@ -51,6 +51,8 @@ namespace Servers
         public List<SocketDesk> Desks = new List<SocketDesk>();
         /// <summary>What the room's game keeps for the whole room (a match...).</summary>
         public object State;
+        /// <summary>Why the room's server is closed (empty: open); its logins get login_failed_closed.</summary>
+        public string ClosedReason = "";
 
         /// <summary>Sends to the members standing in the desk hall (not at a desk).</summary>
         public void SendHall(string type, string tag, object body)
@@ -108,7 +110,9 @@ namespace Servers
 
         /// <summary>
         /// The room login: {"uid", "password" (the web login's key), "room_id", "room_type", "fixseat"}.
-        /// Answers account/login_success {"re_enter"} or account/login_failed_* (and closes).
+        /// Answers account/login_success {"re_enter"} or account/login_failed_* (and closes): notexist,
+        /// closed (the reason as the body), auth (a wrong key), otherroom (playing in another room),
+        /// nomoney (bag and bank below the room's minimum), nousemoney (the bag below it), online (full).
         /// Without a room_id this is the message server's login (SocketMessages).
         /// </summary>
         [SocketRoute("account", "login")]
@@ -120,6 +124,7 @@ namespace Servers
             User user = Store.ByUid(m.Text("uid"));
             SocketRoom room = Get(m.Text("room_id"));
             if (room == null) failed = "login_failed_notexist";
+            else if (room.ClosedReason.Length > 0) failed = "login_failed_closed";
             else if (user == null || (m.Text("password") != user.Token && m.Text("password") != user.Password)) failed = "login_failed_auth";
             else if (PlayingElsewhere(user, room)) failed = "login_failed_otherroom";
             else if (user.BagMoney + user.BankMoney < room.Info.MinMoney) failed = "login_failed_nomoney";
@@ -127,7 +132,7 @@ namespace Servers
             else if (room.Members.Count >= room.Info.MaxOnline && room.Members.Find(s => s.User == user) == null) failed = "login_failed_online";
             if (failed != null)
             {
-                session.Send("account", failed, "");
+                session.Send("account", failed, failed == "login_failed_closed" ? room.ClosedReason : "");
                 session.Close();
                 return;
             }

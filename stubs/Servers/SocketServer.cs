@@ -6,8 +6,9 @@
 // any file of this project is found when the server starts (add yours in your own Socket*.cs file);
 // SocketServer.Route(type, tag, handler) adds one at run time. With Game = "fish" (the Game of the room
 // the connection logged into, see SocketRooms.cs) a handler only takes messages of such connections.
-// Every handler of a route runs. Tag "closed" of type "connection" is raised when a connection ends, and
-// "connection"/"joined" after a room login succeeded (m.Session.Room is set).
+// Every handler of a route runs. The server raises type "connection" itself: "joined" after a room
+// login succeeded (m.Session.Room is set), "leaving" before a connection leaves its room (it still
+// holds its room and seat), "closed" when a connection has ended.
 // Handlers and timers (SocketServer.After) run one at a time, under Store.Lock.
 using System;
 using System.Collections.Generic;

@@ -9,11 +9,42 @@ using Servers;
 using UnityEngine;
 using Xunit;
 
-public class MahjongTests
+public class MahjongTests : System.IDisposable
 {
-    // Frames to wait for the server's seats: they move in real time (0.1 s a move), while frames
-    // run as fast as they can.
-    const int Moves = 30000;
+    // The tables the app's start loads (the fishing ones, which the mahjong app looks for in its own
+    // folder and does not find) are kept in statics that outlive a test in this process: they go
+    // back to what they were, as does the connection to the table (the socket outlives a run).
+    static readonly System.Type[] Loaded = { typeof(FishDefine), typeof(FishPathManager), typeof(WeaponDefine), typeof(GameConfig), typeof(PoolDefine) };
+    readonly Dictionary<System.Reflection.FieldInfo, object> m_Loaded = new Dictionary<System.Reflection.FieldInfo, object>();
+
+    public MahjongTests()
+    {
+        foreach (System.Type type in Loaded)
+            foreach (var field in type.GetFields(System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic))
+                if (!field.IsLiteral && !field.IsInitOnly) m_Loaded[field] = field.GetValue(null);
+    }
+
+    public void Dispose()
+    {
+        foreach (var loaded in m_Loaded) loaded.Key.SetValue(null, loaded.Value);
+        SocketManager.Instance.socketListener = null;
+        SocketManager.Instance.Disconnect("the app ended");
+    }
+
+    // Waits (at most 30 s) for what comes from the servers: the table's seats move in real time (0.1 s
+    // a move), while frames run as fast as they can.
+    static bool Server(System.Func<bool> condition)
+    {
+        var clock = System.Diagnostics.Stopwatch.StartNew();
+        while (clock.Elapsed.TotalSeconds < 30)
+            if (Play.Until(condition, 100)) return true;
+        return false;
+    }
+
+    static bool Scene(string name)
+    {
+        return Server(() => UnityEngine.SceneManagement.SceneManager.GetActiveScene().name == name);
+    }
 
     // A hand with no tong, nothing to claim and no win near.
     static readonly int[] Scattered = { 21, 23, 25, 27, 29, 22, 31, 33, 35, 37, 39, 32, 34, 36 };
@@ -33,7 +64,6 @@ public class MahjongTests
     static BoardControl ToTable(List<int> wall, string entity = "GameEntitySCMJDD", string table = "Game_xzdd")
     {
         Servers.Program.StartAll();
-        System.Console.SetError(s_Err);
         Store.Reset();
         SocketMahjong.NextWall = wall;
         // A new start of the app: the tiles it loaded in an earlier test went with that test's objects.
@@ -52,24 +82,26 @@ public class MahjongTests
     // From the lobby to the desk hall of the game's room (on the island in the middle).
     static void ToRoom()
     {
-        Assert.True(Play.Scene("FKBY_Select", Moves));
+        Assert.True(Scene("FKBY_Select"));
         Play.Until(() => false, 2);
         Input.SetMousePosition(new Vector3(640, 369, 0));
         Play.Click(Object.FindObjectOfType<FKBY_Rooms>().dragCamCollider);
         GameObject rooms = null;
-        Assert.True(Play.Until(() => (rooms = GameObject.Find("GUI/Panel_RoomList/Scroll View/vRoom")) != null && rooms.transform.childCount > 0, Moves));
+        Assert.True(Server(() => (rooms = GameObject.Find("GUI/Panel_RoomList/Scroll View/vRoom")) != null && rooms.transform.childCount > 0));
         Play.Click(rooms.transform.GetChild(0).gameObject);
-        Assert.True(Play.Scene("FKBY_Desks", Moves));
+        Assert.True(Scene("FKBY_Desks"));
     }
 
     // The desk hall's quick seat, once the hall has its seat list.
     static BoardControl SitDown(string table)
     {
         FKBY_Desks desks = Object.FindObjectOfType<FKBY_Desks>();
-        Assert.True(Play.Until(() => desks.mapDesk != null, Moves));
+        Assert.True(Server(() => desks.mapDesk != null));
         Play.Click(desks.kQuickPlayButton);
-        Assert.True(Play.Scene(table, Moves), UnityEngine.SceneManagement.SceneManager.GetActiveScene().name + ": " + string.Join("; ", Play.Errors));
-        Assert.True(Play.Until(() => BoardControl.Instance.users != null && BoardControl.Instance.users.All(u => u != null), Moves));
+        // The game's loading scene, then its table.
+        Assert.True(Scene(PlatformGameDefine.game.GameScene));
+        Assert.True(Scene(table));
+        Assert.True(Server(() => BoardControl.Instance.users != null && BoardControl.Instance.users.All(u => u != null)));
         return BoardControl.Instance;
     }
 
@@ -77,10 +109,10 @@ public class MahjongTests
     static void Deal()
     {
         Play.Click(StartControl.Instance.startButton);
-        Assert.True(Play.Until(() => GameObject.Find("UI Root/DingQue") != null, Moves));
+        Assert.True(Server(() => GameObject.Find("UI Root/DingQue") != null));
         int suit = BoardControl.players[0].sDingQue.nCardType;
         Play.Click(GameObject.Find("UI Root/DingQue/" + (suit == 3 ? "wan" : suit == 2 ? "tiao" : "tong")));
-        Assert.True(Play.Until(() => BoardControl.players.All(p => p.sDingQue.bRecv), Moves));
+        Assert.True(Server(() => BoardControl.players.All(p => p.sDingQue.bRecv)));
     }
 
     static List<int> Hand()
@@ -91,8 +123,8 @@ public class MahjongTests
     // Waits until the player may discard.
     static bool MyTurn()
     {
-        return Play.Until(() => UIManager.instance.getPoint() == 0 && !UIManager.instance.shielding
-            && playerControl.instance.standCards.Count % 3 == 2, Moves);
+        return Server(() => UIManager.instance.getPoint() == 0 && !UIManager.instance.shielding
+            && playerControl.instance.standCards.Count % 3 == 2);
     }
 
     // Two clicks on a tile of the hand play it.
@@ -137,15 +169,15 @@ public class MahjongTests
 
         Play.Click(StartControl.Instance.startButton);
         Assert.Equal("ready", head.gameReady[0].GetComponent<UISprite>().spriteName);
-        Assert.True(Play.Until(() => board.gameRunning, Moves));
-        Assert.True(Play.Until(() => GameObject.Find("UI Root/DingQue") != null, Moves));
+        Assert.True(Server(() => board.gameRunning));
+        Assert.True(Server(() => GameObject.Find("UI Root/DingQue") != null));
         Assert.True(Play.Until(() => Hand().Count == 14, 300));
         Assert.Equal(Scattered.OrderBy(t => t), Hand().OrderBy(t => t));
         Assert.Equal(108 - 53, UIManager.instance.cardLeft);
         // The suggested lacking suit is the one the hand has fewest of: tong.
         Assert.Equal(1, BoardControl.players[0].sDingQue.nCardType);
         Play.Click(GameObject.Find("UI Root/DingQue/tong"));
-        Assert.True(Play.Until(() => BoardControl.players.All(p => p.sDingQue.bRecv), Moves));
+        Assert.True(Server(() => BoardControl.players.All(p => p.sDingQue.bRecv)));
         Assert.Equal("tong", head.que[0].GetComponent<UISprite>().spriteName);
         Assert.Equal("tiao", head.que[1].GetComponent<UISprite>().spriteName);
         Assert.Empty(Play.Errors);
@@ -173,9 +205,6 @@ public class MahjongTests
         Assert.Empty(Play.Errors);
     }
 
-    static System.IO.StringWriter s_Err = new System.IO.StringWriter();
-    static string Dbg() { System.Console.SetError(s_Err); var tabs = (System.Collections.IDictionary)typeof(SocketMahjong).GetField("s_Tables", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).GetValue(null); string r = ""; foreach (MahjongTable t in tabs.Values) r += " server: phase " + t.Phase + " turn " + t.Turn + " must " + t.MustDiscard + " wall " + t.Wall.Count + " hand " + string.Join(",", t.Seats[0].Hand) + " melds " + string.Join(",", t.Seats[0].Melds.Select(m => m.Tile + "/" + m.Kind)); return r + " SERVER ERR " + s_Err; }
-
     static GameObject Button(string name)
     {
         return Listenbutton.instance.transform.Find("Buttons/" + name).gameObject;
@@ -184,7 +213,7 @@ public class MahjongTests
     // Waits for the claim bar's button and clicks it.
     static void Claim(string name)
     {
-        Assert.True(Play.Until(() => Button(name).activeSelf, Moves), name + " was not offered; hand " + string.Join(",", Hand()) + " errors " + string.Join("; ", Play.Errors) + Dbg());
+        Assert.True(Server(() => Button(name).activeSelf), name + " was not offered");
         Play.Click(Button(name));
         Play.Until(() => false, 2);
     }
@@ -199,7 +228,7 @@ public class MahjongTests
         Assert.True(MyTurn());
         Discard(29);
         // Waiting on 22 and 38: the hint button lights up and lists both.
-        Assert.True(Play.Until(() => mainViewControl.Instance.outedCards[0].Count == 1, Moves));
+        Assert.True(Server(() => mainViewControl.Instance.outedCards[0].Count == 1));
         Assert.True(tishiListen.Instance.GetComponent<UISprite>().enabled);
         Play.Click(tishiListen.Instance.gameObject);
         Assert.Equal(2, GameObject.Find("UI Root/TishiPanel/box").transform.childCount);
@@ -226,10 +255,10 @@ public class MahjongTests
         Assert.Equal(1, ListUtils.ListFind(me.actCards, 236));
         // The added kong is offered again with the replacement tile.
         Claim("gang");
-        Assert.True(Play.Until(() => ListUtils.ListFind(me.actCards, 122) == 1, Moves));
+        Assert.True(Server(() => ListUtils.ListFind(me.actCards, 122) == 1));
         // The kong's replacement tile wins.
         Claim("hu");
-        Assert.True(Play.Until(() => me.HuEd, Moves));
+        Assert.True(Server(() => me.HuEd));
         // Self-drawn (3) after the kongs' rows (5 kong, 7 concealed kong).
         Assert.True(Play.Until(() => board.ScoreData.Any(d => d.yuanying == 3), 600));
         Assert.Equal(new[] { 5, 7, 5, 3 }, board.ScoreData.Select(d => d.yuanying));
@@ -266,7 +295,7 @@ public class MahjongTests
         Play.Until(() => false, 2);
         Play.Click(GameObject.Find("UI Root/Slot/rate"));
         Assert.True(Toast("滚动过程中不能改变押分"));
-        Assert.True(Play.Until(() => slot.labelPaiXing.GetComponent<UILabel>().text != "", Moves));
+        Assert.True(Server(() => slot.labelPaiXing.GetComponent<UILabel>().text != ""));
         Assert.Equal("满福", slot.labelPaiXing.GetComponent<UILabel>().text);
         Assert.Equal("+5000", slot.Labelaward.text);
         Assert.All(reels, r => Assert.Equal(0, r.GetResult()));
@@ -276,10 +305,12 @@ public class MahjongTests
         Assert.True(Play.Until(() => !slot.awardPanel.activeSelf, 1200));
         SocketMahjong.NextRoll = 9;
         PullLever();
-        Assert.True(Play.Until(() => slot.awardPanel.activeSelf, Moves));
+        Assert.True(Server(() => slot.awardPanel.activeSelf));
         Assert.Equal("箭三条", slot.labelPaiXing.GetComponent<UILabel>().text);
         Assert.Equal("+1000", slot.Labelaward.text);
-        Assert.All(reels, r => Assert.Equal(36, r.GetResult()));
+        // Three 发 (36); the first reel may show the joker (0) in its place.
+        Assert.Equal(new[] { 36, 36 }, reels.Skip(1).Select(r => r.GetResult()));
+        Assert.Contains(reels[0].GetResult(), new[] { 0, 36 });
         Assert.Empty(Play.Errors);
     }
 
@@ -291,15 +322,15 @@ public class MahjongTests
         Assert.True(MyTurn());
         // The menu's auto-play hands the player's turns to the table, which plays them.
         Play.Click(GameObject.Find("UI Root/Menu/auto"));
-        Assert.True(Play.Until(() => UIManager.instance.isTuoGuan, Moves));
+        Assert.True(Server(() => UIManager.instance.isTuoGuan));
         Assert.True(playerControl.instance.tuoguanText.activeSelf);
-        Assert.True(Play.Until(() => mainViewControl.Instance.outedCards[0].Count >= 2, Moves));
+        Assert.True(Server(() => mainViewControl.Instance.outedCards[0].Count >= 2));
         Play.Click(GameObject.Find("UI Root/Menu/auto"));
-        Assert.True(Play.Until(() => !UIManager.instance.isTuoGuan, Moves));
+        Assert.True(Server(() => !UIManager.instance.isTuoGuan));
 
         HeadControl head = HeadControl.instance;
         Play.Click(GameObject.Find("UI Root/Talk/line1"));
-        Assert.True(Play.Until(() => head.text[0].activeSelf, Moves));
+        Assert.True(Server(() => head.text[0].activeSelf));
         Assert.Equal("快点嘛，莫磨蹭了", head.text[0].GetComponentInChildren<UILabel>().text);
         // A second line within five seconds is refused.
         Play.Click(GameObject.Find("UI Root/Talk/line2"));
@@ -319,13 +350,13 @@ public class MahjongTests
         Discard(29);
         // The first other seat gives 37: a plain win of 100 from it.
         Claim("hu");
-        Assert.True(Play.Until(() => board.ScoreData.Count == 1, Moves));
+        Assert.True(Server(() => board.ScoreData.Count == 1));
         Play.Click(GameObject.Find("UI Root/JiesuanButton"));
         GameOverData_child row = JiesuanControl.Instance.jiesuan.GetComponentInChildren<GameOverData_child>();
         Assert.Equal(new[] { "胡（平胡）", "1倍", "+100", "下家" }, row.box.Select(b => b.GetComponent<UILabel>().text));
 
         // The others play the wall out; the settlement shows the rows and the scores.
-        Assert.True(Play.Until(() => UIManager.instance.GameOver2.activeSelf, Moves));
+        Assert.True(Server(() => UIManager.instance.GameOver2.activeSelf));
         Assert.Equal(0, UIManager.instance.cardLeft);
         Assert.Equal("+100", GameOverControl.Instance.topMoney.GetComponent<UILabel>().text);
         row = GameOverControl.Instance.jiesuan.GetComponentInChildren<GameOverData_child>();
@@ -334,10 +365,10 @@ public class MahjongTests
 
         // Continue: the next round is dealt; leaving in it asks first.
         Play.Click(GameObject.Find("UI Root/GameOver/again"));
-        Assert.True(Play.Until(() => board.gameRunning, Moves));
+        Assert.True(Server(() => board.gameRunning));
         Play.Click(GameObject.Find("UI Root/Close"));
         Play.Click(GameObject.Find("UI Root/CloseConfirm/ok"));
-        Assert.True(Play.Scene("Module_Desks", Moves));
+        Assert.True(Scene("Module_Desks"));
         Assert.Empty(Play.Errors);
     }
 
@@ -361,11 +392,11 @@ public class MahjongTests
         // Leaving in the middle of the round: the table keeps the seat and waits for it.
         Play.Click(GameObject.Find("UI Root/Close"));
         Play.Click(GameObject.Find("UI Root/CloseConfirm/ok"));
-        Assert.True(Play.Scene("Module_Desks", Moves));
+        Assert.True(Scene("Module_Desks"));
 
         // Coming back to the room sits the player down at the table as it is (run2).
-        Assert.True(Play.Scene("Game_xzdd", Moves));
-        Assert.True(Play.Until(() => BoardControl.Instance.gameRunning && Hand().Count == 11, Moves));
+        Assert.True(Scene("Game_xzdd"));
+        Assert.True(Server(() => BoardControl.Instance.gameRunning && Hand().Count == 11));
         Assert.Equal(new[] { 23, 25, 27, 31, 32, 33, 34, 35, 36, 37, 38 }, Hand().OrderBy(t => t));
         Assert.Equal(1, ListUtils.ListFind(BoardControl.players[0].actCards, 22));
         Assert.Equal(new[] { 29, 39 }, Outs(0));
@@ -375,7 +406,7 @@ public class MahjongTests
         Assert.Equal(50, UIManager.instance.cardLeft);
         Assert.True(MyTurn());
         Discard(38);
-        Assert.True(Play.Until(() => Outs(1).Length == 2, Moves));
+        Assert.True(Server(() => Outs(1).Length == 2));
         Assert.Empty(Play.Errors);
     }
 
@@ -393,7 +424,7 @@ public class MahjongTests
         }
         Assert.True(BoardControl.players[0].sex);
         Assert.False(BoardControl.players[2].sex);
-        Assert.True(RenWuManager.renwus[2].RenwuAnim.IsPlaying("a6"));
+        Assert.True(Play.Until(() => RenWuManager.renwus[2].RenwuAnim.IsPlaying("a6"), 10));
 
         SCMJ_Setting settings = Object.FindObjectOfType<SCMJ_Setting>();
         AudioSource music = board.GetComponent<AudioSource>();
@@ -419,7 +450,7 @@ public class MahjongTests
 
         // Changing desks goes back to the desk hall, which has lost the room and says so.
         Play.Click(GameObject.Find("UI Root/ChangeDesk"));
-        Assert.True(Play.Scene("Module_Desks", Moves));
+        Assert.True(Scene("Module_Desks"));
         Assert.True(Play.Until(() => Toast("连接信息无效，请重新登录"), 60));
         Assert.Empty(Play.Errors);
     }

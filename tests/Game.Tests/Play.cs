@@ -36,6 +36,9 @@ static class Play
             UnityEngine.Object.DontDestroyOnLoad(Global.go);
             Global.instance = Global.go.AddComponent<Global>();
         }
+        // The app's socket managers and user outlive a run: the last test's connections end here.
+        ZentezaUser.Instance.Logout();
+        SocketManager.MsgInstance.Disconnect("A new run.");
         if (!Scene("FKBY_Login")) throw new Exception("Startup did not reach FKBY_Login: " + string.Join("; ", Errors));
     }
 

@@ -41,7 +41,8 @@ public class SocketTests
             }
         }
 
-        // player2 logged into the room (its key from the web login is its password here).
+        // player2 logged into the room (the server takes the account's password as well as the web
+        // login's key).
         public static Other InRoom(string roomId)
         {
             Other other = new Other();
@@ -94,7 +95,7 @@ public class SocketTests
     }
 
     // From the lobby, the island at x (its rooms' type) and its room number index: the desk hall,
-    // once the room has answered the login.
+    // its scripts started (the room's login under way).
     static FKBY_Desks ToDesks(float island, int index)
     {
         FKBY_Rooms islands = UnityEngine.Object.FindObjectOfType<FKBY_Rooms>();
@@ -168,6 +169,18 @@ public class SocketTests
         ToDesks(3, 1);
         Assert.True(Shows("您的可用金币不足\n本房间最低需要金币：100000"));
         Assert.True(BackInLobby());
+
+        // The room's server is closed for a while.
+        SocketRoom room;
+        lock (Store.Lock)
+        {
+            room = SocketRooms.Get(Store.Rooms.First(r => r.RoomType == 15 && r.MinMoney == 10000).RoomId.ToString());
+            room.ClosedReason = "维护中";
+        }
+        ToDesks(3, 2);
+        Assert.True(Shows("房间已关闭原因：维护中"));
+        Assert.True(BackInLobby());
+        lock (Store.Lock) room.ClosedReason = "";
 
         // The same account comes to the room from elsewhere: the hall is told and closed.
         FKBY_Desks desks = ToDesks(3, 2);
@@ -433,5 +446,38 @@ public class SocketTests
         Assert.Equal(7, ZentezaUser.Instance.avatarNo);
         Assert.Equal(7, Store.ByUsername("socket1").AvatarNo);
         NoErrors();
+    }
+
+    [Fact]
+    public void LobbyListensToTheMessageServerForTheUsersMail()
+    {
+        ToLobby();
+        MsgServer listener = UnityEngine.Object.FindObjectOfType<MsgServer>();
+        Assert.True(Net(() => SocketManager.MsgInstance.IsConnected && SocketManager.MsgInstance.socketListener == (SocketListener)listener));
+
+        // player2 writes over the lobby socket to player1 and to itself: player1 hears of its mail.
+        var heard = new System.Collections.Generic.List<string>();
+        Application.LogCallback log = (condition, stackTrace, type) => heard.Add(condition);
+        Application.logMessageReceived += log;
+        Altelix.Debuger.Debuger.enableLog = true;
+        try
+        {
+            using (Other other = new Other())
+            {
+                other.Send("AccountService", "login", "{\"username\":\"player2\",\"password\":\"123456\"}");
+                other.Read("login");
+                other.Send("AccountService", "mail_write", "{\"to_nickname\":\"Player Two\",\"mail_title\":\"a\",\"mail_content\":\"b\"}");
+                Assert.Equal("不能给自己发邮件", other.Read("mail_write")["result"].str);
+                other.Send("AccountService", "mail_write", "{\"to_nickname\":\"Player One\",\"mail_title\":\"比赛\",\"mail_content\":\"今晚八点\"}");
+                Assert.Equal("ok", other.Read("mail_write")["result"].str);
+            }
+            Assert.True(Net(() => heard.Any(line => line.Contains("\"tag\":\"mail\"") && line.Contains("比赛"))));
+        }
+        finally
+        {
+            Altelix.Debuger.Debuger.enableLog = false;
+            Application.logMessageReceived -= log;
+        }
+        Assert.Single(heard, line => line.Contains("\"tag\":\"mail\""));
     }
 }

@@ -189,6 +189,7 @@ namespace UnityEngine
         {
             m_State = stateName;
             m_EventsFired = 0;
+            if (!s_Playing.Contains(this)) s_Playing.Add(this);
             float t = float.IsNegativeInfinity(normalizedTime) ? 0f : normalizedTime;
             m_StateStart = Time.time - t * StateLength(stateName) / (speed != 0f ? speed : 1f);
         }
