@@ -11,10 +11,11 @@ using Xunit;
 
 public class MahjongTests : System.IDisposable
 {
-    // The tables the app's start loads (the fishing ones, which the mahjong app looks for in its own
-    // folder and does not find) are kept in statics that outlive a test in this process: they go
-    // back to what they were, as does the connection to the table (the socket outlives a run).
-    static readonly System.Type[] Loaded = { typeof(FishDefine), typeof(FishPathManager), typeof(WeaponDefine), typeof(GameConfig), typeof(PoolDefine) };
+    // The tables and views the app loads (the fishing ones too, which the mahjong app looks for in
+    // its own folder and does not find) are kept in statics that outlive a test in this process:
+    // they go back to what they were, as does the connection to the table (the socket outlives a
+    // run).
+    static readonly System.Type[] Loaded = { typeof(FishDefine), typeof(FishPathManager), typeof(WeaponDefine), typeof(GameConfig), typeof(PoolDefine), typeof(UIHelper) };
     readonly Dictionary<System.Reflection.FieldInfo, object> m_Loaded = new Dictionary<System.Reflection.FieldInfo, object>();
 
     public MahjongTests()
