@@ -111,8 +111,9 @@ namespace Servers
         /// <summary>
         /// The room login: {"uid", "password" (the web login's key), "room_id", "room_type", "fixseat"}.
         /// Answers account/login_success {"re_enter"} or account/login_failed_* (and closes): notexist,
-        /// closed (the reason as the body), auth (a wrong key), otherroom (playing in another room),
-        /// nomoney (bag and bank below the room's minimum), nousemoney (the bag below it), online (full).
+        /// closed (the reason as the body), auth (a wrong key), inactive (the account is not activated),
+        /// otherroom (playing in another room), nomoney (bag and bank below the room's minimum),
+        /// nousemoney (the bag below it), online (full).
         /// Without a room_id this is the message server's login (SocketMessages).
         /// </summary>
         [SocketRoute("account", "login")]
@@ -126,6 +127,7 @@ namespace Servers
             if (room == null) failed = "login_failed_notexist";
             else if (room.ClosedReason.Length > 0) failed = "login_failed_closed";
             else if (user == null || (m.Text("password") != user.Token && m.Text("password") != user.Password)) failed = "login_failed_auth";
+            else if (!user.Active) failed = "login_failed_inactive";
             else if (PlayingElsewhere(user, room)) failed = "login_failed_otherroom";
             else if (user.BagMoney + user.BankMoney < room.Info.MinMoney) failed = "login_failed_nomoney";
             else if (user.BagMoney < room.Info.MinMoney) failed = "login_failed_nousemoney";

@@ -38,6 +38,8 @@ namespace Servers
         /// "password"); a new one at each login.
         /// </summary>
         public string Token = "";
+        /// <summary>False: the account is not activated (the game's rooms refuse it).</summary>
+        public bool Active = true;
     }
 
     /// <summary>A room of a game: the room list's entry, and the socket server that runs it.</summary>
@@ -164,9 +166,9 @@ namespace Servers
             }
         }
 
-        /// <summary>The fishing game (1067): the practice rooms (type 13), match rooms (6, 7, 14) and the
-        /// island rooms (15 to 19) at six stakes each; its fish farm (1068): the pond (type 1); the
-        /// mahjong games.</summary>
+        /// <summary>The fishing game (1067): the practice rooms (type 13), match rooms (6, 7, 14), the
+        /// island rooms (15 to 19) at six stakes each and the Da-Sheng game's room (type 20); its fish
+        /// farm (1068): the pond (type 1); the mahjong games.</summary>
         static void SeedRooms()
         {
             Rooms = new List<Room>();
@@ -188,6 +190,8 @@ namespace Servers
             // The four-seat mahjong games (1081, 1082): a desk room each, of the lobby's practice type.
             AddRoom("1081", 13, "血流成河", "麻将", 100, 1000, 1000000, 9, true);
             AddRoom("1082", 13, "血战到底", "麻将", 100, 1000, 1000000, 9, true);
+            // The Da-Sheng game's room (the fishing game's type 20).
+            AddRoom("1067", 20, "1:10", "大圣", 10, 100, 100000, 6, true);
         }
 
         /// <summary>player1's past safe movements and gifts (to player2), oldest first.</summary>

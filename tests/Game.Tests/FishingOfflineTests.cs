@@ -137,6 +137,12 @@ public class FishingOfflineTests
         Play.Click(match.back.button_OK);
         Assert.True(Play.Scene("FKBY_Select"));
         Assert.Equal("dating", Global.go.GetComponent<AudioSource>().clip.name);
+
+        // From the lobby the player goes on as the first time: the middle island opens its rooms.
+        Play.Until(() => false, 2);
+        Input.SetMousePosition(new Vector3(640, 369, 0));
+        Play.Click(Object.FindObjectOfType<FKBY_Rooms>().dragCamCollider);
+        Assert.True(Play.Until(() => GameObject.Find("GUI/Panel_RoomList/Scroll View/vRoom/0") != null, 300));
     }
 
     // Offline from the start to the desk hall of the practice rooms (island 13, its only room).

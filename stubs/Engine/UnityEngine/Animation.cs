@@ -19,11 +19,14 @@ namespace UnityEngine
         Clamp = 1
     }
 
-    // A call the clip makes at a time of its playing (SendMessage to the animator's object).
+    // A call the clip makes at a time of its playing (SendMessage to the animator's object, with its
+    // int when the view gave one).
     public class AnimationEvent
     {
         public string functionName = "";
         public float time;
+        public int intParameter;
+        internal bool m_HasInt;
     }
 
     public class AnimationClip : Object
@@ -97,18 +100,24 @@ namespace UnityEngine
 
         // Animators whose state has a clip with events or an end to wait for.
         static readonly List<Animator> s_Playing = new List<Animator>();
+        // Animators made since the last frame (a clone's first state may have events to play).
+        static readonly List<Animator> s_Made = new List<Animator>();
 
         static Animator()
         {
             PlayerLoop.BeforeUpdate += Tick;
-            PlayerLoop.Resetting += () => s_Playing.Clear();
+            PlayerLoop.Resetting += () => { s_Playing.Clear(); s_Made.Clear(); };
         }
+
+        public Animator() { s_Made.Add(this); }
 
         // Stand-in only (set by a view, for what the art's controller holds): the states, the first
         // being the one the animator starts in, each with its clip's events, e.g.
         // "idle; out: release 0.1, back 0.3; get: grab 0.1". A bool parameter set true enters the state
         // of its name (its events then run on game time); once the clip is over and the parameter is
-        // false again, the animator goes back to the first state.
+        // false again, the animator goes back to the first state. A clip may give its length after
+        // its name ("swim 10: ..."; else its last event ends it) and an event its int ("Hit(2) 0.5").
+        // A first state with events plays over and over (a looping clip), its events each time.
         public string states
         {
             set
@@ -117,18 +126,28 @@ namespace UnityEngine
                 foreach (string part in value.Split(';'))
                 {
                     string[] nameEvents = part.Split(':');
-                    AnimationClip clip = AnimationClip.Blank(nameEvents[0].Trim());
+                    string[] nameLength = nameEvents[0].Trim().Split(' ');
+                    AnimationClip clip = AnimationClip.Blank(nameLength[0]);
                     var events = new List<AnimationEvent>();
                     if (nameEvents.Length > 1)
                     {
                         foreach (string e in nameEvents[1].Split(','))
                         {
                             string[] fnTime = e.Trim().Split(' ');
-                            events.Add(new AnimationEvent { functionName = fnTime[0], time = float.Parse(fnTime[1], System.Globalization.CultureInfo.InvariantCulture) });
+                            AnimationEvent ev = new AnimationEvent { functionName = fnTime[0], time = float.Parse(fnTime[1], System.Globalization.CultureInfo.InvariantCulture) };
+                            int open = ev.functionName.IndexOf('(');
+                            if (open > 0)
+                            {
+                                ev.intParameter = int.Parse(ev.functionName.Substring(open + 1).TrimEnd(')'), System.Globalization.CultureInfo.InvariantCulture);
+                                ev.m_HasInt = true;
+                                ev.functionName = ev.functionName.Substring(0, open);
+                            }
+                            events.Add(ev);
                         }
                     }
                     clip.events = events.ToArray();
-                    clip.length = events.Count > 0 ? events[events.Count - 1].time : 0f;
+                    clip.length = nameLength.Length > 1 ? float.Parse(nameLength[1], System.Globalization.CultureInfo.InvariantCulture)
+                        : events.Count > 0 ? events[events.Count - 1].time : 0f;
                     clips.Add(clip);
                 }
                 runtimeAnimatorController = new RuntimeAnimatorController { animationClips = clips.ToArray() };
@@ -145,23 +164,42 @@ namespace UnityEngine
             if (!s_Playing.Contains(this)) s_Playing.Add(this);
         }
 
+        // True when the first state's clip has events: it plays over and over.
+        bool EntryLoops
+        {
+            get
+            {
+                AnimationClip entry = m_EntryState != null ? runtimeAnimatorController.FindClip(m_EntryState) : null;
+                return (object)entry != null && entry.events.Length > 0;
+            }
+        }
+
         // Runs the events that are due and ends the states that are over (before each Update).
         static void Tick()
         {
+            foreach (Animator a in s_Made)
+            {
+                if (a.m_State == a.m_EntryState && a.EntryLoops) a.Enter(a.m_EntryState);
+            }
+            s_Made.Clear();
             foreach (Animator a in s_Playing.ToArray())
             {
                 if (a.m_Destroyed) { s_Playing.Remove(a); continue; }
                 if (!a.m_Enabled || !a.gameObject.activeInHierarchy) continue;
                 AnimationClip clip = a.runtimeAnimatorController.FindClip(a.m_State ?? "");
-                if ((object)clip == null || a.m_State == a.m_EntryState) { s_Playing.Remove(a); continue; }
+                if ((object)clip == null || (a.m_State == a.m_EntryState && !a.EntryLoops)) { s_Playing.Remove(a); continue; }
                 float t = (Time.time - a.m_StateStart) * a.speed;
                 string state = a.m_State;
                 while (a.m_State == state && a.m_EventsFired < clip.events.Length && clip.events[a.m_EventsFired].time <= t)
-                    a.gameObject.SendMessage(clip.events[a.m_EventsFired++].functionName, SendMessageOptions.DontRequireReceiver);
+                {
+                    AnimationEvent e = clip.events[a.m_EventsFired++];
+                    a.gameObject.SendMessage(e.functionName, e.m_HasInt ? (object)e.intParameter : null, SendMessageOptions.DontRequireReceiver);
+                }
                 if (a.m_State == state && a.m_EventsFired >= clip.events.Length && t >= clip.length && !a.GetBool(state))
                 {
                     a.m_State = a.m_EntryState;
-                    s_Playing.Remove(a);
+                    if (a.EntryLoops) a.Enter(a.m_EntryState);
+                    else s_Playing.Remove(a);
                 }
             }
         }
