@@ -348,6 +348,9 @@ public class BYMaster : Game
         ProcesserMap.Add("fish_group", ProcessFishGroup);
         ProcesserMap.Add("lockon", ProcessLockon);
 
+        ProcesserMap.Add("control_info", ProcessGameDebug);
+        ProcesserMap.Add("debugresult", ProcessDebugResult);
+
         // 动态抢庄
         DNTGManager dntg = GetComponent<DNTGManager>();
         // When a DNTGManager component is present, it adds its own handlers to the same map.

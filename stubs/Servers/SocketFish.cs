@@ -142,15 +142,18 @@ namespace Servers
                 }
             }
             session.Data["ready"] = true;
-            Dictionary<int, List<int>> paths = new Dictionary<int, List<int>>();
+            // Each path as it was sent (its fish share their birth), unless one of its fish was
+            // caught: the client puts a fish on each node of the path.
+            Dictionary<DateTime, List<FishOnTable>> paths = new Dictionary<DateTime, List<FishOnTable>>();
             foreach (FishOnTable fish in table.Fish.Values)
             {
-                if (!paths.ContainsKey(fish.PathId)) paths[fish.PathId] = new List<int>();
-                paths[fish.PathId].Add(fish.Id);
+                if (!paths.ContainsKey(fish.Born)) paths[fish.Born] = new List<FishOnTable>();
+                paths[fish.Born].Add(fish);
             }
-            foreach (KeyValuePair<int, List<int>> path in paths)
+            foreach (List<FishOnTable> path in paths.Values)
             {
-                session.Send("fish", "newfish", NewFish(session.Desk, path.Value, path.Key));
+                if (path.Count == Array.Find(s_Paths, p => p[0] == path[0].PathId)[2])
+                    session.Send("fish", "newfish", NewFish(session.Desk, path.ConvertAll(f => f.Id), path[0].PathId));
             }
             while (table.Fish.Count < FishAtStart) NewPath(session.Desk);
             if (!s_Ticking)
@@ -171,9 +174,10 @@ namespace Servers
             FishTable table = TableOf(desk);
             int[] path = s_Paths[table.Random.Next(s_Paths.Length)];
             List<int> ids = new List<int>();
+            DateTime born = DateTime.UtcNow;
             for (int i = 0; i < path[2]; i++)
             {
-                FishOnTable fish = new FishOnTable { Id = ++table.NextFishId, Type = path[1], Odds = path[3], PathId = path[0], Born = DateTime.UtcNow };
+                FishOnTable fish = new FishOnTable { Id = ++table.NextFishId, Type = path[1], Odds = path[3], PathId = path[0], Born = born };
                 table.Fish[fish.Id] = fish;
                 ids.Add(fish.Id);
             }
@@ -213,6 +217,7 @@ namespace Servers
             int multiple = Math.Min(Math.Max((int)m.Number(5), least), least * 10);
             if (Score(session) < multiple) return;
             AddScore(session, -multiple);
+            SocketDebug.Shot(session, multiple);
             if (session.Data.ContainsKey("matchShots")) session.Data["matchShots"] = (int)session.Data["matchShots"] + 1;
             FishTable table = TableOf(session.Desk);
             BulletOnTable bullet = new BulletOnTable { Id = ++table.NextBulletId, Uid = session.User.Uid, Multiple = multiple };
@@ -247,7 +252,7 @@ namespace Servers
         /// The fish hit (ids): each dies once in its odds and pays odds x multiple; the table hears
         /// explode {uid, score, fish: [[id, pay]] or [null]}.
         /// </summary>
-        static void Kill(SocketSession session, JsonArray ids, int multiple)
+        static void Kill(SocketSession session, JsonArray ids, int multiple, bool crazy = false)
         {
             FishTable table = TableOf(session.Desk);
             JsonArray dead = new JsonArray();
@@ -255,7 +260,9 @@ namespace Servers
             {
                 FishOnTable fish;
                 if (!table.Fish.TryGetValue((int)SocketServer.Number(id), out fish)) continue;
-                if (table.Random.Next(fish.Odds) != 0) continue;
+                bool dies = table.Random.Next(fish.Odds) == 0;
+                SocketDebug.Hit(session, fish, multiple, dies ? (long)fish.Odds * multiple : 0, crazy);
+                if (!dies) continue;
                 table.Fish.Remove(fish.Id);
                 long pay = (long)fish.Odds * multiple;
                 AddScore(session, pay);
@@ -294,7 +301,7 @@ namespace Servers
         {
             SocketSession session = m.Session;
             if (!session.InGame || Get(session, "crazy", 0) != (int)m.Number(1) || DateTime.UtcNow > (DateTime)session.Data["crazyEnds"]) return;
-            Kill(session, m.Body is JsonArray body && body.Count > 2 ? body[2] as JsonArray : null, Get(session, "cannonLevel", MinMultiple));
+            Kill(session, m.Body is JsonArray body && body.Count > 2 ? body[2] as JsonArray : null, Get(session, "cannonLevel", MinMultiple), true);
         }
 
         /// <summary>fish/switch_cannon [type, level]: the table hears [uid, level, type]; the player its energy.</summary>

@@ -154,9 +154,10 @@ namespace Servers
             lock (s_StartLock)
             {
                 if (s_Listener != null) return;
-                FindRoutes();
                 TcpListener listener = new TcpListener(IPAddress.Loopback, port);
                 listener.Start();
+                // The routes once the listener runs (a start that failed leaves none to find again).
+                FindRoutes();
                 s_Listener = listener;
                 Port = port;
                 new Thread(Listen) { IsBackground = true, Name = "SocketServer" }.Start();

@@ -102,10 +102,11 @@ namespace Servers
             lock (s_StartLock)
             {
                 if (s_Listener != null) return;
-                FindRoutes();
                 HttpListener listener = new HttpListener();
                 listener.Prefixes.Add("http://127.0.0.1:" + port + "/");
                 listener.Start();
+                // The routes once the listener runs (a start that failed leaves none to find again).
+                FindRoutes();
                 s_Listener = listener;
                 Port = port;
                 Thread thread = new Thread(Listen) { IsBackground = true, Name = "WebServer" };

@@ -1,7 +1,8 @@
-// The Da-Sheng boss (issue 3 job 11): the fishing app built as the Da-Sheng game
-// (PlatformGameDefine.game = GameEntityDNTG), online: the lobby's island of the game's rooms, the desk
-// hall's quick seat, the table (scene GameDNTG: DNTGManager beside BYMaster), against the socket
-// server's Da-Sheng boss (stubs/Servers/SocketDasheng.cs).
+// The Da-Sheng boss and the table's debug tools (issue 3 jobs 11 and 17), online. The Da-Sheng boss:
+// the fishing app built as the Da-Sheng game (PlatformGameDefine.game = GameEntityDNTG): the lobby's
+// island of the game's rooms, the desk hall's quick seat, the table (scene GameDNTG: DNTGManager
+// beside BYMaster), against the socket server's Da-Sheng boss (stubs/Servers/SocketDasheng.cs). The
+// debug tools: the table's debug buttons and the server's game_debug replies (SocketDebug.cs).
 using System;
 using System.Linq;
 using System.Threading;
@@ -22,12 +23,21 @@ public class DashengTests
         }, maxFrames);
     }
 
-    // player1 at the Da-Sheng game's table, seated.
-    static BYMaster ToTable()
+    // A key or button down for a frame.
+    static void Press(Action down, Action up)
+    {
+        down();
+        Play.Until(() => false, 1);
+        up();
+    }
+
+    // player1 at the table of the game (entity) in the room (number in the list) of the island at
+    // that point, seated: the Da-Sheng game's room (type 20) on the island above the middle one.
+    static BYMaster ToTable(string entity = "GameEntityDNTG", float islandY = 2.5f, int room = 0, string scene = "GameDNTG")
     {
         Servers.Program.StartAll();
         Store.Reset();
-        Play.Boot("platform=PlatformIndependent", "PlatformGameDefine.game=GameEntityDNTG");
+        Play.Boot("platform=PlatformIndependent", "PlatformGameDefine.game=" + entity);
         Play.Until(() => false, 2);
         UI_Login login = UnityEngine.Object.FindObjectOfType<UI_Login>();
         login.kUsername.value = "player1";
@@ -35,17 +45,16 @@ public class DashengTests
         Play.Click(login.button_login);
         Assert.True(Play.Scene("FKBY_Select"));
         Play.Until(() => false, 2);
-        // The island of the game's rooms (type 20), above the middle one.
-        Input.SetMousePosition(Camera.main.WorldToScreenPoint(new Vector3(0, 2.5f, 10)));
+        Input.SetMousePosition(Camera.main.WorldToScreenPoint(new Vector3(0, islandY, 10)));
         Play.Click(UnityEngine.Object.FindObjectOfType<FKBY_Rooms>().dragCamCollider);
-        GameObject room = null;
-        Assert.True(Net(() => (room = GameObject.Find("GUI/Panel_RoomList/Scroll View/vRoom/0")) != null, 600));
-        Play.Click(room);
+        GameObject entry = null;
+        Assert.True(Net(() => (entry = GameObject.Find("GUI/Panel_RoomList/Scroll View/vRoom/" + room)) != null, 600));
+        Play.Click(entry);
         Assert.True(Play.Scene("FKBY_Desks"));
         FKBY_Desks desks = UnityEngine.Object.FindObjectOfType<FKBY_Desks>();
         Assert.True(Net(() => desks.mapDesk != null));
         Play.Click(desks.kQuickPlayButton);
-        Assert.True(Play.Scene("GameDNTG"));
+        Assert.True(Play.Scene(scene));
         BYMaster master = UnityEngine.Object.FindObjectOfType<BYMaster>();
         Assert.True(Net(() => master.playerSeatIndex != null && master.playerSeatIndex.ContainsKey("10001")));
         return master;
@@ -66,23 +75,70 @@ public class DashengTests
         Assert.NotNull(GameObject.Find("jingtou"));
         Assert.Contains(boss, master.FishList);
 
-        // Its first attack warns: the break window opens; the player's shots at its break point break
-        // it, and the reward (20 times the cannon's 10) is paid.
+        // Its first attack warns: the break window opens. A tap on its break point (which locks the
+        // boss), the lock let go (Q) and shots at it (space) break the attack, and the reward (20
+        // times the cannon's 10) is paid.
         Assert.True(Net(() => boss.BreakState == Boss_dasheng.SkillBreakState.OPEN));
-        Input.SetMousePosition(Camera.main.WorldToScreenPoint(boss.GetFishPos()));
-        Input.SetMouseButton(0, true);
+        Input.SetMousePosition(Camera.main.WorldToScreenPoint(boss.BreakPoint.position));
+        Press(() => Input.SetMouseButton(0, true), () => Input.SetMouseButton(0, false));
+        Assert.Same(boss.BreakPoint, boss.ClickPoint);
+        Press(() => Input.SetKey(KeyCode.Q, true), () => Input.SetKey(KeyCode.Q, false));
+        Input.SetKey(KeyCode.Space, true);
         UILabel reward = me.transform.Find("dsRewardTip/UIchuc/jlui/group2/pPlane5/New Text").GetComponent<UILabel>();
-        Assert.True(Net(() => reward.text == "200", 120));
-        Input.SetMouseButton(0, false);
+        Assert.True(Net(() => reward.text == "200", 300));
+        Input.SetKey(KeyCode.Space, false);
 
         // The second is not broken: it stops every cannon at the table until its 5 s are over.
         Assert.True(Net(() => me.kCannon.IsPauseFire, 1200));
-        Assert.True(Net(() => !me.kCannon.IsPauseFire, 400));
+        Assert.True(Net(() => !me.kCannon.IsPauseFire, 900));
 
         // After two attacks the boss leaves: the table's music is back.
         Assert.True(Net(() => music.clip.name.StartsWith("theme2")));
         Assert.DoesNotContain(boss, master.FishList);
+        NoErrors();
+    }
+
+    // No error was logged, but the messages the table logs with Debug.LogError (enter, the skills').
+    static void NoErrors()
+    {
         string[] errors = Play.Errors.Where(e => !e.StartsWith("{\"type\"")).ToArray();
         Assert.True(errors.Length == 0, string.Join("\n", errors));
+    }
+
+    [Fact]
+    public void DebugButtonsShowTheServersTotalsAndATestsResultByFish()
+    {
+        // The fishing game's practice room (no minimum) on the middle island.
+        BYMaster master = ToTable("GameEntityCJFKBY", 0, 1, "Game");
+        Func<string, GameObject> find = path => GameObject.Find("UI Root/Panel_Game/" + path);
+
+        // The players' totals at the table: no shot yet.
+        Play.Click(find("btn_gameDebug"));
+        UILabel totals = find("test_gameDebug").GetComponent<UILabel>();
+        Assert.True(Net(() => totals.text.StartsWith("总玩手数:0,")));
+
+        // A test: a shot at a fish (a tap locks it), then the result: the stakes and payouts since,
+        // which the bag shows, and the fish's row.
+        long bag = Store.ByUid(10001).BagMoney;
+        Play.Click(find("btn_testFishRate"));
+        Game_Fish fish = null;
+        Assert.True(Net(() => (fish = master.FishList.FirstOrDefault(f => f.isViewInCam(0.8f, 0.8f))) != null));
+        Input.SetMousePosition(Camera.main.WorldToScreenPoint(fish.GetFishPos()));
+        Press(() => Input.SetMouseButton(0, true), () => Input.SetMouseButton(0, false));
+        Assert.True(Net(() => master.BulletList.Count == 0));
+        Play.Click(find("btn_testStart"));
+        UILabel result = find("PanelGameDebug/Panel/1").GetComponent<UILabel>();
+        Assert.True(Net(() => result.text.StartsWith("测试期间消耗的分:10,测试期间赢的分:")));
+        long win = long.Parse(result.text.Split(',')[1].Split(':')[1]);
+        Assert.Equal(bag - 10 + win, Store.ByUid(10001).BagMoney);
+        Transform row = find("PanelGameDebug/Panel/Grid").transform.GetChild(0);
+        Assert.Equal(fish.fishId + FishDefine.getFishInfo(fish.fishId).name, row.Find("1").GetComponent<UILabel>().text);
+        Assert.Equal("10", row.Find("3").GetComponent<UILabel>().text);
+        Assert.Equal(win.ToString(), row.Find("4").GetComponent<UILabel>().text);
+
+        // The result panel hides.
+        Play.Click(find("btn_debugPanel"));
+        Assert.Null(find("PanelGameDebug"));
+        NoErrors();
     }
 }

@@ -212,6 +212,13 @@ public class FarmTests
         UI_Farm ui = UnityEngine.Object.FindObjectOfType<UI_Farm>();
         Dictionary<int, int> bag = WebShop.Bags[Store.ByUsername("player1").Uid];
         Func<UIConfirmFrame> confirm = () => UnityEngine.Object.FindObjectOfType<UIConfirmFrame>();
+        // OK on the dialog, which then closes (its close takes 0.3 s: a dialog opened meanwhile
+        // would be closed with it).
+        Action confirmed = () =>
+        {
+            Click(confirm().buttonConfirm);
+            Assert.True(Wait(() => confirm() == null));
+        };
 
         // My fish, a fish's details, sold: its experience takes the pond to the next level.
         Click(ui.buttonMyFish);
@@ -221,7 +228,7 @@ public class FarmTests
         Assert.True(ui.panelMoreInfo.activeSelf);
         Assert.Equal("2", info.lb_num.text);
         Click(info.bt_sale.gameObject);
-        Click(confirm().buttonConfirm);
+        confirmed();
         Assert.True(Wait(() => bag[3001] == 1 && ui.LabelLevel.text == "[b]3" && ui.LabelExp.text == "0/600"));
         Assert.Equal("1条", ui.panelMyFish.GetComponent<UI_MyFish>().grid_myFish.GetComponentInChildren<MyFishItem>(true).LabelText.text);
 
@@ -234,7 +241,7 @@ public class FarmTests
             ShopStoneItem item = ui.gridStone.GetComponentsInChildren<ShopStoneItem>().First(i => i.LabelName.text == FarmTables.Name(id));
             Click(item.ButtonEnter.gameObject);
             Click(stone.bt_make.gameObject);
-            Click(confirm().buttonConfirm);
+            confirmed();
         }
         Assert.True(Wait(() => master.AllFishList.Count == 2 && bag[2083] == 13 && bag[2100] == 2));
         Assert.Equal(15, bag[2060]);
@@ -244,7 +251,7 @@ public class FarmTests
         Assert.True(Wait(() => ui.panelSales.GetComponentsInChildren<UI_ShopItem>().Length == 4));
         int food = bag[2077];
         Click(ui.panelSales.GetComponentsInChildren<UI_ShopItem>()[0].ButtonEnter.gameObject);
-        Click(confirm().buttonConfirm);
+        confirmed();
         Assert.True(Wait(() => bag[2077] == food + 10 && ui.LabelGold[0].text == "50,400"));
 
         // The pond's extension to the next size, for its gold.

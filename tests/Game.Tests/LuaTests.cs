@@ -29,6 +29,8 @@ public class LuaTests
         Assert.Equal(new object[] { 6.0, 6.0, "火焰风暴", 1.0, "没有适合您的房间，请稍后再试", "http://127.0.0.1/bag",
             (double)FishPathManager.FishIds.Count, (double)FishPathManager.FishIds[0], true }, r);
         Assert.Equal("http://127.0.0.1/bag", FKBYConnectDefine.BAG_URL);
+        // The bag's address is the app's own again (a static: the next tests' runs would keep it).
+        FKBYConnectDefine.BAG_URL = null;
 
         // a Game_Fish handed to Lua is read and written through its wrap
         GameObject go = new GameObject("fish");
@@ -50,7 +52,9 @@ public class LuaTests
     public void LuaModeBootCallsTheLuaEntryPoints()
     {
         string luaFolder = Path.Combine(Application.streamingAssetsPath, "lua");
-        string scene = PlatformGameDefine.game.GameScene;
+        // The fishing app's game scene (PlatformGameDefine.game may still be what an earlier test's
+        // start built; this start puts the app's own back).
+        string scene = new GameEntityCJFKBY().GameScene;
         Directory.CreateDirectory(Path.Combine(luaFolder, "Logic"));
         File.WriteAllText(Path.Combine(luaFolder, "Logic", "Game.lua"), @"
             calls = {}

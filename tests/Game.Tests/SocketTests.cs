@@ -94,15 +94,16 @@ public class SocketTests
         return back;
     }
 
-    // From the lobby, the island at x (its rooms' type) and its room number index: the desk hall,
-    // its scripts started (the room's login under way).
-    static FKBY_Desks ToDesks(float island, int index)
+    // From the lobby, the island at x (its rooms' type) and its room number index (listed: what
+    // happens once the list is shown): the desk hall, its scripts started (the room's login under way).
+    static FKBY_Desks ToDesks(float island, int index, Action listed = null)
     {
         FKBY_Rooms islands = UnityEngine.Object.FindObjectOfType<FKBY_Rooms>();
         Input.SetMousePosition(Camera.main.WorldToScreenPoint(new Vector3(island, 0, 10)));
         Play.Click(islands.dragCamCollider);
         string entry = "GUI/Panel_RoomList/Scroll View/vRoom/" + index;
         Assert.True(Net(() => GameObject.Find(entry) != null, 600));
+        if (listed != null) listed();
         Play.Click(GameObject.Find(entry));
         Assert.True(Play.Scene("FKBY_Desks"));
         Play.Until(() => false, 2);
@@ -162,25 +163,49 @@ public class SocketTests
     public void RoomLoginRefusalsAreShownAndALoginElsewhereEndsTheHall()
     {
         ToLobby();
+        // Each refusal of a room's server, from what it holds, is shown and the lobby comes back.
+        Action<int, string, Action> refused = (index, text, listed) =>
+        {
+            ToDesks(3, index, listed);
+            Assert.True(Shows(text));
+            Assert.True(BackInLobby());
+        };
         // Fire storm island: 1:100000 asks 1000000 coins in all, 1:10000 100000 in the bag.
-        ToDesks(3, 0);
-        Assert.True(Shows("您的金币不足\n本房间最低需要金币：1000000"));
-        Assert.True(BackInLobby());
-        ToDesks(3, 1);
-        Assert.True(Shows("您的可用金币不足\n本房间最低需要金币：100000"));
-        Assert.True(BackInLobby());
+        refused(0, "您的金币不足\n本房间最低需要金币：1000000", null);
+        refused(1, "您的可用金币不足\n本房间最低需要金币：100000", null);
 
-        // The room's server is closed for a while.
+        // Its room 1:1000: closed for a while, full, the account not activated.
+        Room info = Store.Rooms.First(r => r.RoomType == 15 && r.MinMoney == 10000);
         SocketRoom room;
         lock (Store.Lock)
         {
-            room = SocketRooms.Get(Store.Rooms.First(r => r.RoomType == 15 && r.MinMoney == 10000).RoomId.ToString());
+            room = SocketRooms.Get(info.RoomId.ToString());
             room.ClosedReason = "维护中";
         }
-        ToDesks(3, 2);
-        Assert.True(Shows("房间已关闭原因：维护中"));
-        Assert.True(BackInLobby());
-        lock (Store.Lock) room.ClosedReason = "";
+        refused(2, "房间已关闭原因：维护中", null);
+        lock (Store.Lock)
+        {
+            room.ClosedReason = "";
+            info.MaxOnline = 1;
+        }
+        using (Other.InRoom(info.RoomId.ToString())) refused(2, "房间人数已满", null);
+        lock (Store.Lock)
+        {
+            info.MaxOnline = 200;
+            Me.Active = false;
+        }
+        refused(2, "账号未激活", null);
+        lock (Store.Lock) Me.Active = true;
+
+        // The account plays at a table of another room (the practice room), on another connection.
+        using (Other elsewhere = new Other())
+        {
+            elsewhere.Send("account", "login", "{\"uid\":\"10001\",\"password\":\"123456\",\"room_id\":\"" + Store.Rooms.First(r => r.RoomType == 13 && r.MinMoney == 0).RoomId + "\"}");
+            elsewhere.Read("login_success");
+            elsewhere.Send("seatmatch", "sit", "[1,0]");
+            elsewhere.Read("enter");
+            refused(2, "您正在其他房间游戏中", null);
+        }
 
         // The same account comes to the room from elsewhere: the hall is told and closed.
         FKBY_Desks desks = ToDesks(3, 2);
@@ -192,6 +217,21 @@ public class SocketTests
             Assert.True(Shows("您的账号在别处登录"));
         }
         Assert.Null(SocketManager.Instance.socketListener);
+
+        // Back to the lobby; the room is gone since the list was shown.
+        Play.Click(desks.kBackButton);
+        Assert.True(BackInLobby());
+        refused(2, "房间不存在", () => { lock (Store.Lock) Store.Rooms.Remove(info); });
+
+        // The lobby's web session ends and the account logs in elsewhere: the room refuses the key
+        // the lobby has (the island's room 2 is now 1:100).
+        lock (Store.Lock)
+        {
+            foreach (string session in Store.Sessions.Where(s => s.Value == 10001).Select(s => s.Key).ToList()) Store.Sessions.Remove(session);
+            Me.Token = "new";
+        }
+        ToDesks(3, 2);
+        Assert.True(Shows("验证失败，请重新登录"));
         NoErrors();
     }
 
