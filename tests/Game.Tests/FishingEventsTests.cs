@@ -21,8 +21,9 @@ public class FishingEventsTests
         Assert.Equal("music_boss" + boss.fishId, Global.go.transform.FindChild("bossMusic").GetComponent<AudioSource>().clip.name);
         Assert.Contains(Object.FindObjectsOfType<UItip>(), tip => tip.label.text == info.name + "来袭！");
 
-        // At its path's end (30 s) the boss goes and the table's music is back alone.
-        Assert.True(Play.Until(() => Boss(master) == null, 31 * 60));
+        // At its path's end (30 s) the boss goes and the table's music is back alone (sooner when
+        // another seat's shots kill it; its death then takes a second more).
+        Assert.True(Play.Until(() => Boss(master) == null, 32 * 60));
         Assert.Equal(0, Global.bossCount);
         NoErrors();
     }
