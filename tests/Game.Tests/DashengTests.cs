@@ -5,23 +5,12 @@
 // debug tools: the table's debug buttons and the server's game_debug replies (SocketDebug.cs).
 using System;
 using System.Linq;
-using System.Threading;
 using Servers;
 using UnityEngine;
 using Xunit;
 
 public class DashengTests
 {
-    // Runs frames until the condition holds, giving the network a moment each frame.
-    static bool Net(Func<bool> condition, int maxFrames = 3000)
-    {
-        return Play.Until(() =>
-        {
-            if (condition()) return true;
-            Thread.Sleep(1);
-            return false;
-        }, maxFrames);
-    }
 
     // A key or button down for a frame.
     static void Press(Action down, Action up)
@@ -37,26 +26,21 @@ public class DashengTests
     {
         Servers.Program.StartAll();
         Store.Reset();
-        Play.Boot("platform=PlatformIndependent", "PlatformGameDefine.game=" + entity);
-        Play.Until(() => false, 2);
-        UI_Login login = UnityEngine.Object.FindObjectOfType<UI_Login>();
-        login.kUsername.value = "player1";
-        login.kPassword.value = "123456";
-        Play.Click(login.button_login);
+        Play.LogIn("platform=PlatformIndependent", "PlatformGameDefine.game=" + entity);
         Assert.True(Play.Scene("FKBY_Select"));
         Play.Until(() => false, 2);
         Input.SetMousePosition(Camera.main.WorldToScreenPoint(new Vector3(0, islandY, 10)));
         Play.Click(UnityEngine.Object.FindObjectOfType<FKBY_Rooms>().dragCamCollider);
         GameObject entry = null;
-        Assert.True(Net(() => (entry = GameObject.Find("GUI/Panel_RoomList/Scroll View/vRoom/" + room)) != null, 600));
+        Assert.True(Play.Net(() => (entry = GameObject.Find("GUI/Panel_RoomList/Scroll View/vRoom/" + room)) != null, 600));
         Play.Click(entry);
         Assert.True(Play.Scene("FKBY_Desks"));
         FKBY_Desks desks = UnityEngine.Object.FindObjectOfType<FKBY_Desks>();
-        Assert.True(Net(() => desks.mapDesk != null));
+        Assert.True(Play.Net(() => desks.mapDesk != null));
         Play.Click(desks.kQuickPlayButton);
         Assert.True(Play.Scene(scene));
         BYMaster master = UnityEngine.Object.FindObjectOfType<BYMaster>();
-        Assert.True(Net(() => master.playerSeatIndex != null && master.playerSeatIndex.ContainsKey("10001")));
+        Assert.True(Play.Net(() => master.playerSeatIndex != null && master.playerSeatIndex.ContainsKey("10001")));
         return master;
     }
 
@@ -68,7 +52,7 @@ public class DashengTests
 
         // The boss comes: its tips, its music, the boss on its path.
         Boss_dasheng boss = null;
-        Assert.True(Net(() => (boss = UnityEngine.Object.FindObjectOfType<Boss_dasheng>()) != null));
+        Assert.True(Play.Net(() => (boss = UnityEngine.Object.FindObjectOfType<Boss_dasheng>()) != null));
         AudioSource music = Global.go.GetComponent<AudioSource>();
         Assert.Equal("backmusic_ds", music.clip.name);
         Assert.NotNull(GameObject.Find("out_tips"));
@@ -78,22 +62,22 @@ public class DashengTests
         // Its first attack warns: the break window opens. A tap on its break point (which locks the
         // boss), the lock let go (Q) and shots at it (space) break the attack, and the reward (20
         // times the cannon's 10) is paid.
-        Assert.True(Net(() => boss.BreakState == Boss_dasheng.SkillBreakState.OPEN));
+        Assert.True(Play.Net(() => boss.BreakState == Boss_dasheng.SkillBreakState.OPEN));
         Input.SetMousePosition(Camera.main.WorldToScreenPoint(boss.BreakPoint.position));
         Press(() => Input.SetMouseButton(0, true), () => Input.SetMouseButton(0, false));
         Assert.Same(boss.BreakPoint, boss.ClickPoint);
         Press(() => Input.SetKey(KeyCode.Q, true), () => Input.SetKey(KeyCode.Q, false));
         Input.SetKey(KeyCode.Space, true);
         UILabel reward = me.transform.Find("dsRewardTip/UIchuc/jlui/group2/pPlane5/New Text").GetComponent<UILabel>();
-        Assert.True(Net(() => reward.text == "200", 300));
+        Assert.True(Play.Net(() => reward.text == "200", 300));
         Input.SetKey(KeyCode.Space, false);
 
         // The second is not broken: it stops every cannon at the table until its 5 s are over.
-        Assert.True(Net(() => me.kCannon.IsPauseFire, 1200));
-        Assert.True(Net(() => !me.kCannon.IsPauseFire, 900));
+        Assert.True(Play.Net(() => me.kCannon.IsPauseFire, 1200));
+        Assert.True(Play.Net(() => !me.kCannon.IsPauseFire, 900));
 
         // After two attacks the boss leaves: the table's music is back.
-        Assert.True(Net(() => music.clip.name.StartsWith("theme2")));
+        Assert.True(Play.Net(() => music.clip.name.StartsWith("theme2")));
         Assert.DoesNotContain(boss, master.FishList);
         NoErrors();
     }
@@ -115,20 +99,20 @@ public class DashengTests
         // The players' totals at the table: no shot yet.
         Play.Click(find("btn_gameDebug"));
         UILabel totals = find("test_gameDebug").GetComponent<UILabel>();
-        Assert.True(Net(() => totals.text.StartsWith("总玩手数:0,")));
+        Assert.True(Play.Net(() => totals.text.StartsWith("总玩手数:0,")));
 
         // A test: a shot at a fish (a tap locks it), then the result: the stakes and payouts since,
         // which the bag shows, and the fish's row.
         long bag = Store.ByUid(10001).BagMoney;
         Play.Click(find("btn_testFishRate"));
         Game_Fish fish = null;
-        Assert.True(Net(() => (fish = master.FishList.FirstOrDefault(f => f.isViewInCam(0.8f, 0.8f))) != null));
+        Assert.True(Play.Net(() => (fish = master.FishList.FirstOrDefault(f => f.isViewInCam(0.8f, 0.8f))) != null));
         Input.SetMousePosition(Camera.main.WorldToScreenPoint(fish.GetFishPos()));
         Press(() => Input.SetMouseButton(0, true), () => Input.SetMouseButton(0, false));
-        Assert.True(Net(() => master.BulletList.Count == 0));
+        Assert.True(Play.Net(() => master.BulletList.Count == 0));
         Play.Click(find("btn_testStart"));
         UILabel result = find("PanelGameDebug/Panel/1").GetComponent<UILabel>();
-        Assert.True(Net(() => result.text.StartsWith("测试期间消耗的分:10,测试期间赢的分:")));
+        Assert.True(Play.Net(() => result.text.StartsWith("测试期间消耗的分:10,测试期间赢的分:")));
         long win = long.Parse(result.text.Split(',')[1].Split(':')[1]);
         Assert.Equal(bag - 10 + win, Store.ByUid(10001).BagMoney);
         Transform row = find("PanelGameDebug/Panel/Grid").transform.GetChild(0);

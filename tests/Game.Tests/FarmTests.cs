@@ -32,12 +32,7 @@ public class FarmTests
         Play.Fresh(typeof(FishingFarmMaster));
         Servers.Program.StartAll();
         Store.Reset();
-        Play.Boot("platform=PlatformIndependent");
-        Play.Until(() => false, 2);
-        UI_Login login = UnityEngine.Object.FindObjectOfType<UI_Login>();
-        login.kUsername.value = "player1";
-        login.kPassword.value = "123456";
-        Play.Click(login.button_login);
+        Play.LogIn("platform=PlatformIndependent");
         if (!Play.Scene("FKBY_Select")) throw new Exception("no lobby: " + string.Join("; ", Play.Errors));
         Play.Until(() => false, 2);
         User user = Store.ByUsername("player1");

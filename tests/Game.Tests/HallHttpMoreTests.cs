@@ -14,12 +14,7 @@ public class HallHttpMoreTests
     {
         Servers.Program.StartAll();
         Store.Reset();
-        Play.Boot("platform=PlatformIndependent");
-        Play.Until(() => false, 2);
-        UI_Login login = Object.FindObjectOfType<UI_Login>();
-        login.kUsername.value = "player1";
-        login.kPassword.value = "123456";
-        Play.Click(login.button_login);
+        Play.LogIn("platform=PlatformIndependent");
         Assert.True(Scene("FKBY_Select"));
     }
 

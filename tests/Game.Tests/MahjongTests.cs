@@ -70,12 +70,7 @@ public class MahjongTests : System.IDisposable
         // A new start of the app: the tiles it loaded in an earlier test went with that test's objects.
         PAIAllLoad.isLoaded = false;
         typeof(PAIAllLoad).GetField("onlyOne", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, false);
-        Play.Boot("platform=PlatformIndependent", "PlatformGameDefine.game=" + entity, "GlobalSCMJ.IsPcPlatform=false");
-        Play.Until(() => false, 2);
-        UI_Login login = Object.FindObjectOfType<UI_Login>();
-        login.kUsername.value = "player1";
-        login.kPassword.value = "123456";
-        Play.Click(login.button_login);
+        Play.LogIn("platform=PlatformIndependent", "PlatformGameDefine.game=" + entity, "GlobalSCMJ.IsPcPlatform=false");
         ToRoom();
         return SitDown(table);
     }

@@ -88,4 +88,26 @@ static class Play
             else if (field.FieldType.IsGenericType) field.SetValue(null, Activator.CreateInstance(field.FieldType));
         }
     }
+
+    // Runs frames until the condition holds, giving the network a moment each frame.
+    public static bool Net(Func<bool> condition, int maxFrames = 3000)
+    {
+        return Until(() =>
+        {
+            if (condition()) return true;
+            System.Threading.Thread.Sleep(1);
+            return false;
+        }, maxFrames);
+    }
+
+    // The app started with these inspector fields, player1's login clicked (the lobby loads next).
+    public static void LogIn(params string[] fields)
+    {
+        Boot(fields);
+        Until(() => false, 2);
+        UI_Login login = UnityEngine.Object.FindObjectOfType<UI_Login>();
+        login.kUsername.value = "player1";
+        login.kPassword.value = "123456";
+        Click(login.button_login);
+    }
 }

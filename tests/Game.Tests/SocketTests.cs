@@ -6,7 +6,6 @@ using System.IO;
 using System.Linq;
 using System.Net.Sockets;
 using System.Text;
-using System.Threading;
 using Servers;
 using UnityEngine;
 using Xunit;
@@ -54,20 +53,9 @@ public class SocketTests
         public void Dispose() { client.Close(); }
     }
 
-    // Runs frames until the condition holds, giving the network a moment each frame.
-    static bool Net(Func<bool> condition, int maxFrames = 3000)
-    {
-        return Play.Until(() =>
-        {
-            if (condition()) return true;
-            Thread.Sleep(1);
-            return false;
-        }, maxFrames);
-    }
-
     static bool Shows(string text, int maxFrames = 600)
     {
-        return Net(() => UnityEngine.Object.FindObjectsOfType<UILabel>().Any(l => l.gameObject.activeInHierarchy && l.text == text), maxFrames);
+        return Play.Net(() => UnityEngine.Object.FindObjectsOfType<UILabel>().Any(l => l.gameObject.activeInHierarchy && l.text == text), maxFrames);
     }
 
     // player1 logged in, in the fishing lobby (the portal's lobby over the socket with socketLobby).
@@ -76,12 +64,7 @@ public class SocketTests
         Servers.Program.StartAll();
         Store.Reset();
         if (socketLobby) Store.Settings["socket_lobby"] = "1";
-        Play.Boot("platform=PlatformIndependent");
-        Play.Until(() => false, 2);
-        UI_Login login = UnityEngine.Object.FindObjectOfType<UI_Login>();
-        login.kUsername.value = "player1";
-        login.kPassword.value = "123456";
-        Play.Click(login.button_login);
+        Play.LogIn("platform=PlatformIndependent");
         Assert.True(Play.Scene("FKBY_Select"));
         Play.Until(() => false, 2);
     }
@@ -102,7 +85,7 @@ public class SocketTests
         Input.SetMousePosition(Camera.main.WorldToScreenPoint(new Vector3(island, 0, 10)));
         Play.Click(islands.dragCamCollider);
         string entry = "GUI/Panel_RoomList/Scroll View/vRoom/" + index;
-        Assert.True(Net(() => GameObject.Find(entry) != null, 600));
+        Assert.True(Play.Net(() => GameObject.Find(entry) != null, 600));
         if (listed != null) listed();
         Play.Click(GameObject.Find(entry));
         Assert.True(Play.Scene("FKBY_Desks"));
@@ -126,7 +109,7 @@ public class SocketTests
         ToLobby();
         // Fire storm island, room 1:1000 (at least 10000 in the bag).
         FKBY_Desks desks = ToDesks(3, 2);
-        Assert.True(Net(() => desks.mapDesk != null));
+        Assert.True(Play.Net(() => desks.mapDesk != null));
         Assert.Equal(12, desks.mapDesk.Count);
         Transform desk2 = desks.mapDesk["2"];
 
@@ -135,13 +118,13 @@ public class SocketTests
         {
             other.Send("seatmatch", "sit", "[2,1]");
             other.Read("enter");
-            Assert.True(Net(() => seat.name == "Seat_10002"));
+            Assert.True(Play.Net(() => seat.name == "Seat_10002"));
             Assert.True(seat.Find("ipad").gameObject.activeSelf);
-            Assert.True(Net(() => desk2.Find("Game").GetComponent<UISprite>().spriteName == "game_poker_p"));
+            Assert.True(Play.Net(() => desk2.Find("Game").GetComponent<UISprite>().spriteName == "game_poker_p"));
         }
-        Assert.True(Net(() => seat.name == "Seat_1"));
+        Assert.True(Play.Net(() => seat.name == "Seat_1"));
         Assert.False(seat.Find("ipad").gameObject.activeSelf);
-        Assert.True(Net(() => desk2.Find("Game").GetComponent<UISprite>().spriteName == "game_poker"));
+        Assert.True(Play.Net(() => desk2.Find("Game").GetComponent<UISprite>().spriteName == "game_poker"));
 
         // The bag was spent elsewhere: the seat is refused.
         long bag = Me.BagMoney;
@@ -153,7 +136,7 @@ public class SocketTests
         Play.Click(desks.kQuickPlayButton);
         Assert.True(Play.Scene("Game"));
         BYMaster master = UnityEngine.Object.FindObjectOfType<BYMaster>();
-        Assert.True(Net(() => master.playerSeatIndex != null && master.playerSeatIndex.ContainsKey("10001")));
+        Assert.True(Play.Net(() => master.playerSeatIndex != null && master.playerSeatIndex.ContainsKey("10001")));
         Assert.Equal(0, master.playerSeatIndex["10001"]);
         Assert.Equal(50000, master.PlayerWithId("10001").Score);
         NoErrors();
@@ -209,7 +192,7 @@ public class SocketTests
 
         // The same account comes to the room from elsewhere: the hall is told and closed.
         FKBY_Desks desks = ToDesks(3, 2);
-        Assert.True(Net(() => desks.mapDesk != null));
+        Assert.True(Play.Net(() => desks.mapDesk != null));
         using (Other elsewhere = new Other())
         {
             elsewhere.Send("account", "login", "{\"uid\":\"10001\",\"password\":\"123456\",\"room_id\":\"" + SocketConnectInfo.Instance.roomId + "\"}");
@@ -238,11 +221,11 @@ public class SocketTests
     // From the desk hall, quick play to the table; returns it once the player is seated.
     static BYMaster ToTable(FKBY_Desks desks)
     {
-        Assert.True(Net(() => desks.mapDesk != null));
+        Assert.True(Play.Net(() => desks.mapDesk != null));
         Play.Click(desks.kQuickPlayButton);
         Assert.True(Play.Scene("Game"));
         BYMaster master = UnityEngine.Object.FindObjectOfType<BYMaster>();
-        Assert.True(Net(() => master.playerSeatIndex != null && master.playerSeatIndex.ContainsKey("10001")));
+        Assert.True(Play.Net(() => master.playerSeatIndex != null && master.playerSeatIndex.ContainsKey("10001")));
         return master;
     }
 
@@ -253,7 +236,7 @@ public class SocketTests
         for (int tries = 0; tries < 10; tries++)
         {
             Game_Fish fish = null;
-            Assert.True(Net(() => (fish = master.FishList.LastOrDefault(f => f != null && !f.IsKilled && f.isViewInCam(0.9f, 0.9f))) != null));
+            Assert.True(Play.Net(() => (fish = master.FishList.LastOrDefault(f => f != null && !f.IsKilled && f.isViewInCam(0.9f, 0.9f))) != null));
             Input.SetMousePosition(Camera.main.WorldToScreenPoint(fish.GetFishPos()));
             Input.SetMouseButton(0, true);
             Play.Until(() => fish.IsKilled || !fish.isViewInCam(), 1200);
@@ -271,26 +254,26 @@ public class SocketTests
         BYMaster master = ToTable(ToDesks(0, 1));
         Player me = master.PlayerWithId("10001");
         Assert.Equal(10, master.self.current_bullet_mulriple_);
-        Assert.True(Net(() => master.FishList.Count > 0));
+        Assert.True(Play.Net(() => master.FishList.Count > 0));
 
         // Another player comes to the table and leaves it.
         using (Other other = Other.InRoom(SocketConnectInfo.Instance.roomId))
         {
             other.Send("seatmatch", "sit", "[1,2]");
             other.Read("enter");
-            Assert.True(Net(() => master.playerSeatIndex.ContainsKey("10002")));
+            Assert.True(Play.Net(() => master.playerSeatIndex.ContainsKey("10002")));
             Assert.True(master.PlayerWithId("10002").gameObject.activeSelf);
         }
-        Assert.True(Net(() => !master.playerSeatIndex.ContainsKey("10002")));
+        Assert.True(Play.Net(() => !master.playerSeatIndex.ContainsKey("10002")));
 
         // The bet up: the server switches the cannon.
         Play.Click(master.self.button_add);
-        Assert.True(Net(() => me.CannonLevel == 20));
+        Assert.True(Play.Net(() => me.CannonLevel == 20));
 
         // A fish in view, aimed at with the mouse held down until it is caught: the catch pays.
         Catch(master);
         Assert.NotEmpty(UnityEngine.Object.FindObjectsOfType<Game_Coin>());
-        Assert.True(Net(() => me.Score == Me.BagMoney));
+        Assert.True(Play.Net(() => me.Score == Me.BagMoney));
         NoErrors();
 
         // Back to the desk hall: the table's connection ends and the game is in the records.
@@ -298,7 +281,7 @@ public class SocketTests
         Play.Click(match.button_back);
         Play.Click(match.back.button_OK);
         Assert.True(Play.Scene("FKBY_Desks"));
-        Assert.True(Net(() => Store.Records.Any(r => r.Kind == "game" && r.Uid == 10001 && r.EndMoney == Me.BagMoney)));
+        Assert.True(Play.Net(() => Store.Records.Any(r => r.Kind == "game" && r.Uid == 10001 && r.EndMoney == Me.BagMoney)));
 
         // With the bag spent elsewhere, the table refuses to fire.
         lock (Store.Lock) Me.BagMoney = 5;
@@ -331,10 +314,10 @@ public class SocketTests
         // The match island, the daily match: the app signs up while that round is played.
         Input.SetMousePosition(Camera.main.WorldToScreenPoint(new Vector3(9, 0, 10)));
         Play.Click(UnityEngine.Object.FindObjectOfType<FKBY_Rooms>().dragCamCollider);
-        Assert.True(Net(() => GameObject.Find("GUI/Panel_Match/matchs/Grid/match_cell(Clone)/0") != null));
+        Assert.True(Play.Net(() => GameObject.Find("GUI/Panel_Match/matchs/Grid/match_cell(Clone)/0") != null));
         Play.Click(GameObject.Find("GUI/Panel_Match/matchs/Grid/match_cell(Clone)/0"));
         MatchsInfo panel = null;
-        Assert.True(Net(() => (panel = UnityEngine.Object.FindObjectOfType<MatchsInfo>()) != null));
+        Assert.True(Play.Net(() => (panel = UnityEngine.Object.FindObjectOfType<MatchsInfo>()) != null));
         Transform infos = panel.transform.Find("Content 1/cell/Scroll View/Infos");
         Func<string, string> info = name => infos.Find(name).GetComponent<UILabel>().text;
         Assert.True(Shows("本轮轮空，请等待"));
@@ -346,10 +329,10 @@ public class SocketTests
         // Alone at the end of the sign-up: cancelled, still signed up; a third player comes.
         Assert.True(Shows("未达到最低开始人数2人,比赛取消", 6000));
         Other third = SignedUp(roomId, "third");
-        Assert.True(Net(() => info("playercount") == "2"));
+        Assert.True(Play.Net(() => info("playercount") == "2"));
 
         // The round starts: the table in match mode with its panel.
-        Assert.True(Net(() => UnityEngine.SceneManagement.SceneManager.GetActiveScene().name == "Game", 6000));
+        Assert.True(Play.Net(() => UnityEngine.SceneManagement.SceneManager.GetActiveScene().name == "Game", 6000));
         Assert.Equal(Global.GameMode.MATCH, Global.gameMode);
         Assert.True(Shows("加注倒计时2s", 3000));
         Assert.True(Shows("1s后加注", 3000));
@@ -366,14 +349,14 @@ public class SocketTests
         }
         MatchManager match = UnityEngine.Object.FindObjectOfType<MatchManager>();
         UILabel best = match.vRanks.Find("rank1/name").GetComponent<UILabel>();
-        Assert.True(Net(() => best.text.StartsWith("1.")));
+        Assert.True(Play.Net(() => best.text.StartsWith("1.")));
         Assert.Contains(match.vRanks.Find("rank2/name").GetComponent<UILabel>().text, new[] { "2.Player One", "2.third" });
         Assert.Matches("^[12]/2$", match.lb_rank.text);
 
         // The first stage ends: the time left comes, the table starts again; then the award.
         BYMaster stage1 = UnityEngine.Object.FindObjectOfType<BYMaster>();
-        Assert.True(Net(() => Match_Global.leftTime < 6 && UnityEngine.Object.FindObjectOfType<BYMaster>() != stage1, 6000));
-        Assert.True(Net(() => (match = UnityEngine.Object.FindObjectOfType<MatchManager>()) != null && match.panel_award.activeSelf, 6000));
+        Assert.True(Play.Net(() => Match_Global.leftTime < 6 && UnityEngine.Object.FindObjectOfType<BYMaster>() != stage1, 6000));
+        Assert.True(Play.Net(() => (match = UnityEngine.Object.FindObjectOfType<MatchManager>()) != null && match.panel_award.activeSelf, 6000));
         Assert.Matches("第[12]名", match.panel_award.transform.Find("cell/rank").GetComponent<UILabel>().text);
         first.Dispose();
         second.Dispose();
@@ -386,7 +369,7 @@ public class SocketTests
     static T SocketLobbyModule<T>(string button, string scene) where T : Component
     {
         ToLobby(true);
-        Assert.True(Net(() => PlatformGameDefine.playform.IsSocketLobby));
+        Assert.True(Play.Net(() => PlatformGameDefine.playform.IsSocketLobby));
         UnityEngine.SceneManagement.SceneManager.LoadScene("Hall");
         Assert.True(Play.Scene("Hall"));
         Play.Until(() => false, 2);
@@ -405,15 +388,15 @@ public class SocketTests
     public void SocketLobbyMailIsListedReadDeletedAndWrittenAndRecordsCome()
     {
         MailSocket mail = SocketLobbyModule<MailSocket>("Button_Mail", "Module_Mail");
-        Assert.True(Net(() => mail.kInboxPage.text == "1/2" && mail.vInbox.childCount == 7));
+        Assert.True(Play.Net(() => mail.kInboxPage.text == "1/2" && mail.vInbox.childCount == 7));
         Play.Click(GameObject.Find("Mail/Button_NextRecord"));
-        Assert.True(Net(() => mail.kInboxPage.text == "2/2" && mail.vInbox.childCount == 2));
+        Assert.True(Play.Net(() => mail.kInboxPage.text == "2/2" && mail.vInbox.childCount == 2));
         Assert.Equal("你好1", Label(mail.vInbox.GetChild(0), "Label_Title"));
         Play.Click(mail.vInbox.GetChild(0).gameObject);
-        Assert.True(Net(() => mail.vDetail.activeSelf));
+        Assert.True(Play.Net(() => mail.vDetail.activeSelf));
         Assert.Equal("邮件内容1", mail.kDetailContent.text);
         Play.Click(mail.vDetail.transform.Find("Button_Delete").gameObject);
-        Assert.True(Net(() => !mail.vDetail.activeSelf && mail.vInbox.childCount == 1));
+        Assert.True(Play.Net(() => !mail.vDetail.activeSelf && mail.vInbox.childCount == 1));
         Assert.Equal(8, Store.Mails.Count(m => m.ToUid == 10001));
 
         mail.kSendNickname.text = "Nobody";
@@ -435,7 +418,7 @@ public class SocketTests
         Play.Click(GameObject.Find("Hall/Button_GameRecord"));
         Assert.True(Play.Scene("Module_GameRecord"));
         GameRecordSocket records = UnityEngine.Object.FindObjectOfType<GameRecordSocket>();
-        Assert.True(Net(() => records.kRecordPage.text == "1/1" && records.vRecords.childCount == 1));
+        Assert.True(Play.Net(() => records.kRecordPage.text == "1/1" && records.vRecords.childCount == 1));
         Assert.Equal("捕鱼火焰风暴", Label(records.vRecords.GetChild(0), "Label_0"));
         Assert.Equal("300", Label(records.vRecords.GetChild(0), "Label_1"));
         NoErrors();
@@ -452,7 +435,7 @@ public class SocketTests
         Play.Until(() => false, 2);
         Play.Click(UnityEngine.Object.FindObjectOfType<UI_Login>().button_visitor);
         Assert.True(Play.Scene("FKBY_Select"));
-        Assert.True(Net(() => PlatformGameDefine.playform.IsSocketLobby));
+        Assert.True(Play.Net(() => PlatformGameDefine.playform.IsSocketLobby));
         UnityEngine.SceneManagement.SceneManager.LoadScene("Hall");
         Assert.True(Play.Scene("Hall"));
         Play.Until(() => false, 2);
@@ -469,7 +452,7 @@ public class SocketTests
         Assert.True(Shows("密码至少6位"));
         register.kPassword.value = register.kPasswordVerify.value = "123456";
         Play.Click(GameObject.Find("Register/Button_Register"));
-        Assert.True(Net(() => UnityEngine.SceneManagement.SceneManager.GetActiveScene().name == "Hall"));
+        Assert.True(Play.Net(() => UnityEngine.SceneManagement.SceneManager.GetActiveScene().name == "Hall"));
         Play.Until(() => false, 2);
         // The hall shows the account the lobby gave (get_account).
         Assert.Equal("Socket", UnityEngine.Object.FindObjectOfType<Hall>().nickname.text);
@@ -493,7 +476,7 @@ public class SocketTests
     {
         ToLobby();
         MsgServer listener = UnityEngine.Object.FindObjectOfType<MsgServer>();
-        Assert.True(Net(() => SocketManager.MsgInstance.IsConnected && SocketManager.MsgInstance.socketListener == (SocketListener)listener));
+        Assert.True(Play.Net(() => SocketManager.MsgInstance.IsConnected && SocketManager.MsgInstance.socketListener == (SocketListener)listener));
 
         // player2 writes over the lobby socket to player1 and to itself: player1 hears of its mail.
         var heard = new System.Collections.Generic.List<string>();
@@ -511,7 +494,7 @@ public class SocketTests
                 other.Send("AccountService", "mail_write", "{\"to_nickname\":\"Player One\",\"mail_title\":\"比赛\",\"mail_content\":\"今晚八点\"}");
                 Assert.Equal("ok", other.Read("mail_write")["result"].str);
             }
-            Assert.True(Net(() => heard.Any(line => line.Contains("\"tag\":\"mail\"") && line.Contains("比赛"))));
+            Assert.True(Play.Net(() => heard.Any(line => line.Contains("\"tag\":\"mail\"") && line.Contains("比赛"))));
         }
         finally
         {
