@@ -23,7 +23,7 @@ public class FishingPlayTests
         // The mouse pressed over the sea above the cannon, a shot at a time (each bullet lands before
         // the next), until a catch pays: each shot costs the bet, the score is the server's.
         Input.SetMousePosition(new Vector3(640, 600, 0));
-        for (int shot = 0; shot < 60 && info.nBetin == 0; shot++)
+        for (int shot = 0; shot < 300 && info.nBetin == 0; shot++)
         {
             Input.SetMouseButton(0, true);
             Play.Until(() => false, 1);

@@ -13,10 +13,16 @@ public class LuaTests
     [Fact]
     public void LuaChunkCallsIntoTheGameThroughTheWraps()
     {
+        // The fish paths' scenes as a new start of the app loads them (an earlier test's tables
+        // loaded others, which leave FishIds as their own).
+        typeof(FishPathManager).GetField("mapSceneFishPath", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
         Play.Boot("platform=PlatformOffline");
         LuaScriptMgr lua = AppFacade.Instance.GetManager<LuaScriptMgr>("LuaScriptMgr");
 
-        object[] r = lua.DoString(@"
+        object[] r;
+        try
+        {
+            r = lua.DoString(@"
             Global.SetSpecialGunId(16)
             local rooms = BYWebServer.getRoomInfo(15)
             FKBYConnectDefine.BAG_URL = 'http://127.0.0.1/bag'
@@ -24,13 +30,17 @@ public class LuaTests
             return Global.specialGunId, rooms.Count, rooms[0]['room_name'].str, rooms[5]['unit_money'].n,
                 GameConfig.get('HallQuickPlayError'), FKBYConnectDefine.BAG_URL, ids.Count, ids[0],
                 Global.platform == Global.PlatformType.PlatformOffline");
+            Assert.Equal("http://127.0.0.1/bag", FKBYConnectDefine.BAG_URL);
+        }
+        finally
+        {
+            // The bag's address is the app's own again (a static: the next tests' runs would keep it).
+            FKBYConnectDefine.BAG_URL = null;
+        }
 
         Assert.Equal(6, Global.specialGunId);
         Assert.Equal(new object[] { 6.0, 6.0, "火焰风暴", 1.0, "没有适合您的房间，请稍后再试", "http://127.0.0.1/bag",
             (double)FishPathManager.FishIds.Count, (double)FishPathManager.FishIds[0], true }, r);
-        Assert.Equal("http://127.0.0.1/bag", FKBYConnectDefine.BAG_URL);
-        // The bag's address is the app's own again (a static: the next tests' runs would keep it).
-        FKBYConnectDefine.BAG_URL = null;
 
         // a Game_Fish handed to Lua is read and written through its wrap
         GameObject go = new GameObject("fish");

@@ -33,18 +33,19 @@ public class MahjongTests : System.IDisposable
     }
 
     // Waits (at most 30 s) for what comes from the servers: the table's seats move in real time (0.1 s
-    // a move), while frames run as fast as they can.
-    static bool Server(System.Func<bool> condition)
+    // a move), while frames run as fast as they can, or, paced, give the network a moment each.
+    static bool Server(System.Func<bool> condition, bool paced = false)
     {
         var clock = System.Diagnostics.Stopwatch.StartNew();
         while (clock.Elapsed.TotalSeconds < 30)
-            if (Play.Until(condition, 100)) return true;
+            if (paced ? Play.Net(condition, 100) : Play.Until(condition, 100)) return true;
         return false;
     }
 
+    // The scene loaded, paced (the desk hall gives up on the room's server after 10 s of its own).
     static bool Scene(string name)
     {
-        return Server(() => UnityEngine.SceneManagement.SceneManager.GetActiveScene().name == name);
+        return Server(() => UnityEngine.SceneManagement.SceneManager.GetActiveScene().name == name, true);
     }
 
     // A hand with no tong, nothing to claim and no win near.

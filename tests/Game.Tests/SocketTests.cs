@@ -323,7 +323,8 @@ public class SocketTests
         Assert.True(Shows("本轮轮空，请等待"));
         Assert.Equal("6秒", info("matchtime"));
         Assert.Equal("2/8", info("limit"));
-        Assert.Equal("1", info("playercount"));
+        // The count of those signed up comes after (newcn).
+        Assert.True(Play.Net(() => info("playercount") == "1"));
         Assert.Equal("第1名", panel.transform.Find("Content 2/cell/Scroll View/Awards/kAward/ranking").GetComponent<UILabel>().text);
 
         // Alone at the end of the sign-up: cancelled, still signed up; a third player comes.
