@@ -1,10 +1,13 @@
 /*
  * Drives the main lobby: Start wires every entry in button to one click handler and one hover
  * handler, shows or hides the guide panel, and records a first-visit flag for guest users. Clicks
- * are matched to a button by GameObject name, and only the quick-start, logout and farm entries
- * act; the rest only play the click sound. Hover keeps at most one "UIUI" highlight child visible,
- * tracked in last_uieffect.
+ * are matched to a button by GameObject name: quick start, logout and the farm, and the menu's
+ * panels (the Menu and Bank objects of the scene), which are shown and, for the bag, the shop, its
+ * gun tab and the ranking, filled from the web server; the rest only play the click sound. Hover
+ * keeps at most one "UIUI" highlight child visible, tracked in last_uieffect.
  */
+using System.Collections;
+using System.Collections.Generic;
 using UnityEngine;
 using SimpleFramework;
 
@@ -97,21 +100,27 @@ public class UI_Select : Select
         AudioHelper.getInstance().PlayOnClickAudio("onClick");
         if (button[0].name.Equals(go.name))
         {
+            ShowPanel("Menu", "Panel_Mail");
         }
         else if (button[1].name.Equals(go.name))
         {
+            ShowPanel("Menu", "Panel_Record");
         }
         else if (button[2].name.Equals(go.name))
         {
+            ShowPanel("Menu", "Panel_Setting");
         }
         else if (button[3].name.Equals(go.name))
         {
+            ShowPanel("Menu", "Panel_Personal");
         }
         else if (button[4].name.Equals(go.name))
         {
+            ShowPanel("Bank", "Panel_Bank");
         }
         else if (button[5].name.Equals(go.name))
         {
+            StartCoroutine(OnLoadBag(ShowPanel("Menu", "Panel_Bag").GetComponent<Bag>()));
         }
 
 
@@ -130,12 +139,32 @@ public class UI_Select : Select
 
         else if (button[8].name.Equals(go.name))
         {
+            UI_Shop shop = ShowPanel("Menu", "Panel_Shop").GetComponent<UI_Shop>();
+            StartCoroutine(OnLoadList(FKBYConnectDefine.SHOP_LIST_URL, delegate(List<JSONObject> list)
+            {
+                List<Msg.ShopItem> items = list.ConvertAll(item => new Msg.ShopItem(item));
+                shop.Init(items.FindAll(item => !IsGun(item)), items.FindAll(IsGun), new List<Msg.ShopItem>(), true);
+            }));
         }
         else if (button[9].name.Equals(go.name))
         {
+            Sales sales = ShowPanel("Menu", "Panel_Sales").GetComponent<Sales>();
+            // Sales adds its guns on each Init, so they are asked for once.
+            if (sales.grid_gun.transform.childCount == 0)
+            {
+                StartCoroutine(OnLoadList(FKBYConnectDefine.SHOP_LIST_URL, delegate(List<JSONObject> list)
+                {
+                    sales.Init(list.ConvertAll(item => new Msg.ShopItem(item)).FindAll(IsGun));
+                }));
+            }
         }
         else if (button[10].name.Equals(go.name))
         {
+            HandselRanking ranking = ShowPanel("Menu", "Panel_HandselRank").GetComponent<HandselRanking>();
+            StartCoroutine(OnLoadList(FKBYConnectDefine.HANDSEL_RANK_URL, delegate(List<JSONObject> list)
+            {
+                ranking.Init(list.ConvertAll(row => new HandselRank(row)));
+            }));
         }
 
         else if (button[11].name.Equals(go.name))
@@ -157,6 +186,48 @@ public class UI_Select : Select
         }
 
         
+    }
+
+    // A panel of the lobby's menu: the scene's menu object holds it hidden until its button shows it.
+    GameObject ShowPanel(string menu, string panel)
+    {
+        GameObject go = GameObject.Find(menu).transform.Find(panel).gameObject;
+        NGUITools.SetActive(go, true);
+        return go;
+    }
+
+    // The bag's items, type by type as the bag shows them, then the bag.
+    IEnumerator OnLoadBag(Bag bag)
+    {
+        foreach (Msg.ItemType type in new Msg.ItemType[] { Msg.ItemType.Stone, Msg.ItemType.ExchangeCard, Msg.ItemType.Other, Msg.ItemType.Gun })
+        {
+            yield return StartCoroutine(BagData.LoadItemData(type));
+        }
+        bag.Init();
+    }
+
+    // The shop's guns go to its gun tab.
+    static bool IsGun(Msg.ShopItem item)
+    {
+        return FishDefine.GetItemTypeById(item.Id) == Msg.ItemType.Gun;
+    }
+
+    // A list of the web server (the shop's, the ranking's), handed on once it comes.
+    IEnumerator OnLoadList(string url, System.Action<List<JSONObject>> onLoad)
+    {
+        UIHelper.ShowProgressHUD();
+        WWW www = HttpConnect.Instance.HttpRequestWithSession(url);
+        yield return www;
+        HttpResult result = HttpConnect.Instance.BaseResult(www);
+        UIHelper.HideProgressHUD();
+        if (result.resultType == HttpResult.ResultType.Sucess)
+        {
+            onLoad((result.resultObject as JSONObject).list);
+        }
+        else
+        {
+            UIHelper.ShowMessage(result.resultObject as string, 1f);
+        }
     }
 
     private void ButtonHoverHandle(GameObject go, bool isHover)

@@ -18,12 +18,13 @@ public class HallHttpMoreTests
         Assert.True(Scene("FKBY_Select"));
     }
 
-    // A panel of the lobby's menu, shown as the menu shows it.
-    static T OpenPanel<T>(string name) where T : Component
+    // A panel of the lobby's menu, shown by a click on its lobby button.
+    static T ClickMenu<T>(int button, string name) where T : Component
     {
-        GameObject panel = GameObject.Find("Menu").transform.Find(name).gameObject;
-        panel.SetActive(true);
+        Play.Click(Object.FindObjectOfType<UI_Select>().button[button]);
         Play.Until(() => false, 2);
+        GameObject panel = GameObject.Find("Menu").transform.Find(name).gameObject;
+        Assert.True(panel.activeSelf);
         return panel.GetComponent<T>();
     }
 
@@ -86,7 +87,7 @@ public class HallHttpMoreTests
 
         // The lobby's mail panel: every mail on one page; opening an unread one marks it read.
         ToLobby();
-        FKBY_Mail lobbyMail = OpenPanel<FKBY_Mail>("Panel_Mail");
+        FKBY_Mail lobbyMail = ClickMenu<FKBY_Mail>(0, "Panel_Mail");
         Assert.True(Play.Until(() => lobbyMail.vInbox.childCount == 9, 60));
         Select select = Object.FindObjectOfType<Select>();
         Assert.True(select.mailState.activeSelf);
@@ -117,7 +118,7 @@ public class HallHttpMoreTests
 
         // The lobby's records panel, with every other row's band hidden.
         ToLobby();
-        Record record = OpenPanel<Record>("Panel_Record");
+        Record record = ClickMenu<Record>(1, "Panel_Record");
         Assert.True(Play.Until(() => record.vRecords.childCount == 5, 60));
         Assert.False(record.vRecords.GetChild(1).Find("translucence").gameObject.activeSelf);
         Play.Click(GameObject.Find("Menu/Panel_Record/Button_NextRecord"));
@@ -130,7 +131,7 @@ public class HallHttpMoreTests
     public void SettingsAreKeptAndTheReferrerNicknameAndAvatarChange()
     {
         ToLobby();
-        FKBY_Setting setting = OpenPanel<FKBY_Setting>("Panel_Setting");
+        FKBY_Setting setting = ClickMenu<FKBY_Setting>(2, "Panel_Setting");
         Play.Click(setting.button_Music_on_off);
         Play.Click(setting.button_Vibration_on_off);
         Assert.False(AudioHelper.getInstance().getMusicState());
@@ -144,7 +145,7 @@ public class HallHttpMoreTests
         Assert.True(Shows(GameConfig.get("Agent_set_success")));
         Assert.Equal("10002", Store.ByUid(10001).AgentId);
 
-        Personal personal = OpenPanel<Personal>("Panel_Personal");
+        Personal personal = ClickMenu<Personal>(3, "Panel_Personal");
         Assert.Equal("50,000", personal.holdCoin.text);
         Play.Click(personal.button_nickName);
         Play.Click(personal.button_OK);
@@ -167,7 +168,7 @@ public class HallHttpMoreTests
         SceneManager.LoadScene("FKBY_Select");
         Assert.True(Scene("FKBY_Select"));
         Assert.True(Play.Until(() => ZentezaUser.Instance.agentID == "10002", 60));
-        setting = OpenPanel<FKBY_Setting>("Panel_Setting");
+        setting = ClickMenu<FKBY_Setting>(2, "Panel_Setting");
         Assert.Equal("di_off", setting.button_Music_on_off.GetComponent<UIButton>().normalSprite);
         Assert.Equal("di_on", setting.button_Effect_on_off.GetComponent<UIButton>().normalSprite);
         Assert.False(setting.kTuiID.enabled);
@@ -238,15 +239,6 @@ public class HallHttpMoreTests
         Assert.Empty(Play.Errors);
     }
 
-    // What the lobby menu's script (not in this code) does before it shows a list: asks the web
-    // server and waits for the reply's body.
-    static JSONObject Ask(string url)
-    {
-        WWW www = HttpConnect.Instance.HttpRequestWithSession(url);
-        Assert.True(Play.Until(() => www.isDone, 60));
-        return (JSONObject)HttpConnect.Instance.BaseResult(www).resultObject;
-    }
-
     static void Confirm()
     {
         UIConfirmFrame frame = Object.FindObjectOfType<UIConfirmFrame>();
@@ -259,14 +251,9 @@ public class HallHttpMoreTests
     {
         Play.Fresh(typeof(BagData));
         ToLobby();
-        Bag bag = OpenPanel<Bag>("Panel_Bag");
-        int loaded = 0;
-        foreach (Msg.ItemType type in new[] { Msg.ItemType.Stone, Msg.ItemType.ExchangeCard, Msg.ItemType.Other, Msg.ItemType.Gun })
-            bag.StartCoroutine(BagData.LoadItemData(type, () => loaded++));
-        Assert.True(Play.Until(() => loaded == 4, 60));
-        bag.Init();
+        Bag bag = ClickMenu<Bag>(5, "Panel_Bag");
+        Assert.True(Play.Until(() => bag.grid_gun.transform.childCount == 1, 60));
         Assert.Equal(2, bag.grid_fishStone.transform.childCount);
-        Assert.Equal(1, bag.grid_gun.transform.childCount);
         ShopStoneItem crystal = bag.grid_gunStone.transform.GetChild(0).GetComponent<ShopStoneItem>();
         Assert.Equal("23/10", crystal.LabelText.text);
 
@@ -297,12 +284,10 @@ public class HallHttpMoreTests
         Assert.Equal(50200, BagData.Gold);
         Assert.Equal(50200, Store.ByUid(10001).BagMoney);
 
-        // The shop's items and the gun tab (Sales), as the menu fills them from the shop's list.
-        UI_Shop shop = OpenPanel<UI_Shop>("Panel_Shop");
-        var goods = Ask(FKBYConnectDefine.SHOP_LIST_URL).list.Select(item => new Msg.ShopItem(item)).ToList();
-        var guns = goods.Where(item => FishDefine.GetItemTypeById(item.Id) == Msg.ItemType.Gun).ToList();
-        shop.Init(goods.Except(guns).ToList(), guns, new System.Collections.Generic.List<Msg.ShopItem>(), true);
-        Assert.Equal(3, shop.grid.transform.childCount);
+        // The shop's items and its gun tab (Sales), filled from the shop's list.
+        UI_Shop shop = ClickMenu<UI_Shop>(8, "Panel_Shop");
+        Assert.True(Play.Until(() => shop.grid.transform.childCount == 3, 60));
+        Assert.Equal(1, shop.gunGrid.transform.childCount);
         UI_ShopItem food = shop.grid.transform.GetChild(0).GetComponent<UI_ShopItem>();
         Assert.Equal("普通饲料", food.LabelName.text);
         Play.Click(food.ButtonEnter.gameObject);
@@ -310,8 +295,8 @@ public class HallHttpMoreTests
         Confirm();
         Assert.Equal(50100, BagData.Gold);
         Assert.Equal(6, WebShop.Bags[10001][2077]);
-        Sales sales = OpenPanel<Sales>("Panel_Sales");
-        sales.Init(guns);
+        Sales sales = ClickMenu<Sales>(9, "Panel_Sales");
+        Assert.True(Play.Until(() => sales.grid_gun.transform.childCount == 1, 60));
         Store.ByUid(10001).BagMoney = 3000;
         Play.Click(sales.grid_gun.transform.GetChild(0).GetComponent<UI_ShopItem>().ButtonEnter.gameObject);
         Confirm();
@@ -324,10 +309,9 @@ public class HallHttpMoreTests
     public void HandselRankingListsTheWinnersAndTheCaptchaGatesTheDesks()
     {
         ToLobby();
-        HandselRanking ranking = OpenPanel<HandselRanking>("Panel_HandselRank");
-        ranking.Init(Ask(FKBYConnectDefine.HANDSEL_RANK_URL).list.Select(row => new HandselRank(row)).ToList());
+        HandselRanking ranking = ClickMenu<HandselRanking>(10, "Panel_HandselRank");
+        Assert.True(Play.Until(() => ranking.grid.transform.childCount == 2, 60));
         UI_HandselRankMsg first = ranking.grid.transform.GetChild(0).GetComponent<UI_HandselRankMsg>();
-        Assert.Equal(2, ranking.grid.transform.childCount);
         Assert.Equal("Player One", first.lb_name.text);
         Assert.Equal("120000", first.lb_score.text);
         Assert.Equal("pai_m_01", first.sp_no.spriteName);

@@ -48,13 +48,14 @@ public class HallHttpTests
         return Object.FindObjectOfType<UI_Login>();
     }
 
-    // The lobby's bank panel, as its menu opens it.
+    // The lobby's bank panel, opened by the lobby's bank button.
     static FKBY_Bank OpenLobbyBank()
     {
         ToLobby();
-        FKBY_Bank bank = GameObject.Find("Bank").transform.Find("Panel_Bank").GetComponent<FKBY_Bank>();
-        bank.gameObject.SetActive(true);
+        Play.Click(Object.FindObjectOfType<UI_Select>().button[4]);
         Play.Until(() => false, 2);
+        FKBY_Bank bank = GameObject.Find("Bank").transform.Find("Panel_Bank").GetComponent<FKBY_Bank>();
+        Assert.True(bank.gameObject.activeSelf);
         return bank;
     }
 
@@ -247,7 +248,6 @@ public class HallHttpTests
         Assert.Equal("35000", ZentezaUser.Instance.bagMoney);
 
         Play.Click(bank.kRecordToggle.gameObject);
-        bank.OnShowRecordView();
         Assert.True(Play.Until(() => bank.vRecords.childCount == 8, 60));
         Assert.Equal("取出", bank.vRecords.GetChild(0).Find("Label_Type").GetComponent<UILabel>().text);
         Assert.Empty(Play.Errors);
@@ -266,7 +266,6 @@ public class HallHttpTests
         Assert.True(Play.Until(() => bank.kBankMoney.text == "101000", 60));
 
         Play.Click(bank.kGetToggle.gameObject);
-        bank.OnShowGetView();
         Assert.True(Play.Until(() => bank.vBankPassword.activeSelf, 60));
         bank.kGetMoney.value = "500";
         bank.kBankPassword.value = "888888";
@@ -275,7 +274,6 @@ public class HallHttpTests
         Assert.Equal("49500", bank.kBagMoney.text);
 
         Play.Click(bank.kRecordToggle.gameObject);
-        bank.OnShowRecordView();
         Assert.True(Play.Until(() => bank.kRecordPage.text == "1/2", 60));
         Assert.Equal(5, bank.vRecords.childCount);
         Play.Click(GameObject.Find("Bank/Button_NextRecord"));
@@ -290,7 +288,6 @@ public class HallHttpTests
     {
         FKBY_Bank bank = OpenLobbyBank();
         Play.Click(bank.kGiftToggle.gameObject);
-        bank.OnShowGiftView();
         FKBY_Gift gift = bank.Gift.GetComponent<FKBY_Gift>();
         Assert.True(Play.Until(() => gift.vBankPassword.activeSelf, 60));
         gift.kGiftID.value = "10002";
@@ -308,7 +305,6 @@ public class HallHttpTests
         Assert.Equal(32345, Store.ByUid(10002).BankMoney);
 
         Play.Click(gift.kRecordToggle.gameObject);
-        gift.OnShowRecordView();
         Assert.True(Play.Until(() => gift.vRecords.childCount == 6, 60));
         Assert.Equal("12345", gift.vRecords.GetChild(0).Find("Label_1").GetComponent<UILabel>().text);
         Assert.Empty(Play.Errors);
@@ -339,7 +335,6 @@ public class HallHttpTests
         Assert.Equal(99700, Store.ByUid(10001).BankMoney);
 
         Play.Click(gift.kRecordToggle.gameObject);
-        gift.OnShowRecordView();
         Assert.True(Play.Until(() => gift.kRecordPage.text == "1/2", 60));
         Play.Click(GameObject.Find("Gift/Button_NextRecord"));
         Assert.True(Play.Until(() => gift.kRecordPage.text == "2/2", 60));
