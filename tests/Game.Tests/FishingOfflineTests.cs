@@ -79,9 +79,27 @@ public class FishingOfflineTests
         Assert.Equal(new[] { 0, 1, 2, 3 }, System.Array.ConvertAll(seats, seat => seat.seatId));
         Assert.All(seats, seat => Assert.Equal("7", seat.deskId));
 
-        Play.Click(desks.kQuickPlayButton);
+        // The first hall's desks (1-12) are in view: a tap on a taken seat (its ipad shown) does
+        // nothing, a tap on a free one sits the player at that desk and seat.
+        DeskSeatInfo[] hall = System.Array.FindAll(Object.FindObjectsOfType<DeskSeatInfo>(), seat => int.Parse(seat.deskId) <= 12);
+        DeskSeatInfo taken = System.Array.Find(hall, seat => seat.transform.Find("ipad").gameObject.activeSelf);
+        DeskSeatInfo free = System.Array.Find(hall, seat => !seat.transform.Find("ipad").gameObject.activeSelf);
+        Play.Tap(desks.mCamera.WorldToScreenPoint(taken.transform.position));
+        Assert.False(Play.Scene("Game", 60));
+        Play.Tap(desks.mCamera.WorldToScreenPoint(free.transform.position));
         Assert.True(Play.Scene("Game"));
         BYMaster master = Object.FindObjectOfType<BYMaster>();
+        Assert.True(Play.Until(() => master.playerSeatIndex != null && master.playerSeatIndex.ContainsKey(ZentezaUser.Instance.uid), 600));
+        Assert.Equal(int.Parse(free.deskId), BYRoomServer.getDeskID());
+        Assert.Equal(free.seatId, master.playerSeatIndex[ZentezaUser.Instance.uid]);
+
+        // Again from the start: the quick button sits the player at a desk and seat of the server's.
+        ToDeskHall();
+        desks = Object.FindObjectOfType<FKBY_Desks>();
+        Assert.True(Play.Until(() => desks.mapDesk != null, 10));
+        Play.Click(desks.kQuickPlayButton);
+        Assert.True(Play.Scene("Game"));
+        master = Object.FindObjectOfType<BYMaster>();
         Assert.True(Play.Until(() => master.playerSeatIndex != null && master.playerSeatIndex.ContainsKey(ZentezaUser.Instance.uid), 600));
         // The table seats the player where the desk hall sat them down.
         Assert.Equal(BYRoomServer.getCurrentRoom().currentDesk.selfPosition, master.playerSeatIndex[ZentezaUser.Instance.uid]);

@@ -69,6 +69,16 @@ static class Play
         return master;
     }
 
+    // A tap at a point of the screen: the pointer there, the mouse button down for a frame, then up.
+    public static void Tap(Vector3 point)
+    {
+        Input.SetMousePosition(point);
+        Input.SetMouseButton(0, true);
+        Until(() => false, 1);
+        Input.SetMouseButton(0, false);
+        Until(() => false, 1);
+    }
+
     // A click as NGUI delivers it.
     public static void Click(GameObject button)
     {
