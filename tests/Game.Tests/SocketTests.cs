@@ -121,6 +121,9 @@ public class SocketTests
             Assert.True(Play.Net(() => seat.name == "Seat_10002"));
             Assert.True(seat.Find("ipad").gameObject.activeSelf);
             Assert.True(Play.Net(() => desk2.Find("Game").GetComponent<UISprite>().spriteName == "game_poker_p"));
+            // A tap on the taken seat does nothing.
+            Play.Tap(desks.mCamera.WorldToScreenPoint(seat.position));
+            Assert.False(Play.Scene("Game", 60));
         }
         Assert.True(Play.Net(() => seat.name == "Seat_1"));
         Assert.False(seat.Find("ipad").gameObject.activeSelf);
@@ -133,11 +136,13 @@ public class SocketTests
         Assert.True(Shows("您的金币不足"));
         lock (Store.Lock) Me.BagMoney = bag;
 
-        Play.Click(desks.kQuickPlayButton);
+        // A tap on the seat, free again, sits the player at that desk and seat.
+        Play.Tap(desks.mCamera.WorldToScreenPoint(seat.position));
         Assert.True(Play.Scene("Game"));
         BYMaster master = UnityEngine.Object.FindObjectOfType<BYMaster>();
         Assert.True(Play.Net(() => master.playerSeatIndex != null && master.playerSeatIndex.ContainsKey("10001")));
-        Assert.Equal(0, master.playerSeatIndex["10001"]);
+        Assert.Equal(1, master.playerSeatIndex["10001"]);
+        Assert.Same(Me, SocketRooms.Get(SocketConnectInfo.Instance.roomId).Desks.Find(d => d.Id == 2).Seats[1].User);
         Assert.Equal(50000, master.PlayerWithId("10001").Score);
         NoErrors();
     }
