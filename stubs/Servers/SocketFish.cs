@@ -111,7 +111,8 @@ namespace Servers
             TableOf(desk);
             session.Data["minMultiple"] = minMultiple;
             session.Data["cannonLevel"] = minMultiple;
-            session.Data["cannonType"] = 0;
+            // The Da-Sheng game's cannons are 11-15 (11 at these bets); the fishing game's start at 0.
+            session.Data["cannonType"] = desk.Room.Info.RoomType == SocketDasheng.RoomType ? 11 : 0;
             session.Data["energy"] = 0;
             session.Data.Remove("ready");
             List<object> members = new List<object>();

@@ -79,6 +79,39 @@ public class DashengTests
         // After two attacks the boss leaves: the table's music is back.
         Assert.True(Play.Net(() => music.clip.name.StartsWith("theme2")));
         Assert.DoesNotContain(boss, master.FishList);
+
+        // The bet up twice and down twice: the Da-Sheng cannon (11) fires at 30, then at 10. The
+        // debug totals (shots, stakes, payouts) show the last shot's bet, and the bag paid the stakes.
+        UILabel totals = GameObject.Find("UI Root/Panel_Game/test_gameDebug").GetComponent<UILabel>();
+        Func<string> read = () =>
+        {
+            string before = totals.text;
+            Play.Click(GameObject.Find("UI Root/Panel_Game/btn_gameDebug"));
+            Assert.True(Play.Net(() => totals.text != before));
+            return totals.text;
+        };
+        Func<string, string, long> value = (text, name) => long.Parse(System.Text.RegularExpressions.Regex.Match(text, name + ":(\\d+)").Groups[1].Value);
+        string last = read();
+        foreach (var step in new[] { (master.self.button_add, 30), (master.self.button_sub, 10) })
+        {
+            Play.Click(step.Item1);
+            Play.Click(step.Item1);
+            Assert.True(Play.Net(() => me.CannonLevel == step.Item2));
+            Assert.Equal(11, me.kCannon.GetGunType());
+            long bag = Store.ByUid(10001).BagMoney;
+            Input.SetKey(KeyCode.Space, true);
+            Play.Until(() => false, 30);
+            Input.SetKey(KeyCode.Space, false);
+            Assert.True(Play.Net(() => master.BulletList.Count == 0));
+            string now = read();
+            long shots = value(now, "总玩手数") - value(last, "总玩手数"), cost = value(now, "个人玩分") - value(last, "个人玩分");
+            Assert.True(shots > 0);
+            Assert.Equal(step.Item2, value(now, "上次射击倍率"));
+            Assert.Equal(shots * step.Item2, cost);
+            Assert.Equal(bag - cost + value(now, "个人赢分") - value(last, "个人赢分"), Store.ByUid(10001).BagMoney);
+            Assert.Equal(Store.ByUid(10001).BagMoney, me.Score);
+            last = now;
+        }
         NoErrors();
     }
 
