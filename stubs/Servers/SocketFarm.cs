@@ -452,7 +452,8 @@ namespace Servers
 
         /// <summary>
         /// [fish item id, num, stone id]: num x the stone's NeedNumber stones make num fish of the stone's
-        /// kind in the pond: {target_fish: [item id, num], fish_id (the first), need_item: [[stone id, count]]}.
+        /// kind in the pond, a reply for each (the client puts in the one fish a reply names):
+        /// {target_fish: [item id, 1], fish_id, need_item: [[stone id, count]]}.
         /// </summary>
         [SocketRoute("yyc", "fish_exchange", Game = "farm")]
         static void ExchangeFish(SocketMessage m)
@@ -470,17 +471,15 @@ namespace Servers
             else
             {
                 int left = Add(m.User, stone.Id, -stone.NeedNumber * num);
-                FarmFish first = null;
                 for (int i = 0; i < num; i++)
                 {
                     FarmFish fish = farm.Add(row, DateTime.UtcNow);
-                    if (first == null) first = fish;
                     WhenGrown(m.Session, farm, fish);
+                    m.Session.Send("yyc", "fish_exchange", new Dictionary<string, object>
+                    {
+                        { "target_fish", new[] { itemId, 1 } }, { "fish_id", fish.Id }, { "need_item", new[] { new[] { stone.Id, left } } },
+                    });
                 }
-                m.Session.Send("yyc", "fish_exchange", new Dictionary<string, object>
-                {
-                    { "target_fish", new[] { itemId, num } }, { "fish_id", first.Id }, { "need_item", new[] { new[] { stone.Id, left } } },
-                });
             }
         }
 

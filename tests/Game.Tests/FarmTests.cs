@@ -227,7 +227,8 @@ public class FarmTests
         Assert.True(Wait(() => bag[3001] == 1 && ui.LabelLevel.text == "[b]3" && ui.LabelExp.text == "0/600"));
         Assert.Equal("1条", ui.panelMyFish.GetComponent<UI_MyFish>().grid_myFish.GetComponentInChildren<MyFishItem>(true).LabelText.text);
 
-        // The bag's stones: ten fish stones make a fish in the pond, ten crystals a cannon.
+        // The bag's stones: twenty fish stones make two fish in the pond (the count raised once),
+        // ten crystals a cannon.
         UI_MoreFishStoneInfo stone = ui.panelMoreStoneInfo.GetComponent<UI_MoreFishStoneInfo>();
         foreach (int id in new[] { 2060, 2083 })
         {
@@ -236,10 +237,12 @@ public class FarmTests
             ShopStoneItem item = ui.gridStone.GetComponentsInChildren<ShopStoneItem>().First(i => i.LabelName.text == FarmTables.Name(id));
             Click(item.ButtonEnter.gameObject);
             Click(stone.bt_make.gameObject);
+            if (id == 2060) Click(confirm().buttonPuls);
             confirmed();
         }
-        Assert.True(Wait(() => master.AllFishList.Count == 2 && bag[2083] == 13 && bag[2100] == 2));
-        Assert.Equal(15, bag[2060]);
+        Assert.True(Wait(() => master.AllFishList.Count == 3 && bag[2083] == 13 && bag[2100] == 2));
+        Assert.Equal(5, bag[2060]);
+        Assert.Equal(SocketFarm.FarmOf(Store.ByUsername("player1")).Fish.Select(f => f.Id).OrderBy(i => i), master.AllFishList.Select(f => f.FishNetId).OrderBy(i => i));
 
         // The shop's list; a bag of food bought with the bag's gold (50000, and 500 for the fish).
         Click(ui.buttonSales);
@@ -254,7 +257,7 @@ public class FarmTests
         UI_ExtendFarm extend = ui.panelUpgradeFarmSize.GetComponent<UI_ExtendFarm>();
         Assert.Equal("10000", extend.lb_needGold.text);
         Click(extend.bt_extend.gameObject);
-        Assert.True(Wait(() => ui.labelFarmSize.text == "2/20" && ui.LabelGold[0].text == "40,400"));
+        Assert.True(Wait(() => ui.labelFarmSize.text == "3/20" && ui.LabelGold[0].text == "40,400"));
         Assert.Equal("20000", extend.lb_needGold.text);
         Assert.Empty(Play.Errors);
     }
