@@ -6,7 +6,7 @@
 // (fish/hit [bulletId, [fishIds]]) kills each fish with the chance 1 / its odds and pays odds x
 // multiple (fish/explode {uid, score, fish: [[id, pay]] or [null]}); a hundred shots fill the
 // cannon's energy for a frenzy (crazy, crazyhit); switch_cannon, effects and lockon go to the others
-// at the table.
+// at the table. Tasks and jackpot pools: SocketTasks.cs.
 using System;
 using System.Collections.Generic;
 using System.Text.Json.Nodes;
@@ -60,6 +60,8 @@ namespace Servers
         {
             new[] { 1, 1, 3, 3 }, new[] { 2, 1, 3, 3 }, new[] { 3, 1, 3, 3 }, new[] { 4, 1, 3, 3 },
         };
+
+        public static int[][] Paths { get { return s_Paths; } }
 
         static bool s_Ticking;
 
@@ -157,6 +159,7 @@ namespace Servers
                     session.Send("fish", "newfish", NewFish(session.Desk, path.ConvertAll(f => f.Id), path[0].PathId));
             }
             while (table.Fish.Count < FishAtStart) NewPath(session.Desk);
+            SocketTasks.Ready(session);
             if (!s_Ticking)
             {
                 s_Ticking = true;
@@ -219,6 +222,7 @@ namespace Servers
             if (Score(session) < multiple) return;
             AddScore(session, -multiple);
             SocketDebug.Shot(session, multiple);
+            SocketTasks.Stake(session, multiple);
             if (session.Data.ContainsKey("matchShots")) session.Data["matchShots"] = (int)session.Data["matchShots"] + 1;
             FishTable table = TableOf(session.Desk);
             BulletOnTable bullet = new BulletOnTable { Id = ++table.NextBulletId, Uid = session.User.Uid, Multiple = multiple };
@@ -257,6 +261,7 @@ namespace Servers
         {
             FishTable table = TableOf(session.Desk);
             JsonArray dead = new JsonArray();
+            List<int> types = new List<int>();
             foreach (JsonNode id in ids ?? new JsonArray())
             {
                 FishOnTable fish;
@@ -268,6 +273,7 @@ namespace Servers
                 long pay = (long)fish.Odds * multiple;
                 AddScore(session, pay);
                 dead.Add(SocketServer.Array(fish.Id, pay));
+                types.Add(fish.Type);
             }
             if (dead.Count == 0) dead.Add(null);
             JsonObject explode = new JsonObject();
@@ -276,6 +282,7 @@ namespace Servers
             explode["fish"] = dead;
             session.Desk.SendAll("fish", "explode", explode);
             if (dead[0] != null && session.Game == "match") SocketMatch.SendRanks(session);
+            SocketTasks.Caught(session, types);
         }
 
         /// <summary>

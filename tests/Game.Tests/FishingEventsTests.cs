@@ -135,7 +135,7 @@ public class FishingEventsTests
     }
 
     // The number the jackpot's lowest digit strips show (a digit d sits at y = -150 + 30 d).
-    static int Shown(UI_RollNumber roll, int digits)
+    internal static int Shown(UI_RollNumber roll, int digits)
     {
         int number = 0;
         for (int i = digits - 1; i >= 0; i--)

@@ -297,6 +297,85 @@ public class SocketTests
         NoErrors();
     }
 
+    // A tap on a fish in view: one shot at it. Returns the fish it caught once the table heard its
+    // hit (the other player at the table hears the explode) and the seat has the server's score,
+    // or an award to claim.
+    static int Shot(BYMaster master, Other other)
+    {
+        Game_Fish fish = null;
+        Assert.True(Play.Net(() => (fish = master.FishList.LastOrDefault(f => f != null && !f.IsKilled && f.isViewInCam(0.8f, 0.8f))) != null));
+        Input.SetMousePosition(Camera.main.WorldToScreenPoint(fish.GetFishPos()));
+        Input.SetMouseButton(0, true);
+        Play.Until(() => false, 1);
+        Input.SetMouseButton(0, false);
+        System.Threading.Tasks.Task<JSONObject> heard = System.Threading.Tasks.Task.Run(() => other.Read("explode"));
+        Assert.True(Play.Net(() => heard.IsCompleted));
+        Player me = master.PlayerWithId("10001");
+        GameObject award = UnityEngine.Object.FindObjectOfType<UI_Match>().gameTask.buttonAward;
+        Assert.True(Play.Net(() => { lock (Store.Lock) return me.Score == Me.BagMoney || award.activeSelf; }));
+        JSONObject dead = heard.Result["body"]["fish"];
+        return dead[0].type == JSONObject.Type.NULL ? 0 : dead.Count;
+    }
+
+    [Fact]
+    public void TableGivesTasksCountsTheirCatchesPaysTheAwardAndTheJackpotPoolsRise()
+    {
+        ToLobby();
+        BYMaster master = ToTable(ToDesks(0, 1));
+        Player me = master.PlayerWithId("10001");
+        UI_Match match = UnityEngine.Object.FindObjectOfType<UI_Match>();
+        UI_Match.Tasks task = match.gameTask;
+
+        // The task: a few of the table's fish (小黄鱼) to catch; the pools are empty.
+        Assert.True(Play.Net(() => match.panel_task.activeSelf && task.labelTotal1.text != ""));
+        Assert.Equal("小黄鱼", task.iconFish1.spriteName);
+        Assert.Equal("0", task.labelKilled1.text);
+        Assert.False(task.buttonAward.activeSelf);
+        int total = int.Parse(task.labelTotal1.text.Substring(1));
+        Assert.Equal("0", match.handsel.lb_myHandsel.text);
+        // The total's digits (as many as the number has).
+        Func<int, bool> totalShows = number => FishingEventsTests.Shown(match.handsel.rollNumber, number.ToString().Length) == number;
+        Assert.True(totalShows(0));
+
+        using (Other other = Other.InRoom(SocketConnectInfo.Instance.roomId))
+        {
+            other.Send("seatmatch", "sit", "[1,2]");
+            other.Read("enter");
+
+            // Shots until the task is done: its count rises with the catches, my pool with the stakes.
+            for (int caught = 0; caught < total; )
+            {
+                caught += Shot(master, other);
+                Assert.True(Play.Net(() => task.labelKilled1.text == Math.Min(caught, total).ToString()));
+            }
+            Assert.True(Play.Net(() => task.buttonAward.activeSelf));
+            int mine = int.Parse(match.handsel.lb_myHandsel.text);
+            Assert.True(mine > 0);
+
+            // The server put the award in the bag; its button pays it to the seat. A new task follows.
+            long bag;
+            lock (Store.Lock) bag = Me.BagMoney;
+            Assert.True(me.Score < bag);
+            Play.Click(task.buttonAward);
+            Assert.Equal(bag, me.Score);
+            Assert.True(Play.Net(() => task.labelKilled1.text == "0" && task.buttonTime.activeSelf));
+            Assert.False(task.buttonAward.activeSelf);
+
+            // The total is my pool; the other player's stakes raise it by its own pool, not mine.
+            Assert.True(Play.Net(() => totalShows(mine), 31 * 60));
+            int others = 0;
+            for (int i = 0; i < 5; i++)
+            {
+                other.Send("fish", "shoot", "[0,1,0,0.5,0.5,100,-1,0]");
+                others = (int)other.Read("mypool")["body"].n;
+            }
+            Assert.True(others > 0);
+            Assert.True(Play.Net(() => totalShows(mine + others), 31 * 60));
+            Assert.Equal(mine.ToString(), match.handsel.lb_myHandsel.text);
+        }
+        NoErrors();
+    }
+
     // Another player signed up for the match room (a new account of that name).
     static Other SignedUp(string roomId, string name)
     {
