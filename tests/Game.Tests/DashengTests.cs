@@ -81,7 +81,8 @@ public class DashengTests
         Assert.DoesNotContain(boss, master.FishList);
 
         // The bet up twice and down twice: the Da-Sheng cannon (11) fires at 30, then at 10. The
-        // debug totals (shots, stakes, payouts) show the last shot's bet, and the bag paid the stakes.
+        // debug totals (shots, stakes, payouts) show the last shot's bet, and the bag paid the stakes
+        // (and has the award of a task that the shots finished, which its button pays to the seat).
         UILabel totals = GameObject.Find("UI Root/Panel_Game/test_gameDebug").GetComponent<UILabel>();
         Func<string> read = () =>
         {
@@ -91,7 +92,15 @@ public class DashengTests
             return totals.text;
         };
         Func<string, string, long> value = (text, name) => long.Parse(System.Text.RegularExpressions.Regex.Match(text, name + ":(\\d+)").Groups[1].Value);
+        GameObject award = UnityEngine.Object.FindObjectOfType<UI_Match>().gameTask.buttonAward;
+        Func<long> claim = () =>
+        {
+            long score = me.Score;
+            if (award.activeSelf) Play.Click(award);
+            return me.Score - score;
+        };
         string last = read();
+        claim();
         foreach (var step in new[] { (master.self.button_add, 30), (master.self.button_sub, 10) })
         {
             Play.Click(step.Item1);
@@ -104,12 +113,12 @@ public class DashengTests
             Input.SetKey(KeyCode.Space, false);
             Assert.True(Play.Net(() => master.BulletList.Count == 0));
             string now = read();
+            long awarded = claim();
             long shots = value(now, "总玩手数") - value(last, "总玩手数"), cost = value(now, "个人玩分") - value(last, "个人玩分");
             Assert.True(shots > 0);
             Assert.Equal(step.Item2, value(now, "上次射击倍率"));
             Assert.Equal(shots * step.Item2, cost);
-            Assert.Equal(bag - cost + value(now, "个人赢分") - value(last, "个人赢分"), Store.ByUid(10001).BagMoney);
-            Assert.Equal(Store.ByUid(10001).BagMoney, me.Score);
+            Assert.Equal(bag - cost + value(now, "个人赢分") - value(last, "个人赢分") + awarded, Store.ByUid(10001).BagMoney);
             last = now;
         }
         NoErrors();
