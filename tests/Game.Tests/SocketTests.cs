@@ -332,10 +332,9 @@ public class SocketTests
         Assert.Equal("0", task.labelKilled1.text);
         Assert.False(task.buttonAward.activeSelf);
         int total = int.Parse(task.labelTotal1.text.Substring(1));
-        Assert.Equal("0", match.handsel.lb_myHandsel.text);
         // The total's digits (as many as the number has).
         Func<int, bool> totalShows = number => FishingEventsTests.Shown(match.handsel.rollNumber, number.ToString().Length) == number;
-        Assert.True(totalShows(0));
+        Assert.True(Play.Net(() => match.handsel.lb_myHandsel.text == "0" && totalShows(0)));
 
         using (Other other = Other.InRoom(SocketConnectInfo.Instance.roomId))
         {
