@@ -3,10 +3,11 @@
 // sits down gets a table whose three other seats the server plays itself: each draws and discards
 // what it drew, and never claims. A round: everyone ready (game/ready, or game/continue after a
 // round), the dealer (the player's seat) is named (k) and a shuffled wall of 108 tiles dealt (run:
-// the player's tiles and the base), the lacking suit is asked (dq) and told for each seat (dqc); then
-// draws (m) and discards (o) go round. What the player may claim (hu, kong, peng, the tiles that
-// would win after each discard) is worked out from the hands the table holds and sent with the draw
-// or the discard; the player answers scmjxh/f: [1] hu, [2, [tile]] kong, [3, [tile]] peng, [0, []]
+// the player's tiles and the base), the lacking suit is asked (dq) and told for each seat (dqc), the
+// dealer's turn comes as a draw of no tile (m); then draws (m) and discards (o) go round. What the
+// player may claim (hu, kong, peng, the tiles that would win after each discard) is worked out from
+// the hands the table holds and sent with the draw or the discard; the player answers scmjxh/f:
+// [1] hu, [2, [tile]] kong, [3, [tile]] peng, [0, []]
 // pass (the claim bar's order: 0 hu, 1 kong, 2 peng). A peng gives p, a kong b (with its replacement
 // tile and the scores), a win w (the player's seat then sits out in 1082, plays on by itself in
 // 1081). When the wall is empty the round ends (end: each seat's tiles, score and score items; mg:
@@ -373,6 +374,9 @@ namespace Servers
             table.Phase = 2;
             table.Turn = table.Dealer;
             table.MustDiscard = true;
+            // The dealer's turn: a draw of no tile (its 14 are dealt) with what it may do.
+            MahjongSeat dealer = table.Seats[table.Dealer];
+            SendTo(dealer, "m", new object[] { dealer.Uid, 0, 0, OwnFlags(table, dealer, 0) });
             if (table.Seats[table.Turn].Bot || table.Seats[table.Turn].Auto) Later(table, () => PlayFor(table, table.Turn));
         }
 

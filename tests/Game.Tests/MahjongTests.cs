@@ -360,9 +360,17 @@ public class MahjongTests : System.IDisposable
         Assert.Equal(new[] { "胡（平胡）", "1倍", "+100", "下家" }, row.box.Select(b => b.GetComponent<UILabel>().text));
         Assert.Equal("-100", GameOverControl.Instance.player1.GetComponent<gameoverHEAD>().fen.text);
 
-        // Continue: the next round is dealt; leaving in it asks first.
+        // Continue: the next round is dealt and played; leaving in it asks first.
+        SocketMahjong.NextWall = Wall(Scattered, 24, 26, 28, 38);
         Play.Click(GameObject.Find("UI Root/GameOver/again"));
         Assert.True(Server(() => board.gameRunning));
+        Assert.True(Server(() => GameObject.Find("UI Root/DingQue") != null));
+        Play.Click(GameObject.Find("UI Root/DingQue/tong"));
+        Assert.True(MyTurn());
+        Discard(21);
+        Assert.True(MyTurn());
+        Assert.Equal(new[] { 21 }, Outs(0));
+        Assert.Equal(38, Hand().Last());
         Play.Click(GameObject.Find("UI Root/Close"));
         Play.Click(GameObject.Find("UI Root/CloseConfirm/ok"));
         Assert.True(Scene("Module_Desks"));
