@@ -218,8 +218,8 @@ public class MahjongTests : System.IDisposable
     [Fact]
     public void PengKongsTheKongChoicePassTingHintsAndASelfDrawnWin()
     {
-        int[] hand = { 22, 22, 33, 33, 33, 36, 36, 36, 24, 25, 26, 38, 38, 29 };
-        BoardControl board = ToTable(Wall(hand, 22, 33, 31, 27, 28, 39, 22, 27, 28, 39, 36, 37, 37));
+        int[] hand = { 22, 22, 33, 33, 33, 36, 36, 36, 24, 24, 24, 38, 38, 29 };
+        BoardControl board = ToTable(Wall(hand, 22, 33, 24, 31, 27, 28, 39, 22, 27, 28, 39, 36, 37, 37));
         Deal();
         SCMJPlayer me = BoardControl.players[0];
         Assert.True(MyTurn());
@@ -235,8 +235,14 @@ public class MahjongTests : System.IDisposable
         Assert.Equal(1, ListUtils.ListFind(me.pengCards, 22));
         Discard(38);
         Claim("gang");
+        Assert.True(Server(() => ListUtils.ListFind(me.actCards, 133) == 1));
+        // The kong's replacement tile is the fourth 24: its concealed kong is offered and made.
+        Claim("gang");
         Assert.True(MyTurn());
-        Assert.Equal(1, ListUtils.ListFind(me.actCards, 133));
+        Assert.Equal(1, ListUtils.ListFind(me.actCards, 224));
+        // Paid: 2 units (100) from each other seat.
+        Assert.True(Server(() => board.ScoreData.Count == 2));
+        Assert.Equal(new object[] { 7, 600, true, true, true }, new object[] { board.ScoreData[1].yuanying, board.ScoreData[1].fenshu, board.ScoreData[1].xiajia, board.ScoreData[1].duijia, board.ScoreData[1].shangjia });
         Discard(31);
         // The fourth 22 drawn: the added kong is offered and passed.
         Claim("pass");
@@ -258,7 +264,7 @@ public class MahjongTests : System.IDisposable
         Assert.True(Server(() => me.HuEd));
         // Self-drawn (3) after the kongs' rows (5 kong, 7 concealed kong).
         Assert.True(Play.Until(() => board.ScoreData.Any(d => d.yuanying == 3), 600));
-        Assert.Equal(new[] { 5, 7, 5, 3 }, board.ScoreData.Select(d => d.yuanying));
+        Assert.Equal(new[] { 5, 7, 7, 5, 3 }, board.ScoreData.Select(d => d.yuanying));
         Assert.Empty(Play.Errors);
     }
 
