@@ -344,10 +344,12 @@ public class MahjongTests : System.IDisposable
         Assert.Empty(Play.Errors);
     }
 
-    [Fact]
-    public void RoundEndScoresContinueAndQuit()
+    [Theory]
+    [InlineData("GameEntitySCMJDD", "Game_xzdd")]
+    [InlineData("GameEntitySCMJ", "Game_xlch")]
+    public void RoundEndScoresContinueAndQuit(string entity, string table)
     {
-        BoardControl board = ToTable(Wall(new[] { 22, 22, 23, 24, 25, 31, 32, 33, 35, 36, 37, 38, 39, 29 }, 37));
+        BoardControl board = ToTable(Wall(new[] { 22, 22, 23, 24, 25, 31, 32, 33, 35, 36, 37, 38, 39, 29 }, 37), entity, table);
         Deal();
         Assert.True(MyTurn());
         Discard(29);
@@ -388,11 +390,13 @@ public class MahjongTests : System.IDisposable
         return mainViewControl.Instance.outedCards[chair].Select(c => int.Parse(c.name)).ToArray();
     }
 
-    [Fact]
-    public void RejoinARunningRound()
+    [Theory]
+    [InlineData("GameEntitySCMJDD", "Game_xzdd")]
+    [InlineData("GameEntitySCMJ", "Game_xlch")]
+    public void RejoinARunningRound(string entity, string table)
     {
         int[] hand = { 22, 22, 23, 25, 27, 29, 31, 33, 35, 37, 39, 32, 34, 36 };
-        ToTable(Wall(hand, 22, 24, 26, 28, 38));
+        ToTable(Wall(hand, 22, 24, 26, 28, 38), entity, table);
         Deal();
         Assert.True(MyTurn());
         Discard(29);
@@ -406,7 +410,7 @@ public class MahjongTests : System.IDisposable
         Assert.True(Scene("Module_Desks"));
 
         // Coming back to the room sits the player down at the table as it is (run2).
-        Assert.True(Scene("Game_xzdd"));
+        Assert.True(Scene(table));
         Assert.True(Server(() => BoardControl.Instance.gameRunning && Hand().Count == 11));
         Assert.Equal(new[] { 23, 25, 27, 31, 32, 33, 34, 35, 36, 37, 38 }, Hand().OrderBy(t => t));
         Assert.Equal(1, ListUtils.ListFind(BoardControl.players[0].actCards, 22));
@@ -416,8 +420,11 @@ public class MahjongTests : System.IDisposable
         Assert.Equal("tong", HeadControl.instance.que[0].GetComponent<UISprite>().spriteName);
         Assert.Equal(50, UIManager.instance.cardLeft);
         Assert.True(MyTurn());
-        Discard(38);
+        // A tile of the restored hand is played, and the round goes on to the player's next turn.
+        Discard(23);
         Assert.True(Server(() => Outs(1).Length == 2));
+        Assert.Equal(new[] { 29, 39, 23 }, Outs(0));
+        Assert.True(MyTurn());
         Assert.Empty(Play.Errors);
     }
 
