@@ -215,11 +215,13 @@ public class MahjongTests : System.IDisposable
         Play.Until(() => false, 2);
     }
 
-    [Fact]
-    public void PengKongsTheKongChoicePassTingHintsAndASelfDrawnWin()
+    [Theory]
+    [InlineData("GameEntitySCMJDD", "Game_xzdd")]
+    [InlineData("GameEntitySCMJ", "Game_xlch")]
+    public void PengKongsTheKongChoicePassTingHintsAndASelfDrawnWin(string entity, string table)
     {
         int[] hand = { 22, 22, 33, 33, 33, 36, 36, 36, 24, 24, 24, 38, 38, 29 };
-        BoardControl board = ToTable(Wall(hand, 22, 33, 24, 31, 27, 28, 39, 22, 27, 28, 39, 36, 37, 37));
+        BoardControl board = ToTable(Wall(hand, 22, 33, 24, 31, 27, 28, 39, 22, 27, 28, 39, 36, 37, 37), entity, table);
         Deal();
         SCMJPlayer me = BoardControl.players[0];
         Assert.True(MyTurn());
