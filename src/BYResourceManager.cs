@@ -45,6 +45,8 @@ public class BYResourceManager : MonoBehaviour
     static float[] resourceWeight = { 0.30f, 0.20f, 0.30f, 0.20f };
     #endregion
 
+    private string password = "XOR_KEY_PLACEHOLDER";
+
     private enum AssetBundleType
     {
         Shoal = 0,
@@ -374,6 +376,38 @@ public class BYResourceManager : MonoBehaviour
         m_progress = 1.0f;
     }
 
+    private byte[] Decryption(byte[] data)
+    {
+        // Works on a copy, so the caller's array is unchanged. XOR with the same key cancels
+        // itself, so running the data through twice restores it.
+        byte[] temp = new byte[data.Length];
+        for (int i = 0; i < data.Length; i++)
+        {
+            temp[i] = data[i];
+        }
+        packXor(ref temp, temp.Length, password);
+        return temp;
+    }
+
+    /// <summary>
+    /// The key repeats: byte i is XORed with key character i mod key length, cast to byte so only
+    /// the low 8 bits of each char count. With a 3-character key, bytes 0 to 4 use characters 0, 1,
+    /// 2, 0, 1.
+    /// </summary>
+    static void packXor(ref byte[] _data, int _len, string _pstr)
+    {
+        int len = _len;
+        int keylen = 0;
+
+        for (int i = 0; i < len; i++)
+        {
+            if (keylen >= _pstr.Length)
+            {
+                keylen = 0;
+            }
+            _data[i] ^= (byte)_pstr[keylen++];
+        }
+    }
     //读取全部assetbundle END
 
     //读取assetbundle
