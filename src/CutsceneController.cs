@@ -26,7 +26,7 @@ public class CutsceneController : MonoBehaviour {
     void Start()
     {   
         // The farm scene never gets the pause speed-up.
-        if (!SceneManager.GetActiveScene().name.Equals("GameFarm"))
+        if (!SceneManager.GetActiveScene().name.Equals("FKBY_GameFarm"))
             FKBY_Singleton<Timer>.Instance.PauseHandler += new EventHandler(SpeedUp);
     }
 

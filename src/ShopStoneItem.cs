@@ -15,9 +15,9 @@ public class ShopStoneItem : BaseShopItem
 
     public override void Activate(Msg.Item item)
     {
-        // Subscribes to bag changes only in the GameFarm scene. OnDestroy unsubscribes in every
+        // Subscribes to bag changes only in the farm scene. OnDestroy unsubscribes in every
         // scene.
-        if (Application.loadedLevelName.Equals("GameFarm"))
+        if (Application.loadedLevelName.Equals("FKBY_GameFarm"))
         {
             BagData.OnItemChanged += BagData_OnItemChanged;
         }
