@@ -1070,6 +1070,8 @@ public class FishingFarmMaster : FishFarm_Socket {
         int currentExp = (int) msg["body"]["exp"].f;
         TriggerFarmLevelChanged(currentLevel);
         TriggerFarmExpChanged(currentExp);
+        int money = (int)msg["body"]["money"].f;
+        BagData.SetGoldNum(money.ToString());
     }
 
     private void RecOutPut(JSONObject msg) {

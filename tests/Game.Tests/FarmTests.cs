@@ -215,7 +215,8 @@ public class FarmTests
             Assert.True(Wait(() => confirm() == null));
         };
 
-        // My fish, a fish's details, sold: its experience takes the pond to the next level.
+        // My fish, a fish's details, sold: its experience takes the pond to the next level, its price
+        // to the gold.
         Click(ui.buttonMyFish);
         Assert.True(Wait(() => ui.panelMyFish.GetComponentsInChildren<MyFishItem>().Length == 1));
         Click(ui.panelMyFish.GetComponentInChildren<MyFishItem>().gameObject);
@@ -224,7 +225,7 @@ public class FarmTests
         Assert.Equal("2", info.lb_num.text);
         Click(info.bt_sale.gameObject);
         confirmed();
-        Assert.True(Wait(() => bag[3001] == 1 && ui.LabelLevel.text == "[b]3" && ui.LabelExp.text == "0/600"));
+        Assert.True(Wait(() => bag[3001] == 1 && ui.LabelLevel.text == "[b]3" && ui.LabelExp.text == "0/600" && ui.LabelGold[0].text == "50,500"));
         Assert.Equal("1条", ui.panelMyFish.GetComponent<UI_MyFish>().grid_myFish.GetComponentInChildren<MyFishItem>(true).LabelText.text);
 
         // The bag's stones: twenty fish stones make two fish in the pond (the count raised once),
