@@ -5,8 +5,8 @@
  * (IDT_MODE) in dwData. A socket packet's body is a TCP_Command followed by the message bytes,
  * UTF-8 JSON text without a terminator. Hook sees the WM_COPYDATA the lobby sends to this thread's
  * window: a socket packet's text goes into receiveQueue for Update to hand to the listener, the
- * user-enter config packet (an IPC_GF_ServerInfo) gives uid, and a client-close control packet
- * quits the game. Windows only: it needs user32 and the lobby process.
+ * user-enter config packet (an IPC_GF_ServerInfo) gives uid, handed on to ZentezaUser, and a
+ * client-close control packet quits the game. Windows only: it needs user32 and the lobby process.
  */
 using UnityEngine;
 using System;
@@ -85,6 +85,7 @@ public partial class SCMJWindowsProcess
                     {
                         IPC_GF_ServerInfo* info = (IPC_GF_ServerInfo*)((byte*)pData + sizeof(IPC_Head));
                         _uid = info->dwUserID.ToString();
+                        ZentezaUser.Instance.uid = _uid;
                     }
                     else if (head->wSubCmdID == IPC_SUB_GF_CONFIG_FINISH)
                     {
