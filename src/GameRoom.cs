@@ -8,13 +8,11 @@ public class GameRoom
 {
     public string roomId;
     public string title;
-    public string roomName;
     public string host;
     public int port;
     public string minMoney;
     public string maxMoney;
     public string onlineNum;
-    public string maxOnline;
     public string gameType;
     public string roomType;
     public string unitMoney;
@@ -30,13 +28,11 @@ public class GameRoom
     {
         roomId = Value(dict, "room_id");
         title = Value(dict, "title");
-        roomName = Value(dict, "room_name");
         host = Value(dict, "host");
         int.TryParse(Value(dict, "port"), out port);
         minMoney = Value(dict, "min_money");
         maxMoney = Value(dict, "max_money");
         onlineNum = Value(dict, "online_num");
-        maxOnline = Value(dict, "max_online");
         gameType = Value(dict, "game_type");
         // Lists without a room_type (the PC command line) use the game type in its place.
         roomType = dict.ContainsKey("room_type") ? Value(dict, "room_type") : gameType;

@@ -46,8 +46,6 @@ public class PlatformEntity
 	public string HostURL { get { return hostURL; } }
 	public string UnityMoney { get { return unityMoney; } }
 	public string FeedbackContent { get { return feedbackContent; } }
-	public string RechargeURL { get { return rechargeURL; } }
-	public string DownloadURL { get { return downloadURL; } }
 
 	/// <summary>
 	/// The game server in use, "host:port"; null until a host list or the configuration names one.

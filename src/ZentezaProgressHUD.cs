@@ -51,16 +51,6 @@ public class ZentezaProgressHUD : MonoBehaviour
         vHUD.SetActive(false);
     }
 
-    public bool IsShowing
-    {
-        get { return vHUD.activeSelf; }
-    }
-
-    public string text
-    {
-        get { return kLabel.text; }
-    }
-
     /// <summary>Shows text with the waiting mark until HideHUD; lockScreen also covers the screen.</summary>
     public void ShowWaitHUD(string text, bool lockScreen = false)
     {
