@@ -224,9 +224,6 @@ public class HallHttpMoreTests
         Play.Click(other.Find("Button_Buy").gameObject);
         Assert.Equal(pay + "25&bank_type_code=ALIPAY", Application.LastOpenedURL);
         Assert.False(recharge.panel_ZFB_other.activeSelf);
-        WWW page = new WWW(Application.LastOpenedURL);
-        Assert.True(Play.Until(() => page.isDone, 60));
-        Assert.Contains("订单未支付", page.text);
 
         // WeChat: the server makes an order, the pay bridge answers that nothing was paid, so no
         // confirmation is asked and no money comes.

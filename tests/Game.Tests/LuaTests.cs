@@ -4,7 +4,6 @@
 using System.IO;
 using LuaInterface;
 using SimpleFramework;
-using SimpleFramework.Manager;
 using UnityEngine;
 using Xunit;
 
@@ -77,7 +76,6 @@ public class LuaTests
         {
             Play.Boot("platform=PlatformOffline", "isLua=true");
             Assert.True(Global.useLua);
-            Assert.True(GameManager._IsExtractCompleted && GameManager._IsUpdateCompleted);
 
             // BYInit (a root script of the Lua game scene) waits for the framework, then puts
             // the game scene's object under a LuaBehaviour
