@@ -1,5 +1,6 @@
-// The fishing game offline (issue 3, jobs 1-5 and 16): from the start, through the game's own
-// in-client servers (BYWebServer, BYRoomServer, BYServer), with clicks as NGUI delivers them.
+// The fishing game offline (login, lobby, islands, desk hall, the table's start and leaving): from
+// the start, through the game's own in-client servers (BYWebServer, BYRoomServer, BYServer), with
+// clicks as NGUI delivers them.
 using System.Reflection;
 using UnityEngine;
 using UnityEngine.SceneManagement;

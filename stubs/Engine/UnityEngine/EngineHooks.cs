@@ -1,6 +1,7 @@
-// Part of the engine stand-in (no Unity type): hooks eng2's per-frame work into the player loop
-// when the Engine assembly loads: input edges at the start of each frame (PlayerLoop.EarlyUpdate),
-// 2D trigger checks before Update (PlayerLoop.BeforeUpdate), and clearing that state on Reset.
+// Part of the engine stand-in (no Unity type): hooks the input's and 2D physics' per-frame work
+// into the player loop when the Engine assembly loads: input edges at the start of each frame
+// (PlayerLoop.EarlyUpdate), 2D trigger checks before Update (PlayerLoop.BeforeUpdate), and
+// clearing that state on Reset.
 using System.Runtime.CompilerServices;
 
 namespace UnityEngine

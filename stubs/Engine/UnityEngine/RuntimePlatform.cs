@@ -1,5 +1,4 @@
-// Stand-in for UnityEngine.RuntimePlatform (the value Application.platform reports; written by eng2,
-// used by the core's Application).
+// Stand-in for UnityEngine.RuntimePlatform (the value Application.platform reports).
 namespace UnityEngine
 {
     public enum RuntimePlatform
