@@ -105,8 +105,6 @@ public class JSONObject
     public void AddField(string name, bool val) { AddField(name, new JSONObject(val)); }
     public void AddField(string name, int val) { AddField(name, new JSONObject(val)); }
     public void AddField(string name, long val) { AddField(name, new JSONObject(val)); }
-    public void AddField(string name, float val) { AddField(name, new JSONObject(val)); }
-    public void AddField(string name, double val) { AddField(name, new JSONObject(val)); }
     public void AddField(string name, string val) { AddField(name, CreateString(val)); }
 
     public void AddField(string name, JSONObject obj)

@@ -349,11 +349,6 @@ namespace DG.Tweening
             return s;
         }
 
-        public static Sequence Join(this Sequence s, Tween t)
-        {
-            s.Join(t);
-            return s;
-        }
     }
 
     // The ease curves (Robert Penner's equations, as DOTween computes them), on a 0..1 time.

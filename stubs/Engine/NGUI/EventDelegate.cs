@@ -111,15 +111,4 @@ public class EventDelegate
         return del;
     }
 
-    public static bool Remove(List<EventDelegate> list, Callback callback)
-    {
-        if (list == null) return false;
-        for (int i = 0; i < list.Count; ++i)
-            if (list[i] != null && list[i].Equals(callback))
-            {
-                list.RemoveAt(i);
-                return true;
-            }
-        return false;
-    }
 }

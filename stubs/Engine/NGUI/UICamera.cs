@@ -9,7 +9,6 @@ public class UICamera : MonoBehaviour
     public class MouseOrTouch
     {
         public GameObject current;
-        public GameObject pressed;
 
         public bool isOverUI
         {

@@ -107,8 +107,6 @@ public class UIInput : MonoBehaviour
 {
     public delegate char OnValidate(string text, int charIndex, char addedChar);
 
-    public static UIInput current;
-
     public UILabel label;
     public List<EventDelegate> onSubmit = new List<EventDelegate>();
 
@@ -125,16 +123,6 @@ public class UIInput : MonoBehaviour
         }
     }
 
-    // Submits the text (what the Enter key does in NGUI): runs onSubmit with current set.
-    public void Submit()
-    {
-        if (gameObject.activeInHierarchy && current == null)
-        {
-            current = this;
-            EventDelegate.Execute(onSubmit);
-            current = null;
-        }
-    }
 }
 
 public class UIProgressBar : MonoBehaviour

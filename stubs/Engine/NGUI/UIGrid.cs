@@ -1,4 +1,4 @@
-// Stand-in for NGUI's UIGrid: lays its children out in cells of cellWidth x cellHeight, maxPerLine
+// Stand-in for NGUI's UIGrid: lays its children out in cells of cellWidth x 200, maxPerLine
 // to a line (0: one line), on Reposition or on the next Update after repositionNow is set.
 using System;
 using System.Collections.Generic;
@@ -8,18 +8,13 @@ public class UIGrid : MonoBehaviour
 {
     public delegate void OnReposition();
 
-    public enum Arrangement { Horizontal, Vertical, CellSnap }
     public enum Sorting { None, Alphabetic, Horizontal, Vertical, Custom }
 
-    public Arrangement arrangement = Arrangement.Horizontal;
     public Sorting sorting = Sorting.None;
     public UIWidget.Pivot pivot = UIWidget.Pivot.TopLeft;
     public int maxPerLine = 0;
     public float cellWidth = 200f;
-    public float cellHeight = 200f;
-    public bool hideInactive = false;
-    public OnReposition onReposition;
-    public Comparison<Transform> onCustomSort;
+    const float cellHeight = 200f;
 
     bool mReposition = false;
 
@@ -47,22 +42,20 @@ public class UIGrid : MonoBehaviour
         enabled = false;
     }
 
-    // The children to lay out (inactive ones left out when hideInactive), in the sorting order.
+    // The children to lay out, in the sorting order.
     public List<Transform> GetChildList()
     {
         Transform myTrans = transform;
         List<Transform> list = new List<Transform>();
         for (int i = 0; i < myTrans.childCount; ++i)
         {
-            Transform t = myTrans.GetChild(i);
-            if (!hideInactive || (t != null && t.gameObject.activeSelf)) list.Add(t);
+            list.Add(myTrans.GetChild(i));
         }
-        if (sorting != Sorting.None && arrangement != Arrangement.CellSnap)
+        if (sorting != Sorting.None)
         {
             if (sorting == Sorting.Alphabetic) list.Sort((a, b) => string.CompareOrdinal(a.name, b.name));
             else if (sorting == Sorting.Horizontal) list.Sort((a, b) => a.localPosition.x.CompareTo(b.localPosition.x));
             else if (sorting == Sorting.Vertical) list.Sort((a, b) => b.localPosition.y.CompareTo(a.localPosition.y));
-            else if (onCustomSort != null) list.Sort(onCustomSort);
         }
         return list;
     }
@@ -91,7 +84,6 @@ public class UIGrid : MonoBehaviour
     public void Reposition()
     {
         ResetPosition(GetChildList());
-        if (onReposition != null) onReposition();
     }
 
     void ResetPosition(List<Transform> list)
@@ -103,14 +95,7 @@ public class UIGrid : MonoBehaviour
             Transform t = list[i];
             Vector3 pos = t.localPosition;
             float depth = pos.z;
-            if (arrangement == Arrangement.CellSnap)
-            {
-                if (cellWidth > 0) pos.x = Mathf.Round(pos.x / cellWidth) * cellWidth;
-                if (cellHeight > 0) pos.y = Mathf.Round(pos.y / cellHeight) * cellHeight;
-            }
-            else pos = (arrangement == Arrangement.Horizontal) ?
-                new Vector3(cellWidth * x, -cellHeight * y, depth) :
-                new Vector3(cellWidth * y, -cellHeight * x, depth);
+            pos = new Vector3(cellWidth * x, -cellHeight * y, depth);
             t.localPosition = pos;
             maxX = Mathf.Max(maxX, x);
             maxY = Mathf.Max(maxY, y);
@@ -127,17 +112,8 @@ public class UIGrid : MonoBehaviour
             int p = (int)pivot;
             float px = p % 3 * 0.5f;        // left 0, centre 0.5, right 1
             float py = 1f - p / 3 * 0.5f;   // top 1, middle 0.5, bottom 0
-            float fx, fy;
-            if (arrangement == Arrangement.Horizontal)
-            {
-                fx = Mathf.Lerp(0f, maxX * cellWidth, px);
-                fy = Mathf.Lerp(-maxY * cellHeight, 0f, py);
-            }
-            else
-            {
-                fx = Mathf.Lerp(0f, maxY * cellWidth, px);
-                fy = Mathf.Lerp(-maxX * cellHeight, 0f, py);
-            }
+            float fx = Mathf.Lerp(0f, maxX * cellWidth, px);
+            float fy = Mathf.Lerp(-maxY * cellHeight, 0f, py);
             foreach (Transform t in list)
             {
                 Vector3 pos = t.localPosition;

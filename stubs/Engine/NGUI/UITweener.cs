@@ -7,12 +7,10 @@ using UnityEngine;
 
 public abstract class UITweener : MonoBehaviour
 {
-    public enum Method { Linear, EaseIn, EaseOut, EaseInOut, BounceIn, BounceOut }
     public enum Style { Once, Loop, PingPong }
 
     public static UITweener current;
 
-    public Method method = Method.Linear;
     public Style style = Style.Once;
     public bool ignoreTimeScale = true;
     public float delay = 0f;
@@ -97,21 +95,7 @@ public abstract class UITweener : MonoBehaviour
     public void Sample(float factor, bool isFinished)
     {
         float val = Mathf.Clamp01(factor);
-        if (method == Method.EaseIn) val = 1f - Mathf.Sin(0.5f * Mathf.PI * (1f - val));
-        else if (method == Method.EaseOut) val = Mathf.Sin(0.5f * Mathf.PI * val);
-        else if (method == Method.EaseInOut) val = val - Mathf.Sin(val * 2f * Mathf.PI) / (2f * Mathf.PI);
-        else if (method == Method.BounceIn) val = 1f - BounceLogic(1f - val);
-        else if (method == Method.BounceOut) val = BounceLogic(val);
         OnUpdate(val, isFinished);
-    }
-
-    static float BounceLogic(float val)
-    {
-        if (val < 0.363636f) return 7.5685f * val * val;
-        if (val < 0.727272f) { val -= 0.545454f; return 7.5625f * val * val + 0.75f; }
-        if (val < 0.90909f) { val -= 0.818181f; return 7.5625f * val * val + 0.9375f; }
-        val -= 0.9545454f;
-        return 7.5625f * val * val + 0.984375f;
     }
 
     public void PlayForward() { Play(true); }

@@ -9,37 +9,11 @@ public class BetterList<T> : List<T> { }
 
 public abstract class UIRect : MonoBehaviour
 {
-    public class AnchorPoint
-    {
-        public Transform target;
-        public float relative = 0f;
-        public int absolute = 0;
-
-        public AnchorPoint(float relative) { this.relative = relative; }
-
-        public void Set(Transform target, float relative, int absolute)
-        {
-            this.target = target;
-            this.relative = relative;
-            this.absolute = absolute;
-        }
-    }
-
-    public AnchorPoint leftAnchor = new AnchorPoint(0f);
-    public AnchorPoint rightAnchor = new AnchorPoint(1f);
-    public AnchorPoint bottomAnchor = new AnchorPoint(0f);
-    public AnchorPoint topAnchor = new AnchorPoint(1f);
-
     public abstract float alpha { get; set; }
 
-    // Anchors the four sides to the target's sides with these pixel offsets (recorded only).
+    // Anchors the four sides to the target's sides with these pixel offsets (nothing is laid out).
     public void SetAnchor(GameObject go, int left, int bottom, int right, int top)
     {
-        Transform t = go != null ? go.transform : null;
-        leftAnchor.Set(t, 0f, left);
-        rightAnchor.Set(t, 1f, right);
-        bottomAnchor.Set(t, 0f, bottom);
-        topAnchor.Set(t, 1f, top);
     }
 }
 
@@ -55,7 +29,6 @@ public class UIWidget : UIRect
 
     public AspectRatioSource keepAspectRatio = AspectRatioSource.Free;
     public float aspectRatio = 1f;
-    public Pivot pivot = Pivot.Center;
 
     protected Color mColor = Color.white;
     protected int mWidth = 100;
@@ -186,7 +159,6 @@ public class UISprite : UIBasicSprite
 
 public class UITexture : UIBasicSprite
 {
-    public Rect uvRect = new Rect(0f, 0f, 1f, 1f);
 
     // Also takes the texture's size (rounded up to even), as NGUI does.
     public override void MakePixelPerfect()

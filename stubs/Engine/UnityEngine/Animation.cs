@@ -32,7 +32,6 @@ namespace UnityEngine
     public class AnimationClip : Object
     {
         public float length = 1f;
-        public WrapMode wrapMode;
         public AnimationEvent[] events = new AnimationEvent[0];
 
         internal static AnimationClip Blank(string name)
@@ -217,9 +216,7 @@ namespace UnityEngine
         }
         public bool GetBool(string name) { object v; return m_Values.TryGetValue(name, out v) && v is bool && (bool)v; }
         public void SetInteger(string name, int value) { m_Values[name] = value; }
-        public int GetInteger(string name) { object v; return m_Values.TryGetValue(name, out v) && v is int ? (int)v : 0; }
         public void SetFloat(string name, float value) { m_Values[name] = value; }
-        public float GetFloat(string name) { object v; return m_Values.TryGetValue(name, out v) && v is float ? (float)v : 0f; }
 
         public void Play(string stateName) { Play(stateName, -1, 0f); }
         public void Play(string stateName, int layer) { Play(stateName, layer, 0f); }
@@ -272,7 +269,6 @@ namespace UnityEngine
         public AnimationClip clip { get; internal set; }
         public WrapMode wrapMode = WrapMode.Default;
         public bool enabled { get { return m_Playing; } set { if (value != m_Playing) { m_Time = time; m_RefTime = Time.time; m_Playing = value; } } }
-        public float weight = 1f;
         public float length { get { return clip.length; } }
 
         public float speed

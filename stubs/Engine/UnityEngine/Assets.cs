@@ -72,8 +72,6 @@ namespace UnityEngine
 
         internal string m_Folder;
 
-        public static AssetBundle CreateFromFile(string path) { return LoadFromFile(path); }
-
         // Opens the folder that stands for the bundle file: the path without ".assetbundle",
         // relative paths from StreamingAssets. A bundle already open can't be opened again.
         public static AssetBundle LoadFromFile(string path)
@@ -112,17 +110,6 @@ namespace UnityEngine
             request.m_Asset = LoadAsset(name, type);
             request.Complete();
             return request;
-        }
-
-        public Object[] LoadAllAssets()
-        {
-            var list = new List<Object>();
-            foreach (string name in GetAllAssetNames())
-            {
-                Object o = AssetFolders.Load(m_Folder, name, typeof(Object));
-                if ((object)o != null) list.Add(o);
-            }
-            return list.ToArray();
         }
 
         // The bundle's files as lower-case paths inside the bundle ("fish/fish01.prefab").

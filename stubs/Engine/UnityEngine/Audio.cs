@@ -17,7 +17,6 @@ namespace UnityEngine
         public float volume = 1f;
         public float pitch = 1f;
         public bool loop;
-        public bool playOnAwake = true;
 
         bool m_Playing;
         bool m_Paused;
@@ -66,8 +65,6 @@ namespace UnityEngine
             m_PausedAt = Time.time - m_Start;
             m_Paused = true;
         }
-
-        public void PlayOneShot(AudioClip clip) { PlayOneShot(clip, 1f); }
 
         public void PlayOneShot(AudioClip clip, float volumeScale)
         {

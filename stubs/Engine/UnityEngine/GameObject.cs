@@ -1,6 +1,6 @@
 // Stand-in for UnityEngine.GameObject: name, tag, layer, active state, components (added, found by
-// type or type name, in children or parents), Find by name or path, FindWithTag, SendMessage and
-// BroadcastMessage. A placeholder object (see Placeholders) hands out blank engine components.
+// type or type name, in children or parents), Find by name or path, FindWithTag and SendMessage.
+// A placeholder object (see Placeholders) hands out blank engine components.
 using System;
 using System.Collections.Generic;
 
@@ -32,11 +32,6 @@ namespace UnityEngine
         public GameObject(string name) : this(name, false)
         {
             SceneObjects.AddRoot(this);
-        }
-
-        public GameObject(string name, params Type[] components) : this(name)
-        {
-            foreach (Type t in components) AddComponent(t);
         }
 
         // An object not yet placed in the scene (clones and assets are placed by their maker).
@@ -231,26 +226,6 @@ namespace UnityEngine
             bool received = Messages.Send(this, methodName, value);
             if (!received && options == SendMessageOptions.RequireReceiver)
                 Debug.LogError("SendMessage " + methodName + " has no receiver!");
-        }
-
-        public void BroadcastMessage(string methodName) { BroadcastMessage(methodName, null, SendMessageOptions.RequireReceiver); }
-        public void BroadcastMessage(string methodName, object parameter) { BroadcastMessage(methodName, parameter, SendMessageOptions.RequireReceiver); }
-        public void BroadcastMessage(string methodName, SendMessageOptions options) { BroadcastMessage(methodName, null, options); }
-
-        public void BroadcastMessage(string methodName, object parameter, SendMessageOptions options)
-        {
-            bool received = Broadcast(this, methodName, parameter);
-            if (!received && options == SendMessageOptions.RequireReceiver)
-                Debug.LogError("BroadcastMessage " + methodName + " has no receiver!");
-        }
-
-        static bool Broadcast(GameObject go, string methodName, object parameter)
-        {
-            if (!go.activeInHierarchy) return false;
-            bool received = Messages.Send(go, methodName, parameter);
-            foreach (Transform child in go.m_Transform.m_Children.ToArray())
-                received |= Broadcast(child.m_GameObject, methodName, parameter);
-            return received;
         }
 
         // ---- Find ----

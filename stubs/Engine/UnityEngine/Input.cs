@@ -54,12 +54,6 @@ namespace UnityEngine
             }
         }
 
-        public static void SetTouches(params Touch[] touches)
-        {
-            s_Touches = touches != null ? (Touch[])touches.Clone() : new Touch[0];
-            s_TouchesSet = true;
-        }
-
         // Start of a frame: the edges gathered since the last frame become this frame's.
         internal static void NewFrame()
         {

@@ -36,7 +36,6 @@ namespace UnityEngine
 
         static int s_Level;
 
-        public static int GetQualityLevel() { return s_Level; }
         public static void SetQualityLevel(int index) { SetQualityLevel(index, true); }
         public static void SetQualityLevel(int index, bool applyExpensiveChanges) { s_Level = index; }
     }

@@ -98,19 +98,6 @@ namespace UnityEngine
             PlayerLoop.ScheduleDestroy(obj, t);
         }
 
-        public static void DestroyImmediate(Object obj) { DestroyImmediate(obj, false); }
-
-        public static void DestroyImmediate(Object obj, bool allowDestroyingAssets)
-        {
-            if ((object)obj == null || obj.m_Destroyed) return;
-            if (!allowDestroyingAssets && IsAssetObject(obj))
-            {
-                Debug.LogError("Destroying assets is not permitted to avoid data loss.");
-                return;
-            }
-            obj.DestroyNow();
-        }
-
         // Destroys this object at once: components and GameObjects run OnDisable/OnDestroy.
         internal virtual void DestroyNow()
         {
@@ -158,17 +145,6 @@ namespace UnityEngine
             return CloneObject(original, parent, true, position, rotation);
         }
 
-        public static Object Instantiate(Object original, Transform parent)
-        {
-            return Instantiate(original, parent, false);
-        }
-
-        public static Object Instantiate(Object original, Transform parent, bool instantiateInWorldSpace)
-        {
-            CheckNullArgument(original);
-            return CloneObject(original, parent, instantiateInWorldSpace, null, null);
-        }
-
         public static T Instantiate<T>(T original) where T : Object
         {
             return (T)Instantiate((Object)original);
@@ -177,16 +153,6 @@ namespace UnityEngine
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
         {
             return (T)Instantiate((Object)original, position, rotation);
-        }
-
-        public static T Instantiate<T>(T original, Transform parent) where T : Object
-        {
-            return (T)Instantiate((Object)original, parent, false);
-        }
-
-        public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object
-        {
-            return (T)Instantiate((Object)original, parent, worldPositionStays);
         }
 
         static void CheckNullArgument(Object original)

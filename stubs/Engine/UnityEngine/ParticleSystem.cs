@@ -1,6 +1,6 @@
 // Stand-in for UnityEngine.ParticleSystem: no particles are made; the system records its settings
 // and, on game time, when it plays, when it stops emitting (after startDelay + duration unless it
-// loops) and when its last particles would have died (startLifetime later). Play, Stop, Pause and
+// loops) and when its last particles would have died (startLifetime later). Play, Stop and
 // Clear act on the child systems too unless withChildren is false.
 using System.Collections.Generic;
 
@@ -13,7 +13,6 @@ namespace UnityEngine
         public float startLifetime = 5f;
         public float startDelay;
         public Color startColor = Color.white;
-        public bool playOnAwake = true;
         internal bool m_EmissionEnabled = true;
         internal MinMaxCurve m_Rate = new MinMaxCurve(10f);
 
@@ -29,7 +28,6 @@ namespace UnityEngine
 
             public MinMaxCurve(float constant) { constantMax = constant; }
 
-            public static implicit operator MinMaxCurve(float constant) { return new MinMaxCurve(constant); }
         }
 
         public struct EmissionModule
@@ -105,17 +103,6 @@ namespace UnityEngine
                 m_ParticlesEnd = System.Math.Max(m_ParticlesEnd, lastEmission + startLifetime);
             m_Playing = false;
             m_Paused = false;
-        }
-
-        public void Pause() { Pause(true); }
-        public void Pause(bool withChildren)
-        {
-            foreach (ParticleSystem ps in Systems(withChildren))
-            {
-                if (!ps.m_Playing || ps.m_Paused) continue;
-                ps.m_PausedElapsed = ps.Elapsed;
-                ps.m_Paused = true;
-            }
         }
 
         public void Clear() { Clear(true); }

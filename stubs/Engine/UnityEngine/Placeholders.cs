@@ -45,11 +45,6 @@ namespace UnityEngine
             foreach (Transform child in go.m_Transform.m_Children) FillFieldsBelow(child.m_GameObject);
         }
 
-        public static bool IsPlaceholder(GameObject go)
-        {
-            return (object)go != null && go.m_Placeholder;
-        }
-
         internal static bool IsEngineType(Type type)
         {
             return type.Assembly == typeof(Object).Assembly;

@@ -32,8 +32,6 @@ namespace UnityEngine
             return Values.TryGetValue(key, out v) && v is int ? (int)v : defaultValue;
         }
 
-        public static float GetFloat(string key) { return GetFloat(key, 0f); }
-
         public static float GetFloat(string key, float defaultValue)
         {
             object v;
@@ -52,17 +50,9 @@ namespace UnityEngine
         public static void SetFloat(string key, float value) { Set(key, value); }
         public static void SetString(string key, string value) { Set(key, value ?? ""); }
 
-        public static bool HasKey(string key) { return Values.ContainsKey(key); }
-
         public static void DeleteKey(string key)
         {
             if (Values.Remove(key)) Save();
-        }
-
-        public static void DeleteAll()
-        {
-            Values.Clear();
-            Save();
         }
 
         public static void Save()

@@ -11,7 +11,6 @@ namespace UnityEngine
         float m_Height;
 
         public Rect(float x, float y, float width, float height) { m_XMin = x; m_YMin = y; m_Width = width; m_Height = height; }
-        public Rect(Vector2 position, Vector2 size) { m_XMin = position.x; m_YMin = position.y; m_Width = size.x; m_Height = size.y; }
 
         public static Rect zero { get { return new Rect(0f, 0f, 0f, 0f); } }
 
@@ -38,8 +37,6 @@ namespace UnityEngine
         public bool Contains(Vector2 point) { return point.x >= xMin && point.x < xMax && point.y >= yMin && point.y < yMax; }
         public bool Contains(Vector3 point) { return Contains((Vector2)point); }
 
-        public static bool operator ==(Rect lhs, Rect rhs) { return lhs.Equals(rhs); }
-        public static bool operator !=(Rect lhs, Rect rhs) { return !lhs.Equals(rhs); }
         public bool Equals(Rect other) { return x == other.x && y == other.y && width == other.width && height == other.height; }
         public override bool Equals(object other) { return other is Rect && Equals((Rect)other); }
         public override int GetHashCode() { return x.GetHashCode() ^ (width.GetHashCode() << 2) ^ (y.GetHashCode() >> 2) ^ (height.GetHashCode() >> 1); }
@@ -54,6 +51,5 @@ namespace UnityEngine
         public int bottom;
 
         public RectOffset() { }
-        public RectOffset(int left, int right, int top, int bottom) { this.left = left; this.right = right; this.top = top; this.bottom = bottom; }
     }
 }

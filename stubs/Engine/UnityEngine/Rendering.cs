@@ -68,7 +68,6 @@ namespace UnityEngine
         public Texture mainTexture { get { return GetTexture("_MainTex"); } set { SetTexture("_MainTex", value); } }
 
         public bool HasProperty(string name) { return m_Properties.ContainsKey(name); }
-        public bool HasProperty(int nameID) { return HasProperty(Shader.IdToName(nameID) ?? ""); }
 
         T Get<T>(string name, T fallback)
         {
@@ -77,20 +76,13 @@ namespace UnityEngine
         }
 
         public void SetColor(string name, Color value) { m_Properties[name] = value; }
-        public void SetColor(int nameID, Color value) { SetColor(Shader.IdToName(nameID), value); }
         public Color GetColor(string name) { return Get(name, new Color()); }
-        public Color GetColor(int nameID) { return GetColor(Shader.IdToName(nameID) ?? ""); }
         public void SetFloat(string name, float value) { m_Properties[name] = value; }
-        public void SetFloat(int nameID, float value) { SetFloat(Shader.IdToName(nameID), value); }
-        public float GetFloat(string name) { return Get(name, 0f); }
-        public void SetInt(string name, int value) { SetFloat(name, value); }
-        public int GetInt(string name) { return (int)GetFloat(name); }
         public void SetVector(string name, Vector4 value) { m_Properties[name] = value; }
         public void SetVector(int nameID, Vector4 value) { SetVector(Shader.IdToName(nameID), value); }
         public void SetTexture(string name, Texture value) { m_Properties[name] = value; }
         public Texture GetTexture(string name) { return Get<Texture>(name, null); }
         public void SetTextureOffset(string name, Vector2 value) { m_Properties[name + "_ST.offset"] = value; m_Properties[name] = GetTexture(name); }
-        public Vector2 GetTextureOffset(string name) { return Get(name + "_ST.offset", Vector2.zero); }
     }
 
     public enum TextureWrapMode
@@ -141,7 +133,6 @@ namespace UnityEngine
             this.depth = depth;
             this.format = format;
         }
-        public RenderTexture(int width, int height, int depth) : this(width, height, depth, RenderTextureFormat.Default) { }
     }
 
     public class Mesh : Object
@@ -264,7 +255,6 @@ namespace UnityEngine
 
     public class SkinnedMeshRenderer : Renderer
     {
-        public Mesh sharedMesh;
     }
 
     public class LineRenderer : Renderer
@@ -272,14 +262,12 @@ namespace UnityEngine
         Vector3[] m_Positions = new Vector3[2];
 
         public void SetPosition(int index, Vector3 position) { m_Positions[index] = position; }
-        public Vector3 GetPosition(int index) { return m_Positions[index]; }
     }
 
     public class TextMesh : Component
     {
         public string text = "";
         public Color color = Color.white;
-        public int fontSize;
     }
 
     public struct Plane
