@@ -1,4 +1,4 @@
-// The Da-Sheng boss and the table's debug tools (issue 3 jobs 11 and 17), online. The Da-Sheng boss:
+// The Da-Sheng boss and the table's debug tools, online. The Da-Sheng boss:
 // the fishing app built as the Da-Sheng game (PlatformGameDefine.game = GameEntityDNTG): the lobby's
 // island of the game's rooms, the desk hall's quick seat, the table (scene GameDNTG: DNTGManager
 // beside BYMaster), against the socket server's Da-Sheng boss (stubs/Servers/SocketDasheng.cs). The

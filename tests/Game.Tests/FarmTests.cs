@@ -1,4 +1,4 @@
-// The fish farm (issue 6): from the start, online, the lobby's farm button to the pond, against the
+// The fish farm: from the start, online, the lobby's farm button to the pond, against the
 // farm of the socket server stand-in (the player's pond seeded by each test).
 using System;
 using System.Collections.Generic;

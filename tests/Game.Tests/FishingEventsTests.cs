@@ -1,4 +1,4 @@
-// The fishing game offline (issue 3, jobs 11-15 and 17): bosses, fish waves, tasks and prizes, NPC
+// The fishing game offline: bosses, fish waves, tasks and prizes, NPC
 // cannons, the guide and the house records, from the start through the game's own in-client
 // servers, with clicks as NGUI delivers them.
 using System.Linq;

@@ -1,4 +1,4 @@
-// The fishing game offline at the table (issue 3, jobs 6-10): fire and hit, the cannon, a locked
+// The fishing game offline at the table: fire and hit, the cannon, a locked
 // fish and the assist skills, frenzy, bombs and the freeze. From the start, through the in-client
 // BYServer, with the mouse, keys and clicks set as the host sets them.
 using System;

@@ -1,4 +1,4 @@
-// The hall and account screens online (issue 4, jobs 7-12): mail, game records, settings and the
+// The hall and account screens online: mail, game records, settings and the
 // personal centre, recharge, bag and shop, the handsel ranking and the captcha gate. From the start
 // on the independent platform, against the web server stand-in, with clicks as NGUI delivers them.
 using System.Linq;

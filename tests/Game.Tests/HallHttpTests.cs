@@ -1,4 +1,4 @@
-// The hall and account screens online (issue 4, jobs 1-6): from the start on the independent
+// The hall and account screens online: from the start on the independent
 // platform, against the web server stand-in, with clicks as NGUI delivers them.
 using System.Linq;
 using Servers;

@@ -1,4 +1,4 @@
-// The Sichuan mahjong table and its slot game (issue 7): the mahjong app (built with a mahjong game
+// The Sichuan mahjong table and its slot game: the mahjong app (built with a mahjong game
 // entity, not for PC) from its start, online against the server stand-ins: login, the lobby's
 // island, the room, the desk hall's quick seat, the loading scene, the table, whose other three
 // seats the server plays. The tests set the next wall (SocketMahjong.NextWall) so a round goes as

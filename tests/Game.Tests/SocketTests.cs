@@ -1,4 +1,4 @@
-// The socket jobs (issue 5): the desk hall, the online table, the matches, the socket lobby and the
+// The socket jobs: the desk hall, the online table, the matches, the socket lobby and the
 // message server, from the start on the independent platform against the socket server stand-in.
 // Another player is a plain client of the socket server (Other) that the test drives.
 using System;
