@@ -1,7 +1,6 @@
 // Stand-in for UnityEngine.Input, Touch and TouchPhase: input is state that the host or a test sets
 // through the public static Set... methods below. A press or release set between two frames shows
-// as GetKeyDown/GetKeyUp (GetMouseButtonDown/Up) for exactly the next frame; touches that were set
-// keep their phases for the next frame, then Began/Moved become Stationary and Ended/Canceled go away.
+// as GetKeyDown/GetKeyUp (GetMouseButtonDown/Up) for exactly the next frame; there are no touches.
 // NewFrame runs at the start of every frame (hooked into the player loop in EngineHooks.cs).
 using System.Collections.Generic;
 
@@ -32,8 +31,7 @@ namespace UnityEngine
         static readonly HashSet<KeyCode> s_PendingUp = new HashSet<KeyCode>();
         static readonly HashSet<KeyCode> s_Down = new HashSet<KeyCode>();
         static readonly HashSet<KeyCode> s_Up = new HashSet<KeyCode>();
-        static Touch[] s_Touches = new Touch[0];
-        static bool s_TouchesSet;
+        static readonly Touch[] s_Touches = new Touch[0];
 
         // ---- setters for the host and tests ----
 
@@ -63,22 +61,6 @@ namespace UnityEngine
             s_Up.UnionWith(s_PendingUp);
             s_PendingDown.Clear();
             s_PendingUp.Clear();
-
-            if (s_TouchesSet)
-            {
-                s_TouchesSet = false;
-                return;
-            }
-            List<Touch> next = new List<Touch>();
-            foreach (Touch t in s_Touches)
-            {
-                if (t.phase == TouchPhase.Ended || t.phase == TouchPhase.Canceled) continue;
-                Touch moved = t;
-                moved.phase = TouchPhase.Stationary;
-                moved.deltaPosition = Vector2.zero;
-                next.Add(moved);
-            }
-            s_Touches = next.ToArray();
         }
 
         // Forgets all input (PlayerLoop.Reset).
@@ -90,8 +72,6 @@ namespace UnityEngine
             s_PendingUp.Clear();
             s_Down.Clear();
             s_Up.Clear();
-            s_Touches = new Touch[0];
-            s_TouchesSet = false;
         }
 
         // ---- Unity's Input ----

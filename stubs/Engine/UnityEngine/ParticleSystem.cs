@@ -17,9 +17,7 @@ namespace UnityEngine
         internal MinMaxCurve m_Rate = new MinMaxCurve(10f);
 
         bool m_Playing;
-        bool m_Paused;
         float m_PlayStart;          // game time Play began
-        float m_PausedElapsed;
         float m_ParticlesEnd;       // game time the last emitted particle dies
 
         public struct MinMaxCurve
@@ -49,14 +47,14 @@ namespace UnityEngine
 
         public EmissionModule emission { get { return new EmissionModule { m_System = this }; } }
 
-        float Elapsed { get { return m_Paused ? m_PausedElapsed : Time.time - m_PlayStart; } }
+        float Elapsed { get { return Time.time - m_PlayStart; } }
 
         // Emitting, or (not looping) still within its run plus the life of its last particles.
         public bool isPlaying
         {
             get
             {
-                if (!m_Playing || m_Paused) return false;
+                if (!m_Playing) return false;
                 return loop || Elapsed < startDelay + duration + startLifetime;
             }
         }
@@ -77,15 +75,8 @@ namespace UnityEngine
 
         void PlaySelf()
         {
-            if (m_Playing && m_Paused)
-            {
-                m_PlayStart = Time.time - m_PausedElapsed;
-                m_Paused = false;
-                return;
-            }
             if (isPlaying) return;
             m_Playing = true;
-            m_Paused = false;
             m_PlayStart = Time.time;
         }
 
@@ -102,7 +93,6 @@ namespace UnityEngine
             if (m_EmissionEnabled && lastEmission > m_PlayStart + startDelay)
                 m_ParticlesEnd = System.Math.Max(m_ParticlesEnd, lastEmission + startLifetime);
             m_Playing = false;
-            m_Paused = false;
         }
 
         public void Clear() { Clear(true); }
@@ -115,7 +105,7 @@ namespace UnityEngine
         public bool IsAlive(bool withChildren)
         {
             foreach (ParticleSystem ps in Systems(withChildren))
-                if (ps.isPlaying || (ps.m_Playing && ps.m_Paused) || Time.time < ps.m_ParticlesEnd) return true;
+                if (ps.isPlaying || Time.time < ps.m_ParticlesEnd) return true;
             return false;
         }
     }
