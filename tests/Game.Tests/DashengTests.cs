@@ -95,6 +95,8 @@ public class DashengTests
         GameObject award = UnityEngine.Object.FindObjectOfType<UI_Match>().gameTask.buttonAward;
         Func<long> claim = () =>
         {
+            // A task's last catch shows the button (taskupdate) a moment before its award comes (taskfinish).
+            Play.Net(() => false, 30);
             long score = me.Score;
             if (award.activeSelf) Play.Click(award);
             return me.Score - score;
