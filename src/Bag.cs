@@ -15,6 +15,7 @@ public class Bag :ModuleBase {
     public UIGrid grid_otherItem;
     public GameObject go_gun;
     public UIGrid grid_gun;
+    public UI_MoreFishStoneInfo panel_moreStoneInfo;
     List<ShopStoneItem> fishStoneMsgs = new List<ShopStoneItem>();
     List<ShopStoneItem> gunStoneMsgs = new List<ShopStoneItem>();
     List<MyBagItem> exchangeCardMsgs = new List<MyBagItem>();
@@ -175,6 +176,8 @@ public class Bag :ModuleBase {
     void EnterMoreFishStoneInfo(Item item)
     {
         this.gameObject.SetActive(false);
+        panel_moreStoneInfo.gameObject.SetActive(true);
+        panel_moreStoneInfo.Init(item);
     }
 
 }

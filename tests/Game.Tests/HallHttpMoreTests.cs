@@ -254,16 +254,21 @@ public class HallHttpMoreTests
         ShopStoneItem crystal = bag.grid_gunStone.transform.GetChild(0).GetComponent<ShopStoneItem>();
         Assert.Equal("23/10", crystal.LabelText.text);
 
-        // A stone opens its info (the menu shows the info panel in the bag's place).
+        // A tap on a stone shows its info in the bag's place.
+        Play.Click(bag.grid_fishStone.transform.GetChild(0).GetComponent<ShopStoneItem>().ButtonEnter.gameObject);
+        Assert.False(bag.gameObject.activeSelf);
         UI_MoreFishStoneInfo info = GameObject.Find("Menu").transform.Find("Panel_MoreStoneInfo").GetComponent<UI_MoreFishStoneInfo>();
-        info.gameObject.SetActive(true);
+        Assert.True(info.gameObject.activeSelf);
+        Assert.Equal("[b]小黄鱼石", info.lb_name.text);
+        Assert.Equal("25", info.lb_num.text);
         Play.Until(() => false, 2);
-        info.Init(BagData.FishStone[2060]);
         Play.Click(info.bt_make.gameObject);
         Assert.True(Shows("请到养鱼池里面直接合成"));
+        ClickMenu<Bag>(5, "Panel_Bag");
         Play.Click(crystal.ButtonEnter.gameObject);
         Assert.False(bag.gameObject.activeSelf);
-        info.Init(BagData.GunStone[2083]);
+        Assert.Equal("[b]水晶1", info.lb_name.text);
+        Assert.Equal("23", info.lb_num.text);
         Play.Click(info.bt_make.gameObject);
         Assert.True(Shows("当前兑换需要1×10碎片，是否兑换？"));
         Play.Until(() => false, 2);

@@ -143,6 +143,44 @@ public class HallHttpTests
     }
 
     [Fact]
+    public void RegisterByUsernameLogsInAndByPhoneTextsThePassword()
+    {
+        UI_Login login = Start();
+        Play.Click(login.button_register);
+        FKBY_Register register = login.panel_register.GetComponent<FKBY_Register>();
+        Play.Until(() => false, 2);
+        register.kUsername.value = "newbie";
+        register.kNickname.value = "Player One";
+        register.kPassword.value = "abcdef";
+        register.kPasswordVerify.value = "abcdeg";
+        Play.Click(register.button_register);
+        Assert.True(Shows("两次输入的密码不一致"));
+        register.kPasswordVerify.value = "abcdef";
+        Play.Click(register.button_register);
+        Assert.True(Shows("昵称已存在"));
+        register.kNickname.value = "Newbie";
+        Play.Click(register.button_register);
+        Assert.True(Scene("FKBY_Select"));
+        Assert.Equal("Newbie", ZentezaUser.Instance.nickname);
+
+        login = LogOut();
+        Play.Click(login.button_register);
+        register = login.panel_register.GetComponent<FKBY_Register>();
+        Play.Until(() => false, 2);
+        register.kPhoneNumber.value = "1390000";
+        register.kPhoneNickname.value = "Phoner";
+        Play.Click(register.button_phoneRegister);
+        Assert.True(Shows("手机号码格式错误"));
+        register.kPhoneNumber.value = "13900000009";
+        Play.Click(register.button_phoneRegister);
+        Assert.True(Shows(ZPLocalization.Instance.Get("RegisterPhoneSucess")));
+        LogIn(login, "13900000009", Store.SentSms.Single().Code);
+        Assert.True(Scene("FKBY_Select"));
+        Assert.Equal("Phoner", ZentezaUser.Instance.nickname);
+        Assert.Empty(Play.Errors);
+    }
+
+    [Fact]
     public void LobbyShowsTheUserAndUnreadMailAndQuickPlayJoinsTheFirstRoomItAffords()
     {
         ToLobby();
