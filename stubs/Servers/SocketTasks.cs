@@ -4,10 +4,11 @@
 // caught]], finishtime}, given when the player's table scene is in (game/ready) and at each
 // fish/newtask the client sends (after an award or a failed task). A catch of a task fish gives
 // fish/taskupdate [[type, caught]]; all caught gives fish/taskfinish [award] (the fish's pay at the
-// table's least shot), which goes to the bag then (the client adds it to the seat when its award
-// button is clicked); time out gives fish/taskfail. The pools: a tenth of each stake goes to the
-// shooter's pool; the player hears its own (fish/mypool n) and everyone at a fishing table the total
-// of all (fish/pool {money, msg}), at the ready and at each stake.
+// table's least shot), which goes to the bag when it is claimed (the client adds it to the seat when
+// its award button is clicked, then sends fish/newtask; one not claimed by the next ready is gone);
+// time out gives fish/taskfail. The pools: a tenth of each stake goes to the shooter's pool; the
+// player hears its own (fish/mypool n) and everyone at a fishing table the total of all (fish/pool
+// {money, msg}), at the ready and at each stake.
 using System.Collections.Generic;
 using System.Runtime.CompilerServices;
 
@@ -40,7 +41,10 @@ namespace Servers
         [SocketRoute("fish", "newtask", Game = "fish")]
         static void Asked(SocketMessage m)
         {
-            if (m.Session.InGame) NewTask(m.Session);
+            if (!m.Session.InGame) return;
+            object award;
+            if (m.Session.Data.TryGetValue("award", out award)) m.User.BagMoney += (long)award;
+            NewTask(m.Session);
         }
 
         static void NewTask(SocketSession session)
@@ -61,6 +65,7 @@ namespace Servers
                 task.Award += (long)total * kind[1] * (int)session.Data["minMultiple"];
             }
             session.Data["task"] = task;
+            session.Data.Remove("award");
             session.Send("fish", "newtask", new Dictionary<string, object> { { "fishes", task.Fish }, { "finishtime", TaskSeconds } });
             SocketServer.After(TaskSeconds, () =>
             {
@@ -89,7 +94,7 @@ namespace Servers
             session.Send("fish", "taskupdate", task.Fish.ConvertAll(f => new[] { f[0], f[2] }));
             if (task.Fish.Exists(f => f[2] < f[1])) return;
             session.Data.Remove("task");
-            session.User.BagMoney += task.Award;
+            session.Data["award"] = task.Award;
             session.Send("fish", "taskfinish", new[] { task.Award });
         }
 

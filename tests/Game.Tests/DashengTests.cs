@@ -82,7 +82,8 @@ public class DashengTests
 
         // The bet up twice and down twice: the Da-Sheng cannon (11) fires at 30, then at 10. The
         // debug totals (shots, stakes, payouts) show the last shot's bet, and the bag paid the stakes
-        // (and has the award of a task that the shots finished, which its button pays to the seat).
+        // (and has the award of a task that the shots finished once its button pays it to the seat
+        // and claims it: the next task comes when the bag has it).
         UILabel totals = GameObject.Find("UI Root/Panel_Game/test_gameDebug").GetComponent<UILabel>();
         Func<string> read = () =>
         {
@@ -98,7 +99,9 @@ public class DashengTests
             // A task's last catch shows the button (taskupdate) a moment before its award comes (taskfinish).
             Play.Net(() => false, 30);
             long score = me.Score;
-            if (award.activeSelf) Play.Click(award);
+            if (!award.activeSelf) return 0;
+            Play.Click(award);
+            Assert.True(Play.Net(() => UnityEngine.Object.FindObjectOfType<UI_Match>().gameTask.buttonTime.activeSelf));
             return me.Score - score;
         };
         string last = read();

@@ -348,17 +348,19 @@ public class SocketTests
                 Assert.True(Play.Net(() => task.labelKilled1.text == Math.Min(caught, total).ToString()));
             }
             Assert.True(Play.Net(() => task.buttonAward.activeSelf));
+
+            // One more shot: the seat has the bag, the award not in either yet. Its button pays it to
+            // the seat and claims it for the bag, once. A new task follows.
+            Shot(master, other);
+            long bag = 0;
+            Assert.True(Play.Net(() => { lock (Store.Lock) bag = Me.BagMoney; return me.Score == bag; }));
             int mine = int.Parse(match.handsel.lb_myHandsel.text);
             Assert.True(mine > 0);
-
-            // The server put the award in the bag; its button pays it to the seat. A new task follows.
-            long bag;
-            lock (Store.Lock) bag = Me.BagMoney;
-            Assert.True(me.Score < bag);
             Play.Click(task.buttonAward);
-            Assert.Equal(bag, me.Score);
+            Assert.True(me.Score > bag);
             Assert.True(Play.Net(() => task.labelKilled1.text == "0" && task.buttonTime.activeSelf));
             Assert.False(task.buttonAward.activeSelf);
+            lock (Store.Lock) Assert.Equal(me.Score, Me.BagMoney);
 
             // The total is my pool; the other player's stakes raise it by its own pool, not mine.
             Assert.True(Play.Net(() => totalShows(mine), 31 * 60));
