@@ -152,14 +152,16 @@ public class FishingEventsTests
         Play.Click(match.transform.Find("button_packets").gameObject);
         Game_Packets rain = Object.FindObjectOfType<Game_Packets>();
         Assert.NotNull(rain);
-        // A tap on a packet (the packets are read at the pointer on the editor and iPhone).
+        // A tap on a packet falling across the screen (the packets are read at the pointer on the
+        // editor and iPhone).
+        Camera ui = UICamera.mainCamera;
         Packet packet = null;
-        Assert.True(Play.Until(() => (packet = rain.GetComponentsInChildren<Packet>().FirstOrDefault()) != null, 2 * 60));
+        Assert.True(Play.Until(() => (packet = rain.GetComponentsInChildren<Packet>().FirstOrDefault(p => ui.pixelRect.Contains(ui.WorldToScreenPoint(p.transform.position)))) != null, 20 * 60));
         RuntimePlatform platform = Application.platform;
         Application.platform = RuntimePlatform.WindowsEditor;
         try
         {
-            Input.SetMousePosition(UICamera.mainCamera.WorldToScreenPoint(packet.transform.position));
+            Input.SetMousePosition(ui.WorldToScreenPoint(packet.transform.position));
             Input.SetMouseButton(0, true);
             Play.Until(() => false, 1);
             Input.SetMouseButton(0, false);

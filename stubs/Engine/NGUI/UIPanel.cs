@@ -1,6 +1,6 @@
-// Stand-in for NGUI's panels and roots: UIPanel (depth, alpha), UIRoot (the UI's top object),
-// UIDrawCall (its callback type), UIScrollView with UIDragScrollView and UICenterOnChild. Nothing
-// is drawn or clipped; a scroll view moves back to where it started on ResetPosition.
+// Stand-in for NGUI's panels and roots: UIPanel (depth, alpha), UIRoot (the UI's top object, scaled
+// as NGUI's), UIDrawCall (its callback type), UIScrollView with UIDragScrollView and UICenterOnChild.
+// Nothing is drawn or clipped; a scroll view moves back to where it started on ResetPosition.
 using UnityEngine;
 
 public class UIPanel : UIRect
@@ -27,6 +27,10 @@ public class UIPanel : UIRect
 public class UIRoot : MonoBehaviour
 {
     public int manualHeight = 720;
+
+    // As NGUI's root of a fixed size scales the UI: manualHeight units span the 2 units of height
+    // that an orthographic camera of size 1 sees.
+    void Update() { transform.localScale = Vector3.one * (2f / manualHeight); }
 }
 
 public class UIDrawCall : MonoBehaviour
