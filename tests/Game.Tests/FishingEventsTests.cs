@@ -22,8 +22,9 @@ public class FishingEventsTests
         Assert.Contains(Object.FindObjectsOfType<UItip>(), tip => tip.label.text == info.name + "来袭！");
 
         // At its path's end (30 s) the boss goes and the table's music is back alone (sooner when
-        // another seat's shots kill it; its death then takes a second more).
-        Assert.True(Play.Until(() => Boss(master) == null, 32 * 60));
+        // another seat's shots kill it; its death then takes a second more; later when another
+        // seat's trident freezes the sea, which holds the paths for up to 10 s).
+        Assert.True(Play.Until(() => Boss(master) == null, 42 * 60));
         Assert.Equal(0, Global.bossCount);
         NoErrors();
     }
@@ -201,18 +202,20 @@ public class FishingEventsTests
         Game_Gun gun = npc.kCannon;
 
         // The in-client server gives the client the NPC seats (npc_control 1): each locks a fish on
-        // the screen, fires at it, and its hits are paid for at the server as its shots.
+        // the screen, fires at it, and its hits are paid for at the server as its shots (between
+        // fish it pauses a second for each shot it spent on the last, 10-20 s at a gun change).
         Assert.True(master.NpcControl);
         Assert.True(Play.Until(() => Shots(master, gun).Any(b => b.Target != null), 40 * 60));
-        Assert.True(Play.Until(() => server.playersInfo[int.Parse(npc.uid)].nBetout > 0, 120 * 60));
+        Assert.True(Play.Until(() => server.playersInfo[int.Parse(npc.uid)].nBetout > 0, 300 * 60));
 
         // A server that runs the NPCs itself (npc_control 0) steers them by lockon: the seat fires
-        // only at the fish it is given, and not at all once the lock is off.
+        // only at the fish it is given (once the shots in flight have hit), and not at all once the
+        // lock is off.
         master.SocketReceiveMessage("{\"type\":\"fish\",\"tag\":\"npc_control\",\"body\":0}");
         Game_Fish fish = null;
         Assert.True(Play.Until(() => (fish = master.FishList.FirstOrDefault(f => f != null && f.isViewInCam(0.8f, 0.8f))) != null, 10 * 60));
         master.SocketReceiveMessage("{\"type\":\"fish\",\"tag\":\"lockon\",\"body\":[" + npc.uid + "," + fish.name + ",1]}");
-        Assert.True(Play.Until(() => Shots(master, gun).Length > 0 && Shots(master, gun).All(b => b.Target == fish), 3 * 60));
+        Assert.True(Play.Until(() => Shots(master, gun).Length > 0 && Shots(master, gun).All(b => b.Target == fish), 10 * 60));
         master.SocketReceiveMessage("{\"type\":\"fish\",\"tag\":\"lockon\",\"body\":[" + npc.uid + ",0,0]}");
         Assert.True(Play.Until(() => Shots(master, gun).Length == 0, 3 * 60));
         Play.Until(() => false, 60);
