@@ -116,7 +116,8 @@ public class DashengTests
             Input.SetKey(KeyCode.Space, true);
             Play.Until(() => false, 30);
             Input.SetKey(KeyCode.Space, false);
-            Assert.True(Play.Net(() => master.BulletList.Count == 0));
+            // The shots have hit and their hits are sent (a hit waits for its shot's id to come back).
+            Assert.True(Play.Net(() => master.BulletList.Count == 0 && master.bulletList.Count == 0));
             string now = read();
             long awarded = claim();
             long shots = value(now, "总玩手数") - value(last, "总玩手数"), cost = value(now, "个人玩分") - value(last, "个人玩分");
