@@ -208,14 +208,16 @@ public class FishingEventsTests
         Assert.True(Play.Until(() => Shots(master, gun).Any(b => b.Target != null), 40 * 60));
         Assert.True(Play.Until(() => server.playersInfo[int.Parse(npc.uid)].nBetout > 0, 300 * 60));
 
-        // A server that runs the NPCs itself (npc_control 0) steers them by lockon: the seat fires
-        // only at the fish it is given (once the shots in flight have hit), and not at all once the
-        // lock is off.
+        // A server that runs the NPCs itself (npc_control 0) steers them by lockon: the seat holds
+        // its fire while the lock is off (its shots in flight hit and are gone), and fires only at
+        // the fish it is given.
         master.SocketReceiveMessage("{\"type\":\"fish\",\"tag\":\"npc_control\",\"body\":0}");
+        master.SocketReceiveMessage("{\"type\":\"fish\",\"tag\":\"lockon\",\"body\":[" + npc.uid + ",0,0]}");
+        Assert.True(Play.Until(() => Shots(master, gun).Length == 0, 10 * 60));
         Game_Fish fish = null;
         Assert.True(Play.Until(() => (fish = master.FishList.FirstOrDefault(f => f != null && f.isViewInCam(0.8f, 0.8f))) != null, 10 * 60));
         master.SocketReceiveMessage("{\"type\":\"fish\",\"tag\":\"lockon\",\"body\":[" + npc.uid + "," + fish.name + ",1]}");
-        Assert.True(Play.Until(() => Shots(master, gun).Length > 0 && Shots(master, gun).All(b => b.Target == fish), 10 * 60));
+        Assert.True(Play.Until(() => Shots(master, gun).Length > 0 && Shots(master, gun).All(b => b.Target == fish), 3 * 60));
         master.SocketReceiveMessage("{\"type\":\"fish\",\"tag\":\"lockon\",\"body\":[" + npc.uid + ",0,0]}");
         Assert.True(Play.Until(() => Shots(master, gun).Length == 0, 3 * 60));
         Play.Until(() => false, 60);
