@@ -194,18 +194,19 @@ public class FishingPlayTests
         // the server's locktimeout sets them going again.
         Catch(master, 33, 43);
         int timeouts = server.Tagged("locktimeout").Count();
-        Game_Fish other = master.FishList.First(f => !f.IsKilled);
+        // (Another seat may catch a fish meanwhile: its death moves it.)
+        Game_Fish[] others = master.FishList.Where(f => !f.IsKilled).ToArray();
         Play.Until(() => false, 5);
-        Vector3 stopped = other.transform.position;
+        Vector3[] stopped = others.Select(f => f.transform.position).ToArray();
         Play.Until(() => false, 10);
-        Assert.Equal(stopped, other.transform.position);
+        Assert.All(others.Where(f => !f.IsKilled), f => Assert.Equal(stopped[Array.IndexOf(others, f)], f.transform.position));
         GameObject ice = GameObject.Find("panel_Ice(Clone)");
         Assert.True(ice.activeSelf);
 
         Assert.True(Play.Until(() => server.Tagged("locktimeout").Count() > timeouts, 620));
         Assert.False(ice.activeSelf);
         Play.Until(() => false, 5);
-        Assert.NotEqual(stopped, other.transform.position);
+        Assert.Contains(others, f => !f.IsKilled && f.transform.position != stopped[Array.IndexOf(others, f)]);
         NoErrors();
     }
 
