@@ -96,7 +96,7 @@ public class DashengTests
         GameObject award = UnityEngine.Object.FindObjectOfType<UI_Match>().gameTask.buttonAward;
         Func<long> claim = () =>
         {
-            // A task's last catch shows the button (taskupdate) a moment before its award comes (taskfinish).
+            // A moment for a finished task's message (taskfinish shows the button with its award).
             Play.Net(() => false, 30);
             long score = me.Score;
             if (!award.activeSelf) return 0;
