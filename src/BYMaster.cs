@@ -3,6 +3,7 @@ using Altelix.Debuger;
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Text;
@@ -230,6 +231,11 @@ public class BYMaster : Game
 
     protected void OnDestroy()
     {
+        if (sw != null)
+        {
+            sw.Close();
+            sw = null;
+        }
     }
 
 
@@ -1062,11 +1068,17 @@ public class BYMaster : Game
 
         GameObject.Find("UI Root/Panel_Game/btn_testStart").SetActive(true);
 
-        StartCoroutine(RecordScore());
+        StopCoroutine("RecordScore");
+        StartCoroutine("RecordScore");
     }
 
     IEnumerator RecordScore()
     {
+        if (sw != null)
+        {
+            sw.Close();
+            sw = null;
+        }
         fs = new FileStream(Application.streamingAssetsPath + "/" + ZentezaUser.Instance.username + ".txt", FileMode.Create, FileAccess.Write);
 
         sw = new StreamWriter(fs, Encoding.UTF8);
@@ -1075,6 +1087,7 @@ public class BYMaster : Game
         {
             msg = self.player.Score.ToString();
             sw.WriteLine(msg);
+            sw.Flush();
             yield return new WaitForSeconds(5);
         }
     }
@@ -1674,6 +1687,11 @@ public class BYMaster : Game
             {
                 fish.FishDead();
 
+                if (player == null)
+                {
+                    continue;
+                }
+
                 int awardMoney = (int)fishObj[i][1].n;
                 SpecialFish(fish, uid, awardMoney, false);
 
@@ -1723,6 +1741,11 @@ public class BYMaster : Game
         {
             fish.FishDead();
 
+            if (player == null)
+            {
+                return;
+            }
+
             SpecialFish(fish, uid, fishPay, true);
 
             if (fishPay > 0)
@@ -1770,6 +1793,11 @@ public class BYMaster : Game
             if (fish != null)
             {
                 fish.FishDead();
+
+                if (player == null)
+                {
+                    continue;
+                }
 
                 SpawnCoin(fish, awardMoney, player, sitterUid);
             }
@@ -1980,6 +2008,8 @@ public class BYMaster : Game
     {
         eyecatchEnd();
         GameObject _go = FishPathManager.getFishArrayWithID("Array", _pathid, _soles);
+        if (_go == null)
+            return;
 
         StartCoroutine(waitFishArray(_go));
     }
@@ -2245,8 +2275,8 @@ public class BYMaster : Game
         // from 0 to 1. It is not taken from the FishVecctor argument.
         Vector3 fishV = Input.mousePosition;
         fishV = uCamera.ScreenToViewportPoint(fishV);
-        fishX = fishV.x.ToString();
-        fishY = fishV.y.ToString();
+        fishX = fishV.x.ToString(CultureInfo.InvariantCulture);
+        fishY = fishV.y.ToString(CultureInfo.InvariantCulture);
 
 
         // ClientID comes from a static counter that starts at 1 and is never reset. IDs therefore
@@ -2268,7 +2298,7 @@ public class BYMaster : Game
     public void SendCrazyZhuanPan(Vector2 viewPos, Game_Gun gun)
     {
         string lockFishID = "-1";
-        string sendMsg = "{\"type\":\"fish\", \"tag\":\"shoot\", \"body\":[" + gun.Uid + ",0,-1," + viewPos.x + "," + viewPos.y + "," + gun.Multiple + "," + lockFishID + "]}";
+        string sendMsg = "{\"type\":\"fish\", \"tag\":\"shoot\", \"body\":[" + gun.Uid + ",0,-1," + viewPos.x.ToString(CultureInfo.InvariantCulture) + "," + viewPos.y.ToString(CultureInfo.InvariantCulture) + "," + gun.Multiple + "," + lockFishID + "]}";
         DoSendPackage(sendMsg);
     }
 
@@ -2850,6 +2880,12 @@ public class BYMaster : Game
     {
         yield return new WaitForSeconds(time);
 
+        if (panel_Ice != null && panel_Ice.transform.FindChild("countDown") == null)
+        {
+            Destroy(panel_Ice);
+            panel_Ice = null;
+        }
+
         if (panel_Ice == null)
         {
             panel_Ice = Instantiate((GameObject)BYResourceManager.LoadAsset("Atlas_GameCommon", "panel_Ice.prefab", true)) as GameObject;
@@ -3076,6 +3112,12 @@ public class BYMaster : Game
                 FishListStop();
                 GameObject loadStar = PoolDefine.getPrefab("dingshen");
 
+                if (panel_Ice != null)
+                {
+                    StopCoroutine("_iceCountDown");
+                    Destroy(panel_Ice);
+                }
+
                 panel_Ice = Instantiate(loadStar);
                 panel_Ice.transform.parent = uiMatch.transform.parent;
                 Vector3 vecUI2 = UIHelper.WorldToUI(fishGame.transform.position);
@@ -3135,7 +3177,7 @@ public class BYMaster : Game
         if (num > _count)
             num = _count;
 
-        int[] _array = GetRandoms.getRandoms(num, num - 1, 0);
+        int[] _array = GetRandoms.getRandoms(num, _count - 1, 0);
         List<Game_Fish> _listUse = new List<Game_Fish>();
         for (int i = 0; i < num; i++)
         {
