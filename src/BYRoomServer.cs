@@ -209,8 +209,8 @@ public class BYRoomServer : MonoBehaviour
         }
     }
     /// <summary>
-    /// Rebuilds the map from the file each time, dropping totals held only in memory. Totals are
-    /// read through int, so values past int range written from long fields do not load back intact.
+    /// Rebuilds the map from the file each time, dropping totals held only in memory. Room and desk
+    /// totals are read back as long, matching the fields they were written from.
     /// </summary>
     public static void loadRecord()
     {
@@ -229,14 +229,14 @@ public class BYRoomServer : MonoBehaviour
         {
             JSONObject jsRoom = jsdata[i];
             int roomid = (int)jsRoom["roomid"].n;
-            int betin = (int)jsRoom["betin"].n;
-            int betout = (int)jsRoom["betout"].n;
-            int fishbetin = (int)jsRoom["fishbetin"].n;
-            int fishbetout = (int)jsRoom["fishbetout"].n;
-            int specialbetin = (int)jsRoom["specialbetin"].n;
-            int specialbetout = (int)jsRoom["specialbetout"].n;
-            int crazybetin = (int)jsRoom["crazybetin"].n;
-            int crazycount = (int)jsRoom["crazycount"].n;
+            long betin = jsRoom["betin"].i;
+            long betout = jsRoom["betout"].i;
+            long fishbetin = jsRoom["fishbetin"].i;
+            long fishbetout = jsRoom["fishbetout"].i;
+            long specialbetin = jsRoom["specialbetin"].i;
+            long specialbetout = jsRoom["specialbetout"].i;
+            long crazybetin = jsRoom["crazybetin"].i;
+            long crazycount = jsRoom["crazycount"].i;
 
             RoomData roomData = new RoomData(roomid);
             roomData.nBetin = betin;
@@ -258,8 +258,8 @@ public class BYRoomServer : MonoBehaviour
                     JSONObject JsDesk = JsDesks[j];
                     int deskid = (int)JsDesk[0].n;
                     float reward = JsDesk[1].f;
-                    int deskbetin = (int)JsDesk[2].n;
-                    int deskbetout = (int)JsDesk[3].n;
+                    long deskbetin = JsDesk[2].i;
+                    long deskbetout = JsDesk[3].i;
 
                     DeskData deskData = roomData.getDesks(deskid);
                     deskData.reward = reward;
