@@ -161,6 +161,7 @@ public class Bag :ModuleBase {
                 gunMsgs.Add(bagItem);
                 go.SetActive(true);
             }
+            grid_gun.repositionNow = true;
         }
         else
         {
