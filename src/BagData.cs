@@ -119,7 +119,7 @@ public static class BagData
             tempText = string.Format("{0:0,0}", long.Parse(tempText.Substring(0, tempText.Length - 4))) + "万";
         }
         else
-            tempText = string.Format("{0:0,0}", long.Parse(tempText));
+            tempText = string.Format("{0:#,0}", long.Parse(tempText));
         return tempText;
 
     }
@@ -690,6 +690,27 @@ public static class BagData
             if (fishFoodItem.ContainsKey(itemId))
             {
                 return fishFoodItem[itemId].Num;
+            }
+        }
+        else if (type == ItemType.Gun)
+        {
+            if (gun.ContainsKey(itemId))
+            {
+                return gun[itemId].Num;
+            }
+        }
+        else if (type == ItemType.ExchangeCard)
+        {
+            if (exchangeCard.ContainsKey(itemId))
+            {
+                return exchangeCard[itemId].Num;
+            }
+        }
+        else if (type == ItemType.Other)
+        {
+            if (otherItem.ContainsKey(itemId))
+            {
+                return otherItem[itemId].Num;
             }
         }
 
