@@ -234,8 +234,8 @@ public class Bank : SafeValidate
 	IEnumerator OnLoadRecord(int page)
 	{
 		// Pages outside 1..maxRecordPage are ignored silently, so paging past either end does
-		// nothing.
-		if (page > 0 && page <= maxRecordPage)
+		// nothing; page 1 is always allowed, even when the safe has no records.
+		if (page > 0 && (page == 1 || page <= maxRecordPage))
 		{
 			ZentezaProgressHUD.Instance.ShowWaitHUD(ZPLocalization.Instance.Get("HttpConnectWait"), false);
 			
