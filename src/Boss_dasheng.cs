@@ -205,6 +205,7 @@ public class Boss_dasheng : Game_Fish
 
                 for (int i = 0, count = skillAffectPlayer.Count; i < count; i++)
                 {
+                    if (skillAffectPlayer[i] == null) { continue; }
                     string id = skillAffectPlayer[i].ToString();
                     Player player = master.PlayerWithId(id);
                     if (player == null || !player.gameObject.activeInHierarchy)
