@@ -144,13 +144,13 @@ public class CSVReaderSCMJ
             return string.Empty;
         }
         // Treats Array[0] as a header row of column names and scans later rows for one whose first
-        // cell equals the id with a newline before it. It returns the cell under the header equal
+        // cell equals the id. It returns the cell under the header equal
         // to strName, taking the column bound from the header row.
         int nMaxRow = Array.Length;
         int nMaxCol = Array[0].Length;
         for (int nRow = 1; nRow < nMaxRow; ++nRow)
         {
-            string temp = string.Format("\n{0}", nId);
+            string temp = string.Format("{0}", nId);
             if (Array[nRow][0] == temp)
             {
                 for (int nCol = 0; nCol < nMaxCol; nCol++)
@@ -175,7 +175,7 @@ public class CSVReaderSCMJ
         int nMaxCol = Array[0].Length;
         for (int nRow = 1; nRow < nMaxRow; ++nRow)
         {
-            string temp = string.Format("\n{0}", strName);
+            string temp = string.Format("{0}", strName);
             if (Array[nRow][0] == temp)
             {
                 for (int nCol = 0; nCol < nMaxCol; nCol++)
