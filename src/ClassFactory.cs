@@ -15,7 +15,7 @@ public static class ClassFactory
         if (attr != null && (attr.implementType.IsSubclassOf(typeof(T)) || attr.implementType.GetInterface(typeof(T).Name) != null))
         {
             return (T)attr.implementType.Assembly.CreateInstance(
-                attr.implementType.Name,
+                attr.implementType.FullName,
                 false,
                 BindingFlags.CreateInstance,
                 null,
