@@ -7,7 +7,7 @@ public class ConfirmTips : MonoBehaviour
     private float leftTime;
 
     // Use this for initialization
-    void Start()
+    void OnEnable()
     {
         leftTime = 5f;
     }
