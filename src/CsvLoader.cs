@@ -2,7 +2,7 @@
  * Builds in-memory lookup tables from several CSV text assets through CSVReaderSCMJ, each class
  * reading its file once in its constructor. CsvLoader sets a static Instance in Awake and builds
  * the quick-phrase table there, so other scripts can reach it after that Awake has run. The
- * phrase, music and key-value classes keep their dictionaries static, so constructing another
+ * phrase and music classes keep their dictionaries static, so constructing another
  * instance replaces the tables that every instance reads.
  */
 using UnityEngine;
@@ -156,5 +156,5 @@ public class CSVConfiger2
         }
         return ret;
     }
-    static Dictionary<string, string> mapConfig;
+    Dictionary<string, string> mapConfig;
 }
