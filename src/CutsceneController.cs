@@ -23,11 +23,16 @@ public class CutsceneController : MonoBehaviour {
     Renderer _renderer;
     Material iceEffect;
 
-    void Start()
+    void OnEnable()
     {   
         // The farm scene never gets the pause speed-up.
         if (!SceneManager.GetActiveScene().name.Equals("FKBY_GameFarm"))
             FKBY_Singleton<Timer>.Instance.PauseHandler += new EventHandler(SpeedUp);
+    }
+
+    void OnDisable()
+    {
+        FKBY_Singleton<Timer>.Instance.PauseHandler -= new EventHandler(SpeedUp);
     }
 
     public void Load()
