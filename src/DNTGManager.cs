@@ -334,6 +334,7 @@ public class DNTGManager : MonoBehaviour
                 dsBoss.Leave();
                 dsBoss.OnDead.Invoke();
                 dsBoss.RecycleColliders();
+                dsBoss = null;
             }
 
         var bgmusic = bymaster.GetNextBGMusic(true);
