@@ -30,6 +30,7 @@ public class DeskRecordItem : MonoBehaviour {
 		nBetIn = 0; 
 		if (nRoomID == -1) {
 			TargetReward.gameObject.SetActive (false);
+			InputObject.gameObject.SetActive (false);
 		} else {
 			TargetReward.gameObject.SetActive (true);
 			InputObject.gameObject.SetActive (true);
@@ -47,15 +48,15 @@ public class DeskRecordItem : MonoBehaviour {
 		BetOutScore.text = ((int)nBetOut).ToString ();
 		BetInScore.text = ((int)nBetIn).ToString ();
 		float first = nBetOut == 0 ? 1 : nBetIn / nBetOut;
+		Reward.text = first.ToString ();
 		if (nRoomID != -1) 
 		{
 			float second = reward;
-			Reward.text = first.ToString ();
 			TargetReward.text = second.ToString ();
+			// The input box shows the current target, which is only set when the row belongs to a
+			// single room.
+			InputObject.value = TargetReward.text;
 		}
-		// The input box shows the current target, which is only set when the row belongs to a
-		// single room.
-		InputObject.value = TargetReward.text;
 	}
 
 	public void onSubmit() {
