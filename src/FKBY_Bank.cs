@@ -203,6 +203,7 @@ public class FKBY_Bank : SafeValidate {
         if (UIToggle.GetActiveToggle(kRecordToggle.group) == kRecordToggle) {
 			// Always reloads from page 1 when the record tab is opened.
 			recordPage = 1;
+			maxRecordPage = 1;
 	        if (!Global.IsClient) {
 		        StartCoroutine(OnLoadRecord(recordPage));
 	        }
@@ -306,9 +307,8 @@ public class FKBY_Bank : SafeValidate {
 		ZentezaUser user = ZentezaUser.Instance;
 		kBagMoney = user.bagMoney;
 		kBankMoney = user.bankMoney;
-		// Format "0,0" adds group separators, e.g. 1234567 becomes "1,234,567"; a balance of 0
-		// shows as "00".
-		kSaveBankMoney.text = string.Format("{0:0,0}", long.Parse(user.bankMoney));
+		// Format "#,0" adds group separators, e.g. 1234567 becomes "1,234,567".
+		kSaveBankMoney.text = string.Format("{0:#,0}", long.Parse(user.bankMoney));
 		// All amount and recipient inputs are cleared after each refresh, including after a
 		// successful deposit or withdrawal.
 		kDealMoney.value = string.Empty;
