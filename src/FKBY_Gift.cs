@@ -181,10 +181,12 @@ public class FKBY_Gift : SafeValidate {
 		WWW www = HttpConnect.Instance.HttpRequestWithSession(ConnectDefine.GIFT_NICKNAME_URL, form);
 		yield return www;
 		HttpResult result = HttpConnect.Instance.GiftNicknameResult(www);
-		// If the nickname lookup fails, the confirm view still opens, showing the previous
-		// nickname text.
+		// If the nickname lookup fails, the confirm view still opens, with the nickname
+		// left blank.
 		if (result.resultType == HttpResult.ResultType.Sucess) {
 			kConfirmNickname.text = result.resultObject as string;
+		} else {
+			kConfirmNickname.text = string.Empty;
 		}
 
 		vConfirm.SetActive(true);
@@ -220,6 +222,7 @@ public class FKBY_Gift : SafeValidate {
         // Acts only when the record toggle is the active one in its group.
         if (UIToggle.GetActiveToggle(kRecordToggle.group) == kRecordToggle) {
 			recordPage = 1;
+			maxRecordPage = 1;
 	        if (!Global.IsClient) {
 		        StartCoroutine(OnLoadRecord(recordPage));
 	        }
