@@ -222,7 +222,7 @@ public class FKBY_Login:MonoBehaviour {
 
     public void CheckAutoLogin()
     {
-        if ((kUsername.value.Length > 0) && (!Global.backLogin))
+        if ((kUsername.value.Length > 0) && (!Global.backLogin) && kAutoLogin.value)
         {
             // 访客登陆
             if (kUsername.value.Equals(PlayerPrefs.GetString("GuestUserId", string.Empty)))
@@ -377,8 +377,13 @@ public class FKBY_Login:MonoBehaviour {
         if (result.resultType == HttpResult.ResultType.Sucess)
         {
             // 登陆成功
+            this.SaveLoginInfo();
             // 转到游戏房间
             BYResourceManager.LoadLevel("FKBY_Select");
+            if (!Global.backLogin)
+            {
+                Global.backLogin = true;
+            }
         }
         else
         {
@@ -422,6 +427,8 @@ public class FKBY_Login:MonoBehaviour {
         if (result.resultType == HttpResult.ResultType.Sucess)
         {
             PlayerPrefs.SetString("GuestUserId", ZentezaUser.Instance.uid);
+            kUsername.value = ZentezaUser.Instance.uid;
+            kPassword.value = string.Empty;
             Global.RegisterPrompt = true;
             // 登陆成功
             this.SaveLoginInfo();
@@ -457,7 +464,7 @@ public class FKBY_Login:MonoBehaviour {
     {
         // 保存登录名
         PlayerPrefs.SetString("ZentezaUsername", kUsername.value);
-        PlayerPrefs.SetString(kUsername.value, kPassword.value);
+        PlayerPrefs.SetString(kUsername.value, kRememberPs.value ? kPassword.value : string.Empty);
         string usernames = string.Empty;
         if (this.allUsername.Length > 1)
         {
@@ -486,7 +493,7 @@ public class FKBY_Login:MonoBehaviour {
         }
         else
         {
-            if(this.allUsername[0].Length > 0)
+            if((this.allUsername[0].Length > 0) && (!this.allUsername[0].Equals(kUsername.value)))
             {
                 usernames = this.allUsername[0] + ':' + kUsername.value;
             }
@@ -591,12 +598,14 @@ public class FKBY_Login:MonoBehaviour {
             }
             else
             {
+                UIHelper.HideProgressHUD();
                 UIHelper.ShowMessage(GameConfig.get("HallQuickPlayError"), 1);
             }
 
         }
         else
         {
+            UIHelper.HideProgressHUD();
             UIHelper.ShowMessage(result.resultObject as string, 1);
         }
     }
