@@ -76,7 +76,7 @@ public class FKBY_Mail : ModuleBase {
 			StartCoroutine(OnClickMailDelete());
 			return;
 		} else if (button_close2.name.Equals(go.name)) {
-			UIHelper.On_UI_Hiden(base.gameObject);
+			UIHelper.On_UI_Hiden(vDetail);
 			return;
 		} 
 	}
