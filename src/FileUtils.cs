@@ -46,7 +46,7 @@ public class FileUtils {
         foreach ( string directorie in directories ) {
             string pFileName = directorie.Substring( sourceDirectory.Length+1 );
             string destPath = destDirectory + "\\" + pFileName;
-            copyDirectory( directorie, destPath );
+            copyDirectory( directorie, destPath, skipCopyFile );
         }
     }
 
