@@ -52,7 +52,7 @@ public class FishBagItem : MonoBehaviour
     }
     
     /// <summary>
-    /// Runs every frame while below view, so Invoke queues another recycle each frame.
+    /// Runs every frame while below view; only one recycle is queued at a time.
     /// </summary>
     public virtual void Update()
     {
@@ -62,7 +62,10 @@ public class FishBagItem : MonoBehaviour
             itemRigidbody.useGravity = false;
             isStop = true;
             Debuger.Log("stop");
-            Invoke("DestroyGO", deleteTime);
+            if (!IsInvoking("DestroyGO"))
+            {
+                Invoke("DestroyGO", deleteTime);
+            }
         }
 
     }

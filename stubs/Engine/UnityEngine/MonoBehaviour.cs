@@ -1,5 +1,5 @@
 // Stand-in for UnityEngine.MonoBehaviour (scripts: life-cycle messages found by name, coroutines,
-// Invoke/InvokeRepeating/CancelInvoke) and the yield instructions a coroutine can wait on:
+// Invoke/InvokeRepeating/IsInvoking/CancelInvoke) and the yield instructions a coroutine can wait on:
 // null (next frame), WaitForSeconds (scaled time), WaitForEndOfFrame, WaitForFixedUpdate, a
 // Coroutine, a nested IEnumerator, or any object with a public bool isDone (AsyncOperation, WWW).
 using System;
@@ -80,6 +80,8 @@ namespace UnityEngine
             }
             Invokes.Add(this, methodName, time, repeatRate);
         }
+
+        public bool IsInvoking(string methodName) { return Invokes.Has(this, methodName); }
 
         public void CancelInvoke() { Invokes.Cancel(this, null); }
 
@@ -327,6 +329,11 @@ namespace UnityEngine
             foreach (Call c in s_Calls)
                 if ((object)c.target == target && (methodName == null || c.methodName == methodName)) c.cancelled = true;
             s_Calls.RemoveAll(c => c.cancelled);
+        }
+
+        internal static bool Has(MonoBehaviour target, string methodName)
+        {
+            return s_Calls.Exists(c => !c.cancelled && (object)c.target == target && c.methodName == methodName);
         }
 
         internal static void Clear() { s_Calls.Clear(); }
