@@ -62,6 +62,13 @@ public class FishCollidersTo2D  : MonoBehaviour {
 		
 		
 	}
+	void OnDestroy () {
+		if (circleColliders == null) return;
+		for (int i = 0; i < circleColliders.Length; i++) {
+			if (circleColliders[i] != null)
+				Destroy (circleColliders[i].gameObject);
+		}
+	}
 	// Update is called once per frame
 	void Update () {
 
