@@ -192,11 +192,11 @@ public class FishPathManager
                 return go;
             }
         }
-        // When the requested ID is not among this fish's paths, this falls back to index 1 and
-        // always loads from "Solo", not from fileName. That needs at least two paths for this
-        // fish, or indexing throws.
-        fishPathid = fpd.listFishPathid[1];
-        GameObject gos = BYResourceManager.LoadNeedAsset("Solo", fpd.fishPath[1], true) as GameObject;
+        // When the requested ID is not among this fish's paths, this falls back to index 1, or to
+        // index 0 when the fish has a single path, and loads from fileName.
+        int fallback = Math.Min(1, fpd.listFishPathid.Length - 1);
+        fishPathid = fpd.listFishPathid[fallback];
+        GameObject gos = BYResourceManager.LoadNeedAsset(fileName, fpd.fishPath[fallback], true) as GameObject;
         return gos;
     }
 
@@ -227,10 +227,11 @@ public class FishPathManager
             return null;
         }
         GameObject prefab = BYResourceManager.LoadNeedAsset("Shoal", sPath, true) as GameObject;
-        // The null prefab is still passed on, so the Instantiate in getFishArray receives null.
+        // A null prefab is logged and not passed on to getFishArray.
         if (prefab == null)
         {
             Debuger.LogError("fish Array = " + nArrayID + " is null");
+            return null;
         }
         return getFishArray(szSceneName, nArrayID, prefab, soleInfos);
     }
