@@ -1169,7 +1169,9 @@ public class FishingFarmMaster : FishFarm_Socket {
             for(int i = 0; i < allFishList.Count; i++) {
                 if(allFishList[i].FishNetId == netId) {
                     //1可产宝 0不可产宝
-                    allFishList[i].UpdateCondition(EnumFishState.Coin);
+                    if(outPutState != 0) {
+                        allFishList[i].UpdateCondition(EnumFishState.Coin);
+                    }
                     break;
                 }
             }
@@ -1236,6 +1238,7 @@ public class FishingFarmMaster : FishFarm_Socket {
         WWW www = HttpConnect.Instance.HttpRequestWithSession(FKBYConnectDefine.BAG_URL, form);
         yield return www;
         HttpResult result = new FKBYHttpConnect().BagDataResult(www);
+        www.Dispose();
         // Re-applies the stored diamond count, so listeners refresh after the bag result is
         // parsed.
         BagData.ChangeDiamond(BagData.Diamond);
