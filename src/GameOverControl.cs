@@ -162,7 +162,7 @@ public class GameOverData_child : MonoBehaviour
     {
         int yuanY = item.cardTypes[0];
         int paiXing = item.cardTypes[1];
-        int fanShu = GetFanShu(paiXing);
+        int fanShu = (yuanY == 13 || yuanY == 14 || yuanY == 21 || yuanY == 22) ? 0 : GetFanShu(paiXing);
         int genShu = item.cardTypes[2];
         int genE = item.cardTypes[3];
         int money = item.score;
