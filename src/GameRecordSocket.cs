@@ -35,8 +35,8 @@ public class GameRecordSocket : ModuleBase
 	
 	private IEnumerator OnLoadRecord(int page)
 	{
-		// Only the HTTP path checks page bounds here. The socket path sends whatever page it is
-		// given.
+		// Only the HTTP path checks page bounds here. The socket path checks them in the click
+		// handlers.
 		if (page <= 0 || page > maxRecordPage)
 			yield break;
 		
@@ -124,7 +124,8 @@ public class GameRecordSocket : ModuleBase
 		// here.
 		if (PlatformGameDefine.playform.IsSocketLobby)
 		{
-			sendGameRecordSocket(pre);
+			if (pre > 0)
+				sendGameRecordSocket(pre);
 		}
 		else{
 			StartCoroutine(OnLoadRecord(pre));
@@ -136,7 +137,8 @@ public class GameRecordSocket : ModuleBase
 		int next = recordPage + 1;
 		if (PlatformGameDefine.playform.IsSocketLobby)
 		{
-			sendGameRecordSocket(next);
+			if (next <= maxRecordPage)
+				sendGameRecordSocket(next);
 		}
 		else{
 			StartCoroutine(OnLoadRecord(next));
