@@ -55,6 +55,7 @@ public class Game_Coin : MonoBehaviour
         // The scale tween is reset before new values are set, so a reused coin starts from zero
         // size.
         tweenS.ResetToBeginning();
+        tweenS.tweenFactor = 0f;
         tweenS.from = Vector3.zero;//初始缩放
         tweenS.to = s * size;//目标缩放
 

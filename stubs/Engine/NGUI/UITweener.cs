@@ -39,6 +39,8 @@ public abstract class UITweener : MonoBehaviour
         }
     }
 
+    public float tweenFactor { get { return mFactor; } set { mFactor = Mathf.Clamp01(value); } }
+
     protected virtual void Start() { Update(); }
 
     protected void Update()
