@@ -548,12 +548,12 @@ public class Game_Fish : MonoBehaviour
 		StopCoroutine("IntervalExecute");
 	}
     /// <summary>
-    /// Returns the fish to its pool in a reusable state: OnDead fires, colliders are freed, IsArray
+    /// Returns the fish to its pool in a reusable state: OnDead fires unless the fish was already killed, colliders are freed, IsArray
     /// and the material are reset, and IsKilled is cleared last so the next spawn starts alive.
     /// </summary>
     public void DestroyObject(GameObject _object = null)
     {
-        if (OnDead != null)
+        if (OnDead != null && !IsKilled)
             OnDead.Invoke();
         Global.instance.BossLeave(this);
         RecycleColliders();
