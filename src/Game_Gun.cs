@@ -902,9 +902,9 @@ public class Game_Gun : MonoBehaviour
 
         if (self)
         {
-            // isSpecial still reads the old gun here, so skills close when leaving a special gun
-            // and open when leaving a normal one.
-            if (isSpecial)
+            // The new gun's id is tested here, since isSpecial still reads the old gun, so skills
+            // close when switching to a special gun and open when switching to a normal one.
+            if (index > 4 && index < 10)
             {
                 if (self.current_skill_)
                 {
