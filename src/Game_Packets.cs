@@ -72,12 +72,14 @@ public class Game_Packets : MonoBehaviour {
 	void Update(){
 		if (Input.GetMouseButtonDown (0) || (Input.touchCount > 0 && Input.touches [0].phase == TouchPhase.Began)) {
 			Vector3 inputP = Vector3.zero;
-			// Only editor and iPhone platforms set a position; on others the ray is cast from the
-			// screen origin.
+			// Editor platforms use the mouse position; elsewhere the first touch is used when
+			// present, otherwise the mouse position.
 			if(Application.platform == RuntimePlatform.WindowsEditor || Application.platform == RuntimePlatform.OSXEditor){
 				inputP = Input.mousePosition;
-			}else if(Application.platform == RuntimePlatform.IPhonePlayer){
+			}else if(Input.touchCount > 0){
 				inputP = Input.touches [0].position;
+			}else{
+				inputP = Input.mousePosition;
 			}
 			Ray ray = UICamera.mainCamera.ScreenPointToRay (inputP);
 			RaycastHit info;
