@@ -28,9 +28,12 @@ public class Game_Piles : MonoBehaviour {
 		if (pilePrefab == null) {			
 			pilePrefab = BYResourceManager.LoadAsset ("Atlas_CoinPile", "pile") as GameObject;
 		}
-		// The count resets on enable, but any piles still listed are later reused by index rather
-		// than recreated.
+		// The count is rebuilt on enable from the active piles packed at the front of the list, so
+		// piles still shown are not reused by index.
 		nUseCoinPileCount = 0;
+		while (nUseCoinPileCount < listPiles.Count && listPiles [nUseCoinPileCount].gameObject.activeSelf) {
+			nUseCoinPileCount++;
+		}
 		// The coroutine is started by its string name so OnDisable can stop it by the same name.
 		StartCoroutine ("MovePile");
 	}
