@@ -179,13 +179,14 @@ public class Gift : SafeValidate
 		kConfirmID.text = kGiftID.value;
 		kConfirmMoney.text = kGiftMoney.value;
 		kConfirmMoneyZh.text = moneyZhStr;
+		kConfirmNickname.text = string.Empty;
 		
 		WWWForm form = new WWWForm();
 		form.AddField("uid", kConfirmID.text);
 		WWW www = HttpConnect.Instance.HttpRequestWithSession(ConnectDefine.GIFT_NICKNAME_URL, form);
 		yield return www;
 		HttpResult result = HttpConnect.Instance.GiftNicknameResult(www);
-		// If the lookup fails, the nickname label keeps its previous text and the confirm view
+		// If the lookup fails, the nickname label stays empty and the confirm view
 		// still opens.
 		if (result.resultType == HttpResult.ResultType.Sucess)
 		{
@@ -235,6 +236,7 @@ public class Gift : SafeValidate
 		if (UIToggle.GetActiveToggle(kRecordToggle.group) == kRecordToggle)
 		{
 			recordPage = 1;
+			maxRecordPage = 1;
 			StartCoroutine(OnLoadRecord(recordPage));
 		}
 	}
