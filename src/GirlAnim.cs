@@ -51,7 +51,7 @@ public class GirlAnim : MonoBehaviour
             {
                 girlAnim = GetComponent<Animation>();
             }
-            meshFilter = maJian.GetComponentInChildren<MeshFilter>();
+            meshFilter = maJian.GetComponentInChildren<MeshFilter>(true);
             return girlAnim;
         }
     }
