@@ -40,6 +40,7 @@ public class Global : MonoBehaviour {
     public static string gunArray;//特殊状态下 用什么炮
 
     public static int bossCount;
+    private static HashSet<Game_Fish> musicBosses = new HashSet<Game_Fish>();
 
     public static bool Test = false; //是否为测试模式,
     public static bool useLua = false; //是否使用lua
@@ -285,6 +286,7 @@ public class Global : MonoBehaviour {
         // bossCount tracks overlapping bosses. Only the first one starts boss music; later ones
         // just raise the count until BossLeave brings it back to 0.
         bossCount++;
+        musicBosses.Add(fish);
         AudioSource _audio = go.GetComponent<AudioSource>();
         if (_audio != null && bossCount == 1)
         {
@@ -307,9 +309,9 @@ public class Global : MonoBehaviour {
 
     public void BossLeave(Game_Fish fish)
     {
-        if (fish.fishKind == Game_Fish.FishKind.Boss)
+        if (fish.fishKind == Game_Fish.FishKind.Boss && musicBosses.Remove(fish))
         {
-            // Only boss-kind fish lower the count, and the regular track returns only when the
+            // Only boss-kind fish that raised the count lower it, and the regular track returns only when the
             // count reaches 0.
             bossCount--;
             if (bossCount == 0)
