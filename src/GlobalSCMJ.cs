@@ -110,7 +110,7 @@ public class GlobalSCMJ : MonoBehaviour
     {
         get
         {
-            return PlayerPrefs.GetInt(VIBRATE_STATE, 0) == 0 ? true : false;
+            return PlayerPrefs.GetInt(VIBRATE_STATE, 1) == 1 ? true : false;
         }
         set
         {
