@@ -124,6 +124,7 @@ public class Hall : MonoBehaviour
         if (PlatformGameDefine.game.GameID == "1065")
         {
             ZentezaLoadLevel("Module_Rooms");
+            yield break;
         }
 
         // The random number appended to the URL makes each room list request URL differ.
