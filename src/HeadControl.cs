@@ -214,7 +214,7 @@ public class HeadControl : MonoBehaviour
     UIManager.instance.topRightUI.SetActive(value: true);
     readyBP.GetComponent<UnityEngine.Animation>().Play("2");
     readyTips.SetActive(value: false);
-    StartCoroutine(changePOSS());
+    StartCoroutine("changePOSS");
   }
 
   public void UpdateAll()
@@ -253,7 +253,15 @@ public class HeadControl : MonoBehaviour
       {
         if (uids[chair] == BoardControl.Instance.users[chair].uid)
         {
-          PlayerReady(chair);
+          if (BoardControl.Instance.users[chair].ready)
+          {
+            PlayerReady(chair);
+          }
+          else
+          {
+            gameReady[chair].GetComponent<UISprite>().spriteName = "waited";
+            gameReady[chair].GetComponent<UISprite>().MakePixelPerfect();
+          }
           return;
         }
         uids[chair] = BoardControl.Instance.users[chair].uid;
@@ -680,7 +688,7 @@ public class HeadControl : MonoBehaviour
     que[2].SetActive(value: false);
     que[3].SetActive(value: false);
     // The string overload of StopCoroutine only stops coroutines started by name. GamePlaying
-    // starts changePOSS through its IEnumerator.
+    // starts changePOSS by name.
     StopCoroutine("changePOSS");
   }
 }
