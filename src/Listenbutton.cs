@@ -145,12 +145,12 @@ public class Listenbutton : MonoBehaviour
   }
 
   /// <summary>
-  /// Raises the peng event, not chiButtonOn.
+  /// Raises the chi event, chiButtonOn.
   /// </summary>
   public void onChiButton()
   {
     AIreClose(this, EventArgs.Empty);
-    pengbuttonOn(this, EventArgs.Empty);
+    chiButtonOn(this, EventArgs.Empty);
   }
 
   public void onTingButton()
