@@ -49,6 +49,11 @@ public class MatchManager : MonoBehaviour {
 		FKBY_Singleton<Timer>.Instance.PauseHandler += checkPause;
 	}
 
+	void OnDestroy()
+	{
+		FKBY_Singleton<Timer>.Instance.PauseHandler -= checkPause;
+	}
+
 	//单价增长
 	public void Unitgrow(int intervalTime, int unitgrowScore)
 	{
@@ -101,10 +106,10 @@ public class MatchManager : MonoBehaviour {
 		// and the minimum score rises once per interval passed.
 		if(temp > intervalTime){
 			CancelInvoke("Unitgrow_CountDown");
-			// Example: interval 60, 10 s left, pause 75 gives (75-10)%60 = 5 s left.
+			// Example: interval 60, 10 s left, pause 75 adds 5000*(((75-10)/60)+1) = 10000 to lowScores.
+			lowScores += 5000 * (((temp - intervalTime) /_intervalTime) + 1);
+			// Same example gives (75-10)%60 = 5 s left.
 			intervalTime = (temp - intervalTime)%_intervalTime;
-			// Same example adds 5000*((75/60)+1) = 10000 to lowScores.
-			lowScores += 5000 * ((temp /_intervalTime) + 1);
 			lb_lowScores.text = lowScores.ToString();
 			lb_intervalTime.text = (intervalTime / 60).ToString("00") + ":" + (intervalTime % 60).ToString("00");
 		}else{
