@@ -283,7 +283,7 @@ public class MatchsInfo : Match_socket
             UIHelper.ShowMessage("报名人数已满", 1f);
         }
         //不允许重购
-        if (!cantrebuy)
+        if (cantrebuy)
         {
             UIHelper.ShowMessage("不允许复活", 1f);
         }

@@ -89,7 +89,7 @@ namespace Servers
                 { "matchtime", (int)MatchSeconds + "秒" }, { "requirements", "金币不少于" + room.Info.MinMoney },
                 { "champion_award", s_Prizes[0] + "金币" }, { "restseconds", rest }, { "mincn", MinPlayers }, { "maxcn", MaxPlayers },
                 { "initmoney", InitMoney }, { "unit_money", Unit(room) }, { "join_rank", s_Prizes.Length }, { "awards", awards },
-                { "strange", false }, { "late", false }, { "full", full }, { "cantrebuy", true }, { "delay", false }, { "close", false },
+                { "strange", false }, { "late", false }, { "full", full }, { "cantrebuy", false }, { "delay", false }, { "close", false },
             };
         }
 
