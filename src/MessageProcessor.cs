@@ -585,7 +585,7 @@ public class MessageProcessor : MonoBehaviour {
 			if (body.Count > 5 && body[6].ToString() != "[null]") {
 				zhuangtai = body[6].list;
 			}
-			if (body.Count > 5 && gangChair == 0) {
+			if (body.Count > 5 && gangChair == 0 && zhuangtai != null) {
 				optCards = zhuangtai[7].list;
 			}
 			AfterGang(gangChair, zhuangtai, optCards);
@@ -595,7 +595,7 @@ public class MessageProcessor : MonoBehaviour {
 				if (body.Count > 5 && body[6].ToString() != "[null]") {
 					zhuangtai = body[6].list;
 				}
-				if (body.Count > 5 && gangChair == 0) {
+				if (body.Count > 5 && gangChair == 0 && zhuangtai != null) {
 					optCards = zhuangtai[7].list;
 				}
 				AfterGang(gangChair, zhuangtai, optCards);
@@ -1718,7 +1718,7 @@ public class MessageProcessor : MonoBehaviour {
 	}
 
 	public void SendRoll(float rate = 1f) {
-		string msg = "{\"type\":\"scmjxh\",\"tag\":\"roll\",\"body\":" + rate.ToString() + "}";
+		string msg = "{\"type\":\"scmjxh\",\"tag\":\"roll\",\"body\":" + rate.ToString(System.Globalization.CultureInfo.InvariantCulture) + "}";
 		SendPackageWithJson(0, msg);
 		Debug.Log(msg);
 	}
