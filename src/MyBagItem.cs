@@ -33,8 +33,8 @@ public void Activate(Msg.Item item)
         fishIcon.spriteName = FishDefine.GetExCardItem[item.Id].SpriteName;
         fishIcon.MakePixelPerfect(FishDefine.GetExCardItem[item.Id].SpriteScale*0.6f);
     }
-    // Subscribes on every Activate. Close removes only one subscription, so an entry activated
-    // twice keeps a handler.
+    // Subscribes on Activate, replacing any earlier subscription, so an entry holds at most one handler.
+    BagData.OnItemChanged -= BagData_OnBagChanged;
     BagData.OnItemChanged += BagData_OnBagChanged;
     }
 void BagData_OnBagChanged(Msg.Item it)
@@ -50,6 +50,11 @@ void BagData_OnBagChanged(Msg.Item it)
 
     //关闭窗口
     public void Close()
+    {
+        BagData.OnItemChanged -= BagData_OnBagChanged;
+    }
+
+    void OnDestroy()
     {
         BagData.OnItemChanged -= BagData_OnBagChanged;
     }
