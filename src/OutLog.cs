@@ -115,7 +115,10 @@ public class OutLog : MonoBehaviour {
             log = type + "__"+ logString;
         }
 
-        mWriteTxt.Add(log);
+        if (!string.IsNullOrEmpty(log))
+        {
+            mWriteTxt.Add(log);
+        }
     }
 
 
