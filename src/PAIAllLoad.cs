@@ -124,10 +124,11 @@ public class PAIAllLoad : MonoBehaviour {
     [System.NonSerialized]
 	public static PAIAllLoad _instance = null;
 	/// <summary>
-	/// Instance points at whichever PAIAllLoad woke last.
+	/// Instance points at the first PAIAllLoad that woke and is still alive.
 	/// </summary>
 	void Awake(){
-		_instance = this;
+		if(_instance == null)
+			_instance = this;
 		
 	}
 	
