@@ -317,6 +317,8 @@ public class Player : MonoBehaviour
 
 	public bool skillAttacked = false;
 
+	private Coroutine tipsRoutine;
+
 	//游戏状态控制
 	public void OnSetActive(bool value)
 	{
@@ -463,7 +465,12 @@ public class Player : MonoBehaviour
 		}
 
 		// The tip countdown starts even for skills whose case above does nothing.
-		StartCoroutine(TimeTips(skillId, time));
+		if (time > 0)
+		{
+			if (tipsRoutine != null)
+				StopCoroutine(tipsRoutine);
+			tipsRoutine = StartCoroutine(TimeTips(skillId, time));
+		}
 	}
 
 	private IEnumerator TimeTips(int skillId, float time)

@@ -61,6 +61,11 @@ namespace UnityEngine
                 if (c.m_MethodName == methodName) Coroutines.Stop(c);
         }
 
+        public void StopCoroutine(Coroutine routine)
+        {
+            if (routine != null && (object)routine.m_Owner == this) Coroutines.Stop(routine);
+        }
+
         public void StopAllCoroutines()
         {
             foreach (Coroutine c in m_Coroutines.ToArray()) Coroutines.Stop(c);
