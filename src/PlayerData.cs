@@ -28,9 +28,9 @@ public class PlayerData
         nState = PlayerStatus.WAITING;
         nLen = 0;
         nCardTakenNow = 255;
-        // Clear leaves only five null rows, not the three 15-slot rows that the constructor
+        // Clear rebuilds the three 15-slot rows that the constructor
         // creates.
-        nCard = new int[5][];
+        nCard = new int[3][] {new int[15], new int[15], new int[15]};
         bSeenOutCard = 1;
     }
 };
