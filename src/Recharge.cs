@@ -192,6 +192,9 @@ public class Recharge : ModuleBase
 		
 		// The selection is found by matching label text, so if two entries show identical text,
 		// IndexOf returns the first of them.
+		if(oppJinEs == null){
+			return;
+		}
 		int f_index = first_list.items.IndexOf( first_list.value );
 		int ind = second_list.items.IndexOf( second_list.value );
 		
@@ -236,7 +239,7 @@ public class Recharge : ModuleBase
 			
 			bool isNumber = isDigitStr(inputLable.text);
 			
-			if(isNumber){
+			if(isNumber && long.TryParse(inputLable.text, out amount)){
 				panel_other.SetActive(false);
 				
 				// Reached only after isDigitStr passes; invalid text leaves amount at 0 and the
@@ -296,7 +299,7 @@ public class Recharge : ModuleBase
 			
 			bool isNumber = isDigitStr(inputLable.text);
 			
-			if(isNumber){
+			if(isNumber && long.TryParse(inputLable.text, out amount)){
 				panel_ZFB_other.SetActive(false);
 
 				amount = long.Parse(inputLable.text);
@@ -339,7 +342,7 @@ public class Recharge : ModuleBase
 			
 			bool isNumber = isDigitStr(inputLable.text);
 			
-			if(isNumber){
+			if(isNumber && long.TryParse(inputLable.text, out amount)){
 				panel_WXPay_other.SetActive(false);
 				
 				amount = long.Parse(inputLable.text);
@@ -442,7 +445,14 @@ public class Recharge : ModuleBase
 					if( lbLebi != null ) {
 						// Typing 20 with yhBL at 15000 shows 300000 followed by the currency
 						// suffix; invalid text leaves the previous preview in place.
-						lbLebi.text = (long.Parse(inputLable.text) * yhBL)+PlatformGameDefine.playform.UnityMoney;
+						long typed;
+						if( long.TryParse(inputLable.text, out typed) ) {
+							try {
+								lbLebi.text = checked(typed * yhBL)+PlatformGameDefine.playform.UnityMoney;
+							} catch (System.OverflowException) {
+								// Too large to preview; the previous preview stays.
+							}
+						}
 					}
 				}
 			}
@@ -454,7 +464,10 @@ public class Recharge : ModuleBase
 				if(isNumber) {
 					UILabel lbLebi =  panel_ZFB_other.transform.FindChild("lebi").transform.GetComponentInChildren<UILabel>();
 					if( lbLebi != null ) {
-						lbLebi.text = (long.Parse(inputLable.text) * zfbBL)+PlatformGameDefine.playform.UnityMoney;
+						try {
+							lbLebi.text = checked(long.Parse(inputLable.text) * zfbBL)+PlatformGameDefine.playform.UnityMoney;
+						} catch (System.OverflowException) {
+						}
 					}
 
 				}
@@ -471,7 +484,10 @@ public class Recharge : ModuleBase
 						if( lbLebi != null ) {
 							// The optional WXPay panel's preview uses zfbBL, the same as its
 							// cells.
-							lbLebi.text = (long.Parse(inputLable.text) * zfbBL)+PlatformGameDefine.playform.UnityMoney;
+							try {
+								lbLebi.text = checked(long.Parse(inputLable.text) * zfbBL)+PlatformGameDefine.playform.UnityMoney;
+							} catch (System.OverflowException) {
+							}
 						}
 						
 					}
