@@ -72,7 +72,7 @@ public class Record : MonoBehaviour
     {
         // Current and max page come from the server reply, not from the page that was requested.
         recordPage = (int)obj["page"]["pageindex"].n;
-        maxRecordPage = (int)obj["page"]["pagecount"].n;
+        maxRecordPage = Mathf.Max(1, (int)obj["page"]["pagecount"].n);
         ZentezaTools.ClearChildren(vRecords);
         List<JSONObject> info = obj["data"].list;
         int count = 0;
