@@ -54,7 +54,7 @@ public class RenderToTexture : MonoBehaviour {
             }
 
             // Brush size is scaled by the ratio of screen width to texture width.
-            scaleRatio = mainUiCamera.pixelWidth / m_camera.pixelWidth;
+            scaleRatio = (float)mainUiCamera.pixelWidth / m_camera.pixelWidth;
         }       
 
         m_mMaskMaterial.SetTexture("_Mask", m_fogRTT);
