@@ -203,33 +203,34 @@ public class RoomAnim : MonoBehaviour
 
     private void MoveBackard()
     {
-        // Shifts cards one slot right; the last entry is overwritten, so the final wrap-around
-        // assignment reuses the shifted item at the last index.
+        // Shifts cards one slot right; the last entry is kept first so it wraps to the front.
+        RoomItemAnim last = items[items.Length - 1];
         for (int i = items.Length - 2; i >= 0; --i)
         {
             items[i + 1] = items[i];
         }
-        items[0] = items[items.Length - 1];
+        items[0] = last;
 
         --currentIndex;
         if (currentIndex < 0)
         {
-            // currentIndex wraps within 0..items.Length-2, so it covers four of the five slots.
-            currentIndex = items.Length - 2;
+            // currentIndex wraps within 0..items.Length-1, so it covers all five slots.
+            currentIndex = items.Length - 1;
         }
     }
 
     private void MoveForward()
     {
-        // Card 0 is copied to the end before the shift so it wraps to the back.
-        items[items.Length - 1] = items[0];
+        // Card 0 is kept before the shift so it wraps to the back.
+        RoomItemAnim first = items[0];
         for (int i = 0; i <= items.Length - 2; ++i)
         {
             items[i] = items[i + 1];
         }
+        items[items.Length - 1] = first;
 
         ++currentIndex;
-        if (currentIndex >= items.Length - 1)
+        if (currentIndex >= items.Length)
         {
             currentIndex = 0;
         }
