@@ -226,6 +226,7 @@ public class RoomsList : MonoBehaviour
 
             if (result.resultType != HttpResult.ResultType.Sucess)
             {
+                UIHelper.HideProgressHUD();
                 UIHelper.ShowMessage(result.resultObject as string, 1f);
                 yield break;
             }
@@ -274,6 +275,7 @@ public class RoomsList : MonoBehaviour
         }
         else
         {
+            UIHelper.HideProgressHUD();
             UIHelper.ShowMessage(GameConfig.@get("HallQuickPlayError"), 1f);
         }
     }
