@@ -143,6 +143,11 @@ public partial class SCMJWindowsProcess : MonoBehaviour
         if (isHook)
         {
             UnhookWindowsHookEx(idHook);
+            if (gc.IsAllocated)
+            {
+                gc.Free();
+            }
+            isHook = false;
         }
     }
 
@@ -176,14 +181,16 @@ public partial class SCMJWindowsProcess : MonoBehaviour
         Index_Load();
         string cmdStr = Environment.CommandLine;
         Debuger.Log(cmdStr);
-        // Splits on spaces and colons. With at least five pieces, piece 4 is parsed as a decimal
-        // integer and used as the lobby window handle. Example: pieces a, b, 12, c, 3344 give
-        // handle 3344. A non-numeric piece makes init throw FormatException.
-        string[] comdLine = cmdStr.Split(new char[] { ' ', ':' });
-        if (comdLine.Length >= 5)
+        // Splits the arguments after the executable path on spaces and colons. With at least three
+        // pieces, piece 2 is parsed as a decimal integer and used as the lobby window handle.
+        // Example: pieces 12, c, 3344 give handle 3344. A non-numeric piece makes init throw
+        // FormatException.
+        string[] cmdArgs = Environment.GetCommandLineArgs();
+        string[] comdLine = string.Join(" ", cmdArgs, 1, cmdArgs.Length - 1).Split(new char[] { ' ', ':' });
+        if (comdLine.Length >= 3)
         {
-            int hPrcRes = Convert.ToInt32(comdLine[2]);
-            hWndPalaz = (IntPtr)Convert.ToInt32(comdLine[4]);
+            int hPrcRes = Convert.ToInt32(comdLine[0]);
+            hWndPalaz = (IntPtr)Convert.ToInt32(comdLine[2]);
         }
 
         // Finds a top-level window of Unity's standalone window class.
