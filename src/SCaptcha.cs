@@ -27,6 +27,7 @@ public class SCaptcha : ModuleBase {
 	}
 	void OnClickRefreshYanZheng () {
 		if (isClick) {
+			isClick = false;
 			errNum = 0;
 			StartCoroutine (refreshYanImg ());
 		} 
@@ -112,6 +113,7 @@ public class SCaptcha : ModuleBase {
 		} else {
 			// A wrong answer or a failed check fetches a new image and hidden text, replacing the
 			// old pair.
+			isClick = false;
 			StartCoroutine (refreshYanImg ());
 		}
 	}
