@@ -50,6 +50,8 @@ public class Setting : ModuleBase
 
         if (result.resultType == HttpResult.ResultType.Sucess)
         {
+            ZentezaUser.Instance.agentID = kTuiID.value;
+            kTuiID.enabled = false;
             ZentezaProgressHUD.Instance.ShowPromptHUD("推荐人设置成功");
         }
         else
