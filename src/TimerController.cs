@@ -38,9 +38,9 @@ public class TimerController : MonoBehaviour
 
     void Awake()
     {
-        // A controller that wakes after Instance has been resolved removes only this component and
-        // never builds its own tables.
-        if (controller != null)
+        // A second controller that wakes after Instance has been resolved to another one removes
+        // only this component and never builds its own tables.
+        if (controller != null && controller != this)
         {
             Destroy(this);
             return;
