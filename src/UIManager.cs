@@ -867,7 +867,7 @@ public class UIManager : MonoBehaviour
         jiesuanPanel.SetActive(!jiesuanPanel.activeSelf);
         if(jiesuanPanel.activeSelf) {
             outOfListen.instance.Listen();
-            jiesuanPanel.SetActive(!jiesuanPanel.activeSelf);
+            jiesuanPanel.SetActive(true);
             jiesuanPanel.GetComponent<JiesuanControl>().UpDateThis();
         }
     }
