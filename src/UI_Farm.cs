@@ -572,9 +572,10 @@ public class UI_Farm : MonoBehaviour
         }
         else
         {
-            // The lambda reads activePanel when the tween ends, not when the button is clicked.
-            TweenParams param = new TweenParams().OnComplete(delegate() { CloseComplete(activePanel); });
-            UIHelper.On_UI_Hiden(activePanel, param);
+            // The lambda uses the panel that was active when the button was clicked.
+            GameObject closingPanel = activePanel;
+            TweenParams param = new TweenParams().OnComplete(delegate() { CloseComplete(closingPanel); });
+            UIHelper.On_UI_Hiden(closingPanel, param);
         }
     }
 
@@ -599,7 +600,7 @@ public class UI_Farm : MonoBehaviour
         // On mobile the sight is kept but made transparent; on desktop it is shown.
         if (Application.platform == RuntimePlatform.Android || Application.platform == RuntimePlatform.IPhonePlayer)
         {
-            mouseSight.GetComponent<UITexture>().alpha = 0;
+            mouseSight.alpha = 0;
         }
         else
         {
