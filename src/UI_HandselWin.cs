@@ -51,7 +51,7 @@ public class UI_HandselWin : MonoBehaviour
 		this.isCold = false;
 		// The windup subtracts the last stop angle, so the total from the previous resting angle
 		// stays 1800, which is five turns.
-		this.Turntable.transform.DORotate(new Vector3(0f, 0f, 1800f - this.enul), 2f, RotateMode.Fast).SetEase(Ease.InQuad).OnComplete(new TweenCallback(this.turntableStart));
+		this.Turntable.transform.DORotate(new Vector3(0f, 0f, 1800f - this.enul), 2f, RotateMode.FastBeyond360).SetEase(Ease.InQuad).OnComplete(new TweenCallback(this.turntableStart));
 		this.enul = 0f;
 		if (Global.Effect)
 		{
@@ -65,7 +65,7 @@ public class UI_HandselWin : MonoBehaviour
 		// Each sector is 45 degrees, and the wheel stops at the centre of the sector. For example,
 		// result 2 stops at 112.5.
 		this.enul = 45f * (float)this.result + 22.5f;
-		this.Turntable.transform.DORotate(new Vector3(0f, 0f, 1440f + this.enul + 2f), 5f, RotateMode.Fast).SetEase(Ease.OutExpo).OnComplete(new TweenCallback(this.turntableEnd));
+		this.Turntable.transform.DORotate(new Vector3(0f, 0f, 1440f + this.enul + 2f), 5f, RotateMode.FastBeyond360).SetEase(Ease.OutExpo).OnComplete(new TweenCallback(this.turntableEnd));
 	}
 
 	private void turntableEnd()
