@@ -32,9 +32,13 @@ public class UI_LvUpAnim : MonoBehaviour
         go_wing_left.transform.localRotation = Quaternion.Euler(0, 0, 45);
         go_star_left.transform.localScale = Vector3.zero;
         go_star_right.transform.localScale = Vector3.zero;
-        // Kills the endless wing yoyo from StepFour so a replay does not fight the old loop.
+        // Kills the running tweens, including the endless wing yoyo from StepFour, so a replay does not fight the old ones.
         go_wing_right.transform.DOKill();
         go_wing_left.transform.DOKill();
+        go_bg.transform.DOKill();
+        go_star_left.transform.DOKill();
+        go_star_right.transform.DOKill();
+        go_lv.transform.DOKill();
         go_lv.transform.localScale = Vector3.zero;
         go_light.SetActive(false);
     }
