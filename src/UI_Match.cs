@@ -87,6 +87,10 @@ public class UI_Match : MonoBehaviour
     public GameObject breakTip;
 
     private bool pressedAdd;
+    //辅助面板箭头当前是否为展开状态
+    private bool assistOpen;
+    //礼物面板箭头当前是否为展开状态
+    private bool giftOpen;
 
     private bool noticeShow;//标记是否正在显示通知面板
     private bool isRefreshing = true;
@@ -195,6 +199,8 @@ public class UI_Match : MonoBehaviour
         UIEventListener.Get(button_gift).onClick = ButtonOnClickHandle;
         UIEventListener.Get(button_back).onClick = ButtonOnClickHandle;
         UIEventListener.Get(btn_fullScreen).onClick = ButtonOnClickHandle;
+        assistOpen = panel_assist.transform.localPosition.x <= -60f;
+        giftOpen = panel_gift.transform.localPosition.x <= -60f;
         CursorSet();
         initGuide();
         // Runs after the listeners are attached, so in MATCH mode the spawned match panel exists
@@ -303,7 +309,11 @@ public class UI_Match : MonoBehaviour
                 {
                     panel_assist.transform.DOLocalMoveX(-120, 0.5f).SetEase(Ease.OutQuad);
                 }
-                SetSprite(button_assist, "tanchu");
+                if (!assistOpen)
+                {
+                    SetSprite(button_assist, "tanchu");
+                }
+                assistOpen = true;
             }
             else
             {
@@ -311,7 +321,11 @@ public class UI_Match : MonoBehaviour
                 {
                     panel_assist.transform.DOLocalMoveX(-30, 0.5f).SetEase(Ease.OutQuad);
                 }
-                SetSprite(button_assist, "shouhui");
+                if (assistOpen)
+                {
+                    SetSprite(button_assist, "shouhui");
+                }
+                assistOpen = false;
             }
         }
         else if (button_gift.name.Equals(go.name))
@@ -324,7 +338,11 @@ public class UI_Match : MonoBehaviour
                 {
                     panel_gift.transform.DOLocalMoveX(-120, 0.5f).SetEase(Ease.OutQuad);
                 }
-                SetSprite(button_gift, "popup1");
+                if (!giftOpen)
+                {
+                    SetSprite(button_gift, "popup1");
+                }
+                giftOpen = true;
             }
             else
             {
@@ -332,7 +350,11 @@ public class UI_Match : MonoBehaviour
                 {
                     panel_gift.transform.DOLocalMoveX(0, 0.5f).SetEase(Ease.OutQuad);
                 }
-                SetSprite(button_gift, "popup3");
+                if (giftOpen)
+                {
+                    SetSprite(button_gift, "popup3");
+                }
+                giftOpen = false;
             }
         }
     }
@@ -362,9 +384,9 @@ public class UI_Match : MonoBehaviour
         }
         else if (button_gift.name.Equals(go.name))
         {
-            // The gift threshold is +60 while the drag clamp keeps gift x in [-120, 0], so after a
-            // drag this branch always opens it. ShowFunPanel moves it to +30 or +120.
-            if (panel_gift.transform.localPosition.x >= 60f)
+            // The gift threshold is -60, matching the drag clamp of gift x in [-120, 0].
+            // ShowFunPanel moves it to 0 or -120.
+            if (panel_gift.transform.localPosition.x <= -60f)
             {
                 ShowFunPanel(false);
             }
@@ -728,6 +750,7 @@ public class UI_Match : MonoBehaviour
     //点击播放动画
     public void ShowAssistPanel(bool state)
     {
+        assistOpen = state;
         if (state)
         {
             panel_assist.transform.DOLocalMoveX(-120, 0.5f).SetEase(Ease.OutQuad);
@@ -743,14 +766,15 @@ public class UI_Match : MonoBehaviour
     //点击播放动画
     public void ShowFunPanel(bool state)
     {
+        giftOpen = state;
         if (state)
         {
-            panel_gift.transform.DOLocalMoveX(120, 0.5f).SetEase(Ease.OutQuad);
+            panel_gift.transform.DOLocalMoveX(-120, 0.5f).SetEase(Ease.OutQuad);
             SetSprite(button_gift, "tanchu");
         }
         else
         {
-            panel_gift.transform.DOLocalMoveX(30, 0.5f).SetEase(Ease.OutQuad);
+            panel_gift.transform.DOLocalMoveX(0, 0.5f).SetEase(Ease.OutQuad);
             SetSprite(button_gift, "tanchu");
         }
     }
