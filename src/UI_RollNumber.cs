@@ -54,11 +54,11 @@ public class UI_RollNumber : MonoBehaviour {
     {
         string str1 = num.ToString();
 
-        for (int i = 0; i < str1.Length; i++)
+        for (int i = 0; i < go_digits.Length; i++)
         {
-            // Digits are read right to left, so go_digits[i] gets the 10^i digit. Negative numbers
-            // throw on the '-'.
-            int _value = int.Parse( str1[str1.Length-i - 1 ] .ToString());//获得存储对应go的值
+            // Digits are read right to left, so go_digits[i] gets the 10^i digit; higher strips show 0.
+            // Negative numbers throw on the '-'.
+            int _value = i < str1.Length ? int.Parse( str1[str1.Length-i - 1 ] .ToString()) : 0;//获得存储对应go的值
             go_digits[i].transform.localPosition = new Vector3(go_digits[i].transform.localPosition.x, intervalHeight * -5 + _value * intervalHeight, 0);
         }
         curValue = num;
