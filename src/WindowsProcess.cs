@@ -136,6 +136,7 @@ public partial class WindowsProcess : MonoBehaviour
         if (isHook)
         {
             UnhookWindowsHookEx(idHook);
+            gc.Free();
         }
     }
 
@@ -305,11 +306,12 @@ public partial class WindowsProcess : MonoBehaviour
 
         Altelix.Debuger.Debuger.Log (cmdStr);
 
-        // The command line is split on spaces and colons; index 2 is read as the room type and
-        // index 4 as the lobby window handle. Fewer tokens throw.
-        string[] cmdArr = cmdStr.Split (new char[]{' ', ':'});
-		int roomType = Convert.ToInt32(cmdArr[2]);
-		hWndPalaz = (IntPtr)Convert.ToInt32(cmdArr[4]);
+        // The arguments after the executable path are split on spaces and colons; index 0 is read as
+        // the room type and index 2 as the lobby window handle. Fewer tokens throw.
+        string[] cmdArgs = Environment.GetCommandLineArgs();
+        string[] cmdArr = string.Join(" ", cmdArgs, 1, cmdArgs.Length - 1).Split (new char[]{' ', ':'});
+		int roomType = Convert.ToInt32(cmdArr[0]);
+		hWndPalaz = (IntPtr)Convert.ToInt32(cmdArr[2]);
 		SocketConnectInfo.Instance.roomType = roomType.ToString ();
 
         this.m_hWnd   = FindWindow("UnityWndClass", null);
