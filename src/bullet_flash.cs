@@ -181,6 +181,7 @@ public class bullet_flash : Game_Bullet
                             // All arc tails have caught up to their heads, so every arc has shrunk
                             // to a point.
                             Flash_Recycle();
+                            return;
                         }
                     }
                 }
@@ -335,9 +336,9 @@ public class bullet_flash : Game_Bullet
             flashEnd = new Transform[flashCount];
             flashLine01 = new LineRenderer[flashCount];
 
-            // Gives flashCount indices drawn from 0..flashCount-1, so the chain uses the first
-            // flashCount entries of inScreenFishes in random order.
-            int[] randNumberList = GetRandoms.getRandoms(flashCount, flashCount - 1, 0);
+            // Gives flashCount indices drawn from 0..totalCount-1, so the chain uses a random
+            // choice among all entries of inScreenFishes.
+            int[] randNumberList = GetRandoms.getRandoms(flashCount, totalCount - 1, 0);
             for (int i = 0; i < flashCount; i++)
             {
                 Game_Fish fish = inScreenFishes[randNumberList[i]];
