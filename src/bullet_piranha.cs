@@ -212,7 +212,7 @@ public class bullet_piranha : MonoBehaviour
             TOP = !TOP;
         }
 
-        if (transform.eulerAngles.z > 0)
+        if (transform.eulerAngles.z > 0 && transform.eulerAngles.z < 180)
         {
             transform.localScale = new Vector3(-1, 1, 1);
         }
@@ -244,7 +244,7 @@ public class bullet_piranha : MonoBehaviour
             Vector2 offset = _pos - v;
             if (offset.sqrMagnitude < attackRadius)
             {
-                if (!gun.piranhaAttackList.Contains(target))
+                if (!gun.piranhaAttackList.Contains(fish))
                 {
                     target = fish;
                     gun.piranhaAttackList.Add(target);
