@@ -287,9 +287,11 @@ public class changeM : MonoBehaviour
         {
             if (tingHu != null)
             {
-                // The field keeps a destroyed reference, so a later show call only makes a new
-                // marker after Unity reports the old one as null.
-                Destroy(tingHu);
+                // The field is cleared at once, so a later show call makes a new marker even in
+                // the same frame.
+                GameObject temp = tingHu;
+                tingHu = null;
+                Destroy(temp);
             }
         }
     }
