@@ -73,12 +73,6 @@ public class clickOn : MonoBehaviour
         }
         handControl.GetComponent<playerControl>().clickOn = gameObject;
 
-        // A second tap reaches OutCard twice; the shielding flag set on the first send stops a
-        // second discard.
-        if (clickNum >= 2)
-        {
-            OutCard();
-        }
         mainGameMusic.instance.Sort();
         outOfListen.instance.CloseTishi();
 
@@ -139,7 +133,7 @@ public class clickOn : MonoBehaviour
 
     public void buttonChange()
     {
-        if (!toggle) clickNum = 0;
+        if (!toggle.value) clickNum = 0;
     }
 
     public void Reset()
