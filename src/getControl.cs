@@ -61,6 +61,11 @@ public class getControl : MonoBehaviour
             Debug.LogError("On moving");
             yield return new WaitForFixedUpdate();
         }
+        if (a == null)
+        {
+            playerhandpoints.instance.sorePAIDing(1);
+            yield break;
+        }
         moving = true;
         playerhandpoints handpoint = playerhandpoints.instance;
         int soreNo = handpoint.getPoint(a);
