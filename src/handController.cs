@@ -189,6 +189,7 @@ public class handController : MonoBehaviour
         if (chair != 0)
             viewControl.MakeCards(chair);
         currentAction = HandAction.None;
+        HandPlaying = false;
         Transform zhui = outPai.transform.parent;
         UIManager.zhuizi.transform.parent = zhui;
         UIManager.zhuizi.transform.localPosition = new Vector3(0, -0.2f, 0);
