@@ -379,10 +379,11 @@ public class mainGameMusic : MonoBehaviour {
 	/// 触摸音效
 	/// </summary>
 	public void Touch() {
-		// Resetting here lets a new call restart the count, but an earlier coroutine still running
-		// shares touchNum, so overlapping calls end each other early.
+		// Resetting here lets a new call restart the count; an earlier coroutine still running is
+		// stopped first so only one uses touchNum.
+		StopCoroutine ("TouchDo");
 		touchNum = 0;
-		StartCoroutine (TouchDo());
+		StartCoroutine ("TouchDo");
 	}
 
 	/// <summary>
