@@ -21,15 +21,25 @@ public class FishingPlayTests
         long stakes = room.nBetout, payouts = room.nBetin;
 
         // The mouse pressed over the sea above the cannon, a shot at a time (each bullet lands before
-        // the next), until a catch pays: each shot costs the bet, the score is the server's.
+        // the next), until a catch pays: each shot costs the bet, the score is the server's, also on
+        // a device whose locale writes decimals with a comma.
+        System.Globalization.CultureInfo culture = System.Globalization.CultureInfo.CurrentCulture;
+        System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
         Input.SetMousePosition(new Vector3(640, 600, 0));
-        for (int shot = 0; shot < 300 && info.nBetin == 0; shot++)
+        try
         {
-            Input.SetMouseButton(0, true);
-            Play.Until(() => false, 1);
-            Input.SetMouseButton(0, false);
-            Assert.True(Play.Until(() => !master.bulletList.Any(b => b.uid == me.uid), 900));
-            Play.Until(() => false, 4);
+            for (int shot = 0; shot < 300 && info.nBetin == 0; shot++)
+            {
+                Input.SetMouseButton(0, true);
+                Play.Until(() => false, 1);
+                Input.SetMouseButton(0, false);
+                Assert.True(Play.Until(() => !master.bulletList.Any(b => b.uid == me.uid), 900));
+                Play.Until(() => false, 4);
+            }
+        }
+        finally
+        {
+            System.Globalization.CultureInfo.CurrentCulture = culture;
         }
 
         Assert.True(info.nBetin > 0);
