@@ -168,6 +168,12 @@ public class DashengTests
         Assert.Equal("10", row.Find("3").GetComponent<UILabel>().text);
         Assert.Equal(win.ToString(), row.Find("4").GetComponent<UILabel>().text);
 
+        // A second test starts the score log again; the log holds the score at once.
+        Play.Click(find("btn_testFishRate"));
+        Play.Until(() => false, 2);
+        using (System.IO.StreamReader log = new System.IO.StreamReader(System.IO.File.Open(Application.streamingAssetsPath + "/" + ZentezaUser.Instance.username + ".txt", System.IO.FileMode.Open, System.IO.FileAccess.Read, System.IO.FileShare.ReadWrite)))
+            Assert.Equal(master.self.player.Score.ToString(), log.ReadLine());
+
         // The result panel hides.
         Play.Click(find("btn_debugPanel"));
         Assert.Null(find("PanelGameDebug"));
