@@ -153,8 +153,7 @@ public class FishingEventsTests
         Play.Click(match.transform.Find("button_packets").gameObject);
         Game_Packets rain = Object.FindObjectOfType<Game_Packets>();
         Assert.NotNull(rain);
-        // A tap on a packet falling across the screen (the packets are read at the pointer on the
-        // editor and iPhone).
+        // A tap on a packet falling across the screen (the packets are read at the pointer).
         Camera ui = UICamera.mainCamera;
         Packet packet = null;
         Assert.True(Play.Until(() => (packet = rain.GetComponentsInChildren<Packet>().FirstOrDefault(p => ui.pixelRect.Contains(ui.WorldToScreenPoint(p.transform.position)))) != null, 20 * 60));
@@ -168,6 +167,13 @@ public class FishingEventsTests
             Input.SetMouseButton(0, false);
             Assert.True(Play.Until(() => packet.addCoin.text.StartsWith("+"), 2 * 60));
             Assert.Contains(packet.addCoin.text, new[] { "+0", "+20", "+100" });
+
+            // On Android a tap opens a packet as well.
+            Packet other = null;
+            Assert.True(Play.Until(() => (other = rain.GetComponentsInChildren<Packet>().FirstOrDefault(p => p != packet && !p.addCoin.text.StartsWith("+") && ui.pixelRect.Contains(ui.WorldToScreenPoint(p.transform.position)))) != null, 20 * 60));
+            Application.platform = RuntimePlatform.Android;
+            Play.Tap(ui.WorldToScreenPoint(other.transform.position));
+            Assert.True(Play.Until(() => other.addCoin.text.StartsWith("+"), 2 * 60));
         }
         finally
         {
