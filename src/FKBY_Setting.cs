@@ -258,6 +258,8 @@ public class FKBY_Setting : ModuleBase
 		if (result.resultType == HttpResult.ResultType.Sucess)
 		{
 			//成功
+			ZentezaUser.Instance.agentID = kTuiID.value;
+			kTuiID.enabled = false;
 			UIHelper.ShowMessage(GameConfig.get("Agent_set_success"));
 		}
 		else
