@@ -252,7 +252,8 @@ public class MailSocket : ModuleBase
 
         if(PlatformGameDefine.playform.IsSocketLobby)
         {
-            getMailList(page);
+            if(page > 0)
+                getMailList(page);
         }
         else
         {
@@ -266,7 +267,8 @@ public class MailSocket : ModuleBase
 
         if(PlatformGameDefine.playform.IsSocketLobby)
         {
-            getMailList(page);
+            if(page <= maxInboxPage)
+                getMailList(page);
         }
         else
         {
