@@ -303,6 +303,12 @@ public class HallHttpTests
         Assert.True(Play.Until(() => gift.vSucess.activeSelf, 60));
         Assert.Equal("1,2345", gift.kSucessMoney.text);
         Assert.Equal(32345, Store.ByUid(10002).BankMoney);
+        // An unknown receiver next: the last receiver's name is not shown beside the new id.
+        gift.kGiftID.value = "99999";
+        gift.kGiftMoney.value = "300";
+        Play.Click(gift.button_gift);
+        Assert.True(Play.Until(() => gift.vConfirm.activeSelf, 60));
+        Assert.Equal("", gift.kConfirmNickname.text);
 
         Play.Click(gift.kRecordToggle.gameObject);
         Assert.True(Play.Until(() => gift.vRecords.childCount == 6, 60));
