@@ -95,6 +95,10 @@ public class HallHttpMoreTests
         Assert.True(Play.Until(() => lobbyMail.vDetail.activeSelf, 60));
         Assert.Equal("邮件内容8", lobbyMail.kDetailContent.text);
         Assert.True(Store.Mails.Single(m => m.Id == 9).Read);
+        // Closing the mail shuts only its detail view.
+        Play.Click(lobbyMail.button_close2);
+        Assert.True(Play.Until(() => !lobbyMail.vDetail.activeSelf, 60));
+        Assert.True(lobbyMail.gameObject.activeSelf);
         Assert.Empty(Play.Errors);
     }
 
