@@ -90,6 +90,8 @@ public class HallHttpTests
         Assert.Equal("Player One", ZentezaUser.Instance.nickname);
         Assert.Equal("50000", ZentezaUser.Instance.bagMoney);
         Assert.Empty(Play.Errors);
+        // Remember-password was not ticked: the password is not kept.
+        Assert.Equal("", LogOut().kPassword.value);
     }
 
     [Fact]
@@ -130,6 +132,7 @@ public class HallHttpTests
         // The failure shows a new captcha: a person reads it off the image.
         Assert.True(Play.Until(() => image.mainTexture != first, 60));
         login.kYanZheng.value = Store.Captchas.Values.Single();
+        Play.Click(login.kRememberPs.gameObject);
         LogIn(login, "player1", "123456");
         Assert.True(Scene("FKBY_Select"));
 
