@@ -116,6 +116,8 @@ public class HallHttpTests
         Assert.True(Scene("FKBY_Select"));
         Assert.Equal("Player Two", ZentezaUser.Instance.nickname);
         Assert.Empty(Play.Errors);
+        // The verified login is the one remembered.
+        Assert.Equal("player2", LogOut().kUsername.value);
     }
 
     [Fact]
