@@ -116,6 +116,7 @@ public class Select : MonoBehaviour
 
             if (result.resultType != HttpResult.ResultType.Sucess)
             {
+                UIHelper.HideProgressHUD();
                 UIHelper.ShowMessage(result.resultObject as string, 1f);
                 yield break;
             }
@@ -159,6 +160,7 @@ public class Select : MonoBehaviour
         }
         else
         {
+            UIHelper.HideProgressHUD();
             UIHelper.ShowMessage(GameConfig.@get("HallQuickPlayError"), 1f);
         }
     }
