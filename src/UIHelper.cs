@@ -148,7 +148,7 @@ public class UIHelper
 		if (long.Parse (strCoin) >= 100000000) {
 			strCoin = string.Format ("{0:0,0}", long.Parse (strCoin.Substring (0, strCoin.Length - 4))) + "万";
 		} else {
-			strCoin = string.Format ("{0:0,0}", long.Parse (strCoin));
+			strCoin = string.Format ("{0:#,0}", long.Parse (strCoin));
 		}
 
 		return strCoin;
