@@ -73,8 +73,7 @@ public class UIHelperSCMJ
 		if (long.Parse (strCoin) >= 100000000) {
 			strCoin = string.Format ("{0:0,0}", long.Parse (strCoin.Substring (0, strCoin.Length - 4))) + "万";
 		} else {
-			// "{0:0,0}" pads single digits to two: 5 gives "05".
-			strCoin = string.Format ("{0:0,0}", long.Parse (strCoin));
+			strCoin = string.Format ("{0:#,0}", long.Parse (strCoin));
 		}
 
 		return strCoin;
