@@ -80,7 +80,7 @@ public class Personal : ModuleBase
                 nickName.text = euser.nickname;
                 // Formats with thousands separators, e.g. 1234567 becomes 1,234,567; the balance
                 // must parse as an int.
-                holdCoin2.text = holdCoin.text = string.Format("{0:0,0}", (int.Parse(euser.bagMoney)));
+                holdCoin2.text = holdCoin.text = string.Format("{0:#,0}", (int.Parse(euser.bagMoney)));
 
                 UIHelper.On_UI_Hiden(panel_nickName);
                 UIHelper.ShowMessage(GameConfig.get("HttpConnectSucess"), 1f);
