@@ -30,6 +30,7 @@ public class MyFishItem : BaseShopItem
         LabelPrice.text = fishData.Price.ToString();        
         fishIcon.spriteName = fishData.SpriteName;
         fishIcon.MakePixelPerfect();
+        BagData.OnItemChanged -= Bagdata_OnBagChanged;
         BagData.OnItemChanged += Bagdata_OnBagChanged;
         UIEventListener.Get(ButtonEnter.gameObject).onClick = ButtonClick;
     }
