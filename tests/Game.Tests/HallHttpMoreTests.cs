@@ -284,6 +284,7 @@ public class HallHttpMoreTests
         Assert.Equal("3", info.lb_num.text);
         Assert.Equal(3, WebShop.Bags[10001][2083]);
         Assert.Equal(3, WebShop.Bags[10001][2100]);
+        Assert.Equal("3", bag.grid_gun.transform.GetChild(0).GetComponent<MyBagItem>().LabelText.text);
         Play.Click(info.bt_sale.gameObject);
         Confirm();
         Assert.Equal("2", info.lb_num.text);
