@@ -355,6 +355,7 @@ public class MahjongTests : System.IDisposable
         Deal();
         Assert.True(MyTurn());
         Discard(29);
+        Play.Click(Object.FindObjectOfType<SCMJ_Setting>().button_AutoStart_on_off);
         // The first other seat gives 37: a plain win of 100 from it.
         Claim("hu");
         Assert.True(Server(() => board.ScoreData.Count == 1));
@@ -364,6 +365,11 @@ public class MahjongTests : System.IDisposable
 
         // The others play the wall out; the settlement shows the rows and the scores.
         Assert.True(Server(() => UIManager.instance.GameOver2.activeSelf));
+        // The avatars' idle loop ended with the round: nothing moves them while the settlement
+        // shows (kept on screen, auto-start off).
+        string poses = string.Join(",", HeadControl.instance.renwus.Select(r => r.g_mState + "/" + r.g_nextState));
+        Play.Until(() => false, 1200);
+        Assert.Equal(poses, string.Join(",", HeadControl.instance.renwus.Select(r => r.g_mState + "/" + r.g_nextState)));
         Assert.Equal(0, UIManager.instance.cardLeft);
         Assert.Equal("+100", GameOverControl.Instance.topMoney.GetComponent<UILabel>().text);
         row = GameOverControl.Instance.jiesuan.GetComponentInChildren<GameOverData_child>();
