@@ -815,8 +815,8 @@ public class FKBY_Desks : MonoBehaviour, SocketListener
 			string commandLineString = System.Environment.CommandLine;
 
 			// The command line is split on single spaces, so a nickname or title with spaces moves
-			// every field after it. Index 0 is the program path.
-			string[] str = commandLineString.Split (' ');
+			// every field after it. Index 0 is the program path (its last piece when it has spaces).
+			string[] str = commandLineString.Split (' ').Skip (System.Environment.GetCommandLineArgs () [0].Split (' ').Length - 1).ToArray ();
 
 			ZentezaUser userInfo = ZentezaUser.Instance;
 			userInfo.uid = str [1];//PlayerID
