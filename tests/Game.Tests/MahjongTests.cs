@@ -191,6 +191,8 @@ public class MahjongTests : System.IDisposable
         Discard(21);
         Assert.Equal(14, Hand().Count);
         Assert.NotNull(GameObject.Find("tishi_QUE(Clone)"));
+        // The refusal shows once for the double tap.
+        Assert.Single(Object.FindObjectsOfType<Transform>().Where(t => t.name == "tishi_QUE(Clone)"));
         Discard(11);
         Assert.True(MyTurn());
         Assert.Equal(new[] { 11 }, mainViewControl.Instance.outedCards[0].Select(c => int.Parse(c.name)));
