@@ -696,8 +696,8 @@ public class BYServer :MonoBehaviour
                 int count = 0;
                 // When a path holds several fish ids, the most frequent one becomes the path's
                 // type. The comparison is strict, so ties keep the first group seen.
-                np<int, string>[] orderCount = szFishIDArray.GroupBy(t => t.Trim()).Select(t => new np<int, string>(t.Count(), t.Key)).ToArray();
-                foreach (np<int, string> n in orderCount)
+                CountedKey<int, string>[] orderCount = szFishIDArray.GroupBy(t => t.Trim()).Select(t => new CountedKey<int, string>(t.Count(), t.Key)).ToArray();
+                foreach (CountedKey<int, string> n in orderCount)
                 {
                     if (n.count > count)
                     {
