@@ -565,10 +565,10 @@ public class BYServer :MonoBehaviour
 
     void initRecordUI()
     {
-        GameObject gameObject = BYResourceManager.LoadAsset("Numerical", "Panel_Record.prefab") as GameObject;
-        if (gameObject != null)
+        GameObject prefab = BYResourceManager.LoadAsset("Numerical", "Panel_Record.prefab") as GameObject;
+        if (prefab != null)
         {
-            GameObject game = GameObject.Instantiate(gameObject);
+            GameObject game = GameObject.Instantiate(prefab);
             GameObject uiroot = GameObject.Find("UI Root");
             if (uiroot != null)
             {

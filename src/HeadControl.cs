@@ -139,10 +139,10 @@ public class HeadControl : MonoBehaviour
     // Swaps each slot with a random one, so every chair gets a distinct avatar index from 0 to 3.
     for (int i = 0; i < 4; i++)
     {
-      int num = UnityEngine.Random.Range(0, 4);
-      int num2 = avatarNo[num];
-      avatarNo[num] = avatarNo[i];
-      avatarNo[i] = num2;
+      int other = UnityEngine.Random.Range(0, 4);
+      int swap = avatarNo[other];
+      avatarNo[other] = avatarNo[i];
+      avatarNo[i] = swap;
     }
     for (int j = 0; j < gameReady.Length; j++)
     {
@@ -531,15 +531,15 @@ public class HeadControl : MonoBehaviour
   /// </summary>
   public void WashCard()
   {
-    int num = UnityEngine.Random.Range(0, 4);
-    renwus[num].a16();
-    int num2 = 0;
+    int first = UnityEngine.Random.Range(0, 4);
+    renwus[first].a16();
+    int second = 0;
     do
     {
-      num2 = UnityEngine.Random.Range(0, 4);
+      second = UnityEngine.Random.Range(0, 4);
     }
-    while (num == num2);
-    renwus[num2].a16();
+    while (first == second);
+    renwus[second].a16();
   }
 
   public void OutCard(int chair)

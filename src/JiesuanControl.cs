@@ -53,17 +53,17 @@ public class JiesuanControl : MonoBehaviour
   public void UpDateThis()
   {
     Reset();
-    int num = HeadControl.instance.fen[0];
+    int score = HeadControl.instance.fen[0];
     // The format shows the sign, e.g. 30 -> "+30", -30 -> "-30", 0 -> "0".
-    top.GetComponent<UILabel>().text = num.ToString("+#;-#;0");
+    top.GetComponent<UILabel>().text = score.ToString("+#;-#;0");
     userName.GetComponent<UILabel>().text = ZentezaUser.Instance.nickname;
-    GameObject gameObject = (GameObject)PAIAllLoad.Instance.GameOverData_item;
+    GameObject itemPrefab = (GameObject)PAIAllLoad.Instance.GameOverData_item;
     List<GameOverData> data = BoardControl.Instance.ScoreData;
     // Rows are added from the last to the first, so the newest entry ends up first in the grid.
-    for (int num2 = data.Count - 1; num2 >= 0; num2--)
+    for (int i = data.Count - 1; i >= 0; i--)
     {
-      GameObject gameObject2 = NGUITools.AddChild(jiesuan, gameObject);
-      gameObject2.GetComponent<GameOverData_child>().newData(data[num2]);
+      GameObject row = NGUITools.AddChild(jiesuan, itemPrefab);
+      row.GetComponent<GameOverData_child>().newData(data[i]);
     }
   }
 
@@ -72,12 +72,12 @@ public class JiesuanControl : MonoBehaviour
   /// </summary>
   public void UpDateThis(List<SettlementItem> items)
   {
-    GameObject gameObject = (GameObject)PAIAllLoad.Instance.GameOverData_item;
+    GameObject itemPrefab = (GameObject)PAIAllLoad.Instance.GameOverData_item;
     List<GameOverData> scoreData = BoardControl.Instance.ScoreData;
-    int num = items.Count - 1;
-    while (num >= 0)
+    int i = items.Count - 1;
+    while (i >= 0)
     {
-      SettlementItem settlementItem = items[num];
+      SettlementItem settlementItem = items[i];
       GameOverData gameOverData = new GameOverData();
       int[] cardTypes = settlementItem.cardTypes;
       gameOverData.yuanying = cardTypes[0];
@@ -106,7 +106,7 @@ public class JiesuanControl : MonoBehaviour
         gameOverData.xiajia = true;
       }
       scoreData.Add(gameOverData);
-      num--;
+      i--;
     }
   }
 

@@ -61,15 +61,15 @@ public class PlayerBreakeven : MonoBehaviour {
 
 			//show fish king message
 			int nRateCount = server._fish_king_rate.Length;
-			string text2 = string.Empty;
+			string kingText = string.Empty;
 			for (int i = 0; i < nRateCount; i ++)
 			{
 				FishInfo fish = FishDefine.getFishInfo (BYServer._fish_king_pair [i]);
-				text2 += fish.name + "=" + server._fish_king_rate [i] + ", ";
+				kingText += fish.name + "=" + server._fish_king_rate [i] + ", ";
 			}
-			text2 += "全部=" + server._fish_total_rate;
+			kingText += "全部=" + server._fish_total_rate;
 			fishMessage.gameObject.SetActive (true);
-			fishMessage.text = text2;
+			fishMessage.text = kingText;
 
 			BYRoomServer.RoomData room = BYRoomServer.getCurrentRoom ();
 			if (null == room)
@@ -80,8 +80,8 @@ public class PlayerBreakeven : MonoBehaviour {
 				// The actual return is bet in over bet out for the current table, or 1 if nothing
 				// has been bet.
 				reward = room.currentDesk.nBetout > 0 ? (float)room.currentDesk.nBetin / (float)room.currentDesk.nBetout : 1f;
-				text2 = "当前（桌子" + BYRoomServer.getDeskID () + "）目标返奖率：" + BYRoomServer.getReward () + "，实际返奖：" + reward;
-				deskMessage.text = text2;
+				kingText = "当前（桌子" + BYRoomServer.getDeskID () + "）目标返奖率：" + BYRoomServer.getReward () + "，实际返奖：" + reward;
+				deskMessage.text = kingText;
 			}
 		}
 	}

@@ -90,17 +90,17 @@ public class UI_HandselWin : MonoBehaviour
 	{
 		// The roll is compared against thresholds, and the thresholds depend on the ratio of the
 		// current stake to the initial stake.
-		int num = UnityEngine.Random.Range(1, 100);
-		float num2 = FKBY_Singleton<UI_Match>.Instance.getLineCoinOnce();
-		float num3 = FKBY_Singleton<UI_Match>.Instance.getInitLineCoinOnce();
-		float num4 = num2 / num3;
-		if (num4 >= 9f)
+		int roll = UnityEngine.Random.Range(1, 100);
+		float lineCoin = FKBY_Singleton<UI_Match>.Instance.getLineCoinOnce();
+		float initLineCoin = FKBY_Singleton<UI_Match>.Instance.getInitLineCoinOnce();
+		float ratio = lineCoin / initLineCoin;
+		if (ratio >= 9f)
 		{
-			if (num == 1)
+			if (roll == 1)
 			{
 				this.result = UnityEngine.Random.Range(6, 7);
 			}
-			else if (num <= 5)
+			else if (roll <= 5)
 			{
 				this.result = UnityEngine.Random.Range(4, 5);
 			}
@@ -109,13 +109,13 @@ public class UI_HandselWin : MonoBehaviour
 				this.result = UnityEngine.Random.Range(1, 3);
 			}
 		}
-		else if (num4 >= 6f)
+		else if (ratio >= 6f)
 		{
-			if (num == 1)
+			if (roll == 1)
 			{
 				this.result = UnityEngine.Random.Range(7, 8);
 			}
-			else if (num <= 10)
+			else if (roll <= 10)
 			{
 				this.result = UnityEngine.Random.Range(5, 6);
 			}
@@ -124,11 +124,11 @@ public class UI_HandselWin : MonoBehaviour
 				this.result = UnityEngine.Random.Range(1, 4);
 			}
 		}
-		else if (num <= 5)
+		else if (roll <= 5)
 		{
 			this.result = UnityEngine.Random.Range(7, 8);
 		}
-		else if (num <= 35)
+		else if (roll <= 35)
 		{
 			this.result = UnityEngine.Random.Range(4, 6);
 		}

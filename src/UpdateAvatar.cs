@@ -110,18 +110,18 @@ public class UpdateAvatar : ModuleBase
         // on.
         for (int i = 1; i <= 20; i++)
         {
-            GameObject gameObject = Instantiate(kAvatarPrefab) as GameObject;
-            gameObject.name = i.ToString();
-            gameObject.transform.parent = (i % 2 == 0) ? vBoy.transform : vGirl.transform;
-            gameObject.transform.localScale = Vector3.one;
+            GameObject avatar = Instantiate(kAvatarPrefab) as GameObject;
+            avatar.name = i.ToString();
+            avatar.transform.parent = (i % 2 == 0) ? vBoy.transform : vGirl.transform;
+            avatar.transform.localScale = Vector3.one;
 
             // 设置
-            UIToggle toggle = gameObject.GetComponent(typeof(UIToggle)) as UIToggle;
+            UIToggle toggle = avatar.GetComponent(typeof(UIToggle)) as UIToggle;
             toggle.value = avatarNo == i;
             toggle.group = AVATAR_GROUP;
 
             // 设置
-            UISprite sprite = (gameObject.transform.Find("Sprite").GetComponent(typeof(UISprite))) as UISprite;
+            UISprite sprite = (avatar.transform.Find("Sprite").GetComponent(typeof(UISprite))) as UISprite;
             sprite.spriteName = "avatar_" + i;
         }
 

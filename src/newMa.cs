@@ -22,9 +22,9 @@ public class newMa : MonoBehaviour
     {
         if (small == 2)
         {
-            GameObject gameObject = base.GetComponent<clickOn>().sprite;
-            gameObject.transform.parent = this.START_small.transform;
-            gameObject.transform.DOScale(new Vector3(1f, 1f, 1f), 1f);
+            GameObject sprite = base.GetComponent<clickOn>().sprite;
+            sprite.transform.parent = this.START_small.transform;
+            sprite.transform.DOScale(new Vector3(1f, 1f, 1f), 1f);
         }
         if (small == 1)
         {
@@ -57,23 +57,23 @@ public class newMa : MonoBehaviour
         base.GetComponent<clickOn>().startSprite = this.START_temp;
         // A code with no entry in PAIALLList fails here, before any state on this component
         // changes.
-        GameObject gameObject = PAIAllLoad.Instance.PAIALLList[int.Parse(maName)] as GameObject;
-        gameObject = (UnityEngine.Object.Instantiate(gameObject, this.START_temp.transform.position, this.START_temp.transform.rotation) as GameObject);
-        gameObject.transform.parent = this.START_temp.transform;
+        GameObject pai = PAIAllLoad.Instance.PAIALLList[int.Parse(maName)] as GameObject;
+        pai = (UnityEngine.Object.Instantiate(pai, this.START_temp.transform.position, this.START_temp.transform.rotation) as GameObject);
+        pai.transform.parent = this.START_temp.transform;
         // Layer 5 is Unity's built-in UI layer. The children are moved to it further down, so the
         // whole tile renders with the UI.
-        gameObject.layer = 5;
+        pai.layer = 5;
         this.ID = count++;
         this.Card = int.Parse(maName);
-        this.save = gameObject;
+        this.save = pai;
         int nCardType = BoardControl.players[0].sDingQue.nCardType;
-        int num = int.Parse(maName);
-        gameObject.GetComponent<TweenRotation>().enabled = true;
-        gameObject.GetComponent<changeM>().hendCh();
+        int code = int.Parse(maName);
+        pai.GetComponent<TweenRotation>().enabled = true;
+        pai.GetComponent<changeM>().hendCh();
         // A player who has already won sees every hand tile dimmed, whatever the void suit.
         if (BoardControl.Instance.Players[0].HuEd)
         {
-            gameObject.GetComponent<changeM>().blackCh();
+            pai.GetComponent<changeM>().blackCh();
         }
         else
         {
@@ -82,31 +82,31 @@ public class newMa : MonoBehaviour
             switch (nCardType)
             {
                 case 1:
-                    if (num >= 11 && num <= 19)
+                    if (code >= 11 && code <= 19)
                     {
-                        gameObject.GetComponent<changeM>().blackCh();
+                        pai.GetComponent<changeM>().blackCh();
                     }
                     break;
                 case 2:
-                    if (num >= 21 && num <= 29)
+                    if (code >= 21 && code <= 29)
                     {
-                        gameObject.GetComponent<changeM>().blackCh();
+                        pai.GetComponent<changeM>().blackCh();
                     }
                     break;
                 case 3:
-                    if (num >= 31 && num <= 39)
+                    if (code >= 31 && code <= 39)
                     {
-                        gameObject.GetComponent<changeM>().blackCh();
+                        pai.GetComponent<changeM>().blackCh();
                     }
                     break;
             }
         }
-        foreach (Transform transform in gameObject.transform)
+        foreach (Transform transform in pai.transform)
         {
             transform.gameObject.layer = 5;
         }
-        gameObject.transform.localScale = Vector3.one;
+        pai.transform.localScale = Vector3.one;
         // Set last, so clickOn only sees the tile once it is fully set up.
-        base.GetComponent<clickOn>().sprite = gameObject;
+        base.GetComponent<clickOn>().sprite = pai;
     }
 }
