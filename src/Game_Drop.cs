@@ -81,8 +81,6 @@ public class Game_Drop : MonoBehaviour
 
     void onComplete()
     {
-        Vector3 v = FKBY_Singleton<UI_Match>.Instance.function.button_bag.transform.position;
-
         transform.DOMove(FKBY_Singleton<UI_Match>.Instance.function.button_bag.transform.position, 1.0f)
             .OnComplete(onFinished);
 

@@ -361,8 +361,7 @@ public class UI_Guide : MonoBehaviour
 	{
 		if (direction)
 		{
-			Vector3 vector = UI_Guide.girlPosRight;
-			this.girl.transform.position = vector;
+			this.girl.transform.position = UI_Guide.girlPosRight;
 			this.girl.GetComponent<UITexture>().flip = UIBasicSprite.Flip.Nothing;
 			this.dialog.transform.localPosition = new Vector3(-20f, 0f, 0f);
 			if (this.dialogBg.GetComponent<UISprite>())
@@ -372,8 +371,7 @@ public class UI_Guide : MonoBehaviour
 		}
 		else
 		{
-			Vector3 vector2 = UI_Guide.girlPosLeft;
-			this.girl.transform.position = vector2;
+			this.girl.transform.position = UI_Guide.girlPosLeft;
 			this.girl.GetComponent<UITexture>().flip = UIBasicSprite.Flip.Horizontally;
 			this.dialog.transform.localPosition = new Vector3(20f, 0f, 0f);
 			if (this.dialogBg.GetComponent<UISprite>())
