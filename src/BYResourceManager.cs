@@ -1,6 +1,5 @@
 /*
- * The game's resource manager (joined with what stood as SCMJResourceManager: one class for the
- * fishing and the mahjong apps). Loads game assets from packed asset bundles through the
+ * The game's resource manager, one class for the fishing and the mahjong apps. Loads game assets from packed asset bundles through the
  * framework's resource manager and caches them in a static dictionary keyed by lower-case name,
  * which all callers share. LoadAllNeedAsset fills that dictionary from the bundles listed in
  * routePath and moves m_progress from 0 to 1; LoadNeedAsset and LoadBYAssetAsync then read and

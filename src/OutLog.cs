@@ -1,6 +1,5 @@
 /*
- * (Joined with what stood as OutLogSCMJ: one class for both apps; Instance finds or makes the
- * persistent "OutLog" object.)
+ * One class for both apps; Instance finds or makes the persistent "OutLog" object.
  * Captures Unity log output and appends it to a text file named for the current day in the
  * StreamingAssets folder. Start sets the path and subscribes HandleLog to
  * Application.logMessageReceived. HandleLog only buffers entries in memory, and Update writes the
