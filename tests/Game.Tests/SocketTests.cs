@@ -110,7 +110,7 @@ public class SocketTests
         // Fire storm island, room 1:1000 (at least 10000 in the bag).
         FKBY_Desks desks = ToDesks(3, 2);
         Assert.True(Play.Net(() => desks.mapDesk != null));
-        Assert.Equal(12, desks.mapDesk.Count);
+        Assert.Equal(SocketRooms.DeskCount, desks.mapDesk.Count);
         Transform desk2 = desks.mapDesk["2"];
 
         Transform seat = desk2.GetComponentsInChildren<DeskSeatInfo>(true).First(s => s.seatId == 1).transform;
