@@ -222,6 +222,8 @@ public class FKBY_Mail : ModuleBase {
 	}
 
 	void UpdateInbox(JSONObject obj) {
+		inboxPage = (int)obj["page"]["pageindex"].n;
+		maxInboxPage = (int)obj["page"]["pagecount"].n;
 		ZentezaTools.ClearChildren(vInbox);
 		
 		List<JSONObject> dataObjects = obj["data"].list;
