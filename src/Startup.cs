@@ -87,15 +87,12 @@ public class Startup : MonoBehaviour
 		resizable.AddComponent<Resizable> ();
 		Global.BYDontDestroyObj (resizable);
 		
-		// Both branches end with the flag set to true below; in independent mode, loadConf clears
-		// it while it runs and sets it again when it finishes.
+		// In independent mode loadConf clears the flag while it runs and sets it when it finishes.
 		if (Global.platform != Global.PlatformType.PlatformIndependent) {
 			isLoadWebConfiger = true;
 		}else{
 			StartCoroutine ("loadConf");
 		}
-		
-		isLoadWebConfiger = true;
 				
 		if (Global.platform == Global.PlatformType.PlatformIndependent) {
             SocketManager socketManager = SocketManager.LobbyInstance;
