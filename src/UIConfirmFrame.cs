@@ -102,6 +102,8 @@ public class UIConfirmFrame : MonoBehaviour {
 					maxNum = comb;
 				}
 			}
+			// A hide still fading out is stopped, so its end does not close this dialog.
+			transform.DOKill();
 			gameObject.SetActive(true);
 			
 			Show();

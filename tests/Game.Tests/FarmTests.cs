@@ -207,8 +207,7 @@ public class FarmTests
         UI_Farm ui = UnityEngine.Object.FindObjectOfType<UI_Farm>();
         Dictionary<int, int> bag = WebShop.Bags[Store.ByUsername("player1").Uid];
         Func<UIConfirmFrame> confirm = () => UnityEngine.Object.FindObjectOfType<UIConfirmFrame>();
-        // OK on the dialog, which then closes (its close takes 0.3 s: a dialog opened meanwhile
-        // would be closed with it).
+        // OK on the dialog, which then closes (its close takes 0.3 s).
         Action confirmed = () =>
         {
             Click(confirm().buttonConfirm);

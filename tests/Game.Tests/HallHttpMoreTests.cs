@@ -285,7 +285,12 @@ public class HallHttpMoreTests
         Assert.Equal(3, WebShop.Bags[10001][2083]);
         Assert.Equal(3, WebShop.Bags[10001][2100]);
         Assert.Equal("3", bag.grid_gun.transform.GetChild(0).GetComponent<MyBagItem>().LabelText.text);
+        // A dialog opened while the last one closes stays open.
         Play.Click(info.bt_sale.gameObject);
+        Play.Click(frame.buttonClose);
+        Play.Click(info.bt_sale.gameObject);
+        Play.Until(() => false, 30);
+        Assert.True(frame.gameObject.activeSelf);
         Confirm();
         Assert.Equal("2", info.lb_num.text);
         Assert.Equal(50200, BagData.Gold);
