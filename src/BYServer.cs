@@ -812,9 +812,9 @@ public class BYServer :MonoBehaviour
             {
                 _list_fish_smallShoal.Add(fishid);
             }
-            AddFishSmallShoal();
             var value = mapShoal[0];
             value.mapFishPath[fishid].Add(pathid);
+            AddFishSmallShoal();
         }
         else if (Array.IndexOf(_fish_small, fishid) != -1)
         {
@@ -822,9 +822,9 @@ public class BYServer :MonoBehaviour
             {
                 _list_fish_small.Add(fishid);
             }
-            AddFishSmall();
             var value = mapShoal[1];
             value.mapFishPath[fishid].Add(pathid);
+            AddFishSmall();
         }
         else if (Array.IndexOf(_fish_middle, fishid) != -1)
         {
@@ -832,9 +832,9 @@ public class BYServer :MonoBehaviour
             {
                 _list_fish_middle.Add(fishid);
             }
-            AddFishMiddle();
             var value = mapShoal[2];
             value.mapFishPath[fishid].Add(pathid);
+            AddFishMiddle();
         }
         else if (Array.IndexOf(_fish_big, fishid) != -1)
         {
@@ -853,9 +853,9 @@ public class BYServer :MonoBehaviour
             {
                 _list_fish_gold.Add(fishid);
             }
-            AddFishGold();
             var value = mapShoal[4];
             value.mapFishPath[fishid].Add(pathid);
+            AddFishGold();
         }
         else if (Array.IndexOf(_fish_king, fishid) != -1)
         {
@@ -863,9 +863,9 @@ public class BYServer :MonoBehaviour
             {
                 _list_fish_king.Add(fishid);
             }
-            AddFishKing();
             var value = mapShoal[5];
             value.mapFishPath[fishid].Add(pathid);
+            AddFishKing();
         }
         else if (Array.IndexOf(_fish_miniShoal, fishid) != -1)
         {
@@ -873,9 +873,9 @@ public class BYServer :MonoBehaviour
             {
                 _list_fish_miniShoal.Add(fishid);
             }
-            AddFishMiniShoal();
             var value = mapShoal[7];
             value.mapFishPath[fishid].Add(pathid);
+            AddFishMiniShoal();
         }
 
         // Lowers the on-screen count that caps each type, never below zero. Types 10 and 43 are
@@ -1012,7 +1012,7 @@ public class BYServer :MonoBehaviour
         {
             _fishType = _list_fish_miniShoal[(nRandomStart + i) % _list_fish_miniShoal.Count];
             var value = mapShoal[7];
-            found = value.mapFishPath.TryGetValue(_fishType, out _fishPathList);
+            found = value.mapFishPath.TryGetValue(_fishType, out _fishPathList) && _fishPathList.Count > 0;
         }
         
         if (found == false)
@@ -1050,7 +1050,7 @@ public class BYServer :MonoBehaviour
         {
             _fishType = _list_fish_smallShoal[(nRandomStart + i) % _list_fish_smallShoal.Count];
             var value = mapShoal[0];
-            found = value.mapFishPath.TryGetValue(_fishType, out _fishPathList);
+            found = value.mapFishPath.TryGetValue(_fishType, out _fishPathList) && _fishPathList.Count > 0;
         }            
 
         if (found == false)
@@ -1085,7 +1085,7 @@ public class BYServer :MonoBehaviour
         {
             _fishType = _list_fish_small[(nRandomStart + i) % _list_fish_small.Count];
             var value = mapShoal[1];
-            found = value.mapFishPath.TryGetValue(_fishType, out _fishPathList);
+            found = value.mapFishPath.TryGetValue(_fishType, out _fishPathList) && _fishPathList.Count > 0;
         }
 
         if (found == false)
@@ -1121,7 +1121,7 @@ public class BYServer :MonoBehaviour
         {
             _fishType = _list_fish_middle[(nRandomStart + i) % _list_fish_middle.Count];
             var value = mapShoal[2];
-            found = value.mapFishPath.TryGetValue(_fishType, out _fishPathList);
+            found = value.mapFishPath.TryGetValue(_fishType, out _fishPathList) && _fishPathList.Count > 0;
         }
 
         if (found == false)
@@ -1177,7 +1177,7 @@ public class BYServer :MonoBehaviour
         {
             _fishType = _list_fish_bigRandam[(nRandomStart + i) % _list_fish_bigRandam.Count];
             var fishmap = mapShoal[3];
-            found = fishmap.mapFishPath.TryGetValue(_fishType, out _fishpathlist);
+            found = fishmap.mapFishPath.TryGetValue(_fishType, out _fishpathlist) && _fishpathlist.Count > 0;
         }
 
         if (!found)
@@ -1204,7 +1204,7 @@ public class BYServer :MonoBehaviour
         {
             _fishType = _list_fish_gold[(nRandomStart + i) % _list_fish_gold.Count];
             var value = mapShoal[4];
-            found = value.mapFishPath.TryGetValue(_fishType, out _fishpathlist);
+            found = value.mapFishPath.TryGetValue(_fishType, out _fishpathlist) && _fishpathlist.Count > 0;
         }
         
 
@@ -1231,7 +1231,7 @@ public class BYServer :MonoBehaviour
         {
             _fishType = _list_fish_king[(nRandomStart + i) % _list_fish_king.Count];
             var value = mapShoal[5];
-            found = value.mapFishPath.TryGetValue(_fishType, out _fishpathlist);
+            found = value.mapFishPath.TryGetValue(_fishType, out _fishpathlist) && _fishpathlist.Count > 0;
         }
         
 
