@@ -392,10 +392,10 @@ public class FKBY_Desks : MonoBehaviour, SocketListener
 		List<JSONObject> listDesk = messageObj ["body"] ["desks"].list;
 		
 		// Desks are sorted by their numeric id so the hall slots fill in id order, not in the
-		// order the server sent them.
+		// order the server sent them; NULL entries sort last.
 		System.Linq.IOrderedEnumerable<JSONObject> listByOrder =
 		listDesk.OrderBy (obj => {
-			return int.Parse (obj [0].ToString ());
+			return obj.type == JSONObject.Type.NULL ? int.MaxValue : int.Parse (obj [0].ToString ());
 		});
 
 		UIGrid mGrid = (UIGrid)vDesks.GetComponent (typeof(UIGrid));
@@ -440,7 +440,7 @@ public class FKBY_Desks : MonoBehaviour, SocketListener
 
 		foreach (JSONObject item in listByOrder) {
 
-			// The first NULL entry ends placing desks. Any desks after it are skipped.
+			// The first NULL entry ends placing desks.
 			if(item.type == JSONObject.Type.NULL)break;
 
 			index++;
