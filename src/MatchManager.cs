@@ -108,10 +108,11 @@ public class MatchManager : MonoBehaviour {
 			CancelInvoke("Unitgrow_CountDown");
 			// Example: interval 60, 10 s left, pause 75 adds 5000*(((75-10)/60)+1) = 10000 to lowScores.
 			lowScores += 5000 * (((temp - intervalTime) /_intervalTime) + 1);
-			// Same example gives (75-10)%60 = 5 s left.
-			intervalTime = (temp - intervalTime)%_intervalTime;
+			// Same example gives 60 - (75-10)%60 = 55 s left.
+			intervalTime = _intervalTime - (temp - intervalTime)%_intervalTime;
 			lb_lowScores.text = lowScores.ToString();
 			lb_intervalTime.text = (intervalTime / 60).ToString("00") + ":" + (intervalTime % 60).ToString("00");
+			InvokeRepeating("Unitgrow_CountDown", 1f, 1f);
 		}else{
 			
 			intervalTime -= temp;
