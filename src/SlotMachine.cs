@@ -759,12 +759,14 @@ public class SlotMachine : MonoBehaviour
         {
             //选择手动滚轮方式
             rollTg = value;
-            // Turning on calls DoSpin at once; turning off only changes the label, so a spin in
+            // Turning on calls DoSpin at once, except while the reels run to a result, where the
+            // round's end starts the next roll; turning off only changes the label, so a spin in
             // progress carries on and simply isn't followed by another.
             if (rollTg)
             {
                 LabelNumber.text = "[b]手动";
-                DoSpin();
+                if (currentState != SlotState.HaveResult)
+                    DoSpin();
             }
             else
             {

@@ -312,12 +312,20 @@ public class MahjongTests : System.IDisposable
         Assert.True(Play.Until(() => !slot.awardPanel.activeSelf, 1200));
         SocketMahjong.NextRoll = 9;
         PullLever();
+        // Auto play switched on while the reels run to their result keeps this round going.
+        Assert.True(Server(() => reels.All(r => r.lineState == LineState.Start)));
+        Play.Until(() => false, 30);
+        Play.Click(GameObject.Find("UI Root/Slot/auto"));
+        Assert.True(slot.RollTg);
         Assert.True(Server(() => slot.awardPanel.activeSelf));
         Assert.Equal("箭三条", slot.labelPaiXing.GetComponent<UILabel>().text);
         Assert.Equal("+1000", slot.Labelaward.text);
         // Three 发 (36); the first reel may show the joker (0) in its place.
         Assert.Equal(new[] { 36, 36 }, reels.Skip(1).Select(r => r.GetResult()));
         Assert.Contains(reels[0].GetResult(), new[] { 0, 36 });
+        // When its award is over the next roll starts by itself.
+        SocketMahjong.NextRoll = 0;
+        Assert.True(Server(() => SocketMahjong.NextRoll == null));
         Assert.Empty(Play.Errors);
     }
 
