@@ -303,9 +303,9 @@ public class BYServer :MonoBehaviour
     static int bulletID = 0;
     static int s_nFishID = 0;
     static int pathID = 0;
-    static float locktime = -1;
+    float locktime = -1;
     private Dictionary<int, PathMap> mapPath;
-    private static float fishArrayTime = 0;
+    private float fishArrayTime = 0;
 
     public int playerCount { get; set; }
     /// <summary>

@@ -50,6 +50,18 @@ public class FishingEventsTests
         Assert.True(Play.Until(() => ArrayFish(master).Length == 0 && master.FishList.Count > 0, 45 * 60));
         Assert.Null(GameObject.Find("array01(Clone)") ?? GameObject.Find("array02(Clone)") ?? GameObject.Find("array03(Clone)"));
         NoErrors();
+
+        // Left while the next array crosses, the table joined after it runs its own paths.
+        Assert.True(Play.Until(() => ArrayFish(master).Length > 0, 310 * 60));
+        UI_Match match = Object.FindObjectOfType<UI_Match>();
+        Play.Click(match.button_back);
+        Play.Click(match.back.button_OK);
+        Assert.True(Play.Scene("FKBY_Select"));
+        Play.Until(() => false, 2);
+        Play.Click(Object.FindObjectOfType<UI_Select>().button[6]);
+        Assert.True(Play.Scene("Game"));
+        Play.Until(() => false, 40 * 60);
+        NoErrors();
     }
 
     [Fact]
