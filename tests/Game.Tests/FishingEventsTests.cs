@@ -53,13 +53,7 @@ public class FishingEventsTests
 
         // Left while the next array crosses, the table joined after it runs its own paths.
         Assert.True(Play.Until(() => ArrayFish(master).Length > 0, 310 * 60));
-        UI_Match match = Object.FindObjectOfType<UI_Match>();
-        Play.Click(match.button_back);
-        Play.Click(match.back.button_OK);
-        Assert.True(Play.Scene("FKBY_Select"));
-        Play.Until(() => false, 2);
-        Play.Click(Object.FindObjectOfType<UI_Select>().button[6]);
-        Assert.True(Play.Scene("Game"));
+        LeaveAndQuickJoin();
         Play.Until(() => false, 40 * 60);
         NoErrors();
     }
@@ -93,13 +87,7 @@ public class FishingEventsTests
         Assert.True(int.Parse(desk.GetComponent<DeskRecordItem>().BetOutScore.text) > 0);
 
         // Leaving writes record.txt; at the next table the panel shows what was kept.
-        UI_Match match = Object.FindObjectOfType<UI_Match>();
-        Play.Click(match.button_back);
-        Play.Click(match.back.button_OK);
-        Assert.True(Play.Scene("FKBY_Select"));
-        Play.Until(() => false, 2);
-        Play.Click(Object.FindObjectOfType<UI_Select>().button[6]);
-        Assert.True(Play.Scene("Game"));
+        LeaveAndQuickJoin();
         record = null;
         Assert.True(Play.Until(() => (record = Object.FindObjectOfType<BYGameRecord>()) != null, 60));
         Play.Until(() => false, 2);
@@ -295,6 +283,18 @@ public class FishingEventsTests
     static Game_Fish[] ArrayFish(BYMaster master)
     {
         return master.FishList.Where(fish => fish != null && fish.transform.root.name.StartsWith("array")).ToArray();
+    }
+
+    // The back button's OK to the lobby, then the lobby's quick join to a table again.
+    static void LeaveAndQuickJoin()
+    {
+        UI_Match match = Object.FindObjectOfType<UI_Match>();
+        Play.Click(match.button_back);
+        Play.Click(match.back.button_OK);
+        Assert.True(Play.Scene("FKBY_Select"));
+        Play.Until(() => false, 2);
+        Play.Click(Object.FindObjectOfType<UI_Select>().button[6]);
+        Assert.True(Play.Scene("Game"));
     }
 
     static Game_Fish Boss(BYMaster master)
