@@ -746,7 +746,7 @@ public class SlotMachine : MonoBehaviour
     /// </summary>
     public void countChange()
     {
-        // Switching on starts a spin immediately through the setter.
+        // Switching on starts a spin through the setter, or with reels running, when they finish.
         RollTg = !RollTg;
     }
     /// <summary>
